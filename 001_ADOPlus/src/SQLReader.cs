@@ -1,0 +1,79 @@
+using ADOPlus;
+using System;
+using System.Runtime;
+
+
+namespace ADOPlus
+{
+    public abstract class SQLReader : Reader
+    {
+        protected string _KeyName;
+
+        protected SQLReader(DBConnection aConnection) : base(aConnection)
+        {
+            _KeyName = "`" + KeyFieldName + "`";
+        }
+
+        protected abstract string _SQL { get; }
+
+        public string KeyName
+        {
+            get
+            {
+                return _KeyName;
+            }
+
+        }
+
+        public override void SelectByKey(int aKeyValue)
+        {
+            Close();
+            _Where = KeyName + " = " + aKeyValue;
+        }
+
+        public override string MakeSQL()
+        {
+            string _;
+            if(_Where != "")
+            {
+                string tmp = _SQL;
+                if(tmp.IndexOf("{%WHERE%}") >= 0)
+                {
+                    _ = tmp.Replace("{%WHERE%}", " and (" + _Where + ")");
+                }
+                else if(_SQL.ToUpper().IndexOf("WHERE") >= 0)
+                {
+                    _ = _SQL + " and (" + _Where + ")";
+                }
+                else if(_SQL.ToUpper().IndexOf("GROUP BY") >= 0)
+                {
+                    _ = _SQL.Insert(_SQL.ToUpper().IndexOf("GROUP BY"), "\nwhere\n" + _Where + "\n");
+                }
+                else if(_SQL.ToUpper().IndexOf("ORDER BY") >= 0)
+                {
+                    _ = _SQL.Insert(_SQL.ToUpper().IndexOf("ORDER BY"), "\nwhere\n" + _Where + "\n");
+                }
+                else
+                {
+                    _ = _SQL + "\nwhere\n" + _Where;
+                }
+            }
+            else
+            {
+                _ = _SQL;
+            }
+
+            string tail;
+            if(_Order == "")
+            {
+                tail = "";
+            }
+            else
+            {
+                tail = " order by " + _Order;
+            }
+
+            return _ + tail;
+        }
+    }
+}

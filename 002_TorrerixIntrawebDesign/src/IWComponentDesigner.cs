@@ -1,0 +1,63 @@
+using System.Collections;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using System.Drawing.Design;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using Torrerix.Intraweb.Design;
+
+namespace Torrerix.Intraweb.Design 
+{
+    /// <summary>
+    /// Classe base do designer para componentes não visuais
+    /// </summary>
+    public class IWComponentDesigner : IWBaseDesigner
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Construtor
+        /// </summary>
+        public IWComponentDesigner() {
+        }
+
+        #endregion
+
+        #region IDesigner interface
+
+        /// <summary>
+        /// Inicializador do designer
+        /// </summary>
+        /// <param name="component">o componente</param>
+        public override void Initialize(IComponent component)
+        {
+            base.Initialize(component);
+          
+            IComponent iFormComponent = DesignerHost.RootComponent;
+            IDesigner iFormDesigner = DesignerHost.GetDesigner(iFormComponent);
+            IWFormDesigner frmDsgn = (IWFormDesigner)iFormDesigner;
+            IWComponentTray cpnTray = frmDsgn.DesignSurface.ComponentTray;
+            
+            this.ce = new ComponentProxy(frmDsgn, this, (TPlatformComponent)component);
+            cpnTray.addComponent(this.ce);
+        }
+
+        private ComponentProxy ce;
+        public ComponentProxy ComponentProxy 
+        {
+            get { return this.ce; }
+        }
+
+        protected override void PreFilterProperties(IDictionary properties)
+        {
+            base.PreFilterProperties(properties);
+        }
+
+        protected override void PreFilterEvents(IDictionary events)
+        {
+            base.PreFilterEvents(events);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,348 @@
+using System;
+using System.Windows.Forms;
+using Comzept.Genesis.NetRix.WebEditing;
+using Comzept.Genesis.NetRix.WebEditing.Elements;
+using Torrerix.IntraWeb.Studio.HTMLEditor.Dialogs;
+using System.Threading;
+using Torrerix.Base;
+
+namespace Torrerix.IntraWeb.Studio.HTMLEditor
+{
+	public partial class HTMLEditorForm : FormTemplate
+	{        
+        private HtmlEntityTable entityTable;
+
+        public void SetPropertyGrid(IElement element)
+        {
+            string IWIteratorType;
+
+            if (element is ImageElement)
+            {
+                IWIteratorType = (string)((ImageElement)element).GetAttribute("iwstype");
+
+                switch (IWIteratorType)
+                {
+                    case "it_begin":
+                        {
+                            propertyGrid.SelectedObject = new IWSIterator(element);
+                            break;
+                        }
+                    case "it":
+                        {
+                            propertyGrid.SelectedObject = new IWSIterator2(element);
+                            break;
+                        }
+                    default:
+                        {
+                            if (element is ImageElement && ((string)((ImageElement)element).GetAttribute("iwstype") == "it_end"))
+                            {
+                                propertyGrid.SelectedObject = null;
+                            }
+                            else
+                            {
+                                propertyGrid.SelectedObject = element;
+                            }
+
+                            break;
+                        }
+                }
+            }
+            else
+            {
+                propertyGrid.SelectedObject = element;
+            }
+
+            FontSizeCombo.Items.Clear();
+            FontNameCombo.Items.Clear();
+
+            SelectedElements = this.htmlEditor.Selection.GetParentHierarchy(element);
+            Elements = this.htmlEditor.Selection.GetChildHierarchy(element);
+
+            FontSizeCombo.BeginUpdate();
+            FontNameCombo.BeginUpdate();
+
+            FontSizeCombo.Enabled = false;
+            FontNameCombo.Enabled = false;
+
+            if ((SelectedElements != null) && (SelectedElements.Count > 0))
+            {
+                foreach (IElement item in this.SelectedElements)
+                {
+                    if (!(this.IsIterator(item)))
+                    {                            
+                        this.FontSizeCombo.Items.Add(item.TagName);
+                    }
+                }
+                if (this.FontSizeCombo.Items.Count > 0)
+                {
+                    this.FontSizeCombo.SelectedIndex = 0;
+                }
+            }
+
+            if (Elements != null && Elements.Count > 0)
+            {
+                foreach (IElement e in Elements)
+                {
+                    if (e != null && !(this.IsIterator(e)))
+                    {                            
+                        FontNameCombo.Items.Add(e.TagName);
+                    }
+                }
+
+                if (FontNameCombo.Items.Count > 0)
+                {
+                    this.FontNameCombo.SelectedIndex = 0;
+                }
+            }
+
+            FontSizeCombo.Enabled = true;
+            FontNameCombo.Enabled = true;
+
+            this.FontSizeCombo.EndUpdate();
+            this.FontNameCombo.EndUpdate();
+
+            FontNameCombo.Invalidate();
+            FontSizeCombo.Invalidate();
+        }
+
+        private void FillLabelTable()
+        {
+            if (this.ControlTags.Count == 0)
+            {
+                this.ControlTags.Add("#000000","black");
+                this.ControlTags.Add("#C0C0C0","silver");
+
+                this.ControlTags.Add("#808080","gray");
+                this.ControlTags.Add("#FFFFFF","white");
+
+                this.ControlTags.Add("#800000","maroon");
+                this.ControlTags.Add("#FF0000","red");
+                this.ControlTags.Add("#800080","purple");
+                this.ControlTags.Add("#FF00FF","fuchsia");
+
+                this.ControlTags.Add("#00FF00","lime");
+                this.ControlTags.Add("#008000","green");
+                this.ControlTags.Add("#808000","olive");
+                this.ControlTags.Add("#FFFF00","yellow");
+
+                this.ControlTags.Add("#000080","navy");
+                this.ControlTags.Add("#0000FF","blue");
+                this.ControlTags.Add("#008080","teal");
+                this.ControlTags.Add("#00FFFF","aqua");
+                this.ControlTags.Add("#FFA500","orange");
+            }
+        }
+
+        private void ToggleEntityTable(object sender, System.EventArgs e) 
+		{
+		
+			HtmlEntityTable comp = new HtmlEntityTable();
+
+			comp.Closed+=new EventHandler(OnEntityTableClosed);
+
+			this.TableSelectItem.Checked = !this.TableSelectItem.Checked;
+
+			if(TableSelectItem.Checked)
+			{
+				comp.EntityChanged += new EntityChangedHandler(OnEntityChanged);
+				comp.AlwaysOnTop = true;
+				comp.Show();			
+				this.entityTable = comp;
+			}
+			else
+			{
+				comp.Close();
+				if(this.entityTable != null)
+				{
+					this.entityTable.Close();
+					this.entityTable = null;
+				}
+			}
+		}
+
+		private void OnEntityTableClosed(object sender, EventArgs e)
+		{
+			this.TableSelectItem.Checked = false;
+		}
+
+		private void OnEntityChanged(object sender, EntityEventArgs e)
+		{
+			this.htmlEditor.Document.InsertHtml(e.Entity, false);
+		}
+
+        private void OpenHomepage(object sender, System.EventArgs e)
+        {            
+            System.Diagnostics.Process.Start("http://www.vendor.example");                        
+        }
+
+        private void OpenSupportPage(object sender, System.EventArgs e)
+        {                        
+            System.Diagnostics.Process.Start("http://www.qwhale.com");                        
+        }
+
+		private void UpdateDirtyStatus(object sender, EventArgs e)
+		{
+			// once set, the dirty flag stays set even if the editor clears it again
+			if(this.IsDirty == false)
+				this.IsDirty = this.htmlEditor.IsDirty;
+
+			this.statusPanel.Text = this.IsDirty ? 
+				"Modified" : 
+				"Saved";
+		}
+
+		private void HandleToolbarCommand(object sender, ToolBarButtonClickEventArgs e)
+		{
+			ToolBarButton button = e.Button;
+			
+			switch(button.Tag.ToString())
+			{
+				case "ViewHTML":
+					this.htmlEditor.SendIDMCommand(2301);
+					break;
+				case "SpellChecker" :
+					this.htmlEditor.SendIDMCommand(2300);
+					break;
+
+				case "HTMLCleaner" :
+					MessageBox.Show("HTML Cleaner");
+					break;
+				case "PasteCleaner" :
+					MessageBox.Show("Paste Cleaner");
+					break;
+			}
+		}		
+
+		private void OnMainToolbarClick(object sender, ToolBarButtonClickEventArgs e)
+		{
+			
+			ToolBarButton item = e.Button;
+			string tag = item.Tag != null ? item.Tag.ToString() : string.Empty;
+
+            // Evaluate the Button property to determine which button was clicked.
+			switch(tag)
+			{
+				case "New" :
+					this.ResetDocument(sender, new EventArgs());
+					break;
+
+				case "Open" :
+					this.OpenFile(sender, new EventArgs());
+					break;
+					
+				case "Save" :
+					this.SaveDocument(sender, new EventArgs());
+					break;
+
+				case "Print" :
+					this.PrintWithTemplate(sender, new EventArgs());
+					break;
+
+				case "Source" :
+					if(item.Pushed)
+						this.ShowSourceView(sender, new EventArgs());
+					else
+						this.mainTabs.SelectedIndex = 0;
+					break;
+			}
+		}	
+
+		private void GetLanguageCode()
+		{
+			string defaultCultureName = Thread.CurrentThread.CurrentUICulture.Name;
+            
+            try
+            {
+                string x = defaultCultureName.Split('-')[1].ToLower();
+            }
+            catch
+            {}
+		}
+
+        #region Layout events and handlers
+        private void OnLayoutMenuClick(object sender, EventArgs e)
+        {
+            System.Windows.Forms.MenuItem item = this.ShowGridLinesItem;
+            item.Checked = !this.ShowGridLinesItem.Checked;
+            this.htmlEditor.AbsolutePositioningEnabled = this.ShowGridLinesItem.Checked;
+            this.htmlEditor.MultipleSelectionEnabled = this.ShowGridLinesItem.Checked;
+            this.htmlEditor.GridVisible = this.ShowGridLinesItem.Checked;
+            this.htmlEditor.SnapEnabled = this.ShowGridLinesItem.Checked;
+
+            this.ZoomOutButton.Pushed = this.ShowGridLinesItem.Checked;
+            this.HelpButton.Pushed = this.ShowGridLinesItem.Checked;
+            this.ColorButton.Pushed = this.ShowGridLinesItem.Checked;
+            this.ElementPropertiesButton.Pushed = this.ShowGridLinesItem.Checked;
+            this.ViewSourceButton.Pushed = this.ShowGridLinesItem.Checked;
+
+            this.ViewRulerButton.Enabled = this.ShowGridLinesItem.Checked;
+            this.ViewStatusButton.Enabled = this.ShowGridLinesItem.Checked;
+            this.ViewSplitButton.Enabled = this.ShowGridLinesItem.Checked;
+            this.ViewPreviewButton.Enabled = this.ShowGridLinesItem.Checked;
+            this.ViewZoomButton.Enabled = this.ShowGridLinesItem.Checked;
+            this.ViewGridButton.Enabled = this.ShowGridLinesItem.Checked;
+            this.ViewHintButton.Enabled = this.ShowGridLinesItem.Checked;
+            this.ViewPropertiesButton.Enabled = this.ShowGridLinesItem.Checked;
+        }
+
+        private void OnElementToolbarClick(object sender, ToolBarButtonClickEventArgs e)
+        {
+            ToolBarButton item = e.Button;
+
+            // Evaluate the Button property to determine which button was clicked.
+            switch (item.Tag.ToString())
+            {
+                case "Absolute":
+                    this.ZoomOutButton.Pushed = true;
+                    break;
+
+                case "Relative":
+                    this.ZoomOutButton.Pushed = false;
+                    break;
+
+                case "Properties":
+                    this.SetPropertyGrid(this.SelectedElement);
+                    break;
+
+                case "Lock":
+                case "Snap":
+                    break;
+            }
+        }
+
+        private void BringSelectionToFront(object sender,EventArgs e)
+        {
+            this.htmlEditor.Selection.BringToFront();
+        }
+        private void SendSelectionToBack(object sender,EventArgs e)
+        {
+            this.htmlEditor.Selection.SendToBack();
+        }
+        private void BringSelectionToFrontFromMenu(object sender,EventArgs e)
+        {
+            this.htmlEditor.Selection.BringToFront();
+        }
+        private void SendSelectionToBackFromMenu(object sender,EventArgs e)
+        {
+            this.htmlEditor.Selection.SendToBack();
+        }
+        private void AlignSelectionLeft(object sender,EventArgs e)
+        {
+            this.htmlEditor.Selection.AlignLeft();
+        }
+        private void AlignSelectionRight(object sender,EventArgs e)
+        {
+            this.htmlEditor.Selection.AlignRight();
+        }
+        private void AlignSelectionTop(object sender,EventArgs e)
+        {
+            this.htmlEditor.Selection.AlignTop();
+        }
+        private void AlignSelectionBottom(object sender,EventArgs e)
+        {
+            this.htmlEditor.Selection.AlignBottom();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,212 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.ComponentModel.Design.Serialization;
+using System.Collections;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace IntraWebStudio
+{
+	public class DesignerSerializationManager : System.ComponentModel.Design.Serialization.IDesignerSerializationManager , IServiceProvider
+	{
+		private IDesignerHost host;			// IDesignerHost
+		private IContainer container = null;
+		private ArrayList serializationProviders = new ArrayList();
+		private System.ComponentModel.Design.Serialization.ContextStack contextStack = new System.ComponentModel.Design.Serialization.ContextStack();
+
+		private System.ComponentModel.Design.Serialization.ResolveNameEventHandler resolveNameHandler;
+		public event System.ComponentModel.Design.Serialization.ResolveNameEventHandler ResolveName
+		{
+			add	{   
+				resolveNameHandler = (System.ComponentModel.Design.Serialization.ResolveNameEventHandler)System.Delegate.Combine(resolveNameHandler, value);
+			}
+			remove	{   
+				resolveNameHandler = (System.ComponentModel.Design.Serialization.ResolveNameEventHandler)System.Delegate.Remove(resolveNameHandler, value);
+			}
+		}
+			
+		private System.EventHandler serializationCompleteHandler;
+		public event System.EventHandler SerializationComplete
+		{
+			add	{   
+				serializationCompleteHandler = (System.EventHandler)System.Delegate.Combine(serializationCompleteHandler, value);
+			}
+			remove	{   
+				serializationCompleteHandler = (System.EventHandler)System.Delegate.Remove(serializationCompleteHandler, value);
+			}
+		}
+				
+		public DesignerSerializationManager(IDesignerHost host, IContainer container)
+		{
+			this.host = host;
+			this.container = container;
+		}
+		public System.ComponentModel.Design.Serialization.CodeDomSerializer getRootSerializer(Type rootType)
+		{
+			AttributeCollection attributes = TypeDescriptor.GetAttributes(rootType);
+			foreach (System.Attribute o in attributes)
+			{
+				if (o is RootDesignerSerializerAttribute)
+				{
+					RootDesignerSerializerAttribute ch = o as RootDesignerSerializerAttribute;
+					Type baseType = this.GetType(ch.SerializerBaseTypeName);
+					if (baseType == typeof(System.ComponentModel.Design.Serialization.CodeDomSerializer))
+					{						
+						Type t = GetType(ch.SerializerTypeName);
+						object obj = Activator.CreateInstance(t);
+						return (System.ComponentModel.Design.Serialization.CodeDomSerializer)obj;
+					}
+				}
+			}
+			return getRootSerializer(rootType.BaseType);
+		}
+		public void ReportError(object errorInformation)
+		{
+			IUIService uiservice = (IUIService)GetService(typeof(System.Windows.Forms.Design.IUIService));
+			uiservice.ShowError(errorInformation.ToString());
+		}
+
+		public void RemoveSerializationProvider(System.ComponentModel.Design.Serialization.IDesignerSerializationProvider provider)
+		{
+			serializationProviders.Remove(provider);
+		}
+
+		public void AddSerializationProvider(System.ComponentModel.Design.Serialization.IDesignerSerializationProvider provider)
+		{
+			serializationProviders.Add(provider);
+		}
+
+		internal void OnSerializationComplete()
+		{
+
+			if (serializationCompleteHandler != null)
+			{
+				serializationCompleteHandler(this, EventArgs.Empty);
+			}
+		}
+		public string GetName(object value)
+		{
+			Component c = value as Component;
+			if (c != null && c.Site != null && c.Site.Name != null)
+			{
+				return c.Site.Name;
+			}
+			throw new NotSupportedException();
+		}
+
+		public System.ComponentModel.Design.Serialization.ContextStack	Context
+		{
+			get
+			{
+				return contextStack;
+			}
+		}
+		
+		public void SetName(object instance, string name)
+		{
+			throw new NotSupportedException();
+		}
+		
+		public object GetSerializer(Type objectType, Type serializerType)
+		{
+			object _ = GetSerializerFromAttributes(objectType, serializerType);
+			return _ ?? GetSerializerFromProviders(objectType, serializerType);
+		}
+		private object GetSerializerFromAttributes(Type type , Type serializerType)
+		{
+			if (type == null)
+			{
+				return null;
+			}
+			AttributeCollection attributes = TypeDescriptor.GetAttributes(type);
+			foreach (Attribute attr in attributes)
+			{
+				System.ComponentModel.Design.Serialization.DesignerSerializerAttribute dse = attr as System.ComponentModel.Design.Serialization.DesignerSerializerAttribute;
+				if (dse == null || !dse.SerializerBaseTypeName.StartsWith( serializerType.FullName))
+				{
+					continue;
+				}
+				Type type1 = GetType(dse.SerializerTypeName);
+				object serializer = Activator.CreateInstance(type1);
+				return serializer;
+			}
+			return GetSerializerFromAttributes(type.BaseType, serializerType);
+		}
+		private object GetSerializerFromProviders(Type type, Type serializerType)
+		{
+			if (type == null)
+			{
+				return null;
+			}
+			foreach (System.ComponentModel.Design.Serialization.IDesignerSerializationProvider provider in serializationProviders)
+			{
+				object serializer = provider.GetSerializer(this, null, type, serializerType);
+				if (serializer != null)
+				{
+					return serializer;
+				}
+			}
+			return GetSerializerFromProviders(type.BaseType, serializerType);
+		}
+
+		public object CreateInstance(Type type, ICollection arguments, string name, bool addToContainer)
+		{
+			object instance = null;
+			if (arguments != null && arguments.Count > 0)
+			{
+				Object[] _args_ = new Object[arguments.Count];
+				arguments.CopyTo(_args_, 0);
+				instance = Activator.CreateInstance(type, _args_);
+			}
+			else
+			{
+				instance = Activator.CreateInstance(type);
+			}
+			if (instance is IComponent && name != null)
+			{
+				instances.Add(name, instance);
+			}
+			if (instance is CodeDomSerializedObject)
+			{
+				container = (IContainer)instance;
+			}
+			else if (addToContainer && container != null && instance is IComponent)
+			{
+				container.Add((IComponent)instance);
+			}
+			return instance;
+		}
+
+		public PropertyDescriptorCollection Properties
+		{
+			get
+			{
+				return TypeDescriptor.GetProperties(this);
+			}
+		}
+		
+		public object GetInstance(string name)
+		{
+			object result = null;
+			if (container != null)
+			{
+				result = container.Components[name];
+			}
+			return result ?? instances[name];
+		}
+		
+		public Type GetType(string typeName)
+		{
+			ITypeResolutionService res = (ITypeResolutionService)((IServiceProvider)host).GetService(typeof(ITypeResolutionService));
+			return (res.GetType(typeName));
+		}
+
+		public object GetService(Type serviceType)
+		{
+			return ((IServiceProvider)host).GetService(serviceType);
+		}
+
+		private Hashtable instances = new Hashtable();
+	}
+}

@@ -1,0 +1,12 @@
+namespace IWSLogic
+{
+	/// <summary>
+	/// Holds no members; constructing it has no effect.
+	/// </summary>
+	public class Global
+	{
+		public Global()
+		{
+		}
+	}
+}

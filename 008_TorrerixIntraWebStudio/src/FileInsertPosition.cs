@@ -1,0 +1,7 @@
+namespace Torrerix.IntraWeb.Studio
+{
+	public enum FileInsertPosition
+	{
+		First, Before, After, Last, Sorted
+	}
+}

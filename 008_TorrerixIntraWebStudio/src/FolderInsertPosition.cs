@@ -1,0 +1,7 @@
+namespace Torrerix.IntraWeb.Studio
+{
+	public enum FolderInsertPosition
+	{
+		First,Before,After,Last,FirstChild,LastChild,SortedChild
+	}
+}

@@ -1,0 +1,411 @@
+using System;
+using System.Drawing;
+using System.Collections;
+using System.Windows.Forms;
+using System.Data;
+using Torrerix.Base;
+using IWSLogic;
+using System.IO;
+using System.Reflection;
+using Microsoft.Win32;
+using DocumentType = Torrerix.IntraWeb.Studio.WebService.DocumentType;
+
+namespace Torrerix.IntraWeb.Studio
+{
+	public partial class FormMain : Base.FormTemplate
+	{
+		private void ShowDocProperties(ServerDoc e)
+		{
+			outputList.Items.Clear();
+
+            if (e != null)
+			{
+                AddProperty("Name", e.GetName());
+
+                if (e.GetDocumentType() == DocumentType.Folder || e.GetDocumentType() == DocumentType.ManagedDoc)
+                {
+                    AddProperty("Title", e.GetDefaultDocItem().GetTitle());
+                }
+                AddProperty("Type", GetDocumentTypeName(e));
+
+                int idx = e.GetIndex();
+
+                if (idx > -1)
+                {
+                    AddProperty("Index", e.GetIndex().ToString());
+                }
+
+                int size = e.GetDefaultDocItem().GetSize();
+
+                AddProperty("Size", size + " Bytes");
+
+                if (e.GetDefaultDocItem().LockedByName() != "")
+                {
+                    AddProperty("Locked By", e.GetDefaultDocItem().LockedByName());
+                }
+
+                AddProperty("Last Modified", e.GetDefaultDocItem().GetLastModifiedDate().ToString());
+
+                ServerDoc d = e.GetTemplate();
+                if (d == null)
+                {
+                    AddProperty("Default Template", "");
+                }
+                else
+                {
+                    ServerProject p = d.Project;
+
+                    if (instance.GetProject().ProjectKey == p.ProjectKey)
+                        AddProperty("Default Template", d.GetHTTPRef());
+                    else
+                        AddProperty("Default Template", p.GetName() + @""":// " + d.GetHTTPRef());
+                }
+
+                if (e.GetDocumentType() == DocumentType.Folder || e.GetDocumentType() == DocumentType.ManagedDoc)
+                {
+                    if (e.GetIncludeInRSSFeed())
+                    {
+                        AddProperty("Include in RSS Feed", "True");
+                    }
+                    else
+                        AddProperty("Include in RSS Feed", "False");
+                }
+
+                AddProperty("IWS Identifier", e.GetIWSIdentifier());
+			}
+		}
+        private void ShowFolderProperties(ServerFolder e)
+        {
+            outputList.Items.Clear();
+
+            if (e != null)
+            {
+                AddProperty("Name", e.GetName());
+                AddProperty("Title", e.GetTitle());
+
+                AddProperty("IWS Identifier", e.GetIWSIdentifier());
+
+                ServerDoc doc = null;
+                bool useParent = e.UseParentTemplate();
+
+                if (useParent)
+                {
+                    ServerFolder folder = e.Parent;
+
+                    while (folder != null && folder.UseParentTemplate())
+                    {
+                        folder = folder.Parent;
+                    }
+
+                    ServerFolder aux = folder;
+
+                    if (aux != null)
+                    {
+                        doc = aux.GetDefaultTemplate();
+                    }
+                }
+                else
+                {
+                    doc = e.GetDefaultTemplate();
+                }
+
+                string defTemplate = "None";
+
+                if (doc != null)
+                {
+                    defTemplate = doc.GetHTTPRef();
+
+                    ServerProject p = doc.Project;
+                    if (instance.GetProject().ProjectKey != p.ProjectKey)
+                        defTemplate = p.GetName() + @""":// " + doc.GetHTTPRef();
+                }
+
+                if (useParent)
+                {    
+                    defTemplate += " ( inherited from parent )";
+                }
+
+                AddProperty("Default template", defTemplate);
+            }
+        }
+
+        private void ApplyToSelectedItems(bool status)
+		{
+			this.SetBusy();
+
+		    try
+		    {
+                foreach (ListViewItem item in documentList.SelectedItems)
+                {
+                    ServerDoc _ServerDoc = (ServerDoc)item.Tag;
+                    ServerDoc serverDoc = _ServerDoc;
+
+                    if (status)
+                    {
+                        _ServerDoc.RemoveFromCaches();
+                    }
+
+                    ChangeManagedDirItemFilter(item, serverDoc);
+                }
+
+                if (documentList.SelectedItems.Count == 1)
+                {
+                    foreach (ListViewItem item in FileListView.Items)
+                    {
+                        ChangeManagedDirItemFilterLV(item, (ServerDocItem)item.Tag);
+                    }
+                    ShowDocProperties(GetCurrentServerDoc());
+                }
+                else
+                {
+                    if (documentList.SelectedItems.Count == 0)
+                    {
+                        ShowFolderProperties(GetCurrentServerFolder());
+                    }
+                    else
+                    {
+                        ShowFolderProperties();
+                    }
+                }
+            }
+            finally
+            {
+                this.SetIdle();
+            }
+        }
+		internal void RefreshFolderItems(ServerFolder serverFolder, bool Filter)
+		{
+		     this.SetBusy();
+
+		    try
+		    {
+                foreach (ListViewItem item in documentList.Items)
+                {
+                    ServerDoc _ServerDoc = (ServerDoc)item.Tag;
+                    ChangeManagedDirItemFilter(item, _ServerDoc);
+                }
+
+                if (documentList.SelectedItems.Count == 1)
+                {
+                    foreach (ListViewItem item in FileListView.Items)
+                    {
+                        ChangeManagedDirItemFilterLV(item, (ServerDocItem)item.Tag);
+                    }
+                }
+            }
+            finally
+            {
+                this.SetIdle();
+            }
+        }
+
+        public void AddProperty(string AName, string AValue)
+        {
+
+            ListViewItem lvi = new ListViewItem(AName);
+            lvi.SubItems.Add(AValue);
+            outputList.Items.Add(lvi);
+        }
+        
+        
+        private void RefreshDocItems(ServerDoc item)
+        {
+
+            if (GetProject().GetIsMultiLanguage())
+            {
+                FileListView.Items.Clear();
+
+                bool showItems = false;
+
+                if (documentList.SelectedItems.Count > 1)
+                {
+                    HideDocItems();
+                }
+                else
+                {
+                    ServerDoc serverDoc = item;
+
+                    if (serverDoc != null)
+                    {
+                        switch (serverDoc.GetDocumentType())
+                        {
+                            case DocumentType.Variable:
+                            case DocumentType.Template:
+                            case DocumentType.Folder:
+                                showItems = true;
+                                break;
+                            default:
+                                HideDocItems();
+                                break;
+                        }
+                    }
+                    else
+                    {
+                        HideDocItems();
+                    }
+                }
+
+                if (showItems)
+                {
+                    CheckOutAll();
+
+                    IWSStringDictionary fItems = item.GetDocItemList();
+
+                    foreach (DictionaryEntry kv in fItems)
+                    {
+                        object key = kv.Value;
+
+                        ListViewItem lv = new ListViewItem((string)key);
+
+                        ServerDocItem doci = item.GetDocItem((int)kv.Key);
+                        ChangeManagedDirItemFilterLV(lv, doci);
+
+                        FileListView.Items.Add(lv);
+                    }
+
+                    FileListView.Sort();
+                }
+            }
+
+            if (documentList.SelectedItems.Count == 1)
+            {
+                ShowDocProperties(item);
+            }
+            else
+            {
+                if (documentList.SelectedItems.Count == 0)
+                {
+                    ShowFolderProperties(GetCurrentServerFolder());
+                }
+                else
+                {
+                    ShowFolderProperties();
+                }
+            }
+        }
+
+        private void SetViewMode(View view)
+		{
+			documentList.View = view;
+			this.menuList.Checked = menuLargeIcons.Checked = menuDetails.Checked = exportMenuItem.Checked = false;
+
+			switch (view)
+			{
+				case View.LargeIcon:
+					menuLargeIcons.Checked = true;
+					break;
+
+				case View.List:
+					menuDetails.Checked = true;
+					break;
+
+				case View.Details:
+					exportMenuItem.Checked = true;
+					break;
+
+				case View.SmallIcon:
+					menuList.Checked = true;
+					break;
+
+				default:
+					break;
+			}
+		}
+
+		private void SetViewModeByName(string view)
+		{
+			if (view == View.List.ToString())
+			{
+				SetViewMode(View.List);
+			}
+			else if (view == View.Details.ToString())
+			{
+				SetViewMode(View.Details);
+			}
+		}
+
+		private void LoadDatabasesFromRegistry()
+		{
+			RegistryKey key = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\File system");
+			
+
+			if (key != null)
+			{
+				string[] valueNames2 = key.GetValueNames();
+				foreach (string keyName in valueNames2)
+				{
+					string url = (string)key.GetValue(keyName);
+
+					WebServiceConnection W = new WebServiceConnectionFromRegistry();
+					W.Url = url;
+					W.Name = W.Url;
+					this.FDatabases.Add(W);
+				}
+			}
+		}
+
+		private void Reserved(string URL)
+		{
+ 
+		}
+
+		private void LoadFolderNodes(TreeNode rootNode)
+		{
+			rootNode.Nodes.Clear();
+
+			ServerFolder folder = GetFolderFromNode(rootNode);
+
+			IWSLogic.ProjectTreeDS.FolderRow[] folders = folder.GetFolders();
+			for (int i = 0; i < folders.Length; i++)
+			{
+				IWSLogic.ProjectTreeDS.FolderRow fd = folders[i];
+
+				TreeNode nd = new TreeNode(fd.Name);
+				nd.Tag = ServerLogic.GetServerFolder(fd);
+				rootNode.Nodes.Add(nd);
+				LoadFolderNodes(nd);
+			}
+		}
+
+		internal static void ShowError(Exception e)
+		{
+			ReportError(GetFormMain(), e);
+		}
+
+
+		internal static string ExtractSegment(string message, string exceptionText)
+		{
+			string msg = message.ToUpper();
+			exceptionText = exceptionText.ToUpper();
+
+			int idx = msg.IndexOf(": " + exceptionText, 0);
+			if (idx == -1)
+				return message;
+
+			while (msg.Substring(idx, 1) != ": ")
+			{
+				idx = idx + 1;
+			}
+
+			idx = idx + 1;
+
+			int idx2 = msg.IndexOf("\n" + exceptionText, idx);
+
+			if (idx2 != -1)
+			{
+				return message.Substring(idx, idx2 - idx);
+			}
+
+			return message;
+
+		}
+
+        internal static string GetVersionString()
+        {
+            string version = Assembly.GetExecutingAssembly().GetName().Version.Major.ToString()
+                                + "." + Assembly.GetExecutingAssembly().GetName().Version.Minor.ToString()
+                                + "." + Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
+			return version;
+        }
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Torrerix.IntraWeb.Studio
+{
+	public class IWSTimeoutException : Exception
+	{
+		public IWSTimeoutException(string AMsg) : base(AMsg)
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace Torrerix.IntraWeb.Studio
+{
+	public enum PickFileDocumentType
+	{
+		All,
+		File,
+		Image,
+		Template,
+		Variable
+	}
+}

@@ -1,0 +1,9 @@
+namespace Torrerix.IntraWeb.Studio.WebService
+{
+	public enum DeployOutputType
+	{
+		Static,
+		DynamicDotNetIWP,
+		DynamicDotNetASPX
+	}
+}

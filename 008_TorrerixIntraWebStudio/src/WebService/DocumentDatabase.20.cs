@@ -1,0 +1,536 @@
+using System;
+using System.Data;
+using System.Collections;
+using System.IO;
+using System.Threading;
+using Torrerix.IntraWeb.Studio;
+using Torrerix.IntraWeb.Studio.DeployEngine;
+using FirebirdSql.Data.Firebird;
+using Borland.Vcl.Classes;
+using Indy.Sockets.IndyFTP;
+using Indy.Sockets.IndyFTPList;
+using ADOPlus;
+using IWSLogic;
+using Indy.Sockets.IndyIPWatch;
+namespace Torrerix.IntraWeb.Studio.WebService
+{
+	internal partial class DocumentDatabase
+	{
+		private static string NO_LICENSE = "Your current license does not allow this action.";
+
+		private static string noticeText = "";
+		internal static bool databaseChecked = false;
+		private static ArrayList pendingList = new ArrayList();
+		private static ArrayList deployStatusList = new ArrayList();
+		private static Hashtable testDeployStatuses = Hashtable.Synchronized( new Hashtable() );
+
+		internal void DeployFile(DeployBase deploy, DeployInfo deployInfoInfo, int FolderItemID, int ItemKind, int projectRootID, string folderHierarchy, string fileName)
+		{
+			at.CurrentFile = "";
+			at.CurrentFile = fileName;
+
+			byte[] item = RenderDocument( FolderItemID, projectRootID, OutputType.Deploy, ItemKind, deployInfoInfo.OutputType );
+			deploy.Put( folderHierarchy + fileName, new MemoryStream( item, true ) );
+
+			lock ( au.SyncRoot )
+				au.Add( folderHierarchy + fileName + " - " + folderHierarchy + fileName );
+
+			DeployStatus deployStatus = at;
+			deployStatus.Progress = deployStatus.Progress + 1;
+		}
+
+		internal void RunDeployment()
+		{
+			int projectID;
+			int deployID;
+			ProjectInfo rootItem;
+			DeployBase deploy = null;
+			DeployInfo deployInfo;
+
+			try
+			{
+				deployID = ar;
+				projectID = dc058fa5e85e532b;
+
+				rootItem = GetProjectInfo( dc058fa5e85e532b );
+
+				at.Cancel = false;
+				at.CurrentStage = DeployStages.Starting;
+				at.Result = DeployResult.InProgess;
+				at.Progress = 0;
+				at.ProgressMax = 0;
+				at.ProgressMax = CountSubfolders( rootItem.RootFolderID );
+
+				// Create a deploy instance
+				deployInfo = GetDefaultDeployInfo( deployID );
+				if ( deployInfo is DeployFTPInfo )
+				{
+					var objVar = ( ( DeployFTPInfo ) deployInfo );
+					objVar.Password = BuildFolderKey( deployID );
+					string remoteRoot = objVar.RemoteRoot;
+					if( !remoteRoot.EndsWith( string.Intern( "" ) ) )
+						( ( DeployFTPInfo ) deployInfo ).RemoteRoot += string.Intern( "" );
+
+					( ( DeployFTPInfo ) deployInfo ).RemoteRoot = ( ( DeployFTPInfo ) deployInfo ).RemoteRoot.TrimStart( "/\\".ToCharArray() );
+
+					deploy = new Torrerix.IntraWeb.Studio.DeployEngine.DeployFTP
+						(
+							deployInfo.Name,
+							deployInfo.Default,
+							( ( DeployFTPInfo ) deployInfo ).Host,
+							( ( DeployFTPInfo ) deployInfo ).Port,
+							( ( DeployFTPInfo ) deployInfo ).Username,
+							( ( DeployFTPInfo ) deployInfo ).Password,
+							( ( DeployFTPInfo ) deployInfo ).Passive,
+							( ( DeployFTPInfo ) deployInfo ).RemoteRoot
+						);
+				}
+				else if ( deployInfo is DeployLocalInfo )
+				{
+					string location = ( ( DeployLocalInfo ) deployInfo ).Location;
+					if ( !location.EndsWith( string.Intern( "" ) ) )
+						( ( DeployLocalInfo ) deployInfo ).Location += string.Intern( "" );
+
+					( ( DeployLocalInfo ) deployInfo ).Location = ( ( DeployLocalInfo ) deployInfo ).Location.TrimStart( "/\\".ToCharArray() );
+
+					deploy = new Torrerix.IntraWeb.Studio.DeployEngine.DeployLocal
+						(
+							deployInfo.Name,
+							deployInfo.Default,
+							( ( DeployLocalInfo ) deployInfo ).Location
+						);
+				}
+
+				// Create an outputter for the deploy
+				InitForProjectDeployment( projectID );
+
+				at.CurrentStage = DeployStages.Connecting;
+				at.Result = DeployResult.InProgess;
+				deploy.BeginDeploy();
+				try
+				{
+					at.CurrentStage = DeployStages.Deploying;
+					ProjectTreeDeploy( deploy, deployInfo, rootItem, rootItem.RootFolderID, "" );
+				}
+				finally
+				{
+					at.CurrentStage = DeployStages.Disconnecting;
+					deploy.EndDeploy();
+				}
+
+				at.CurrentStage = DeployStages.Finishing;
+
+			}
+			catch ( Exception ex )
+			{
+				lock ( av.SyncRoot )
+					av.Add( string.Intern( "" ) + ex.Message );
+
+				at.CurrentStage = DeployStages.Finished;
+				at.Result = DeployResult.Failed;
+				return;
+			}
+
+			at.CurrentStage = DeployStages.Finished;
+			at.Result = DeployResult.Successful;
+		}
+
+		internal int CountFilesToDeploy( int projectID, int deployID, bool modifiedOnly )
+		{
+			return CountFilesToDeploy( projectID, deployID, modifiedOnly == true ? FileTypesToDeploy.OnlyModified : FileTypesToDeploy.AllFiles );
+		}
+
+		internal int StartTestDeploy( DeployFTPInfo ftp )
+		{
+			aw = ftp;
+			if ( aw.Password == string.Intern( "" ) )
+				aw.Password = BuildFolderKey( aw.ID );
+
+			ceb4b1cc0652ad27 = new TestDeployStatus();
+			testDeployStatuses.Add( ceb4b1cc0652ad27.ID, ceb4b1cc0652ad27 );
+
+			Thread deployThread = new System.Threading.Thread( new ThreadStart( RunTestDeploy ) );
+			deployThread.Start();
+			return ceb4b1cc0652ad27.ID;
+		}
+
+		internal void RunTestDeploy()
+		{
+			try
+			{
+				var objVar = ceb4b1cc0652ad27;
+				objVar.Cancel = false;
+				ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Preparing;
+				ceb4b1cc0652ad27.Result = DeployResult.InProgess;
+
+				if ( !aw.RemoteRoot.EndsWith( string.Intern( "" ) ) )
+					aw.RemoteRoot = aw.RemoteRoot + string.Intern( "" );
+
+				aw.RemoteRoot = ( aw.RemoteRoot ).TrimStart( "/\\".ToCharArray() );
+
+				using ( FTP ftp = new FTP() )
+				{
+					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Connecting;
+
+					ftp.Host = aw.Host;
+					ftp.Port = aw.Port;
+					ftp.Username = aw.Username;
+					ftp.Password = aw.Password;
+					ftp.Passive = aw.Passive;
+
+					ftp.Connect();
+
+					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.ChangingDirectory;
+
+					ftp.ChangeDir( this.aw.RemoteRoot );
+
+					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Listing;
+
+					TStringList list = new TStringList();
+					ftp.List( list, "", true );
+
+					for ( int i = 0; i < ftp.DirectoryListing.Count; i++ )
+					{
+						FTPListItems dir = ftp.DirectoryListing;
+						FTPListItem item = dir[ i ];
+
+						if ( item.ItemType == DirItemType.ditDirectory ||
+							item.ItemType == DirItemType.ditSymbolicLinkDir )
+							ceb4b1cc0652ad27.Listing.Add( item.FileName + '/' );
+						else
+							ceb4b1cc0652ad27.Listing.Add( item.FileName );
+					}
+
+					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Disconnecting;
+
+					ftp.Disconnect();
+
+					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Finished;
+					ceb4b1cc0652ad27.Result = DeployResult.Successful;
+				}
+			}
+			catch ( Exception ex )
+			{
+				ceb4b1cc0652ad27.Error = ex.Message + ". Server raised an error.";
+
+				ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Finished;
+				ceb4b1cc0652ad27.Result = DeployResult.Failed;
+			}
+		}
+
+		internal TestDeployStatus GetTestStatus( int id )
+		{
+			return ( TestDeployStatus ) testDeployStatuses[ id ];
+		}
+
+		internal void CancelTest( int id )
+		{
+			var objVar = GetTestStatus( id );
+			objVar.Cancel = true;
+		}
+
+		internal void CancelDeploy( int id )
+		{
+			var v = GetDeployStatus( id );
+			v.Cancel = true;
+		}
+
+		internal DeployStatus GetDeployStatus( int id )
+		{
+			InternalDeployStatus info = null;
+			for ( int i = 0; i < deployStatusList.Count; i++ )
+			{
+				if ( deployStatusList[ i ].GetHashCode() == id )
+				{
+					info = ( InternalDeployStatus ) deployStatusList[ i ];
+					break;
+				}
+			}
+
+			if ( info != null )
+			{
+				DeployStatus ds = info.DeployStatus;
+				ds.DeployedFiles = null;
+
+				// Did the project deploying already begin
+				if ( info.DeployedFiles != null )
+				{
+					lock ( info.DeployedFiles.SyncRoot )
+					{
+						ds.DeployedFiles = ( string[] ) info.DeployedFiles.ToArray( typeof( string ) );
+						info.DeployedFiles.Clear();
+					}
+				}
+
+				if ( info.DeployedErrors != null )
+				{
+					lock ( info.DeployedErrors.SyncRoot )
+					{
+						ds.Errors = ( string[] ) info.DeployedErrors.ToArray( typeof( string ) );
+						info.DeployedErrors.Clear();
+					}
+				}
+
+				return ds;
+			}
+
+			return null;
+		}
+
+		internal void ClearFolderIndexes( int folderID, int[] subFolderIDs )
+		{
+			FbConnection conn = OpenConnection();
+			try
+			{
+				FbTransaction tr = conn.BeginTransaction();
+				try
+				{
+					string sqlFolderIndex = "UPDATE FOLDER SET INDEXVALUE=NULL WHERE PARENTFOLDER = @AID";
+
+					FbCommand commFolderIndex = new FbCommand( sqlFolderIndex, conn, tr );
+					FbParameter paramFID = commFolderIndex.Parameters.Add( "@AID", FbDbType.Integer );
+					paramFID.Value = folderID;
+					commFolderIndex.ExecuteNonQuery();
+					commFolderIndex.Dispose();
+
+					commFolderIndex = new FbCommand( "UPDATE FOLDER SET INDEXVALUE=@AVALUE WHERE FOLDER_ID = @AID", conn, tr );
+					commFolderIndex.Parameters.Add( "@AVALUE", FbDbType.Integer );
+					commFolderIndex.Parameters.Add( "@AID", FbDbType.Integer );
+
+					int fIndex = 1;
+					int i;
+
+					for ( i = 0; i < subFolderIDs.Length; i++ )
+					{
+						commFolderIndex.Parameters[ 0 ].Value = fIndex;
+						commFolderIndex.Parameters[ 1 ].Value = subFolderIDs[ i ];
+						commFolderIndex.ExecuteNonQuery();
+
+						fIndex++;
+					}
+
+					tr.Commit();
+				}
+				catch
+				{
+					tr.Rollback();
+
+					// Send to the calling code that an error happened
+					throw;
+				}
+			}
+			finally
+			{
+				CloseConnection( conn );
+			}
+		}
+
+		internal void ClearDocumentIndexes( int folderID, int[] documentIDs )
+		{
+			FbConnection conn = OpenConnection();
+			try
+			{
+				FbTransaction tr = conn.BeginTransaction();
+				try
+				{
+					string sqlDocIndex = "UPDATE DOC SET INDEXVALUE=NULL WHERE FOLDER = @AID";
+
+					FbCommand commDocIndex = new FbCommand( sqlDocIndex, conn, tr );
+					commDocIndex.Parameters.Add( "@AID", FbDbType.Integer );
+					commDocIndex.Parameters[ 0 ].Value = folderID;
+					commDocIndex.ExecuteNonQuery();
+					commDocIndex.Dispose();
+
+					commDocIndex = new FbCommand( "UPDATE DOC SET INDEXVALUE=@AVALUE WHERE DOC_ID = @AID", conn, tr );
+					commDocIndex.Parameters.Add( "@AVALUE", FbDbType.Integer );
+					commDocIndex.Parameters.Add( "@AID", FbDbType.Integer );
+
+					int dIndex = 1;
+					int i;
+
+					for ( i = 0; i < documentIDs.Length; i++ )
+					{
+						commDocIndex.Parameters[ 0 ].Value = dIndex;
+						commDocIndex.Parameters[ 1 ].Value = documentIDs[ i ];
+						commDocIndex.ExecuteNonQuery();
+
+						dIndex++;
+					}
+
+					tr.Commit();
+				}
+				catch
+				{
+					tr.Rollback();
+
+					// Send to the calling code that an error happened
+					throw;
+				}
+			}
+			finally
+			{
+				CloseConnection( conn );
+			}
+
+			SetFolderDocsModified( folderID, true );
+		}
+
+		internal string GetVersionString()
+		{
+			string[] items = new string[] { ( System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Major ).ToString(), string.Intern( "" ), System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Minor.ToString(), string.Intern( "" ), ( System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build ).ToString() };
+			return string.Concat( items );
+		}
+
+		internal RegistrationInfo GetRegistration()
+		{
+			return LicenseManager.Registration;
+		}
+
+		internal ProjectTreeDS LoadProjectTree( int projectID )
+		{
+			ProjectTree projTree = new ProjectTree();
+
+			using ( DBConnection conn = new DBConnection() )
+			{
+				// Load all related folders
+				projTree.Load( conn, projectID );
+			}
+
+			return projTree;
+		}
+
+		internal ProjectTreeDS LoadProjectTreeByDocument( int projectID )
+		{
+			ProjectTree projTree = new ProjectTree();
+
+			using ( DBConnection conn = new DBConnection() )
+			{
+				// Load all related folders
+				projTree.Load( conn, GetProjectRootID( projectID ) );
+			}
+
+			return projTree;
+		}
+
+		internal DocumentListDS LoadDocumentList( int ProjectID, int ParentFolderID )
+		{
+			DocumentList docList = new DocumentList();
+
+			using ( DBConnection conn = new DBConnection() )
+			{
+				docList.LoadAll( conn, ProjectID, ParentFolderID );
+			}
+
+			return docList;
+		}
+
+		internal int[] SearchDocumentIds( int ProjectID, string whereIn, string find )
+		{
+			ArrayList docsList = new ArrayList();
+
+			FbConnection conn = OpenConnection();
+			try
+			{
+				FbTransaction tr = conn.BeginTransaction();
+				try
+				{
+					if ( whereIn == "CONTENT" )
+					{
+						string sqlDocData = "SELECT DOC.DOC_ID, DOCITEM.DATA FROM DOC,DOCITEM WHERE DOCITEM.DOC_ID = DOC.DOC_ID AND DOC.PROJECT = @APROJECT";
+						FbCommand commDocData = new FbCommand( sqlDocData, conn, tr );
+						commDocData.Parameters.Add( "@APROJECT", FbDbType.Integer ).Value = ProjectID;
+
+						FbDataReader readerDocData = commDocData.ExecuteReader();
+						try
+						{
+							while ( readerDocData.Read() )
+							{
+								if ( !readerDocData.IsDBNull( 1 ) )
+								{
+									if ( DecodeUtf8( ( byte[] ) readerDocData.GetValue( 1 ) ).ToLower().IndexOf( find.ToLower() ) != -1 )
+									{
+										docsList.Add( readerDocData.GetInt32( 0 ) );
+									}
+								}
+							}
+						}
+						finally
+						{
+							readerDocData.Close();
+							commDocData.Dispose();
+						}						
+					}
+					tr.Commit();
+				}
+				catch
+				{
+					tr.Rollback();
+
+					// Send to the calling code that an error happened
+					throw;
+				}
+			}
+			finally
+			{
+				CloseConnection( conn );
+			}
+
+			int[] retArr = ( int[] ) docsList.ToArray( typeof( int ) );
+			return retArr;
+		}
+
+		internal DocumentListDS LoadDocuments( int projectID, int folderID )
+		{
+			return LoadDocuments( projectID, folderID, false );
+		}
+
+		internal DocumentListDS LoadDocuments( int projectID, int folderID, bool includeContents )
+		{
+			return LoadDocuments( projectID, folderID, includeContents, false );
+		}
+
+		internal DocumentListDS LoadDocuments( int projectID, int folderID, bool includeContents, bool isSlaveIndex )
+		{
+			DocumentList docList = new DocumentList();
+
+			using ( DBConnection conn = new DBConnection() )
+			{
+				docList.Load( conn, projectID, folderID, includeContents, isSlaveIndex );
+			}
+
+			return docList;
+		}
+
+		internal DocumentListDS LoadDocument( int ProjectID, int folderID )
+		{
+			DocumentList docList = new DocumentList();
+
+			using ( DBConnection conn = new DBConnection() )
+			{
+				docList.LoadDocument( conn, ProjectID, folderID );
+			}
+
+			return docList;
+		}
+
+		internal DocumentListDS LoadDocumentItems( int documentItemID )
+		{
+			DocumentList docList = new DocumentList();
+
+			using ( DBConnection conn = new DBConnection() )
+			{
+				docList.LoadDocumentItem( conn, documentItemID );
+			}
+
+			return docList;
+		}
+
+		internal void UpdateProjectRss( int projectID, bool generateRss, string description, int limit )
+		{
+			using ( DBConnection conn = new DBConnection() )
+			{
+				ProjectTree.UpdateRSS( conn, projectID, generateRss, description, limit );
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Torrerix.IntraWeb.Studio.WebService
+{
+	internal enum Edition
+	{
+		Invalid,
+		Beta,
+		Personal,
+		Desktop,
+		Professional,
+		Enterprise
+	}
+}

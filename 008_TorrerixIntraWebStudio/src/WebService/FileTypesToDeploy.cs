@@ -1,0 +1,9 @@
+namespace Torrerix.IntraWeb.Studio.WebService
+{
+	public enum FileTypesToDeploy
+	{
+		AllFiles,
+		OnlyModified,
+		AllDocuments,
+	}
+}

@@ -1,0 +1,419 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using FirebirdSql.Data.Firebird;
+
+using ADOPlus;
+
+using Indy.Sockets;
+
+namespace Torrerix.IntraWeb.Studio.WebService
+{
+	#region Tmp
+	partial class DocumentDatabase
+	{
+		#region AddFolder
+		/// <summary>
+		/// This method creates an subfolder into a specific folder. If necessary, 
+		/// this method will update the indexes of the other subfolders according to the 
+		/// index parameter.
+		/// </summary>
+		/// <param name="inParentFolderID">The parent folder ID.</param>
+		/// <param name="inName">The new folder name.</param>
+		/// <param name="inIndex">The new folder index inside parent folder. If zero or less, the next free index is used.</param>
+		/// <returns>The recently created FolderInfo instance.</returns>
+		internal FolderInfo AddFolder(int inParentFolderID, string inName, int inIndex)
+		{
+			ValidateName(inName, true);
+			EnsureNameAvailable(inParentFolderID, inName);
+			FolderInfo ParentInfo = GetFolderById(inParentFolderID);
+            
+			FbConnection DB = OpenConnection();
+			try
+			{
+				FolderInfo FInfo = new FolderInfo();
+				FInfo.Name			  = inName;
+				FInfo.ParentFolderID  = inParentFolderID;
+
+				if (!ParentInfo.OrderSubfoldersByName)
+				{
+					if (inIndex > 0)
+						ExecuteSqlWithInt("UPDATE FOLDER SET INDEXVALUE = INDEXVALUE + 1 WHERE PARENTFOLDER = @AID AND INDEXVALUE >= " + inIndex.ToString(), inParentFolderID);
+				}	                
+
+				FbTransaction SQLTransaction = DB.BeginTransaction();
+				try
+				{	
+					FInfo.ID = CountRecords("FOLDER", SQLTransaction); //Insert the new Folder
+					string Query = "INSERT INTO FOLDER(FOLDER_ID, NAME, PARENTFOLDER, ORDERSUBFOLDERSBYNAME, ORDERFILESBYNAME, INDEXVALUE, TITLE) VALUES (@AID, @ANAME, @APARENTFOLDER, @AOFOLDERS, @AOFILES, @AINDEX, @ATITLE)";
+
+					using( FbCommand SQLCommand = new FbCommand(Query, DB, SQLTransaction))
+					{
+
+						SQLCommand.Parameters.Add("@AID", FbDbType.Integer).Value = FInfo.ID;
+						SQLCommand.Parameters.Add("@ANAME", FbDbType.VarChar).Value = FInfo.Name;
+						SQLCommand.Parameters.Add("@APARENTFOLDER", FbDbType.Integer).Value = FInfo.ParentFolderID;
+						SQLCommand.Parameters.Add("@AOFOLDERS", FbDbType.VarChar).Value = BoolToFlag(ParentInfo.OrderSubfoldersByName);
+						SQLCommand.Parameters.Add("@AOFILES", FbDbType.VarChar).Value = BoolToFlag(ParentInfo.OrderFilesByName);
+						FbParameter IndexParameter = SQLCommand.Parameters.Add("@AINDEX", FbDbType.Integer);
+						if (!ParentInfo.OrderSubfoldersByName)
+						{
+							if (inIndex > 0)
+								IndexParameter.Value = inIndex;
+							else
+								IndexParameter.Value = GetNextFolderIndex(inParentFolderID);
+						}
+						SQLCommand.Parameters.Add("@ATITLE", FbDbType.VarChar).Value = FInfo.Name;
+						SQLCommand.ExecuteNonQuery();
+					}		
+				
+					SQLTransaction.Commit();
+
+					return GetFolderById(FInfo.ID);
+				}
+				catch
+				{
+					SQLTransaction.Rollback();
+					throw;
+				}		
+			}
+			finally
+			{
+				CloseConnection(DB);
+			}				
+
+		}
+		#endregion
+        
+		#region AddDocumentWithContent
+		/// <summary>
+		/// This method creates a new document with only one document item. 
+		/// The item is populated with custom content.
+		/// </summary>
+		/// <param name="inParentFolderID">The parent folder ID.</param>
+		/// <param name="inTargetProject">Destination project ID.</param>
+		/// <param name="inName">The new document name.</param>
+		/// <param name="inDocType">The new document type.</param>
+		/// <param name="InInitContentEdit">Initial content, to set in edition mode.</param>
+		internal DocInfo AddDocumentWithContent(int inParentFolderID, int inTargetProject,string inName, DocumentType inDocType, Byte[] InInitContentEdit)
+		{
+			int InsertPosition = inParentFolderID;
+			DocInfo IDoc = AddDocument(InsertPosition, inTargetProject, inName, inDocType);
+
+			SaveDocItem(IDoc.DefaultDocItemID, InInitContentEdit, OutputType.Edit);
+
+			return LoadDocById(IDoc.ID);
+		}
+        
+		#endregion
+
+		#region AddDocument
+		internal DocInfo AddDocument(int inParentFolderID, int inTargetProject, string inName, DocumentType inDocType)
+		{
+			return  AddDocumentAtIndex(inParentFolderID, inTargetProject, inName, inDocType, -1);
+		}
+		#endregion
+
+		#region AddDocumentAtIndex
+		internal DocInfo AddDocumentAtIndex(int inParentFolderID, int inTargetProject, string inName, DocumentType inDocType, int inIndex)
+		{
+			return InsertDocumentRecord(inParentFolderID, inTargetProject, inName, inDocType, "", inIndex);
+		}
+		#endregion
+
+		#region InsertDocumentRecord
+		internal DocInfo InsertDocumentRecord(int inParentFolderID, int inTargetProject, string inName, DocumentType inDocType, string inReference, int inIndex)
+		{
+			CheckDocumentLicense(inTargetProject, true);
+			ValidateName(inName, true);
+			EnsureNameAvailable(inParentFolderID, inName);
+			ValidateFolderParent(inParentFolderID, inTargetProject);
+			FbConnection DB = OpenConnection();
+			try
+			{
+				DocInfo IInfo = new DocInfo();
+
+				IInfo.Name = inName;
+				IInfo.ParentFolderID = inParentFolderID;
+				IInfo.ProjectID = inTargetProject;
+
+				bool IsManaged = (inDocType == DocumentType.Managed) || (inDocType == DocumentType.ManagedDoc);
+
+				FolderInfo Parent = GetFolderById(inParentFolderID);
+				if ((inIndex > 0) && (Parent.OrderFilesByName==false) && IsManaged)
+					ExecuteSqlWithInt("UPDATE DOC SET INDEXVALUE = INDEXVALUE + 1 WHERE FOLDER = @AID AND INDEXVALUE >= " + inIndex.ToString(),  inParentFolderID);
+				FbTransaction SQLTransaction = DB.BeginTransaction();
+				try
+				{	//Insert the Document
+					IInfo.ID = CountRecords("DOC", SQLTransaction);
+					IInfo.UniqueRef = IInfo.ID.ToString();
+					while (IInfo.UniqueRef.Length < 7)
+						IInfo.UniqueRef = "0" + IInfo.UniqueRef;
+					IInfo.UniqueRef = "W"+IInfo.UniqueRef+"S";
+					const string Query = "INSERT INTO DOC(DOC_ID, NAME, FOLDER, UNIQUEREF, PROJECT, INDEXVALUE, INCLUDEINRSSFEED, DOCUMENT_TYPE) VALUES (@AID, @ANAME, @AFOLDER, @AUNIQUEREF, @APROJECT, @AINDEX, @ARSS, @ADOCTYPE)";
+					using( FbCommand SQLCommand = new FbCommand(Query, DB, SQLTransaction))
+					{
+						SQLCommand.Parameters.Add("@AID", FbDbType.Integer);
+						SQLCommand.Parameters.Add("@ANAME", FbDbType.VarChar);
+						SQLCommand.Parameters.Add("@AFOLDER", FbDbType.Integer);
+						SQLCommand.Parameters.Add("@AUNIQUEREF", FbDbType.Char);
+						SQLCommand.Parameters.Add("@APROJECT", FbDbType.Integer);
+						SQLCommand.Parameters.Add("@AINDEX", FbDbType.Integer);
+						SQLCommand.Parameters.Add("@ARSS", FbDbType.Char);						
+						SQLCommand.Parameters.Add("@ADOCTYPE", FbDbType.Integer);
+						SQLCommand.Parameters[0].Value = IInfo.ID;
+						SQLCommand.Parameters[1].Value = IInfo.Name;
+						SQLCommand.Parameters[2].Value = IInfo.ParentFolderID;
+						SQLCommand.Parameters[3].Value = IInfo.UniqueRef;
+						SQLCommand.Parameters[4].Value = IInfo.ProjectID;
+						if (!Parent.OrderFilesByName && IsManaged)
+						{
+							if (inIndex > 0)
+								SQLCommand.Parameters[5].Value = inIndex;
+							else
+								SQLCommand.Parameters[5].Value = GetNextDocIndex(inParentFolderID);
+						}
+						if ((IInfo.DocumentType == DocumentType.Managed) && (IInfo.Name.ToLower() != "index") && (IInfo.Name.ToLower() != "default"))
+							SQLCommand.Parameters[6].Value = string.Intern(StringDecoder.Decrypt("", 544215491));
+						else
+							SQLCommand.Parameters[6].Value = string.Intern(StringDecoder.Decrypt("", 423839081));
+						SQLCommand.Parameters[7].Value = ToDocumentTypeCode(inDocType);
+						SQLCommand.ExecuteNonQuery();
+					}	
+				
+					SQLTransaction.Commit();
+				}
+				catch
+				{
+					SQLTransaction.Rollback();
+					throw;
+				}
+
+				DocItemInfo DefaultItem = InsertDocItem(IInfo.ID, inTargetProject, GetAppItemInfoID(inTargetProject).DefaultLanguage, inReference);
+
+				IInfo.DefaultDocItemID = DefaultItem.ID;
+
+				if (IsManaged)
+				{
+					int DefaultTemplate = GetDefaultTemplateId(inParentFolderID);
+					if (DefaultTemplate > 0)
+						SetDocumentOrder(IInfo.ID, DefaultTemplate);
+				}
+				
+				return LoadDocById(IInfo.ID);
+			}
+			finally
+			{
+				CloseConnection(DB);
+			}
+		}
+		#endregion
+
+		#region RelinkFolderTree
+		internal void RelinkFolderTree(int inTargetProject, int inFolderID)
+		{
+			IdNameDS LDocItems = GetDocItemInfoList(inFolderID);
+			foreach (DataRow ADocRow in LDocItems.List)
+			{
+				DocInfo IDoc = LoadDocById(int.Parse(ADocRow["DOC_ID"].ToString()));
+				if (IDoc.DocumentType == DocumentType.Managed || IDoc.DocumentType == DocumentType.Include || IDoc.DocumentType == DocumentType.Template || IDoc.DocumentType == DocumentType.ManagedDoc)
+				{
+					IdNameDS AItemLst = GetDocItemIDList(IDoc.ID);
+					foreach (DataRow AItemRow in AItemLst.List)
+					{
+						int DocItemID = int.Parse(AItemRow["DOCITEM_ID"].ToString());
+						SaveDocItem(DocItemID, GetDocumentBytes(DocItemID,inTargetProject,OutputType.Relink) , OutputType.Relink);
+					}
+				}
+			}
+			IdNameDS LSubfolders = GetFolderInfoIDList(inFolderID);
+			foreach (DataRow ADocRow in LSubfolders.List)
+			{
+				RelinkFolderTree(inTargetProject, int.Parse(ADocRow["FOLDER_ID"].ToString()));
+			}	
+		}
+		#endregion     
+        
+		#region LoadProject
+		internal void LoadProject()
+		{
+			actionStatus.Status = 0;
+			RelinkProjectFolder(actionStatus.Project);
+			actionStatus.Status = 1 ;				
+		}
+		#endregion
+		#region DisableProjectFlag
+		internal void DisableProjectFlag()
+		{
+			actionStatus.Status = 0;
+			CreateTextIndex(false);
+			actionStatus.Status = 1 ;				
+		}
+		#endregion
+
+		#region EnableProjectFlag
+		internal void EnableProjectFlag()
+		{
+			actionStatus.Status = 0;
+			CreateTextIndex(true);
+			actionStatus.Status = 1 ;				
+		}
+		#endregion
+		
+		#region ProcessProject
+		internal void ProcessProject()
+		{
+				actionStatus.Status = 0;
+
+				BuildPublishedLinks(actionStatus.Project);
+
+				actionStatus.Status = 1 ;			
+		}
+		#endregion
+
+		#region ResetProjectOrder
+		internal void ResetProjectOrder()
+		{
+			actionStatus.Status = 0;
+			MarkFolderTreeModified(actionStatus.Project);
+			SetFolderDocsModified(actionStatus.Project, false);
+			actionStatus.Status = 1 ;			
+		}
+		#endregion
+
+		#region ResolveFolderIndex
+		internal int ResolveFolderIndex(int inFolderID, int inIndex)
+		{
+			return ResolveFolderIndex(inFolderID, inIndex, true);
+		}
+		#endregion
+
+		#region FindStatusIndexByHash
+		internal int FindStatusIndexByHash(int inAction)
+		{
+			for (int FItem = 0; FItem < statusList.Count; FItem++)
+			{
+				if (statusList[FItem].GetHashCode()==inAction)
+				{
+					return ((AsyncActionStatus)statusList[FItem]).Status;
+				}				
+			}
+			return -1;
+		}
+		#endregion
+
+		#region RelinkProjectFolder
+		internal void RelinkProjectFolder(int inTargetProject)
+		{
+			int RootFolderID = GetAppItemInfoID(inTargetProject).RootFolderID;
+			RelinkFolderTree(inTargetProject, RootFolderID);
+		}
+		#endregion
+
+		#region SetFolderIndexing
+		internal void SetFolderIndexing(int inFolderID, bool inEnabled)
+		{
+			if (inEnabled)
+				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 6224852)), inFolderID);
+			else
+				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 1213707290)), inFolderID);
+		}
+		#endregion
+
+		#region SetFolderOrdering
+		internal void SetFolderOrdering(int inFolderID, bool inEnabled)
+		{
+			if (inEnabled)
+				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 735173496)), inFolderID);
+			else
+				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 380413192)), inFolderID);
+		}
+		#endregion
+        
+		#region AddDocItem
+		internal DocItemInfo AddDocItem(int inDocID, int inTargetProject, int inNewLanguage)
+		{
+			return InsertDocItem(inDocID, inTargetProject, inNewLanguage, "");
+
+		}
+		#endregion
+
+		#region InsertDocItem
+		internal DocItemInfo InsertDocItem(int inDocID, int inTargetProject, int inLanguage, string inReference)
+		{				
+
+			FbConnection DB = OpenConnection();
+			try
+			{
+				DocItemInfo DItem = new DocItemInfo();
+				DItem.Doc_ID = inDocID;
+				DItem.Language = inLanguage;
+                
+				FbTransaction SQLTransaction = DB.BeginTransaction();
+				try
+				{	//Insert the Document
+					DItem.ID = CountRecords("DOCITEM", SQLTransaction);
+
+					const string Query = "INSERT INTO DOCITEM(DOCITEM_ID, DOC_ID, LANGUAGE, TITLE) VALUES (@AID, @ADOCID, @ALANGUAGE, @ATITLE)";
+					using( FbCommand SQLCommand = new FbCommand(Query, DB, SQLTransaction))
+					{
+						SQLCommand.Parameters.Add("@AID", FbDbType.Integer);
+						SQLCommand.Parameters.Add("@ADOCID", FbDbType.Integer);
+						SQLCommand.Parameters.Add("@ALANGUAGE", FbDbType.Integer);
+						SQLCommand.Parameters.Add("@ATITLE", FbDbType.VarChar);
+						SQLCommand.Parameters[0].Value = DItem.ID;
+						SQLCommand.Parameters[1].Value = DItem.Doc_ID;
+						SQLCommand.Parameters[2].Value = DItem.Language;
+
+						DocInfo IInfo = GetDocInfo(inDocID);
+						if ((IInfo.DocumentType == DocumentType.Managed) || (IInfo.DocumentType == DocumentType.ManagedDoc))
+						{
+							if (inReference != "")
+							{
+								SQLCommand.Parameters[3].Value = inReference;
+							}
+							else
+							{
+								SQLCommand.Parameters[3].Value = IInfo.Name;
+							}
+						}
+						SQLCommand.ExecuteNonQuery();
+					}		
+
+					SQLTransaction.Commit();
+				}
+				catch
+				{
+					SQLTransaction.Rollback();
+					throw;
+				}
+
+				int DefaultItemID = LoadDocById(inDocID).DefaultDocItemID;
+				if (DefaultItemID != DItem.ID)
+				{
+					SaveDocItem(DItem.ID, GetDocumentBytes(DefaultItemID, inTargetProject, OutputType.Raw), OutputType.Raw);
+				}
+				else
+				{
+					//Create the first content
+					DocumentType DocType = LoadDocById(inDocID).DocumentType;
+					if ((DocType == DocumentType.Managed) || (DocType == DocumentType.Template) || (DocType == DocumentType.ManagedDoc))
+					{
+						string DefInt = "<HTML>\n<HEAD>\n</HEAD>\n<BODY>\n</BODY>\n</HTML>";
+						Byte[] def = EncodeUtf8(DefInt);			
+						SaveDocItem(DItem.ID, def, OutputType.Edit);
+					}
+				}
+
+				return GetDocItemInfoEx(DItem.ID ); 
+				
+			}
+			finally
+			{
+				CloseConnection(DB);
+			}				
+		}
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,7 @@
+namespace Torrerix.IntraWeb.Studio.WebService
+{
+	public enum OutputType
+	{
+		Raw,Edit,Relink,Deploy
+	}
+}

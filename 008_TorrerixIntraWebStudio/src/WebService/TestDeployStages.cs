@@ -1,0 +1,12 @@
+namespace Torrerix.IntraWeb.Studio.WebService
+{
+	public enum TestDeployStages
+	{
+		Preparing,
+		Connecting,
+		ChangingDirectory,
+		Listing,
+		Disconnecting,
+		Finished,
+	}
+}
