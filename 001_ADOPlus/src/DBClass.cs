@@ -1,5 +1,5 @@
 using System;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System.Security.Cryptography;
 using Torrerix.Core;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using Torrerix.Core;
 
 namespace ADOPlus

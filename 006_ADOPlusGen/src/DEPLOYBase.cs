@@ -109,25 +109,25 @@ namespace ADOPlusGen
       lSQL.Append(")");
 
       // prepare the SQL query
-      using(FirebirdSql.Data.Firebird.FbCommand lCmd = Connection.PrepareQuery(lSQL.ToString()))
+      using(FirebirdSql.Data.FirebirdClient.FbCommand lCmd = Connection.PrepareQuery(lSQL.ToString()))
         {
           // Only modified columns get a parameter, matching the placeholders above. A column
           // flagged null is sent as a database null rather than its default.
-          if(aRow.IsModified[ColIdx.DEPLOY_ID]) lCmd.Parameters.Add("@PDEPLOY_ID", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEPLOY_ID] ? null : (object)aRow.DEPLOY_ID;
+          if(aRow.IsModified[ColIdx.DEPLOY_ID]) lCmd.Parameters.Add("@PDEPLOY_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEPLOY_ID] ? null : (object)aRow.DEPLOY_ID;
       
-          if(aRow.IsModified[ColIdx.DEPLOY_TYPE]) { lCmd.Parameters.Add("@PDEPLOY_TYPE", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEPLOY_TYPE] ? null : (object)aRow.DEPLOY_TYPE; }
-          if(aRow.IsModified[ColIdx.PROJECT_ID]) lCmd.Parameters.Add("@PPROJECT_ID", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.PROJECT_ID] ? null : (object)aRow.PROJECT_ID);
-          if(aRow.IsModified[ColIdx.DESCRIPTION]) lCmd.Parameters.Add("@PDESCRIPTION", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = (aRow.IsNull[ColIdx.DESCRIPTION] ? null : aRow.DESCRIPTION);
-          if(aRow.IsModified[ColIdx.DEPLOY_DEFAULT]) lCmd.Parameters.Add("@PDEPLOY_DEFAULT", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = (aRow.IsNull[ColIdx.DEPLOY_DEFAULT] ? null : aRow.DEPLOY_DEFAULT);
-          if(aRow.IsModified[ColIdx.HTTPBASE]) lCmd.Parameters.Add("@PHTTPBASE", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = (aRow.IsNull[ColIdx.HTTPBASE] ? null : aRow.HTTPBASE);
-          if(aRow.IsModified[ColIdx.FIELD1]) lCmd.Parameters.Add("@PFIELD1", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD1] ? null : aRow.FIELD1;
-          if(aRow.IsModified[ColIdx.FIELD2]) lCmd.Parameters.Add("@PFIELD2", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD2] ? null : aRow.FIELD2;
-          if(aRow.IsModified[ColIdx.FIELD3]) lCmd.Parameters.Add("@PFIELD3", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD3] ? null : aRow.FIELD3;
-          if(aRow.IsModified[ColIdx.FIELD4]) lCmd.Parameters.Add("@PFIELD4", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD4] ? null : aRow.FIELD4;
-          if(aRow.IsModified[ColIdx.FIELD5]) lCmd.Parameters.Add("@PFIELD5", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD5] ? null : aRow.FIELD5;
-          if(aRow.IsModified[ColIdx.FIELD6]) lCmd.Parameters.Add("@PFIELD6", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD6] ? null : aRow.FIELD6;
-          if(aRow.IsModified[ColIdx.OUTPUTTYPE]) { lCmd.Parameters.Add("@POUTPUTTYPE", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.OUTPUTTYPE] ? null : (object)aRow.OUTPUTTYPE; }
-          if(aRow.IsModified[ColIdx.DEPLOYSUPPORTFILES]) lCmd.Parameters.Add("@PDEPLOYSUPPORTFILES", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DEPLOYSUPPORTFILES] ? null : aRow.DEPLOYSUPPORTFILES;
+          if(aRow.IsModified[ColIdx.DEPLOY_TYPE]) { lCmd.Parameters.Add("@PDEPLOY_TYPE", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEPLOY_TYPE] ? null : (object)aRow.DEPLOY_TYPE; }
+          if(aRow.IsModified[ColIdx.PROJECT_ID]) lCmd.Parameters.Add("@PPROJECT_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.PROJECT_ID] ? null : (object)aRow.PROJECT_ID);
+          if(aRow.IsModified[ColIdx.DESCRIPTION]) lCmd.Parameters.Add("@PDESCRIPTION", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = (aRow.IsNull[ColIdx.DESCRIPTION] ? null : aRow.DESCRIPTION);
+          if(aRow.IsModified[ColIdx.DEPLOY_DEFAULT]) lCmd.Parameters.Add("@PDEPLOY_DEFAULT", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = (aRow.IsNull[ColIdx.DEPLOY_DEFAULT] ? null : aRow.DEPLOY_DEFAULT);
+          if(aRow.IsModified[ColIdx.HTTPBASE]) lCmd.Parameters.Add("@PHTTPBASE", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = (aRow.IsNull[ColIdx.HTTPBASE] ? null : aRow.HTTPBASE);
+          if(aRow.IsModified[ColIdx.FIELD1]) lCmd.Parameters.Add("@PFIELD1", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD1] ? null : aRow.FIELD1;
+          if(aRow.IsModified[ColIdx.FIELD2]) lCmd.Parameters.Add("@PFIELD2", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD2] ? null : aRow.FIELD2;
+          if(aRow.IsModified[ColIdx.FIELD3]) lCmd.Parameters.Add("@PFIELD3", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD3] ? null : aRow.FIELD3;
+          if(aRow.IsModified[ColIdx.FIELD4]) lCmd.Parameters.Add("@PFIELD4", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD4] ? null : aRow.FIELD4;
+          if(aRow.IsModified[ColIdx.FIELD5]) lCmd.Parameters.Add("@PFIELD5", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD5] ? null : aRow.FIELD5;
+          if(aRow.IsModified[ColIdx.FIELD6]) lCmd.Parameters.Add("@PFIELD6", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD6] ? null : aRow.FIELD6;
+          if(aRow.IsModified[ColIdx.OUTPUTTYPE]) { lCmd.Parameters.Add("@POUTPUTTYPE", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.OUTPUTTYPE] ? null : (object)aRow.OUTPUTTYPE; }
+          if(aRow.IsModified[ColIdx.DEPLOYSUPPORTFILES]) lCmd.Parameters.Add("@PDEPLOYSUPPORTFILES", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DEPLOYSUPPORTFILES] ? null : aRow.DEPLOYSUPPORTFILES;
 
           Connection.Execute(lCmd, 1); // execute the query
         }
@@ -163,22 +163,22 @@ namespace ADOPlusGen
       lSQL.Append(" where `DEPLOY_ID`=" + aRow.DEPLOY_ID.ToString());
 
       // prepare the SQL query
-      using(FirebirdSql.Data.Firebird.FbCommand lCmd = Connection.PrepareQuery(lSQL.ToString()))
+      using(FirebirdSql.Data.FirebirdClient.FbCommand lCmd = Connection.PrepareQuery(lSQL.ToString()))
         {
-          if(aRow.IsModified[ColIdx.DEPLOY_ID]) lCmd.Parameters.Add("@PDEPLOY_ID", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEPLOY_ID] ? null : (object)aRow.DEPLOY_ID;
-          if(aRow.IsModified[ColIdx.DEPLOY_TYPE]) lCmd.Parameters.Add("@PDEPLOY_TYPE", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEPLOY_TYPE] ? null : (object)aRow.DEPLOY_TYPE;
-          if(aRow.IsModified[ColIdx.PROJECT_ID]) lCmd.Parameters.Add("@PPROJECT_ID", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.PROJECT_ID] ? null : (object)aRow.PROJECT_ID;
-          if(aRow.IsModified[ColIdx.DESCRIPTION]) lCmd.Parameters.Add("@PDESCRIPTION", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DESCRIPTION] ? null : aRow.DESCRIPTION;
-          if(aRow.IsModified[ColIdx.DEPLOY_DEFAULT]) lCmd.Parameters.Add("@PDEPLOY_DEFAULT", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DEPLOY_DEFAULT] ? null : aRow.DEPLOY_DEFAULT;
-          if(aRow.IsModified[ColIdx.HTTPBASE]) lCmd.Parameters.Add("@PHTTPBASE", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.HTTPBASE] ? null : aRow.HTTPBASE;
-          if(aRow.IsModified[ColIdx.FIELD1]) lCmd.Parameters.Add("@PFIELD1", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD1] ? null : aRow.FIELD1;
-          if(aRow.IsModified[ColIdx.FIELD2]) lCmd.Parameters.Add("@PFIELD2", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD2] ? null : aRow.FIELD2;
-          if(aRow.IsModified[ColIdx.FIELD3]) lCmd.Parameters.Add("@PFIELD3", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD3] ? null : aRow.FIELD3;
-          if(aRow.IsModified[ColIdx.FIELD4]) lCmd.Parameters.Add("@PFIELD4", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD4] ? null : aRow.FIELD4;
-          if(aRow.IsModified[ColIdx.FIELD5]) lCmd.Parameters.Add("@PFIELD5", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD5] ? null : aRow.FIELD5;
-          if(aRow.IsModified[ColIdx.FIELD6]) lCmd.Parameters.Add("@PFIELD6", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD6] ? null : aRow.FIELD6;
-          if(aRow.IsModified[ColIdx.OUTPUTTYPE]) lCmd.Parameters.Add("@POUTPUTTYPE", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.OUTPUTTYPE] ? null : (object)aRow.OUTPUTTYPE;
-          if(aRow.IsModified[ColIdx.DEPLOYSUPPORTFILES]) lCmd.Parameters.Add("@PDEPLOYSUPPORTFILES", FirebirdSql.Data.Firebird.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DEPLOYSUPPORTFILES] ? null : aRow.DEPLOYSUPPORTFILES;
+          if(aRow.IsModified[ColIdx.DEPLOY_ID]) lCmd.Parameters.Add("@PDEPLOY_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEPLOY_ID] ? null : (object)aRow.DEPLOY_ID;
+          if(aRow.IsModified[ColIdx.DEPLOY_TYPE]) lCmd.Parameters.Add("@PDEPLOY_TYPE", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEPLOY_TYPE] ? null : (object)aRow.DEPLOY_TYPE;
+          if(aRow.IsModified[ColIdx.PROJECT_ID]) lCmd.Parameters.Add("@PPROJECT_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.PROJECT_ID] ? null : (object)aRow.PROJECT_ID;
+          if(aRow.IsModified[ColIdx.DESCRIPTION]) lCmd.Parameters.Add("@PDESCRIPTION", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DESCRIPTION] ? null : aRow.DESCRIPTION;
+          if(aRow.IsModified[ColIdx.DEPLOY_DEFAULT]) lCmd.Parameters.Add("@PDEPLOY_DEFAULT", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DEPLOY_DEFAULT] ? null : aRow.DEPLOY_DEFAULT;
+          if(aRow.IsModified[ColIdx.HTTPBASE]) lCmd.Parameters.Add("@PHTTPBASE", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.HTTPBASE] ? null : aRow.HTTPBASE;
+          if(aRow.IsModified[ColIdx.FIELD1]) lCmd.Parameters.Add("@PFIELD1", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD1] ? null : aRow.FIELD1;
+          if(aRow.IsModified[ColIdx.FIELD2]) lCmd.Parameters.Add("@PFIELD2", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD2] ? null : aRow.FIELD2;
+          if(aRow.IsModified[ColIdx.FIELD3]) lCmd.Parameters.Add("@PFIELD3", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD3] ? null : aRow.FIELD3;
+          if(aRow.IsModified[ColIdx.FIELD4]) lCmd.Parameters.Add("@PFIELD4", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD4] ? null : aRow.FIELD4;
+          if(aRow.IsModified[ColIdx.FIELD5]) lCmd.Parameters.Add("@PFIELD5", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD5] ? null : aRow.FIELD5;
+          if(aRow.IsModified[ColIdx.FIELD6]) lCmd.Parameters.Add("@PFIELD6", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.FIELD6] ? null : aRow.FIELD6;
+          if(aRow.IsModified[ColIdx.OUTPUTTYPE]) lCmd.Parameters.Add("@POUTPUTTYPE", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.OUTPUTTYPE] ? null : (object)aRow.OUTPUTTYPE;
+          if(aRow.IsModified[ColIdx.DEPLOYSUPPORTFILES]) lCmd.Parameters.Add("@PDEPLOYSUPPORTFILES", FirebirdSql.Data.FirebirdClient.FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DEPLOYSUPPORTFILES] ? null : aRow.DEPLOYSUPPORTFILES;
 
           Connection.Execute(lCmd, 1);
         }

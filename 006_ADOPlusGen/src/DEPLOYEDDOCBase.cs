@@ -6,7 +6,7 @@ using System.Text;
 
 using ADOPlus;
 using Torrerix.Core;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 
 namespace ADOPlusGen {
 	public partial class DEPLOYEDDOCBase : TableReader {

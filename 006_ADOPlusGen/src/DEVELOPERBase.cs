@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using ADOPlus;
 using Torrerix.Core;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System.Collections;
 
 namespace ADOPlusGen

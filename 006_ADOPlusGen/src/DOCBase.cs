@@ -4,7 +4,7 @@ using Torrerix.Core;
 using System.Text;
 using System.Collections;
 using FirebirdSql.Data;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 
 namespace ADOPlusGen
 {
@@ -354,7 +354,7 @@ namespace ADOPlusGen
 				_IsModified = new ColBitArray(null, 12);
 			}
 
-			public Row(FirebirdSql.Data.Firebird.FbDataReader pReader) : this()
+			public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
 			{
 				bool isNull;
 				for (int i = 0;  i < pReader.FieldCount;  ++i)

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Collections;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using Torrerix.Core;
 using ADOPlus;
 

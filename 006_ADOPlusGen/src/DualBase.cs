@@ -187,10 +187,10 @@ namespace ADOPlusGen {
 
       string aSql = aFields.ToString();
       DBConnection aDB=Connection;
-      using(FirebirdSql.Data.Firebird.FbCommand cmd = aDB.PrepareQuery(aSql))
+      using(FirebirdSql.Data.FirebirdClient.FbCommand cmd = aDB.PrepareQuery(aSql))
       {
         if(aRow.IsModified[ColIdx.Dual_ID])
-          {cmd.Parameters.Add("@PDual_ID", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.Dual_ID] ? null : (Int32?) aRow.Dual_ID;}
+          {cmd.Parameters.Add("@PDual_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.Dual_ID] ? null : (Int32?) aRow.Dual_ID;}
         Connection.Execute(cmd, 1);
       }
     }
@@ -203,10 +203,10 @@ namespace ADOPlusGen {
         aFields.Length -= 2;
         aFields.Append(" where `Dual_ID`="+aRow.Dual_ID.ToString());
         string aSql = aFields.ToString();
-        FirebirdSql.Data.Firebird.FbCommand cmd = Connection.PrepareQuery(aSql);
+        FirebirdSql.Data.FirebirdClient.FbCommand cmd = Connection.PrepareQuery(aSql);
         using(cmd){
           if(aRow.IsModified[ColIdx.Dual_ID])
-            {cmd.Parameters.Add("@PDual_ID", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = aRow.IsNull[ColIdx.Dual_ID] ? null : (Int32?) aRow.Dual_ID;}
+            {cmd.Parameters.Add("@PDual_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.Dual_ID] ? null : (Int32?) aRow.Dual_ID;}
           Connection.Execute(cmd, 1);
         }
       }

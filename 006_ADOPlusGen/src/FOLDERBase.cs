@@ -1,7 +1,7 @@
 using System.Text;
 using ADOPlus;
 using Torrerix.Core;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System;
 using System.Collections;
 

@@ -2,7 +2,7 @@ using ADOPlus;
 using System.Collections;
 using System.Text;
 using Torrerix.Core;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System.Runtime.CompilerServices;
 
 namespace ADOPlusGen {

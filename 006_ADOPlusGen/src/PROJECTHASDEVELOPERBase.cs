@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Text;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using Torrerix.Core;
 using ADOPlus;
 

@@ -119,14 +119,14 @@ namespace ADOPlusGen {
 			sb.Append(")");
 			string query = sb.ToString();
 			ADOPlus.DBConnection db = Connection;
-			using (FirebirdSql.Data.Firebird.FbCommand tmp = db.PrepareQuery(query)) {
+			using (FirebirdSql.Data.FirebirdClient.FbCommand tmp = db.PrepareQuery(query)) {
 				if (aRow.IsModified[ColIdx.SYSTEMINFO_ID]) {
 					// A column marked null is sent as a null parameter value rather than the stale
 					// field value of 0.
-					tmp.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
+					tmp.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
 				}
 				if (aRow.IsModified[ColIdx.SYSTEMVER]) {
-					tmp.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
+					tmp.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
 				}
 				// The second argument is passed as 1, matching the single row this statement
 				// writes.
@@ -149,12 +149,12 @@ namespace ADOPlusGen {
 				sb.Append(" where `SYSTEMINFO_ID`=" + aRow.SYSTEMINFO_ID.ToString());
 				string query = sb.ToString();
 				ADOPlus.DBConnection db = Connection;
-				using (FirebirdSql.Data.Firebird.FbCommand tmp = db.PrepareQuery(query)) {
+				using (FirebirdSql.Data.FirebirdClient.FbCommand tmp = db.PrepareQuery(query)) {
 					if (aRow.IsModified[ColIdx.SYSTEMINFO_ID]) {
-						tmp.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
+						tmp.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
 					}
 					if (aRow.IsModified[ColIdx.SYSTEMVER]) {
-						tmp.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.Firebird.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
+						tmp.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
 					}
 					db.Execute(tmp, 1);
 				}
@@ -212,7 +212,7 @@ namespace ADOPlusGen {
 				// into the row.
 				_IsModified = new ColBitArray(null, 2);
 			}
-			public Row(FirebirdSql.Data.Firebird.FbDataReader pReader): this() {
+			public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader): this() {
 				_IsNull[ColIdx.SYSTEMINFO_ID] = pReader.IsDBNull(0);
 				if (!_IsNull[ColIdx.SYSTEMINFO_ID])
 					SYSTEMINFO_ID = (int)pReader[0];

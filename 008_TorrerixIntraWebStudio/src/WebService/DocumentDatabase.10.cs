@@ -1,6 +1,6 @@
 using System;
 using Torrerix.IntraWeb;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using IWSLogic;
 using ADOPlus;
 

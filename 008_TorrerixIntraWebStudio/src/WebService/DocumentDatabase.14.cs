@@ -3,7 +3,7 @@ using System.Data;
 using System.Collections;
 using System.Xml.Serialization;
 using System.Text;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 
 namespace Torrerix.IntraWeb.Studio.WebService
 {

@@ -2,7 +2,7 @@ using System;
 
 using System.Windows.Forms;
 
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using Indy.Sockets;
 
 namespace Torrerix.IntraWeb.Studio.WebService

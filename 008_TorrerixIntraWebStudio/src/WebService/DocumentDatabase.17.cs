@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using Torrerix.IntraWeb.Studio.WebService;
 
 namespace Torrerix.IntraWeb.Studio.WebService

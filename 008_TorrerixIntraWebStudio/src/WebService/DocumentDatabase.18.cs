@@ -24,7 +24,7 @@ using DesignerHost;
 
 
 using IntraWebStudio;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 
 namespace Torrerix.IntraWeb.Studio.WebService
 {

@@ -2,7 +2,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 {
     using System;
     using System.Data;
-    using FirebirdSql.Data.Firebird;
+    using FirebirdSql.Data.FirebirdClient;
 
     internal partial class DocumentDatabase
     {

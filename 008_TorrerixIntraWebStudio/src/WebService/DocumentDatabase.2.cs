@@ -6,7 +6,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
     using System.Text;
     using Torrerix.Base;
     using FirebirdSql.Data;
-    using FirebirdSql.Data.Firebird;
+    using FirebirdSql.Data.FirebirdClient;
 
     internal partial class DocumentDatabase
     {

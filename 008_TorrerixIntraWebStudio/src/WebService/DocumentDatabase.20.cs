@@ -5,7 +5,7 @@ using System.IO;
 using System.Threading;
 using Torrerix.IntraWeb.Studio;
 using Torrerix.IntraWeb.Studio.DeployEngine;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using Borland.Vcl.Classes;
 using Indy.Sockets.IndyFTP;
 using Indy.Sockets.IndyFTPList;

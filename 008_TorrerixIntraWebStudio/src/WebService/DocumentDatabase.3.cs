@@ -3,7 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using Torrerix.IntraWeb.Studio.WebService;
 
 namespace Torrerix.IntraWeb.Studio.WebService

@@ -35,7 +35,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
             return GetDocByFolderAndName(fi.ID, path, false);
         }
 
-        internal DocItemInfo ReadDocItem(FirebirdSql.Data.Firebird.FbDataReader dr) {
+        internal DocItemInfo ReadDocItem(FirebirdSql.Data.FirebirdClient.FbDataReader dr) {
             DocItemInfo res = new DocItemInfo();
 
             res.ID = dr.GetInt32(0);
@@ -62,16 +62,16 @@ namespace Torrerix.IntraWeb.Studio.WebService {
         /// <remarks/>
         internal virtual DocItemInfo GetDocItemById(int docItemID) {
             DocItemInfo resObj = null;
-            FirebirdSql.Data.Firebird.FbConnection conn = OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection conn = OpenConnection();
             try {
-                FirebirdSql.Data.Firebird.FbTransaction trans = conn.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction trans = conn.BeginTransaction();
                 try {
                     string cmdText = "SELECT DOCITEM_ID, DOC_ID, NULL, TITLE, CREATED, MODIFIED, DATASIZE, LOCKEDBY, LANGUAGE, ISINSYNC, SUMMARY FROM DOCITEM WHERE DOCITEM_ID = @AID";
-                    FirebirdSql.Data.Firebird.FbCommand cmd = new FirebirdSql.Data.Firebird.FbCommand(cmdText, conn, trans);
+                    FirebirdSql.Data.FirebirdClient.FbCommand cmd = new FirebirdSql.Data.FirebirdClient.FbCommand(cmdText, conn, trans);
                     {
-                        cmd.Parameters.Add("@AID", FirebirdSql.Data.Firebird.FbDbType.Integer);
+                        cmd.Parameters.Add("@AID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer);
                         cmd.Parameters[0].Value = docItemID;
-                        FirebirdSql.Data.Firebird.FbDataReader dr = cmd.ExecuteReader();
+                        FirebirdSql.Data.FirebirdClient.FbDataReader dr = cmd.ExecuteReader();
                         try {
                             while (dr.Read()) {
                                 resObj = ReadDocItem(dr);
@@ -95,18 +95,18 @@ namespace Torrerix.IntraWeb.Studio.WebService {
         /// <remarks/>
         internal virtual DocItemInfo GetDocItemByDocAndLanguage(int doc_id, int lngid) {
             DocItemInfo resObj = null;
-            FirebirdSql.Data.Firebird.FbConnection conn = OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection conn = OpenConnection();
             try {
-                FirebirdSql.Data.Firebird.FbTransaction trans = conn.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction trans = conn.BeginTransaction();
                 try {
                     string cmdText = "SELECT DOCITEM_ID, DOC_ID, NULL, TITLE, CREATED, MODIFIED, DATASIZE, LOCKEDBY, LANGUAGE, ISINSYNC, SUMMARY FROM DOCITEM WHERE DOC_ID = @ADOCID AND LANGUAGE = @ALANGID";
-                    FirebirdSql.Data.Firebird.FbCommand cmd = new FirebirdSql.Data.Firebird.FbCommand(cmdText, conn, trans);
+                    FirebirdSql.Data.FirebirdClient.FbCommand cmd = new FirebirdSql.Data.FirebirdClient.FbCommand(cmdText, conn, trans);
                     {
-                        cmd.Parameters.Add("@ADOCID", FirebirdSql.Data.Firebird.FbDbType.Integer);
-                        cmd.Parameters.Add("@ALANGID", FirebirdSql.Data.Firebird.FbDbType.Integer);
+                        cmd.Parameters.Add("@ADOCID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer);
+                        cmd.Parameters.Add("@ALANGID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer);
                         cmd.Parameters[0].Value = doc_id;
                         cmd.Parameters[1].Value = lngid;
-                        FirebirdSql.Data.Firebird.FbDataReader dr = cmd.ExecuteReader();
+                        FirebirdSql.Data.FirebirdClient.FbDataReader dr = cmd.ExecuteReader();
                         try {
                             while (dr.Read()) {
                                 resObj = ReadDocItem(dr);
@@ -222,12 +222,12 @@ namespace Torrerix.IntraWeb.Studio.WebService {
             DeployInfo resObj = null;
             string cmdText = "SELECT DEPLOY_TYPE, HTTPBASE, FIELD1, FIELD2, FIELD3, FIELD4, FIELD5, FIELD6, DESCRIPTION, DEPLOY_DEFAULT, DEPLOY_ID, OUTPUTTYPE, PROJECT_ID FROM DEPLOY WHERE PROJECT_ID = " + prjId.ToString() + " AND DEPLOY_DEFAULT = '1'";
 
-            FirebirdSql.Data.Firebird.FbConnection conn = OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection conn = OpenConnection();
             try {
-                FirebirdSql.Data.Firebird.FbTransaction trans = conn.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction trans = conn.BeginTransaction();
                 try {
-                    FirebirdSql.Data.Firebird.FbCommand cmd = new FirebirdSql.Data.Firebird.FbCommand(cmdText, conn, trans);
-                    FirebirdSql.Data.Firebird.FbDataReader dr = cmd.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbCommand cmd = new FirebirdSql.Data.FirebirdClient.FbCommand(cmdText, conn, trans);
+                    FirebirdSql.Data.FirebirdClient.FbDataReader dr = cmd.ExecuteReader();
                     try {
                         while (dr.Read()) {
                             int deployType = dr.GetInt32(0);                            
@@ -303,13 +303,13 @@ namespace Torrerix.IntraWeb.Studio.WebService {
         internal DeployInfo GetDefaultDeployInfo(int deployId) {
             DeployInfo resObj = null;
             string cmdText = "SELECT DEPLOY_TYPE, HTTPBASE, FIELD1, FIELD2, FIELD3, FIELD4, FIELD5, FIELD6, DESCRIPTION, DEPLOY_DEFAULT, DEPLOY_ID, OUTPUTTYPE, PROJECT_ID FROM DEPLOY WHERE DEPLOY_ID = " + deployId.ToString() + "";
-            FirebirdSql.Data.Firebird.FbConnection conn = OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection conn = OpenConnection();
             try {
-                FirebirdSql.Data.Firebird.FbTransaction trans = conn.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction trans = conn.BeginTransaction();
                 try {
-                    FirebirdSql.Data.Firebird.FbCommand cmd = new FirebirdSql.Data.Firebird.FbCommand(cmdText, conn, trans);
+                    FirebirdSql.Data.FirebirdClient.FbCommand cmd = new FirebirdSql.Data.FirebirdClient.FbCommand(cmdText, conn, trans);
 
-                    FirebirdSql.Data.Firebird.FbDataReader dr = cmd.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbDataReader dr = cmd.ExecuteReader();
                     try {
                         while (dr.Read()) {
                             int deployType = dr.GetInt32(0);
@@ -384,16 +384,16 @@ namespace Torrerix.IntraWeb.Studio.WebService {
         /// <remarks/>
         internal LanguageInfo GetLanguage(int langId) {
             LanguageInfo listLang = null;
-            FirebirdSql.Data.Firebird.FbConnection conn = OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection conn = OpenConnection();
             try {
-                FirebirdSql.Data.Firebird.FbTransaction trans = conn.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction trans = conn.BeginTransaction();
                 try {
                     string cmdText = "SELECT e.LANGUAGE, e.ENGLISH, e.NATIONAL, e.ISO " + "FROM EXLANG e WHERE e.LANGUAGE = @ALANGID";
-                    FirebirdSql.Data.Firebird.FbCommand cmd = new FirebirdSql.Data.Firebird.FbCommand(cmdText, conn, trans);
+                    FirebirdSql.Data.FirebirdClient.FbCommand cmd = new FirebirdSql.Data.FirebirdClient.FbCommand(cmdText, conn, trans);
                     {
-                        cmd.Parameters.Add("@ALANGID", FirebirdSql.Data.Firebird.FbDbType.Integer);
+                        cmd.Parameters.Add("@ALANGID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer);
                         cmd.Parameters[0].Value = langId;
-                        FirebirdSql.Data.Firebird.FbDataReader dr = cmd.ExecuteReader();
+                        FirebirdSql.Data.FirebirdClient.FbDataReader dr = cmd.ExecuteReader();
                         try {
                             while (dr.Read()) {
                                 listLang = new LanguageInfo();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using System.Runtime.Remoting;
 using Torrerix.IntraWeb.Studio.DBHelper;
 using Torrerix.IntraWeb.Studio.DeployCore;

@@ -1,6 +1,6 @@
 namespace Torrerix.IntraWeb.Studio.WebService
 {
-    using FirebirdSql.Data.Firebird;
+    using FirebirdSql.Data.FirebirdClient;
     using System;
     using System.Collections;
     using System.Data;

@@ -261,13 +261,13 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal void ExecuteSql(string sql)
         {
-            FirebirdSql.Data.Firebird.FbConnection connection = this.OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection connection = this.OpenConnection();
             try
             {
-                FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sql, connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection, transaction);
                     command.ExecuteNonQuery();
                     command.Dispose();
                     transaction.Commit();
@@ -286,15 +286,15 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal void ExecuteSqlWithInt(string sql, int value)
         {
-            FirebirdSql.Data.Firebird.FbConnection connection = this.OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection connection = this.OpenConnection();
             try
             {
-                FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sql, connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection, transaction);
                     {
-                        command.Parameters.Add("@IDParam_" + this.deployRetryCount.ToString(), FirebirdSql.Data.Firebird.FbDbType.Integer).Value = value;
+                        command.Parameters.Add("@IDParam_" + this.deployRetryCount.ToString(), FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = value;
                     }
                     command.ExecuteNonQuery();
                     command.Dispose();
@@ -314,16 +314,16 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal void ExecuteSqlWithDate(string sql, DateTime value)
         {
-            FirebirdSql.Data.Firebird.FbConnection connection = this.OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection connection = this.OpenConnection();
             try
             {
-                FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
                     string cmdText = sql;
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(cmdText, connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(cmdText, connection, transaction);
                     {
-                        command.Parameters.Add("@dp", FirebirdSql.Data.Firebird.FbDbType.TimeStamp);
+                        command.Parameters.Add("@dp", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp);
                         command.Parameters[0].Value = value;
                         command.ExecuteNonQuery();
                     }
@@ -342,11 +342,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-        internal int QueryInt(string sql, FirebirdSql.Data.Firebird.FbTransaction transaction)
+        internal int QueryInt(string sql, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
         {
             int num = -1;
-            FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sql, transaction.Connection, transaction);
-            FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+            FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, transaction.Connection, transaction);
+            FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
             try
             {
                 if (!(!reader.Read() || reader.IsDBNull(0)))
@@ -365,14 +365,14 @@ namespace Torrerix.IntraWeb.Studio.WebService
         internal int QueryIntNewConnection(string sql)
         {
             int num = -1;
-            FirebirdSql.Data.Firebird.FbConnection connection = this.OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection connection = this.OpenConnection();
             try
             {
-                FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sql, connection, transaction);
-                    FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
                     try
                     {
                         if (reader.Read())
@@ -400,11 +400,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return num;
         }
 
-        internal string QueryString(string sql, FirebirdSql.Data.Firebird.FbTransaction transaction)
+        internal string QueryString(string sql, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
         {
             string str = "";
-            FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sql, transaction.Connection, transaction);
-            FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+            FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, transaction.Connection, transaction);
+            FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
             try
             {
                 if (reader.Read())
@@ -423,14 +423,14 @@ namespace Torrerix.IntraWeb.Studio.WebService
         internal string QueryStringNewConnection(string sql)
         {
             string str = "";
-            FirebirdSql.Data.Firebird.FbConnection connection = this.OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection connection = this.OpenConnection();
             try
             {
-                FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sql, connection, transaction);
-                    FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
                     try
                     {
                         if (reader.Read())
@@ -460,15 +460,15 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal IdNameDS QueryIdNameList(string sql)
         {
-            FirebirdSql.Data.Firebird.FbConnection connection = this.OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection connection = this.OpenConnection();
             try
             {
                 IdNameDS dsw = new IdNameDS();
-                FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sql, connection, transaction);
-                    FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
                     try
                     {
                         while (reader.Read())
@@ -498,15 +498,15 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal IDDS QueryIdList(string sql)
         {
-            FirebirdSql.Data.Firebird.FbConnection connection = this.OpenConnection();
+            FirebirdSql.Data.FirebirdClient.FbConnection connection = this.OpenConnection();
             try
             {
                 IDDS idds = new IDDS();
-                FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand(sql, connection, transaction);
-                    FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
                     try
                     {
                         while (reader.Read())
@@ -534,11 +534,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-        internal static int CountRecords(string word, FirebirdSql.Data.Firebird.FbTransaction transaction)
+        internal static int CountRecords(string word, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
         {
             int num;
-            FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand("SELECT COUNT(*) FROM KEYWORD WHERE KEYWORD.WORD = '" + (word ?? "").Replace("'", "''") + "'", transaction.Connection, transaction);
-            FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+            FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand("SELECT COUNT(*) FROM KEYWORD WHERE KEYWORD.WORD = '" + (word ?? "").Replace("'", "''") + "'", transaction.Connection, transaction);
+            FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
             try
             {
                 reader.Read();
@@ -566,13 +566,13 @@ namespace Torrerix.IntraWeb.Studio.WebService
             created = DateTime.Today;
             try
             {
-                FirebirdSql.Data.Firebird.FbConnection connection = new FirebirdSql.Data.Firebird.FbConnection(connectionString);
+                FirebirdSql.Data.FirebirdClient.FbConnection connection = new FirebirdSql.Data.FirebirdClient.FbConnection(connectionString);
                 connection.Open();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand("SELECT MIN(CREATED) FROM DEVELOPER", connection, transaction);
-                    FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand("SELECT MIN(CREATED) FROM DEVELOPER", connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
                     try
                     {
                         if (reader.Read())
@@ -606,13 +606,13 @@ namespace Torrerix.IntraWeb.Studio.WebService
             last = DateTime.Today;
             try
             {
-                FirebirdSql.Data.Firebird.FbConnection connection = new FirebirdSql.Data.Firebird.FbConnection(connectionString);
+                FirebirdSql.Data.FirebirdClient.FbConnection connection = new FirebirdSql.Data.FirebirdClient.FbConnection(connectionString);
                 connection.Open();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand("SELECT MIN(CREATED), MIN(MODIFIED), MAX(CREATED), MAX(MODIFIED) FROM DOCITEM", connection, transaction);
-                    FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand("SELECT MIN(CREATED), MIN(MODIFIED), MAX(CREATED), MAX(MODIFIED) FROM DOCITEM", connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
                     try
                     {
                         if (!reader.Read())
@@ -642,12 +642,12 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-        internal FirebirdSql.Data.Firebird.FbConnection OpenConnection()
+        internal FirebirdSql.Data.FirebirdClient.FbConnection OpenConnection()
         {
-            FirebirdSql.Data.Firebird.FbConnection connection;
+            FirebirdSql.Data.FirebirdClient.FbConnection connection;
             try
             {
-                connection = new FirebirdSql.Data.Firebird.FbConnection(connectionString);
+                connection = new FirebirdSql.Data.FirebirdClient.FbConnection(connectionString);
                 connection.Open();
             }
             catch (Exception exception)
@@ -659,11 +659,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 databaseChecked = true;
                 bool flag = false;
                 int num = 0;
-                FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+                FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
-                    FirebirdSql.Data.Firebird.FbCommand command = new FirebirdSql.Data.Firebird.FbCommand("SELECT SYSTEMVER FROM SYSTEMINFO", connection, transaction);
-                    FirebirdSql.Data.Firebird.FbDataReader reader = command.ExecuteReader();
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand("SELECT SYSTEMVER FROM SYSTEMINFO", connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
                     try
                     {
                         if (reader.Read())
@@ -697,7 +697,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 catch
                 {
                 }
-                connection = new FirebirdSql.Data.Firebird.FbConnection(connectionString);
+                connection = new FirebirdSql.Data.FirebirdClient.FbConnection(connectionString);
                 connection.Open();
                 try
                 {
@@ -723,13 +723,13 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     connection.Close();
                     connection = null;
                 }
-                connection = new FirebirdSql.Data.Firebird.FbConnection(connectionString);
+                connection = new FirebirdSql.Data.FirebirdClient.FbConnection(connectionString);
                 connection.Open();
             }
             return connection;
         }
 
-        internal void CloseConnection(FirebirdSql.Data.Firebird.FbConnection connection)
+        internal void CloseConnection(FirebirdSql.Data.FirebirdClient.FbConnection connection)
         {
             try
             {

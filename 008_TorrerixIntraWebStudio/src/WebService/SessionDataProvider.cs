@@ -21,15 +21,15 @@ namespace Torrerix.IntraWeb.Studio.WebService {
 		}
 	
 		protected override void InitForProjectDeployment(int AProjectID) {
-			FirebirdSql.Data.Firebird.FbConnection connection = OpenConnection();
+			FirebirdSql.Data.FirebirdClient.FbConnection connection = OpenConnection();
 			try {
-				FirebirdSql.Data.Firebird.FbTransaction transaction = connection.BeginTransaction();
+				FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
 				try {
-					FirebirdSql.Data.Firebird.FbCommand command;
-					FirebirdSql.Data.Firebird.FbDataReader OReader;
+					FirebirdSql.Data.FirebirdClient.FbCommand command;
+					FirebirdSql.Data.FirebirdClient.FbDataReader OReader;
 					string StrSQL = "SELECT distinct FOLDER.FOLDER_ID, FOLDER.NAME, FOLDER.PARENTFOLDER, FOLDER.ISHIDDEN, FOLDER.TITLE, FOLDER.DEFAULT_TEMPLATE, FOLDER.ORDERSUBFOLDERSBYNAME, FOLDER.ORDERFILESBYNAME, FOLDER.RSSDEPLOY, FOLDER.RSSNUMBEROFDOCSTOSHOW, FOLDER.RSSDESCRIPTION, FOLDER.INDEXVALUE, FOLDER.INHERITTEMPLATE FROM FOLDER,DOC WHERE DOC.FOLDER = FOLDER.FOLDER_ID AND DOC.PROJECT = @AID";
-					command = new FirebirdSql.Data.Firebird.FbCommand(StrSQL, connection, transaction);
-					command.Parameters.Add(string.Intern(StringDecoder.Decrypt("", 180728265)), FirebirdSql.Data.Firebird.FbDbType.Integer);
+					command = new FirebirdSql.Data.FirebirdClient.FbCommand(StrSQL, connection, transaction);
+					command.Parameters.Add(string.Intern(StringDecoder.Decrypt("", 180728265)), FirebirdSql.Data.FirebirdClient.FbDbType.Integer);
 					command.Parameters[0].Value = AProjectID;
 					OReader = command.ExecuteReader();
 					try {
@@ -45,8 +45,8 @@ namespace Torrerix.IntraWeb.Studio.WebService {
 						command.Dispose();
 					}
 					StrSQL = "SELECT DOC.DOC_ID, DOC.NAME, DOC.FOLDER, DOC.UNIQUEREF, DOC.DOCUMENT_TYPE, DOCITEM.DOCITEM_ID, DOC.DESCRIPTION, DOC.ISHIDDEN, DOC.TEMPLATE_ID, DOC.PROJECT, DOC.INDEXVALUE, DOC.INCLUDEINRSSFEED FROM DOC, DOCITEM, PROJECT WHERE PROJECT.PROJECT_ID = @AID AND DOC.DOC_ID = DOCITEM.DOC_ID AND DOCITEM.LANGUAGE = PROJECT.DEFAULTLANGUAGE AND PROJECT.PROJECT_ID = DOC.PROJECT";
-					command = new FirebirdSql.Data.Firebird.FbCommand(StrSQL, connection, transaction);
-					command.Parameters.Add(string.Intern(StringDecoder.Decrypt("", 411983097)), FirebirdSql.Data.Firebird.FbDbType.Integer);
+					command = new FirebirdSql.Data.FirebirdClient.FbCommand(StrSQL, connection, transaction);
+					command.Parameters.Add(string.Intern(StringDecoder.Decrypt("", 411983097)), FirebirdSql.Data.FirebirdClient.FbDbType.Integer);
 					command.Parameters[0].Value = AProjectID;
 					OReader = command.ExecuteReader();
 					try {
@@ -63,8 +63,8 @@ namespace Torrerix.IntraWeb.Studio.WebService {
 						command.Dispose();
 					}
 					StrSQL = "SELECT DOCITEM.DOCITEM_ID, DOCITEM.DOC_ID, NULL, DOCITEM.TITLE, DOCITEM.CREATED, DOCITEM.MODIFIED, DOCITEM.DATASIZE, DOCITEM.LOCKEDBY, DOCITEM.LANGUAGE, DOCITEM.ISINSYNC, DOCITEM.SUMMARY FROM DOCITEM,DOC WHERE DOCITEM.DOC_ID = DOC.DOC_ID AND DOC.PROJECT = @AID";
-					command = new FirebirdSql.Data.Firebird.FbCommand(StrSQL, connection, transaction);
-					command.Parameters.Add(string.Intern(StringDecoder.Decrypt("\u0004", 1899116353)), FirebirdSql.Data.Firebird.FbDbType.Integer);
+					command = new FirebirdSql.Data.FirebirdClient.FbCommand(StrSQL, connection, transaction);
+					command.Parameters.Add(string.Intern(StringDecoder.Decrypt("\u0004", 1899116353)), FirebirdSql.Data.FirebirdClient.FbDbType.Integer);
 					command.Parameters[0].Value = AProjectID;
 					OReader = command.ExecuteReader();
 					try {
