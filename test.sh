@@ -7,6 +7,7 @@ pkgs=""
 command -v mono >/dev/null 2>&1 || pkgs="$pkgs mono-complete"
 command -v xvfb-run >/dev/null 2>&1 || pkgs="$pkgs xvfb xauth"
 [ -x /usr/sbin/fbguard ] || pkgs="$pkgs firebird3.0-server"
+/usr/bin/python3 -c "import pyftpdlib" >/dev/null 2>&1 || pkgs="$pkgs python3-pyftpdlib"
 if [ -n "$pkgs" ]; then
   apt-get update
   DEBIAN_FRONTEND=noninteractive apt-get install -y $pkgs

@@ -33,8 +33,8 @@ namespace ADOPlus
             if (aDB.Transaction == null)
             {
 
-                _TransactionOptions = FbTransactionOptions.Concurrency | FbTransactionOptions.Read | 
-                          (aNeedsToWrite ? FbTransactionOptions.Write : 0);
+                _TransactionOptions = new FbTransactionOptions() { TransactionBehavior = FbTransactionBehavior.Concurrency |
+                          (aNeedsToWrite ? FbTransactionBehavior.Write : FbTransactionBehavior.Read) };
 
                 _DB = aDB;
 

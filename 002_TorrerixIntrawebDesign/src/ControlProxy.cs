@@ -47,9 +47,9 @@ namespace Torrerix.Intraweb.Design
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			if (FIWControl != null) 
+			if (Control != null) 
 			{
-				FIWControl.PaintControl(e.Graphics);
+				Control.PaintControl(e.Graphics);
 			}
 			ContainerView p = (Parent as ContainerView);
 			int index = p.Controls.IndexOf(this);

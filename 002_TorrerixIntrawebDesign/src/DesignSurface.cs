@@ -23,7 +23,7 @@ namespace Torrerix.Intraweb.Design
 			SuspendLayout();
 			FFormProxy = formProxy;
 
-			FComponentTray = new IWComponentTray(formProxy.Tray);
+			FComponentTray = new IWComponentTray(formProxy.IWFormDesigner);
 			FComponentTray.Height = 50;
 			FComponentTray.Dock = System.Windows.Forms.DockStyle.Bottom;
 

@@ -151,7 +151,7 @@ namespace Torrerix.Intraweb.Design
 			this.cbNone.Name = "cbNone";
 			this.cbNone.Size = new System.Drawing.Size(140, 20);
 			this.cbNone.TabIndex = 10;
-			this.cbNone.Text = "Bottom";
+			this.cbNone.Text = "None";
 			this.cbNone.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.cbNone.CheckedChanged += new System.EventHandler(this.cbNone_CheckedChanged);
 			// 

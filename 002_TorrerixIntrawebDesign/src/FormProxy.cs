@@ -33,7 +33,7 @@ namespace Torrerix.Intraweb.Design
 
         protected void OnMenuCut(object sender, EventArgs e)
         {
-            IDesignerHost host = IWBaseDesigner.DesignerHost;
+            IDesignerHost host = Designer.DesignerHost;
 
             if (host != null)
             {
@@ -52,7 +52,7 @@ namespace Torrerix.Intraweb.Design
         protected void OnMenuCopy(object sender, EventArgs e)
         {
             IDesignerSerializationService ds =
-                (IDesignerSerializationService)IWBaseDesigner.GetService(typeof(IDesignerSerializationService));
+                (IDesignerSerializationService)Designer.GetService(typeof(IDesignerSerializationService));
 
             if (ds != null)
             {
@@ -63,7 +63,7 @@ namespace Torrerix.Intraweb.Design
                 {
                     if (c is ControlView)
                     {
-                        toSerialize.Add(((ControlView) c).control);
+                        toSerialize.Add(((ControlView) c).Control);
                     }
                     else if (c is ComponentProxy)
                     {
@@ -100,14 +100,14 @@ namespace Torrerix.Intraweb.Design
 
         protected void OnMenuPaste(object sender, EventArgs e)
         {
-            IDesignerHost h = IWBaseDesigner.DesignerHost;
+            IDesignerHost h = Designer.DesignerHost;
             ICollection deserializedData = null;
             if (h != null)
             {
                 using (DesignerTransaction tx = h.CreateTransaction("Pasting objects"))
                 {
                     IDesignerSerializationService ds =
-                        (IDesignerSerializationService)IWBaseDesigner.GetService(typeof(IDesignerSerializationService));
+                        (IDesignerSerializationService)Designer.GetService(typeof(IDesignerSerializationService));
 
                     if (ds != null)
                     {
@@ -118,8 +118,8 @@ namespace Torrerix.Intraweb.Design
                             deserializedData = ds.Deserialize(data);
 
                             Size tornSize = Size.Empty;
-                            int insertX = ((NETBaseControl)MarkingService.getTargetContainer().IWContainer).Width / 2;
-                            int insertY = ((NETBaseControl)MarkingService.getTargetContainer().IWContainer).Height / 2;
+                            int insertX = ((NETBaseControl)MarkingService.getLastSelectedContainer().IWContainer).Width / 2;
+                            int insertY = ((NETBaseControl)MarkingService.getLastSelectedContainer().IWContainer).Height / 2;
 
                             int n = deserializedData.Count;
                             if (n > 1)
@@ -199,13 +199,13 @@ namespace Torrerix.Intraweb.Design
                                     if (toInsert is NETBaseControl)
                                     {
                                         ((NETBaseControl)toInsert).Parent = null;
-                                        ((NETBaseControl)toInsert).Parent = (NETBaseControl) MarkingService.getTargetContainer().IWContainer;
+                                        ((NETBaseControl)toInsert).Parent = (NETBaseControl) MarkingService.getLastSelectedContainer().IWContainer;
                                     }
 
                                     if (toInsert is BaseContainer)
                                     {
                                         ((NETBaseControl)toInsert).Parent = null;
-                                        ((NETBaseControl)toInsert).Parent = (NETBaseControl) MarkingService.getTargetContainer().IWContainer;
+                                        ((NETBaseControl)toInsert).Parent = (NETBaseControl) MarkingService.getLastSelectedContainer().IWContainer;
                                     }
                                 }
                             }
@@ -219,17 +219,17 @@ namespace Torrerix.Intraweb.Design
                         foreach (Object toInsert in deserializedData)
                         {
                             IComponent ile = (IComponent)toInsert;
-                            IDesigner iDsn = IWBaseDesigner.DesignerHost.GetDesigner(ile);
+                            IDesigner iDsn = Designer.DesignerHost.GetDesigner(ile);
 
                             if (iDsn is IWControlDesigner)
                             {
                                 ControlProxy cpx = ((IWControlDesigner)iDsn).ControlProxy;
-                                RootDesigner.MarkingService.Replace(cpx);
+                                MarkingService.Replace(cpx);
                             }
                             else if (iDsn is IWContainerDesinger)
                             {
                                 ContainerProxy cpx = ((IWContainerDesinger) iDsn).ContainerProxy;
-                                RootDesigner.MarkingService.Replace(cpx);
+                                MarkingService.Replace(cpx);
                             }
                         }
                     }
@@ -239,13 +239,13 @@ namespace Torrerix.Intraweb.Design
 
         protected void OnMenuDelete(object sender, EventArgs e)
         {
-            MarkingService ms = RootDesigner.MarkingService;
+            MarkingService ms = MarkingService;
             ICollection markedAll = ms.getAllMarkedWithoutForm();
 
             if (markedAll.Count == 0)
                 return;
 
-            IDesignerHost host = IWBaseDesigner.DesignerHost;
+            IDesignerHost host = Designer.DesignerHost;
             using (DesignerTransaction tx = host.CreateTransaction("Deleting " + markedAll.Count + " objects"))
             {
                 foreach (Control mc in markedAll)
@@ -254,18 +254,34 @@ namespace Torrerix.Intraweb.Design
                     {
                         ControlView gmc = (ControlView)mc;
                         MarkingService.Remove(gmc);
-                        gmc.deleteIWControl(host);
+                        gmc.DestroyControlView(host);
                     }
                     else if (mc is ComponentProxy)
                     {
                         ComponentProxy cm = (ComponentProxy)mc;
                         MarkingService.Remove(cm);
-                        cm.deleteIWComponent(host);
+                        cm.DestroyComponent(host);
                     }
                 }
                 tx.Commit();
             }
             this.Invalidate();
+        }
+
+        /// <summary>
+        /// Adds cut, copy, paste and delete of the marked controls and the root designer's commands.
+        /// </summary>
+        public void AttachMenuCommands(IMenuCommandService mcs)
+        {
+            cutMenuCommand = new MenuCommand(new EventHandler(OnMenuCut), StandardCommands.Cut);
+            copyMenuCommand = new MenuCommand(new EventHandler(OnMenuCopy), StandardCommands.Copy);
+            pasteMenuCommand = new StatusMenuCommand(new EventHandler(mc_pasteComp), new EventHandler(OnMenuPaste), StandardCommands.Paste);
+            deleteMenuCommand = new StatusMenuCommand(null, new EventHandler(OnMenuDelete), StandardCommands.Delete);
+            mcs.AddCommand(cutMenuCommand);
+            mcs.AddCommand(copyMenuCommand);
+            mcs.AddCommand(pasteMenuCommand);
+            mcs.AddCommand(deleteMenuCommand);
+            rootDesignerMenuCommands.AttachMenuCommands(mcs);
         }
 
         public void DetachMenuCommands(IMenuCommandService mcs)
@@ -307,7 +323,7 @@ namespace Torrerix.Intraweb.Design
 
         public IWFormDesigner IWFormDesigner
         {
-            get { return this.IWBaseDesigner as IWFormDesigner; }
+            get { return this.Designer as IWFormDesigner; }
         }
 
         public MarkingService MarkingService
@@ -332,7 +348,7 @@ namespace Torrerix.Intraweb.Design
         private MenuCommand copyMenuCommand;
         private MenuCommand cutMenuCommand;
         private MenuCommand pasteMenuCommand;
-        private DeleteMenuCommand deleteMenuCommand;
+        private StatusMenuCommand deleteMenuCommand;
         private RootDesignerMenuCommands rootDesignerMenuCommands;
 
         internal void NotifyIWContainerChanged()

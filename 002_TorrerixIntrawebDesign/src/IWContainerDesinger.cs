@@ -11,6 +11,18 @@ namespace Torrerix.Intraweb.Design
 	public class IWContainerDesinger : IWBaseDesigner
 	{
 		protected ContainerProxy m_containerProxy;
+
+		/// <summary>
+		/// Initializes the designer with a BaseContainer component and its ContainerProxy.
+		/// </summary>
+		public override void Initialize(System.ComponentModel.IComponent component)
+		{
+			base.Initialize(component);
+			m_containerProxy = new ContainerProxy(this, (BaseContainer)component);
+			zIndexPropertyDescriptor = TypeDescriptor.GetProperties(component).Find("ZIndex", true);
+			if (zIndexPropertyDescriptor != null)
+				zIndexPropertyDescriptor.AddValueChanged(component, new EventHandler(ZIndexChanged));
+		}
 		/// <summary>
 		/// A z-Index changed! If an embedded component was changed this method is called.
 		/// </summary>

@@ -77,6 +77,27 @@ namespace Torrerix.Intraweb.Design
 		}
 
 		/// <summary>
+		/// Moves the control out of its container into the container's parent, keeping its place on the page.
+		/// </summary>
+		internal void Merge(object sender, EventArgs e)
+		{
+			NETBaseControl netControl = (NETBaseControl)Component;
+			NETBaseControl container = netControl.Parent;
+			if (container == null || container.Parent == null) return;
+			netControl.Location = new System.Drawing.Point(netControl.Left + container.Left, netControl.Top + container.Top);
+			netControl.Parent = container.Parent;
+		}
+
+		/// <summary>
+		/// Copies the marked controls to the clipboard by the form's Copy command.
+		/// </summary>
+		internal void Copy(object sender, EventArgs e)
+		{
+			MenuCommand mc = IWFormDesigner.MenuCommandService.FindCommand(StandardCommands.Copy);
+			if (mc != null) mc.Invoke();
+		}
+
+		/// <summary>
 		/// Gets the Proxy for designer.
 		/// </summary>
 		public ControlProxy ControlProxy

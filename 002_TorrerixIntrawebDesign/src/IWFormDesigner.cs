@@ -28,6 +28,23 @@ namespace Torrerix.Intraweb.Design
 		{
 		}
 
+		/// <summary>
+		/// Builds the design surface of the form, adds the form's menu commands, follows the components
+		/// added to the document and fills the toolbox with the controls of the form's flavour.
+		/// </summary>
+		public override void Initialize(IComponent component)
+		{
+			base.Initialize(component);
+			FMenuCommandService = (IMenuCommandService)GetService(typeof(IMenuCommandService));
+			FFormProxy = new FormProxy(this, (BaseContainer)component);
+			FControlDesigner = new DesignSurface(FFormProxy);
+			if (FMenuCommandService != null) FFormProxy.AttachMenuCommands(FMenuCommandService);
+			ComponentChangeService.ComponentAdded += new ComponentEventHandler(DesignerHost_ComponentAdded);
+			ComponentChangeService.ComponentRemoved += new ComponentEventHandler(DesignerHost_ComponentRemoved);
+			if (component is ILoading) DesignerHost.LoadComplete += new EventHandler(DesignerHost_LoadComplete);
+			InitializeToobox(component.GetType());
+		}
+
 		public new DesignSurface DesignSurface
 		{
 			get

@@ -39,7 +39,7 @@ namespace Torrerix.Intraweb.Design
 					else if(proxy is ContainerProxy)
 						componentsList.Add((proxy as ContainerProxy).IWContainer);
 					else if(proxy is ControlProxy)
-						componentsList.Add((proxy as ControlProxy).ProxyOwnerComponent);
+						componentsList.Add((proxy as ControlProxy).Control);
 					else if(proxy is ComponentProxy)
 						componentsList.Add((proxy as ComponentProxy).Component);
 				}

@@ -16,6 +16,11 @@ namespace Torrerix.Intraweb.Design
 		private Rectangle rc;
 		private bool modified = false;
 
+		public MoveFrame(ControlView view)
+		{
+			controlView = view;
+		}
+
 		#region Public methods
 
 		public void doMoveCeased(Size div)

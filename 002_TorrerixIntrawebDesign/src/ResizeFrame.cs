@@ -54,7 +54,7 @@ namespace Torrerix.Intraweb.Design
         /// </summary>
         private bool showGiper()
         {
-            return (cView.designer != null && cView.designer.MarkingService.isMarked(cView)
+            return (cView.FormProxy != null && cView.FormProxy.MarkingService.isMarked(cView)
                 && (_resizeMode == ResizeMode.None || _resizeMode == ResizeMode.Move));
         }
 
@@ -68,7 +68,7 @@ namespace Torrerix.Intraweb.Design
                 if (Parent is FormHolder)
                     ((FormHolder)Parent).Invalidate(true);
                 else
-                    ((ContainerView)Parent).designer.InvalidateDesignPanel();
+                    ((ContainerView)Parent).FormProxy.NotifyIWContainerChanged();
             }
         }
 
@@ -316,7 +316,7 @@ namespace Torrerix.Intraweb.Design
         /// </summary>
         public void ControlView_BoundsChanged(object sender, EventArgs e)
         {
-            if (cView.designer == null)
+            if (cView.FormProxy == null)
                 calcGripers();
             else
             {

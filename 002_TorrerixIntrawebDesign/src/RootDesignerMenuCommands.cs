@@ -40,6 +40,20 @@ namespace Torrerix.Intraweb.Design
             private MenuCommand menuCommandShowGrid;
             private MenuCommand menuCommandSelectAll;
             private MenuCommand menuCommandProperties;
+            private MenuCommand menuCommandSizeToGrid;
+            private MenuCommand menuCommandCenterHorzInParent;
+            private MenuCommand menuCommandCenterVertInParent;
+            private MenuCommand menuCommandIncreaseSpaceHorz;
+            private MenuCommand menuCommandDecreaseSpaceHorz;
+            private MenuCommand menuCommandIncreaseSpaceVert;
+            private MenuCommand menuCommandDecreaseSpaceVert;
+
+            /// <summary>
+            /// Menu group of the designer's own commands (merge to parent, copy of single controls).
+            /// </summary>
+            public static readonly Guid DesignerCommandSet = new Guid("6f0d3c2e-58a4-4c1b-9b1e-2a8f5e7d4c10");
+            public static readonly CommandID MergeToParent = new CommandID(DesignerCommandSet, 1);
+            public static readonly CommandID CopyControls = new CommandID(DesignerCommandSet, 2);
             private FormProxy formProxy;
             private MarkingService markingService;
 
@@ -747,6 +761,69 @@ namespace Torrerix.Intraweb.Design
                 }
             }
 
+            // Bring To Front / Send To Back Menu Event handlers
+
+            private void bringToFront_Click(object sender, EventArgs e)
+            {
+                foreach (Control ctrl in markingService.getAllMarkedWithoutForm())
+                {
+                    ControlView view = ctrl as ControlView;
+                    if (view == null) continue;
+                    if (view.Designer is IWControlDesigner) ((IWControlDesigner)view.Designer).bringToFront(sender, e);
+                    else ((ContainerView)view.Parent).bringControlToFront(view);
+                }
+            }
+
+            private void sendToBack_Click(object sender, EventArgs e)
+            {
+                foreach (Control ctrl in markingService.getAllMarkedWithoutForm())
+                {
+                    ControlView view = ctrl as ControlView;
+                    if (view == null) continue;
+                    if (view.Designer is IWControlDesigner) ((IWControlDesigner)view.Designer).bringToBack(sender, e);
+                    else ((ContainerView)view.Parent).bringControlToBack(view);
+                }
+            }
+
+            private MenuCommand Add(IMenuCommandService mcs, EventHandler status, EventHandler invoke, CommandID id)
+            {
+                MenuCommand mc = new StatusMenuCommand(status, invoke, id);
+                mcs.AddCommand(mc);
+                return mc;
+            }
+
+            /// <summary>
+            /// Adds the align, centre, size, spacing, grid and z-order commands to the given service.
+            /// </summary>
+            public void AttachMenuCommands(IMenuCommandService mcs)
+            {
+                menuCommandMergeToParent = Add(mcs, mergeToParent_Disable, mergeToParent_Click, MergeToParent);
+                menuCommandCopy = Add(mcs, copy_Disable, copy_Click, CopyControls);
+                menuCommandAlignLefts = Add(mcs, alignLefts_Disable, alignLefts_Click, StandardCommands.AlignLeft);
+                menuCommandAlignRights = Add(mcs, alignRights_Disable, alignRights_Click, StandardCommands.AlignRight);
+                menuCommandAlignBottoms = Add(mcs, alignBottoms_Disable, alignBottoms_Click, StandardCommands.AlignBottom);
+                menuCommandAlignTops = Add(mcs, alignTops_Disable, alignTops_Click, StandardCommands.AlignTop);
+                menuCommandDistributeHorz = Add(mcs, distributeHorz_Disable, distributeHorz_Click, StandardCommands.HorizSpaceMakeEqual);
+                menuCommandRemoveSpaceHorz = Add(mcs, removeSpaceHorz_Disable, removeSpaceHorz_Click, StandardCommands.HorizSpaceConcatenate);
+                menuCommandDistributeVert = Add(mcs, distributeVert_Disable, distributeVert_Click, StandardCommands.VertSpaceMakeEqual);
+                menuCommandRemoveSpaceVert = Add(mcs, removeSpaceVert_Disable, removeSpaceVert_Click, StandardCommands.VertSpaceConcatenate);
+                menuCommandIncreaseSpaceHorz = Add(mcs, increaseSpaceHorz_Disable, increaseSpaceHorz_Click, StandardCommands.HorizSpaceIncrease);
+                menuCommandDecreaseSpaceHorz = Add(mcs, decreaseSpaceHorz_Disable, decreaseSpaceHorz_Click, StandardCommands.HorizSpaceDecrease);
+                menuCommandIncreaseSpaceVert = Add(mcs, increaseSpaceVert_Disable, increaseSpaceVert_Click, StandardCommands.VertSpaceIncrease);
+                menuCommandDecreaseSpaceVert = Add(mcs, decreaseSpaceVert_Disable, decreaseSpaceVert_Click, StandardCommands.VertSpaceDecrease);
+                menuCommandSameWidth = Add(mcs, sameWidth_Disable, sameWidth_Click, StandardCommands.SizeToControlWidth);
+                menuCommandSameHeight = Add(mcs, sameHeight_Disable, sameHeight_Click, StandardCommands.SizeToControlHeight);
+                menuCommandSameSize = Add(mcs, sameSize_Disable, sameSize_Click, StandardCommands.SizeToControl);
+                menuCommandSnapToGrid = Add(mcs, snapToGrid_Disable, snapToGrid_Click, StandardCommands.AlignToGrid);
+                menuCommandSizeToGrid = Add(mcs, sizeToGrid_Disable, sizeToGrid_Click, StandardCommands.SizeToGrid);
+                menuCommandCenterHorz = Add(mcs, centerHorz_Disable, centerHorz_Click, StandardCommands.AlignVerticalCenters);
+                menuCommandCenterVert = Add(mcs, centerVert_Disable, centerVert_Click, StandardCommands.AlignHorizontalCenters);
+                menuCommandCenterHorzInParent = Add(mcs, centerHorzInParent_Disable, centerHorzInParent_Click, StandardCommands.CenterHorizontally);
+                menuCommandCenterVertInParent = Add(mcs, centerVertInParent_Disable, centerVertInParent_Click, StandardCommands.CenterVertically);
+                menuCommandBringToFront = Add(mcs, null, bringToFront_Click, StandardCommands.BringToFront);
+                menuCommandSendToBack = Add(mcs, null, sendToBack_Click, StandardCommands.SendToBack);
+            }
+
             /// <summary>
             /// Removes every command field from the given service. The same service that received
             /// the commands should be passed in.
@@ -776,6 +853,13 @@ namespace Torrerix.Intraweb.Design
                 mcs.RemoveCommand(menuCommandShowGrid);
                 mcs.RemoveCommand(menuCommandSelectAll);
                 mcs.RemoveCommand(menuCommandProperties);
+                mcs.RemoveCommand(menuCommandSizeToGrid);
+                mcs.RemoveCommand(menuCommandCenterHorzInParent);
+                mcs.RemoveCommand(menuCommandCenterVertInParent);
+                mcs.RemoveCommand(menuCommandIncreaseSpaceHorz);
+                mcs.RemoveCommand(menuCommandDecreaseSpaceHorz);
+                mcs.RemoveCommand(menuCommandIncreaseSpaceVert);
+                mcs.RemoveCommand(menuCommandDecreaseSpaceVert);
             }
 
             // Orders controls by their left edge

@@ -32,6 +32,27 @@ namespace Torrerix.Intraweb.Design
 	{
 		private IWindowsFormsEditorService editorService = null;
 
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			if (context != null && context.Instance != null && provider != null)
+			{
+				editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+				if (editorService != null)
+				{
+					using (ScriptEventsEditorForm form = new ScriptEventsEditorForm())
+					{
+						form.init((ScriptEvents)value, editorService);
+						if (editorService.ShowDialog(form) == DialogResult.OK)
+						{
+							((ScriptEvents)value).Assign(form.m_value);
+							if (context != null) context.OnComponentChanged();
+						}
+					}
+				}
+			}
+			return value;
+		}
+
 		public override System.Drawing.Design.UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
 		{
 			if (context != null && context.Instance != null)

@@ -439,7 +439,10 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			try
 			{
-				
+				if (AEnable)
+					OnSpellCheckEnabled(this, EventArgs.Empty);
+				else
+					OnSpellCheckDisabled(this, EventArgs.Empty);
 			}
 			catch
 			{
@@ -483,16 +486,16 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			switch (index)
 			{
 				case 0: // First
-					A_item = "{%first%}First{%/first%}";
+					A_item = "{%FIRST.LINK%}First{%/FIRST.LINK%}";
 					break;
 				case 1: // Prev
-					A_item = "{%previous%}Previous{%/previous%}";
+					A_item = "{%PREVIOUS.LINK%}Previous{%/PREVIOUS.LINK%}";
 					break;
 				case 2: // Next
-					A_item = "{%next%}Next{%/next%}";
+					A_item = "{%NEXT.LINK%}Next{%/NEXT.LINK%}";
 					break;
 				case 3: // Last
-					A_item = "{%last%}Last{%/last%}";
+					A_item = "{%LAST.LINK%}Last{%/LAST.LINK%}";
 					break;
 			}
 

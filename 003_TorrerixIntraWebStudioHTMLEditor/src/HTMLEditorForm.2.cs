@@ -128,7 +128,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			switch((string)e.Button.Tag.ToString().ToLower())
 			{
-				case "useVisualStyles" :
+				case "usevisualstyles" :
 					if (e.Button.Pushed)
 					{
 						SetEditingEnabled(true);
@@ -337,6 +337,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			{
 				object[] elements = new object[selected.Count];
 				selected.CopyTo(elements);
+				SelectedElement = (IElement)selected[0];
 				StatusLabel.Text = elements.Length.ToString() + " selected: ";
 				foreach (IElement element in selected)
 				{

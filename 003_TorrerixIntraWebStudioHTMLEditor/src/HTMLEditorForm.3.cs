@@ -114,9 +114,13 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
             Font f;
             g = sbdevent.Graphics;
             f = EditorStatusBar.Font;
+            // the links are made again only for another selection: replacing them repaints the bar
+            if (EditorStatusBar.Controls.Count > 0 && EditorStatusBar.Controls[0].Tag == SelectedElements)
+                return;
             EditorStatusBar.Controls.Clear();
 
             LinkLabel ll = new LinkLabel();
+            ll.Tag = SelectedElements;
             ll.LinkClicked += new LinkLabelLinkClickedEventHandler(OnTagLinkClicked);
             int linkStart = 0;
             for (int i = Math.Min(6, SelectedElements.Count)-1; i >= 0; i--)

@@ -43,13 +43,13 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
             string response;
             if (m_statusCode == 404)
             {
-                response = ReadResourceText("Torrerix.Intraweb.Studio.PageDispatcher.NotFound.html", m_statusCode, "", m_url, "");
+                response = ReadResourceText("Torrerix.Intraweb.Studio.PageDispatcher.NotFound.html", m_statusCode, m_url, "", "");
             }
 
             else
             {
 
-                response = ReadResourceText("Torrerix.Intraweb.Studio.PageDispatcher.InternalServerError.html", m_statusCode, "", m_url, m_content);
+                response = ReadResourceText("Torrerix.Intraweb.Studio.PageDispatcher.InternalServerError.html", m_statusCode, m_url, "", m_content);
             }
 
              context.Response.Write(response);

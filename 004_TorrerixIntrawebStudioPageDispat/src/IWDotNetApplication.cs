@@ -14,6 +14,7 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
     {
         private const String IWPEXTENSION = ".iwp";
         private const String ASPXEXTENSION = ".aspx";
+        private static readonly String DIRSEP = Path.DirectorySeparatorChar.ToString();
 
         /// <summary>
         /// Table used to store the internal mapping of form names to types.
@@ -31,7 +32,7 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
         protected override void InitializeApplication()
         {
             string baseDir = System.AppDomain.CurrentDomain.BaseDirectory;
-            string licenseFile = baseDir + "bin\\License.xml";
+            string licenseFile = baseDir + "bin" + DIRSEP + "License.xml";
 
             if (File.Exists(licenseFile))
             {
@@ -82,13 +83,13 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
                 string baseDir = System.AppDomain.CurrentDomain.BaseDirectory;
                 baseDir = baseDir.Replace("bin\\release", "bin");
 
-                if (!baseDir.EndsWith("\\"))
-                    baseDir = baseDir + "\\";
+                if (!baseDir.EndsWith(DIRSEP))
+                    baseDir = baseDir + DIRSEP;
 
                 string rootDir = baseDir;
                 string filePath = pathTranslated;
 
-                if (rootDir.ToLower().EndsWith("bin\\"))
+                if (rootDir.ToLower().EndsWith("bin" + DIRSEP))
                     rootDir = rootDir.Substring(0, rootDir.Length - 4);
 
                 String strLang = "";
@@ -229,28 +230,29 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
                     {
                         strLang = browserLang;
                     }
+                    strLang = strLang.ToLower();
 
                     string dir = Path.GetDirectoryName(filePath);
 
-                    if (File.Exists(String.Concat(dir, "\\", strLang, "\\", fileName)))
+                    if (File.Exists(String.Concat(dir, DIRSEP, strLang, DIRSEP, fileName)))
                     {
-                        fileName = String.Concat(strLang, "\\", fileName);
+                        fileName = String.Concat(strLang, DIRSEP, fileName);
                     }
-                    else if (File.Exists(String.Concat(dir, "\\", browserLang, "\\", fileName)))
+                    else if (File.Exists(String.Concat(dir, DIRSEP, browserLang, DIRSEP, fileName)))
                     {
-                        fileName = String.Concat(browserLang, "\\", fileName);
+                        fileName = String.Concat(browserLang, DIRSEP, fileName);
                     }
                     else
                     {
-                        fileName = String.Concat(defaultLang, "\\", fileName);
+                        fileName = String.Concat(defaultLang, DIRSEP, fileName);
                     }
                 }
                 else
                 {
-                    fileName = String.Concat(defaultLang, "\\", fileName);
+                    fileName = String.Concat(defaultLang, DIRSEP, fileName);
                 }
 
-                handler = new StaticContentHttpHandler(String.Concat(Path.GetDirectoryName(filePath), "\\", fileName), cacheControl, fileName);
+                handler = new StaticContentHttpHandler(String.Concat(Path.GetDirectoryName(filePath), DIRSEP, fileName), cacheControl, fileName);
             }
 
             catch (Exception ex)

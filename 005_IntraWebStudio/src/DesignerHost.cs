@@ -85,6 +85,10 @@ namespace IntraWebStudio
 			{
 				IRootDesigner designer = (IRootDesigner) GetDesigner(RootComponent);
 				_window.SetDesigner(designer);
+				if (LoadComplete != null)
+				{
+					LoadComplete(this, EventArgs.Empty);
+				}
 			}
 		}
 		

@@ -5,6 +5,7 @@ using System.ComponentModel.Design.Serialization;
 using System.Collections;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 
 namespace IntraWebStudio
 {
@@ -41,6 +42,8 @@ namespace IntraWebStudio
 		{
 			this.host = host;
 			this.container = container;
+			// The CodeDom serializers of components and their members come from System.Design's provider.
+			AddSerializationProvider((System.ComponentModel.Design.Serialization.IDesignerSerializationProvider)Activator.CreateInstance(typeof(System.ComponentModel.Design.Serialization.CodeDomSerializer).Assembly.GetType("System.ComponentModel.Design.Serialization.CodeDomSerializationProvider")));
 		}
 		public System.ComponentModel.Design.Serialization.CodeDomSerializer getRootSerializer(Type rootType)
 		{
@@ -92,7 +95,7 @@ namespace IntraWebStudio
 			{
 				return c.Site.Name;
 			}
-			throw new NotSupportedException();
+			return null;
 		}
 
 		public System.ComponentModel.Design.Serialization.ContextStack	Context
@@ -173,7 +176,7 @@ namespace IntraWebStudio
 			}
 			else if (addToContainer && container != null && instance is IComponent)
 			{
-				container.Add((IComponent)instance);
+				container.Add((IComponent)instance, name);
 			}
 			return instance;
 		}

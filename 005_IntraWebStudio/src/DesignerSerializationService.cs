@@ -30,6 +30,7 @@ namespace IntraWebStudio
 		public ICollection Deserialize(object serializationData)
 		{
 			Stream stream = (Stream)serializationData;
+			stream.Seek(0, SeekOrigin.Begin);
 			BinaryFormatter formatter = new BinaryFormatter();
 			BinarySerializedObject serObject = (BinarySerializedObject)formatter.Deserialize(stream);
 			serObject.deserializeCodeDom(host);

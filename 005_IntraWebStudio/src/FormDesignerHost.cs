@@ -90,28 +90,28 @@ namespace IntraWebStudio
 
 			UIService uiService = new UIService(this.messageTextBox, this);
 			serviceContainer.AddService(typeof(System.Windows.Forms.Design.IUIService), uiService);
-			this.designerHost.c90f143d7eb36ee5();
+			this.designerHost.InitializeMenuCommandService();
 
 			//Инициализируем меню 
 			MenuCommandService mcs; 
 			mcs = this.designerHost.GetService(typeof(System.ComponentModel.Design.IMenuCommandService)) as MenuCommandService;
-			mcs.ce(this.deleteMenuItem, StandardCommands.Delete);
-			mcs.ce(this.cutMenuItem, StandardCommands.Cut);
-			mcs.ce(this.copyMenuItem, StandardCommands.Copy);
-			mcs.ce(this.pasteMenuItem, StandardCommands.Paste);
+			mcs.RegisterMenuItem(this.deleteMenuItem, StandardCommands.Delete);
+			mcs.RegisterMenuItem(this.cutMenuItem, StandardCommands.Cut);
+			mcs.RegisterMenuItem(this.copyMenuItem, StandardCommands.Copy);
+			mcs.RegisterMenuItem(this.pasteMenuItem, StandardCommands.Paste);
 
-			mcs.e836668f2fdbb1f4(this.toolBar);
+			mcs.RegisterButton(this.toolBar);
 
-			mcs.cf(this.cutToolBarButton, StandardCommands.Cut);
-			mcs.cf(this.copyToolBarButton, StandardCommands.Copy);
-			mcs.cf(this.pasteToolBarButton, StandardCommands.Paste);
-			mcs.cf(this.deleteToolBarButton, StandardCommands.Delete);
-			mcs.cf(this.bringToFrontToolBarButton, StandardCommands.BringToFront);
-			mcs.cf(this.sendToBackToolBarButton, StandardCommands.SendToBack);
+			mcs.RegisterDesignerCommand(this.cutToolBarButton, StandardCommands.Cut);
+			mcs.RegisterDesignerCommand(this.copyToolBarButton, StandardCommands.Copy);
+			mcs.RegisterDesignerCommand(this.pasteToolBarButton, StandardCommands.Paste);
+			mcs.RegisterDesignerCommand(this.deleteToolBarButton, StandardCommands.Delete);
+			mcs.RegisterDesignerCommand(this.bringToFrontToolBarButton, StandardCommands.BringToFront);
+			mcs.RegisterDesignerCommand(this.sendToBackToolBarButton, StandardCommands.SendToBack);
 			designerLoader = new RootDesignerLoader(this);
 
-			this.designerHost.dt.Dock = DockStyle.Fill;
-			this.designerHost.dt.Parent = this.designTabPage;
+			this.designerHost.SurfaceControl.Dock = DockStyle.Fill;
+			this.designerHost.SurfaceControl.Parent = this.designTabPage;
 			this.toolbox.View.Parent = this.toolboxPanel;
 			this.propertyGrid.Parent = this.propertyGridPanel;
 			this.PerformLayout();
@@ -169,7 +169,7 @@ namespace IntraWebStudio
 
 		private void OnLoadDocumentClick(object sender, EventArgs e)
 		{
-			designerHost.c4b4dd8e5ac0effc(designerLoader);
+			designerHost.SetLoader(designerLoader);
 		}
 
 		public string InitialDocumentContent
@@ -232,12 +232,12 @@ namespace IntraWebStudio
 		private void OnCommandsClick(object sender, EventArgs e)
 		{
 			MenuCommandService mcs = (MenuCommandService)designerHost.GetService(typeof(IMenuCommandService));
-			mcs.ch();
+			mcs.UpdateVerbsState();
 		}
 
 		public static void GenerateAssembly(string initialDocumentContent, string pathToLicense, string pathToResultAssembly)
 		{
-			RootDesignerLoader.cw(initialDocumentContent, pathToLicense, pathToResultAssembly);
+			RootDesignerLoader.GenerateAssemblyFromCodeDom(initialDocumentContent, pathToLicense, pathToResultAssembly);
 		}
 
 		public event EventHandler DocumentChanged

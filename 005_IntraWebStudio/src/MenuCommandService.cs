@@ -110,7 +110,7 @@ namespace IntraWebStudio
     if (menuID == MenuCommands.SelectionMenu)
     {
       UpdateVerbsState();
-      Control _root = _designerHost._rootWin;
+      Control _root = _designerHost.SurfaceControl;
       Point _point = _root.PointToClient(new Point(x, y));
       _selectionMenu.Show(_root, _point);
     }

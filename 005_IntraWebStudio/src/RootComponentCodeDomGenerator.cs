@@ -28,9 +28,9 @@ namespace IntraWebStudio
 
             CodeTypeDeclaration _ctd = (CodeTypeDeclaration)_seriliazationManager.getRootSerializer(_designerHost.RootComponent.GetType()).
                                      Serialize(_seriliazationManager, _designerHost.RootComponent);
-            _seriliazationManager.FlushData();
+            _seriliazationManager.OnSerializationComplete();
 
-            _ctd.Name = className;
+            _ctd.Name = Path.GetFileNameWithoutExtension(className);
 
             CodeNamespace _namespace = new CodeNamespace("IntraWebStudio");
             _namespace.Types.Add(_ctd);
@@ -99,7 +99,7 @@ namespace IntraWebStudio
             _params.ReferencedAssemblies.Add("System.dll");
             _params.ReferencedAssemblies.Add("System.Windows.Forms.dll");
             _params.ReferencedAssemblies.Add("System.Drawing.dll");
-            _params.ReferencedAssemblies.Add(appDir + "Bin\\Torrerix.Intraweb.dll");
+            _params.ReferencedAssemblies.Add(Path.Combine(Path.Combine(appDir, "Bin"), "Torrerix.Intraweb.dll"));
          
             _params.OutputAssembly = outPath;
 

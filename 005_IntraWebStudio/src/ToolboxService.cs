@@ -16,10 +16,9 @@ namespace IntraWebStudio
         private ToolboxItemCollection toolboxItems;
         private Toolbox2 _toolbox;
         /// <summary>
-        /// Never assigned here, so AddToolboxItem throws NullReferenceException unless it is set
-        /// elsewhere.
+        /// Types that the toolbox does not offer.
         /// </summary>
-        private static Type[] types;
+        private static Type[] types = new Type[0];
 
         public ToolboxService(Toolbox2 toolbox)
         {

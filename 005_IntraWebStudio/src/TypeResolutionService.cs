@@ -28,12 +28,13 @@ namespace IntraWebStudio
 
         public System.Reflection.Assembly GetAssembly(System.Reflection.AssemblyName name, bool throwOnError)
         {
-            throw new NotSupportedException();
+            // Mono's ToolboxItem.CreateComponents asks for the tool's assembly before its type.
+            return System.Reflection.Assembly.Load(name);
         }
 
         System.Reflection.Assembly ITypeResolutionService.GetAssembly(System.Reflection.AssemblyName name)
         {
-            throw new NotSupportedException();
+            return GetAssembly(name, false);
         }
 
         public Type GetType(string name, bool throwOnError, bool ignoreCase)
@@ -49,9 +50,8 @@ namespace IntraWebStudio
             // If several assemblies define the name, the last one found wins.
             foreach (System.Reflection.Assembly asm in System.AppDomain.CurrentDomain.GetAssemblies())
             {
-                // throwOnError is passed here, so a non-throwing lookup in one assembly still lets
-                // the loop go on.
-                foundType = asm.GetType(name, throwOnError);
+                // An assembly without the type must not end the search.
+                foundType = asm.GetType(name, false);
                 if (foundType != null)
                     foundAsm = asm;
             }

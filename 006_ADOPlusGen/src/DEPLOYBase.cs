@@ -224,6 +224,31 @@ namespace ADOPlusGen
                                              // changing a modified flag never touches the field
                                              // values or the null flags.
                                              _IsModified = new ColBitArray(null, 14); }
+      public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+      {
+        for (int i = 0; i < pReader.FieldCount; ++i)
+        {
+          if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+          switch ((ColIdx)i)
+          {
+            case ColIdx.DEPLOY_ID: DEPLOY_ID = (int)pReader[i]; break;
+            case ColIdx.DEPLOY_TYPE: DEPLOY_TYPE = (int)pReader[i]; break;
+            case ColIdx.PROJECT_ID: PROJECT_ID = (int)pReader[i]; break;
+            case ColIdx.DESCRIPTION: DESCRIPTION = (string)pReader[i]; break;
+            case ColIdx.DEPLOY_DEFAULT: DEPLOY_DEFAULT = (string)pReader[i]; break;
+            case ColIdx.HTTPBASE: HTTPBASE = (string)pReader[i]; break;
+            case ColIdx.FIELD1: FIELD1 = (string)pReader[i]; break;
+            case ColIdx.FIELD2: FIELD2 = (string)pReader[i]; break;
+            case ColIdx.FIELD3: FIELD3 = (string)pReader[i]; break;
+            case ColIdx.FIELD4: FIELD4 = (string)pReader[i]; break;
+            case ColIdx.FIELD5: FIELD5 = (string)pReader[i]; break;
+            case ColIdx.FIELD6: FIELD6 = (string)pReader[i]; break;
+            case ColIdx.OUTPUTTYPE: OUTPUTTYPE = (int)pReader[i]; break;
+            case ColIdx.DEPLOYSUPPORTFILES: DEPLOYSUPPORTFILES = (string)pReader[i]; break;
+          }
+        }
+        _IsModified.Reset(false);
+      }
       public bool IsRowModified()          { return !_IsModified.AreAll(false); }
 
       public             int     Key                      { get { return DEPLOY_ID; } set { DEPLOY_ID = value; } }

@@ -109,6 +109,21 @@ namespace ADOPlusGen {
 				// itself modified again.
 				_IsModified = new ColBitArray(null, (int)ColIdx.MODIFIED - (int)ColIdx.DEPLOYEDDOC_ID + 1);
 			}
+			public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+			{
+				for (int i = 0; i < pReader.FieldCount; ++i)
+				{
+					if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+					switch ((ColIdx)i)
+					{
+						case ColIdx.DEPLOYEDDOC_ID: DEPLOYEDDOC_ID = (int)pReader[i]; break;
+						case ColIdx.DOC_ID: DOC_ID = (int)pReader[i]; break;
+						case ColIdx.DEPLOY_ID: DEPLOY_ID = (int)pReader[i]; break;
+						case ColIdx.MODIFIED: MODIFIED = (short)pReader[i]; break;
+					}
+				}
+				_IsModified.Reset(false);
+			}
 			#endregion
 
 			#region IsRowModified

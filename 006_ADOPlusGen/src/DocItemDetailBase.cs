@@ -165,6 +165,29 @@ namespace ADOPlusGen
 			_IsNull.Reset(true);
 		_IsModified = new ColBitArray(null,12);
 		}
+		public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+		{
+			for (int i = 0; i < pReader.FieldCount; ++i)
+			{
+				if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+				switch ((ColIdx)i)
+				{
+					case ColIdx.DOCITEM_ID: DOCITEM_ID = (int)pReader[i]; break;
+					case ColIdx.LOCKEDBYID: LOCKEDBYID = (int)pReader[i]; break;
+					case ColIdx.LOCKEDBY: LOCKEDBY = (string)pReader[i]; break;
+					case ColIdx.DOC_ID: DOC_ID = (int)pReader[i]; break;
+					case ColIdx.TEMPLATE: TEMPLATE = (int)pReader[i]; break;
+					case ColIdx.TITLE: TITLE = (string)pReader[i]; break;
+					case ColIdx.CREATED: CREATED = (System.DateTime)pReader[i]; break;
+					case ColIdx.MODIFIED: MODIFIED = (System.DateTime)pReader[i]; break;
+					case ColIdx.DATASIZE: DATASIZE = (int)pReader[i]; break;
+					case ColIdx.LANGUAGE: LANGUAGE = (int)pReader[i]; break;
+					case ColIdx.ISINSYNC: ISINSYNC = (string)pReader[i]; break;
+					case ColIdx.SUMMARY: SUMMARY = (string)pReader[i]; break;
+				}
+			}
+			_IsModified.Reset(false);
+		}
 
 		/// <summary>
 		/// True once any column has been set, nulled or un-nulled since the row was built.

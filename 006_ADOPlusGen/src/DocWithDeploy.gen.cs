@@ -8,7 +8,7 @@ namespace ADOPlusGen
 	/// </summary>
 	public partial class DocWithDeployBase : SQLReader 
 	{
-		protected DocWithDeployBase(DBConnection aConnection) : base(aConnection) {}
+		protected DocWithDeployBase(DBConnection aConnection) : base(aConnection) { _KeyName = "DOC.`DOC_ID`"; }
 		/// <summary>
 		/// Order must match the column order of the SELECT, FieldList and FieldSize, since each
 		/// index addresses all three and both bit arrays.
@@ -113,6 +113,29 @@ namespace ADOPlusGen
 	            _IsModified = new ColBitArray(null, 12);
 				
 			}
+	        public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+	        {
+	        	for (int i = 0; i < pReader.FieldCount; ++i)
+	        	{
+	        		if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+	        		switch ((ColIdx)i)
+	        		{
+	        			case ColIdx.DOC_ID: DOC_ID = (int)pReader[i]; break;
+	        			case ColIdx.FOLDER: FOLDER = (int)pReader[i]; break;
+	        			case ColIdx.NAME: NAME = (string)pReader[i]; break;
+	        			case ColIdx.UNIQUEREF: UNIQUEREF = (string)pReader[i]; break;
+	        			case ColIdx.DESCRIPTION: DESCRIPTION = (string)pReader[i]; break;
+	        			case ColIdx.DOCUMENT_TYPE: DOCUMENT_TYPE = (int)pReader[i]; break;
+	        			case ColIdx.ISHIDDEN: ISHIDDEN = (string)pReader[i]; break;
+	        			case ColIdx.TEMPLATE_ID: TEMPLATE_ID = (int)pReader[i]; break;
+	        			case ColIdx.PROJECT: PROJECT = (int)pReader[i]; break;
+	        			case ColIdx.INDEXVALUE: INDEXVALUE = (int)pReader[i]; break;
+	        			case ColIdx.SHOULDBEDEPLOYED: SHOULDBEDEPLOYED = (short)pReader[i]; break;
+	        			case ColIdx.DEPLOY_ID: DEPLOY_ID = (int)pReader[i]; break;
+	        		}
+	        	}
+	        	_IsModified.Reset(false);
+	        }
 			
 			/// <summary>
 			/// True once any column has been set since construction, including a set to the same

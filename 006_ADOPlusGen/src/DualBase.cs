@@ -69,6 +69,18 @@ namespace ADOPlusGen {
         // cascades back into Reset or IsModified.
         _IsModified = new ColBitArray(null, 1);
       }
+      public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+      {
+        for (int i = 0; i < pReader.FieldCount; ++i)
+        {
+          if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+          switch ((ColIdx)i)
+          {
+            case ColIdx.Dual_ID: Dual_ID = (int)pReader[i]; break;
+          }
+        }
+        _IsModified.Reset(false);
+      }
 
       public bool IsRowModified() {
         return !_IsModified.AreAll(false);

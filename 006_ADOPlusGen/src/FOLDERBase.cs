@@ -671,6 +671,30 @@ namespace ADOPlusGen
                 // recurses into this array.
                 _IsModified = new ColBitArray(null, 13);
             }
+            public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+            {
+              for (int i = 0; i < pReader.FieldCount; ++i)
+              {
+                if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+                switch ((ColIdx)i)
+                {
+                  case ColIdx.FOLDER_ID: FOLDER_ID = (int)pReader[i]; break;
+                  case ColIdx.PARENTFOLDER: PARENTFOLDER = (int)pReader[i]; break;
+                  case ColIdx.NAME: NAME = (string)pReader[i]; break;
+                  case ColIdx.ISHIDDEN: ISHIDDEN = (string)pReader[i]; break;
+                  case ColIdx.TITLE: TITLE = (string)pReader[i]; break;
+                  case ColIdx.DEFAULT_TEMPLATE: DEFAULT_TEMPLATE = (int)pReader[i]; break;
+                  case ColIdx.INDEXVALUE: INDEXVALUE = (int)pReader[i]; break;
+                  case ColIdx.ORDERSUBFOLDERSBYNAME: ORDERSUBFOLDERSBYNAME = (string)pReader[i]; break;
+                  case ColIdx.ORDERFILESBYNAME: ORDERFILESBYNAME = (string)pReader[i]; break;
+                  case ColIdx.RSSDEPLOY: RSSDEPLOY = (string)pReader[i]; break;
+                  case ColIdx.RSSNUMBEROFDOCSTOSHOW: RSSNUMBEROFDOCSTOSHOW = (int)pReader[i]; break;
+                  case ColIdx.RSSDESCRIPTION: RSSDESCRIPTION = (string)pReader[i]; break;
+                  case ColIdx.INHERITTEMPLATE: INHERITTEMPLATE = (string)pReader[i]; break;
+                }
+              }
+              _IsModified.Reset(false);
+            }
 
             #endregion Constructors and destructor
 

@@ -71,6 +71,21 @@ public class LANGUAGEBase : TableReader
 			_NATIONALNAME = "";
 			_ISOCODE = "";
 		}
+		public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+		{
+			for (int i = 0; i < pReader.FieldCount; ++i)
+			{
+				if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+				switch ((ColIdx)i)
+				{
+					case ColIdx.LANGUAGE_ID: LANGUAGE_ID = (int)pReader[i]; break;
+					case ColIdx.ENGLISHNAME: ENGLISHNAME = (string)pReader[i]; break;
+					case ColIdx.NATIONALNAME: NATIONALNAME = (string)pReader[i]; break;
+					case ColIdx.ISOCODE: ISOCODE = (string)pReader[i]; break;
+				}
+			}
+			_IsModified.Reset(false);
+		}
 		
 		public  bool IsRowModified()
 		{

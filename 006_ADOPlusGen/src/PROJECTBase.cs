@@ -293,6 +293,24 @@ namespace ADOPlusGen
                 _IsNull.Reset(true);
                 _IsModified = new ColBitArray(null, 7);
             }
+            public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+            {
+              for (int i = 0; i < pReader.FieldCount; ++i)
+              {
+                if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+                switch ((ColIdx)i)
+                {
+                  case ColIdx.PROJECT_ID: PROJECT_ID = (int)pReader[i]; break;
+                  case ColIdx.NAME: NAME = (string)pReader[i]; break;
+                  case ColIdx.DESCRIPTION: DESCRIPTION = (string)pReader[i]; break;
+                  case ColIdx.DATESTARTED: DATESTARTED = (System.DateTime)pReader[i]; break;
+                  case ColIdx.ROOTFOLDER: ROOTFOLDER = (int)pReader[i]; break;
+                  case ColIdx.DEFAULTLANGUAGE: DEFAULTLANGUAGE = (int)pReader[i]; break;
+                  case ColIdx.SHORTNAME: SHORTNAME = (string)pReader[i]; break;
+                }
+              }
+              _IsModified.Reset(false);
+            }
 
             public bool IsRowModified() { return !_IsModified.AreAll(false); }
 

@@ -12,7 +12,7 @@ namespace ADOPlusGen {
     protected PROJECTHASDEVELOPERBase(DBConnection aConnection) : base(aConnection) {}
 
     public override String KeyFieldName {
-      get { return "PROJECTHASDEVELOPER_ID"; }
+      get { return "PROJECTHASDEV_ID"; }
     }
 
     public override String EntityName {

@@ -282,6 +282,20 @@ public partial class Row : ADOPlus.Reader.Row
         _IsNull.Reset( true );
         _IsModified = new ColBitArray( null, 3 );
     }
+    public Row(FirebirdSql.Data.FirebirdClient.FbDataReader pReader) : this()
+    {
+      for (int i = 0; i < pReader.FieldCount; ++i)
+      {
+        if (_IsNull[(ColIdx)i] = pReader.IsDBNull(i)) continue;
+        switch ((ColIdx)i)
+        {
+          case ColIdx.PROJECTHASLANG_ID: PROJECTHASLANG_ID = (int)pReader[i]; break;
+          case ColIdx.PROJECT_ID: PROJECT_ID = (int)pReader[i]; break;
+          case ColIdx.LANGUAGE_ID: LANGUAGE_ID = (int)pReader[i]; break;
+        }
+      }
+      _IsModified.Reset(false);
+    }
 
     // public methods
     public bool IsRowModified()

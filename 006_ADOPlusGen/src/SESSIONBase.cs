@@ -172,12 +172,12 @@ namespace ADOPlusGen
       }
       public Row(FbDataReader pReader) : this()
       {
-        _IsNull[0] = pReader.IsDBNull(0);
-        if (!_IsNull[0]) SESSION_ID = (string)pReader[0];
-        _IsNull[1] = pReader.IsDBNull(1);
-        if (!_IsNull[1]) USER_ID = (int)pReader[1];
-        _IsNull[2] = pReader.IsDBNull(2);
-        if (!_IsNull[2]) EXPIRES = (DateTime)pReader[2];
+        _IsNull[ColIdx.SESSION_ID] = pReader.IsDBNull(0);
+        if (!_IsNull[ColIdx.SESSION_ID]) SESSION_ID = (string)pReader[0];
+        _IsNull[ColIdx.USER_ID] = pReader.IsDBNull(1);
+        if (!_IsNull[ColIdx.USER_ID]) USER_ID = (int)pReader[1];
+        _IsNull[ColIdx.EXPIRES] = pReader.IsDBNull(2);
+        if (!_IsNull[ColIdx.EXPIRES]) EXPIRES = (DateTime)pReader[2];
         // Setting fields from the reader marked them modified; clearing the flags makes a freshly
         // read row count as unchanged.
         _IsModified.Reset(false);

@@ -184,8 +184,8 @@ namespace IWSLogic
                         ProjectTreeDS.DeploymentLocationRow lNewRow = DeploymentLocation.NewDeploymentLocationRow();
                         lNewRow.DeploymentLocationID = lDepRow.DEPLOY_ID;
                         lNewRow.Name = lDepRow.DESCRIPTION;
-                        // Only "T" marks the default location.
-                        lNewRow.Default = lDepRow.DEPLOY_DEFAULT == "T";
+                        // Only "1" marks the default location, as SaveDeployInfo writes it.
+                        lNewRow.Default = lDepRow.DEPLOY_DEFAULT == "1";
                         DeploymentLocation.AddDeploymentLocationRow(lNewRow);
                     }
                 }

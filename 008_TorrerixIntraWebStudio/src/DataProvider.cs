@@ -27,7 +27,7 @@ namespace Torrerix.IntraWeb.Studio
 
         public override bool ShouldShowSummaryPage()
         {
-            return FDocItem.Doc().GetDocumentType() == DocumentType.StaticHTMLDoc
+            return FDocItem.Doc().GetDocumentType() == DocumentType.HTML
                    || FDocItem.Doc().GetDocumentType() == DocumentType.ManagedDoc;
         }
 
@@ -88,8 +88,8 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			try {
 				FDocItem.UnLock();
-                if (FDocItem.Doc().GetParentFolder().FolderId == FormMain.GetFormMain().ActiveFolder().FolderId)
-                    FormMain.GetFormMain().RefreshFolderItems(FormMain.GetFormMain().ActiveFolder(), false);
+                if (FDocItem.Doc().GetParentFolder().FolderId == FormMain.GetFormMain().GetCurrentFolder().FolderId)
+                    FormMain.GetFormMain().RefreshFolderItems(FormMain.GetFormMain().GetCurrentFolder(), false);
             } finally {
                 FormMain.GetFormMain().FEditors.Remove(this);
                 FormMain.GetFormMain().RemoveWindow(this);

@@ -5,7 +5,7 @@ using Torrerix.Base;
 
 namespace Torrerix.IntraWeb.Studio
 {
-	public class EditorsForm : FormTemplate
+	public partial class EditorsForm : FormTemplate
 	{
 		private System.Windows.Forms.ListView lvTemplates;
 		private System.Windows.Forms.TextBox txtName;

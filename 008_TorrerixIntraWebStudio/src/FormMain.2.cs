@@ -22,7 +22,7 @@ namespace Torrerix.IntraWeb.Studio
 			{
                 AddProperty("Name", e.GetName());
 
-                if (e.GetDocumentType() == DocumentType.Folder || e.GetDocumentType() == DocumentType.ManagedDoc)
+                if (e.GetDocumentType() == DocumentType.HTML || e.GetDocumentType() == DocumentType.ManagedDoc)
                 {
                     AddProperty("Title", e.GetDefaultDocItem().GetTitle());
                 }
@@ -55,13 +55,13 @@ namespace Torrerix.IntraWeb.Studio
                 {
                     ServerProject p = d.Project;
 
-                    if (instance.GetProject().ProjectKey == p.ProjectKey)
+                    if (instance.GetCurrentProject().ProjectKey == p.ProjectKey)
                         AddProperty("Default Template", d.GetHTTPRef());
                     else
                         AddProperty("Default Template", p.GetName() + @""":// " + d.GetHTTPRef());
                 }
 
-                if (e.GetDocumentType() == DocumentType.Folder || e.GetDocumentType() == DocumentType.ManagedDoc)
+                if (e.GetDocumentType() == DocumentType.HTML || e.GetDocumentType() == DocumentType.ManagedDoc)
                 {
                     if (e.GetIncludeInRSSFeed())
                     {
@@ -116,7 +116,7 @@ namespace Torrerix.IntraWeb.Studio
                     defTemplate = doc.GetHTTPRef();
 
                     ServerProject p = doc.Project;
-                    if (instance.GetProject().ProjectKey != p.ProjectKey)
+                    if (instance.GetCurrentProject().ProjectKey != p.ProjectKey)
                         defTemplate = p.GetName() + @""":// " + doc.GetHTTPRef();
                 }
 
@@ -154,17 +154,17 @@ namespace Torrerix.IntraWeb.Studio
                     {
                         ChangeManagedDirItemFilterLV(item, (ServerDocItem)item.Tag);
                     }
-                    ShowDocProperties(GetCurrentServerDoc());
+                    ShowDocProperties(GetSelectedDoc());
                 }
                 else
                 {
                     if (documentList.SelectedItems.Count == 0)
                     {
-                        ShowFolderProperties(GetCurrentServerFolder());
+                        ShowFolderProperties(GetCurrentFolder());
                     }
                     else
                     {
-                        ShowFolderProperties();
+                        ShowFolderProperties(null);
                     }
                 }
             }
@@ -211,7 +211,7 @@ namespace Torrerix.IntraWeb.Studio
         private void RefreshDocItems(ServerDoc item)
         {
 
-            if (GetProject().GetIsMultiLanguage())
+            if (GetCurrentProject().GetIsMultiLanguage())
             {
                 FileListView.Items.Clear();
 
@@ -231,7 +231,7 @@ namespace Torrerix.IntraWeb.Studio
                         {
                             case DocumentType.Variable:
                             case DocumentType.Template:
-                            case DocumentType.Folder:
+                            case DocumentType.HTML:
                                 showItems = true;
                                 break;
                             default:
@@ -275,11 +275,11 @@ namespace Torrerix.IntraWeb.Studio
             {
                 if (documentList.SelectedItems.Count == 0)
                 {
-                    ShowFolderProperties(GetCurrentServerFolder());
+                    ShowFolderProperties(GetCurrentFolder());
                 }
                 else
                 {
-                    ShowFolderProperties();
+                    ShowFolderProperties(null);
                 }
             }
         }
@@ -353,7 +353,7 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			rootNode.Nodes.Clear();
 
-			ServerFolder folder = GetFolderFromNode(rootNode);
+			ServerFolder folder = GetNodeFolder(rootNode);
 
 			IWSLogic.ProjectTreeDS.FolderRow[] folders = folder.GetFolders();
 			for (int i = 0; i < folders.Length; i++)

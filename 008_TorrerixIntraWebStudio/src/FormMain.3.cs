@@ -10,7 +10,7 @@ using System.Net;
 using Torrerix.IntraWeb.Studio.WebService;
 using System.Diagnostics;
 using System.Text;
-using DesignerHost;
+using DesignerHost = IntraWebStudio.DesignerHost;
 using Indy.Sockets.IndySMTP;
 using Torrerix.Base;
 namespace Torrerix.IntraWeb.Studio
@@ -197,11 +197,11 @@ namespace Torrerix.IntraWeb.Studio
 			} 
 			else
 			{
-				if (GetSelectedFolder().Parent.GetFolderOrderAlphabetical())
+				if (GetCurrentFolder().Parent.GetFolderOrderAlphabetical())
 					form.CanCreateSiblings = false;
 			}
 
-			form.CanCreateChildren = !GetSelectedFolder().GetFolderOrderAlphabetical();
+			form.CanCreateChildren = !GetCurrentFolder().GetFolderOrderAlphabetical();
 
 			if (form.ShowDialog(this) == DialogResult.OK)
 			{
@@ -213,7 +213,7 @@ namespace Torrerix.IntraWeb.Studio
 					if (s == "")
 						continue;
 						
-					if (GetSelectedFolder().OutputFilenameExists(s))
+					if (GetCurrentFolder().OutputFilenameExists(s))
 						ShowErrorDialog("The a file or folder with the specified name already exists.");
 					else 
 					{
@@ -221,25 +221,25 @@ namespace Torrerix.IntraWeb.Studio
 						switch (form.InsertPosition) 
 						{
 							case FolderInsertPosition.After :
-								GetSelectedFolder().Parent.CreateFolder(name, GetSelectedFolder().GetIndex()+1);
+								GetCurrentFolder().Parent.CreateFolder(name, GetCurrentFolder().GetIndex()+1);
 								break;
 							case FolderInsertPosition.First :
-								GetSelectedFolder().Parent.CreateFolder(name, 1);
+								GetCurrentFolder().Parent.CreateFolder(name, 1);
 								break;
 							case FolderInsertPosition.Before :
-								GetSelectedFolder().Parent.CreateFolder(name, GetSelectedFolder().GetIndex());
+								GetCurrentFolder().Parent.CreateFolder(name, GetCurrentFolder().GetIndex());
 								break;
 							case FolderInsertPosition.FirstChild :
-								GetSelectedFolder().CreateFolder(name, 1);
+								GetCurrentFolder().CreateFolder(name, 1);
 								break;
 							case FolderInsertPosition.LastChild :
-								GetSelectedFolder().CreateFolder(name);
+								GetCurrentFolder().CreateFolder(name);
 								break;
 							case FolderInsertPosition.Last :
-								GetSelectedFolder().Parent.CreateFolder(name);
+								GetCurrentFolder().Parent.CreateFolder(name);
 								break;
 							case FolderInsertPosition.SortedChild :
-								GetSelectedFolder().CreateFolder(name);
+								GetCurrentFolder().CreateFolder(name);
 								break;
 						}
 					}
@@ -325,15 +325,15 @@ namespace Torrerix.IntraWeb.Studio
 				Array arr = (Array)objData.GetData(DataFormats.FileDrop);
 
 				if (arr != null)
-					ImportFiles(GetSelectedFolder(), (string[])arr);			
+					ImportFiles(GetCurrentFolder(), (string[])arr);			
 			}
 			catch (Exception)
 			{
 			}
 
-			GetSelectedFolder().RefreshProjectTree();
+			GetCurrentFolder().RefreshProjectTree();
 
-			RefreshFiles(GetSelectedFolder());
+			RefreshDocsList(GetCurrentFolder());
 		}
 
 		private void OnFolderDragEnter(object sender, DragEventArgs e)
@@ -352,11 +352,11 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void DeleteFolder()
 		{
-			ServerFolder parent = GetServerFolder(folderTree.SelectedNode.Parent);
+			ServerFolder parent = GetNodeFolder(folderTree.SelectedNode.Parent);
 
 			if (parent != null)
 			{
-				ServerFolder folder = GetServerFolder(folderTree.SelectedNode);
+				ServerFolder folder = GetNodeFolder(folderTree.SelectedNode);
 
 				DialogResult result = MessageBox.Show(this, "The folder \""+folder.GetName()+"\" will be moved to the Recycle Bin.\nAre you sure you want to delete this folder?", "Confirm Folder Delete", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 				if (result == DialogResult.Yes)
@@ -364,7 +364,7 @@ namespace Torrerix.IntraWeb.Studio
 					this.SetBusy();
 					try
 					{
-						parent.DeleteFolder(GetServerFolder(folderTree.SelectedNode));
+						parent.DeleteFolder(GetNodeFolder(folderTree.SelectedNode));
 
 						folderTree.SelectedNode.Remove();
 					}

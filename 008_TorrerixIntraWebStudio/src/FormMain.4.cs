@@ -60,7 +60,7 @@ namespace Torrerix.IntraWeb.Studio {
 						}
 					}
 					finally {
-						ShowFolder(GetCurrentFolder());
+						RefreshDocsList(GetCurrentFolder());
 					}
 					return;
 				}
@@ -73,7 +73,7 @@ namespace Torrerix.IntraWeb.Studio {
 				if(folderNode == null) return;
 				ImportFiles(GetNodeFolder(folderNode), (string[]) files);
 				GetNodeFolder(folderNode).RefreshProjectTree();
-				RefreshView();
+				RefreshFolderTree();
 			}
 			catch(Exception ex) {
 				ShowError(ex);
@@ -90,7 +90,7 @@ namespace Torrerix.IntraWeb.Studio {
 		}
 
 		private void OnItemDrag(object sender, ItemDragEventArgs e) {
-			DoDragDrop(e.Item, DragDropEffects.Move);
+			DoDragDrop(new DataObject("IWSPendingList", e.Item), DragDropEffects.Move | DragDropEffects.Copy);
 		}
 
 		#endregion
@@ -104,7 +104,7 @@ namespace Torrerix.IntraWeb.Studio {
 					}
 
 					e.CancelEdit = true;
-					this.ShowErrorDialog("There's already a folder/project with that name at this location!");
+					ShowErrorDialog("There's already a folder/project with that name at this location!");
 				}
 				else {
 					FileFolderServer fdo = GetCurrentFolder().GetObject(e.Label);
@@ -114,7 +114,7 @@ namespace Torrerix.IntraWeb.Studio {
 					}
 
 					e.CancelEdit = true;
-					this.ShowErrorDialog("There's already a document/file/folder with that name at this location!");
+					ShowErrorDialog("There's already a document/file/folder with that name at this location!");
 				}
 			}
 		}
@@ -129,11 +129,11 @@ namespace Torrerix.IntraWeb.Studio {
 				PropertiesForm.Show(this, GetCurrentFolder(), GetCurrentProject());
 			}
 			LoadFolderNodes(((TreeView) folderTree).SelectedNode);
-			ShowFolder(GetCurrentFolder());
+			RefreshDocsList(GetCurrentFolder());
 		}
 
 		private void OnDocumentPropertiesClick(object sender, EventArgs e) {
-			PropertiesForm.Show(this, GetCurrentDoc(), GetCurrentProject());
+			PropertiesForm.Show(this, GetSelectedDoc(), GetCurrentProject());
 			ApplyToSelectedItems(false);
 		}
 
@@ -225,16 +225,20 @@ namespace Torrerix.IntraWeb.Studio {
 
 			if (fdh.IsDocumentDirty) {
 				d.SetContent(UTF8Encoding.UTF8.GetBytes(fdh.ResultDocumentContent), OutputType.Edit);
-				ServerDoc newDoc = GetCurrentDoc();
+				ServerDoc newDoc = GetSelectedDoc();
 				this.RefreshDocItems(newDoc);
 			}
 		}
 
-		private void OpenInExternalEditor2(ServerDocItem d) {
-			string temppath = TempDir;
-			string httpRef = d.GetHTTPRef();
-			string path = temppath + httpRef.Replace("/", @"\");
+		// The file an external editor works on, which CommitExternalEdit reads back.
+		private string GetExternalEditPath(ServerDocItem d) {
+			string path = TempDir + d.GetHTTPRef().Replace("/", @"\");
 			if(d.Doc().GetName().IndexOf(".") == -1) path += ".txt";
+			return path;
+		}
+
+		private void OpenInExternalEditor2(ServerDocItem d) {
+			string path = GetExternalEditPath(d);
 			string editor = SettingsManager.GetDocumentEditor(Path.GetExtension(path));
 
 			if(editor == null) {
@@ -337,7 +341,7 @@ namespace Torrerix.IntraWeb.Studio {
 			if(GetSelectedDocItem() != null)
 				EditDocument(GetSelectedDocItem());
 			else
-				EditDocument(GetCurrentDoc().GetDefaultDocItem());
+				EditDocument(GetSelectedDoc().GetDefaultDocItem());
 		}
 
 		#region drag and drop docs into windows
@@ -354,8 +358,8 @@ namespace Torrerix.IntraWeb.Studio {
 			if (!tempPath.EndsWith(@"\")) {
 				tempPath += @"\";
 			}
-			GetSelectedDocItem().GetContentAsFile(OutputType.Edit, tempPath + GetCurrentDoc().GetName());
-			ExecuteShell("", tempPath + GetCurrentDoc().GetName());
+			GetSelectedDocItem().GetContentAsFile(OutputType.Edit, tempPath + GetSelectedDoc().GetName());
+			ExecuteShell("", tempPath + GetSelectedDoc().GetName());
 		}
 
 
@@ -368,8 +372,8 @@ namespace Torrerix.IntraWeb.Studio {
 			if(! tempPath.EndsWith(@"\")) {
 				tempPath += @"\";
 			}
-			GetSelectedDocItem().GetContentAsFile(OutputType.Deploy, tempPath + GetCurrentDoc().GetName());
-			ExecuteShell(StringDecoder.Decrypt("", 666073397), tempPath + GetCurrentDoc().GetName());
+			GetSelectedDocItem().GetContentAsFile(OutputType.Deploy, tempPath + GetSelectedDoc().GetName());
+			ExecuteShell(StringDecoder.Decrypt("", 666073397), tempPath + GetSelectedDoc().GetName());
 		}
 
 		private void OnListLabelEdit(object sender, LabelEditEventArgs e) {
@@ -378,7 +382,7 @@ namespace Torrerix.IntraWeb.Studio {
 					if(e.Label.ToUpper() != GetItemDoc(documentList.Items[e.Item]).GetName().ToUpper()) {
 						if(GetCurrentFolder().GetObject(e.Label) != null) {
 							e.CancelEdit = true;
-							this.ShowErrorDialog("There's already a document/folder with that name at this location!");
+							ShowErrorDialog("There's already a document/folder with that name at this location!");
 							return;
 						}
 					}
@@ -386,7 +390,7 @@ namespace Torrerix.IntraWeb.Studio {
 					doc.Rename(e.Label);
 				} else {
 					e.CancelEdit = true;
-					this.ShowErrorDialog("Please enter a valid filename.");
+					ShowErrorDialog("Please enter a valid filename.");
 				}
 			}
 		}

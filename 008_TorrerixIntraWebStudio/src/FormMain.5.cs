@@ -12,11 +12,11 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			for (int c = FEditors.Count - 1; c >= 0; c--)
 			{
-				if (((Torrerix.Base.DataProvider) FEditors[c]).Form == null)
+				if (((DataProvider) FEditors[c]).Form == null)
 				{
 					this.FEditors.RemoveAt(c);
 				}
-				else if (!((System.Windows.Forms.Control) ((Torrerix.Base.DataProvider) FEditors[c]).Form).Visible)
+				else if (!((System.Windows.Forms.Control) ((DataProvider) FEditors[c]).Form).Visible)
 				{
 					this.FEditors.RemoveAt(c);
 				}
@@ -76,7 +76,7 @@ namespace Torrerix.IntraWeb.Studio
 			Torrerix.IntraWeb.Studio.WebService.DeployInfo d = this.GetCurrentProject().GetDefaultDeploy();
 			if (d == null)
 			{
-				this.ShowWarningDialog("No deployment locations have been defined yet. Please define one first.");
+				ShowWarningDialog("No deployment locations have been defined yet. Please define one first.");
 				HandleDeploymentLocationsClick(sender, e);
 			}
 			else
@@ -95,13 +95,13 @@ namespace Torrerix.IntraWeb.Studio
 			if (this.openFileDialog.ShowDialog(this) == DialogResult.OK)
 			{
 				this.ImportFiles(this.GetCurrentFolder(), this.openFileDialog.FileNames);
-				this.LoadFolderContents(this.GetCurrentFolder());
+				this.RefreshDocsList(this.GetCurrentFolder());
 			}
 		}
 
 		private void UpdateMenuState( System.Object sender, System.EventArgs e )
 		{
-			ServerDoc doc = this.GetCurrentDocument();
+			ServerDoc doc = this.GetSelectedDoc();
 			if (doc == null)
 			{
 				this.tabMenuItem.Visible = !this.isFlatLayout;
@@ -274,7 +274,7 @@ namespace Torrerix.IntraWeb.Studio
 			newItem.Tag = newDoc;
 			newItem.ImageIndex = 0;
 			this.documentList.Items.Add(newItem);
-			this.UpdateDocumentItem(newItem, newDoc);
+			this.ChangeManagedDirItemFilter(newItem, newDoc);
 			newItem.BeginEdit();
 		}
 
@@ -374,7 +374,7 @@ namespace Torrerix.IntraWeb.Studio
 			{
 				if (ServerLogic.ProjectExists(form.ProjectName) == true)
 				{
-					this.ShowErrorDialog(string.Intern(StringDecoder.Decrypt("", 1342941402)));
+					ShowErrorDialog(string.Intern(StringDecoder.Decrypt("", 1342941402)));
 				}
 				else
 				{
@@ -400,7 +400,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void UpdateEditMenuState( System.Object sender, System.EventArgs e )
 		{
-			bool hasDocument = !(this.GetCurrentDocument() == null);
+			bool hasDocument = !(this.GetSelectedDoc() == null);
 			this.editButton.Enabled = hasDocument;
 			this.sortMenuItem.Enabled = hasDocument;
 			this.replaceMenuItem.Enabled = hasDocument;
@@ -423,7 +423,7 @@ namespace Torrerix.IntraWeb.Studio
 				return ;
 			}
 
-			IWSStringDictionary prjList = this.GetServerLogic().GetProjectList(3);
+			IWSStringDictionary prjList = GetServerLogic().GetProjectList(3);
 			if (prjList.ContainsKey(proj.ProjectKey.ToString()))
 			{
 				this.SetCurrentProject(proj);

@@ -48,7 +48,7 @@ namespace Torrerix.IntraWeb.Studio
 		private void OnEnterKeyPressed(object sender, KeyPressEventArgs e)
 		{
 			if(e.KeyChar == (char) Keys.Enter)
-				miFolders_Click(sender, (EventArgs)e);
+				OnEditDocumentClick(sender, (EventArgs)e);
 		}
 
 		private void ApplyTemplateToSelected(object sender, System.EventArgs e)
@@ -142,10 +142,7 @@ namespace Torrerix.IntraWeb.Studio
 		// Editor options events
 		private void CommitExternalEdit(ServerDocItem currentDocItem)
 		{
-			string DocFile = TempDir + currentDocItem.GetHTTPRef();
-
-			if (currentDocItem.Doc().GetDocumentType() != DocumentType.Other)
-				DocFile = DocFile + ".html";
+			string DocFile = GetExternalEditPath(currentDocItem);
 
 			try 
 			{
@@ -231,7 +228,7 @@ namespace Torrerix.IntraWeb.Studio
 	  private void OnNameKeyPressed(object sender, KeyPressEventArgs e)
 	  {
       if (e.KeyChar == (char) Keys.Enter)
-        viewDocItems_DoubleClick(sender, e);
+        OnEditDocumentClick(sender, e);
     }
 
     private void UpdateUserInfoMenu(object sender, EventArgs e)
@@ -298,7 +295,7 @@ namespace Torrerix.IntraWeb.Studio
       itm.ImageIndex = 0;
 
       documentList.Items.Add(itm);
-      UpdateDocList(itm, (ServerDoc)itm.Tag);
+      ChangeManagedDirItemFilter(itm, (ServerDoc)itm.Tag);
 
       itm.BeginEdit();
     }
@@ -327,8 +324,8 @@ namespace Torrerix.IntraWeb.Studio
         {
           this.ApplyToSelectedItems(false);
 
-          string extension;
-          string filename = ExportTempFile(currentDocItem, false, out extension);
+          string filename = GetExternalEditPath(currentDocItem);
+          currentDocItem.GetContentAsFile(OutputType.Deploy, filename);
           Shell.Edit(filename);
           int index = FExternalEditors.Add(currentDocItem);
         }
@@ -366,7 +363,7 @@ namespace Torrerix.IntraWeb.Studio
 
     private void ReloadServerLogic(object sender, System.EventArgs e)
     {
-      ServerLogic.serviceClient.Reload();
+      ServerLogic.serviceClient.Refresh();
     }
     #endregion
 
@@ -528,7 +525,7 @@ namespace Torrerix.IntraWeb.Studio
         {
           //clear internal list and put new values instead
           FilterResults = new HybridDictionary();
-          int[] res = ServerLogic.serviceClient.SearchDocuments(GetCurrentProject().ProjectKey, "CONTENT", NewFilter);
+          int[] res = ServerLogic.serviceClient.SearchDocumentIds(GetCurrentProject().ProjectKey, "CONTENT", NewFilter);
           foreach (int i in res)
           {
             FilterResults.Add(i, null);
@@ -550,7 +547,7 @@ namespace Torrerix.IntraWeb.Studio
 
     private void MoveDocument(object sender, System.EventArgs e)
     {
-      ServerLogic.serviceClient.MoveDocumentToFolder(GetSelectedDoc().DocumentKey, GetCurrentFolder().FolderId, "");
+      ServerLogic.serviceClient.MoveDocument(GetSelectedDoc().DocumentKey, GetCurrentFolder().FolderId);
       this.RefreshDocsList(GetCurrentFolder());
     }
 

@@ -298,7 +298,7 @@ namespace Torrerix.IntraWeb.Studio
 			_frm.lblModifiedDate.Text = DocItem.GetLastModifiedDate().ToString();
 			_frm.SetSizeLabel(DocItem.GetSize());
 
-			if (ADoc.GetDocumentType() == DocumentType.Document || 
+			if (ADoc.GetDocumentType() == DocumentType.HTML || 
 				ADoc.GetDocumentType() == DocumentType.ManagedDoc)
 			{
 				_frm.chkIncludeRSS.Visible = true;
@@ -332,7 +332,7 @@ namespace Torrerix.IntraWeb.Studio
 				if (_frm.txtDescription.Text != ADoc.GetDescription())
 					ADoc.SetDescription(_frm.txtDescription.Text);
 
-				if (ADoc.GetDocumentType() == DocumentType.Document || ADoc.GetDocumentType() == DocumentType.ManagedDoc)
+				if (ADoc.GetDocumentType() == DocumentType.HTML || ADoc.GetDocumentType() == DocumentType.ManagedDoc)
 				{
 					if (_frm.chkExternalTemplate.Checked)
 					{
@@ -368,7 +368,7 @@ namespace Torrerix.IntraWeb.Studio
 			_frm.txtDescription.Text = ADocItem.Doc().GetDescription();
 			_frm.txtTitle.Text = ADocItem.GetTitle();
 
-			if (ADocItem.Doc().GetDocumentType() == DocumentType.Document || 
+			if (ADocItem.Doc().GetDocumentType() == DocumentType.HTML || 
 				ADocItem.Doc().GetDocumentType() == DocumentType.ManagedDoc)
 			{
 				if (ADocItem.GetTemplate() != null)
@@ -398,7 +398,7 @@ namespace Torrerix.IntraWeb.Studio
 
 			if (_frm.ShowDialog(AParent) == DialogResult.OK)
 			{
-				if (ADocItem.Doc().GetDocumentType() == DocumentType.Document ||
+				if (ADocItem.Doc().GetDocumentType() == DocumentType.HTML ||
 					ADocItem.Doc().GetDocumentType() == DocumentType.ManagedDoc)
 				{
 					if (ADocItem.GetTitle() != _frm.txtTitle.Text)
@@ -566,7 +566,7 @@ namespace Torrerix.IntraWeb.Studio
 							d = null;
 						}
 
-						if (d != null && ((d.GetDocumentType() == DocumentType.Document) || (d.GetDocumentType() == DocumentType.ManagedDoc)))
+						if (d != null && ((d.GetDocumentType() == DocumentType.HTML) || (d.GetDocumentType() == DocumentType.ManagedDoc)))
 							lstFiles.Items.Add(new ServerObjectOrderWrapper(d));
 					}
 
@@ -576,7 +576,7 @@ namespace Torrerix.IntraWeb.Studio
 						d = ServerLogic.GetServerDoc(_docs[i].DocumentID);
 						if (d.GetIndex() <= 0 || d.GetIndex() > _docs.Count)
 						{
-							if ((d.GetDocumentType() == DocumentType.Document) || (d.GetDocumentType() == DocumentType.ManagedDoc))
+							if ((d.GetDocumentType() == DocumentType.HTML) || (d.GetDocumentType() == DocumentType.ManagedDoc))
 								lstFiles.Items.Add(new ServerObjectOrderWrapper(d));
 						}
 					}

@@ -169,7 +169,7 @@ namespace Torrerix.IntraWeb.Studio
 
         public string GetDescription()
         {
-            return ServerLogic.serviceClient.GetDocItemText(this.DocumentKey);
+            return ServerLogic.serviceClient.GetDocItemText(this.GetDefaultDocItem().FileId);
         }
 
         public string GetShortDescription()
@@ -179,7 +179,7 @@ namespace Torrerix.IntraWeb.Studio
 
         public void SetDescription(string AValue)
         {
-            ServerLogic.serviceClient.UpdateDocItemColumn(this.DocumentKey, AValue);
+            ServerLogic.serviceClient.UpdateDocItemColumn(this.GetDefaultDocItem().FileId, AValue);
             RemoveFromCaches();
         }
 

@@ -88,9 +88,7 @@ namespace Torrerix.IntraWeb.Studio
         /// <returns></returns>
         public string LockedByName()
         {
-            if (GetFromCache().LockedBy != "")
-                return "Locked By";
-            return "";
+            return GetFromCache().LockedBy;
         }
 
         /// <summary>

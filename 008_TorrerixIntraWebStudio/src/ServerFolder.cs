@@ -86,7 +86,7 @@ namespace Torrerix.IntraWeb.Studio
 
     public void MarkAllForDeployment()
     {
-      ServerLogic.serviceClient.MarkFolderForDeployment(FolderId);
+      ServerLogic.serviceClient.ResetFolderModified(FolderId);
     }
 
     public string GetIWSIdentifier()
@@ -96,7 +96,7 @@ namespace Torrerix.IntraWeb.Studio
 
     public DocumentListDS GetFiles()
     {
-      DocumentListDS ds = ServerLogic.serviceClient.GetFolderDocuments(FolderId, -1);
+      DocumentListDS ds = ServerLogic.serviceClient.LoadDocuments(FolderId, -1);
       foreach (DocumentListDS.DocumentRow doc in ds.Document)
       {
         ServerProject.ProjectTreeRemoveDocument(doc.DocumentID);
@@ -152,7 +152,7 @@ namespace Torrerix.IntraWeb.Studio
 
     public ServerDoc GetDocFromUrl(string AUrl)
     {
-      if (AUrl.StartsWith("~/"))
+      if (AUrl.StartsWith("../"))
       {
         AUrl = AUrl.Substring(3);
         if (FParent != null)
@@ -587,18 +587,18 @@ namespace Torrerix.IntraWeb.Studio
 
     public void SetRSS(bool ARSSDeploy, string ADescription, int ADocsToDeploy)
     {
-      ServerLogic.serviceClient.SetFolderRss(FolderId, ARSSDeploy, ADescription, ADocsToDeploy);
+      ServerLogic.serviceClient.UpdateProjectRss(FolderId, ARSSDeploy, ADescription, ADocsToDeploy);
       RefreshProjectTree();
     }
 
     public void SetDocumentOrder(int[] DocumentIDs)
     {
-      ServerLogic.serviceClient.SetDocumentOrder(FolderId, DocumentIDs);
+      ServerLogic.serviceClient.ClearDocumentIndexes(FolderId, DocumentIDs);
     }
 
     public void SetFolderOrder(int[] FolderIDs)
     {
-      ServerLogic.serviceClient.SetFolderOrder(FolderId, FolderIDs);
+      ServerLogic.serviceClient.ClearFolderIndexes(FolderId, FolderIDs);
       for (int i = 0; i < FolderIDs.Length; i++)
       {
         ServerProject.GetProjectTreeFolderRow(FolderIDs[i]).Index = i + 1;

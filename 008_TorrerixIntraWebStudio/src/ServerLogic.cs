@@ -51,7 +51,7 @@ namespace Torrerix.IntraWeb.Studio
 			if(lObj == null)
 			{
 				ProjectInfo lInfo = null;
-				lInfo = serviceClient.GetProjectInfo(AID);
+				lInfo = serviceClient.GetProject(AID);
 				if(lInfo != null)
 				{
 					result = new ServerProject(lInfo);
@@ -241,7 +241,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		public static TestDeployStatus GetTestDeployStatus(int AStatusID)
 		{
-			return serviceClient.GetTestDeployStatus(AStatusID);
+			return serviceClient.GetTestStatus(AStatusID);
 		}
 
 		public static void CancelDeploy(int AInstance)
@@ -251,12 +251,12 @@ namespace Torrerix.IntraWeb.Studio
 
 		public static void CancelTestDeploy(int AInstance)
 		{
-			serviceClient.CancelTestDeploy(AInstance);
+			serviceClient.CancelTest(AInstance);
 		}
 
 		public static string GetServerVersion()
 		{
-			return serviceClient.GetServerVersion();
+			return serviceClient.GetVersionString();
 		}
 
 		public static void SetLanguage(LanguageInfo ALang)
@@ -281,7 +281,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		public static RegistrationInfo GetRegistrationInfo()
 		{
-			return serviceClient.GetRegistrationInfo();
+			return serviceClient.GetRegistration();
 		}
 
 		#region Login

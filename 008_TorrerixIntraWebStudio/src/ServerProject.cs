@@ -97,7 +97,7 @@ namespace Torrerix.IntraWeb.Studio
 			}
 			// The rows returned here belong to the service's DataSet. Merge copies them into
 			// FDocumentList, so edits to the returned row don't reach the cached copy.
-			DocumentListDS.DocumentRow[] CRows = (DocumentListDS.DocumentRow[])ServerLogic.serviceClient.GetDocument(ADocumentID, -1).Document.Select();
+			DocumentListDS.DocumentRow[] CRows = (DocumentListDS.DocumentRow[])ServerLogic.serviceClient.LoadDocument(ADocumentID, -1).Document.Select();
 			if (CRows.Length <= 0)
 			{
 				return null;
@@ -114,7 +114,7 @@ namespace Torrerix.IntraWeb.Studio
 			{
 				return DRows[0];
 			}
-			DocumentListDS.DocumentItemRow[] CRows = (DocumentListDS.DocumentItemRow[])ServerLogic.serviceClient.GetDocumentItem(ADocumentItemID).DocumentItem.Select();
+			DocumentListDS.DocumentItemRow[] CRows = (DocumentListDS.DocumentItemRow[])ServerLogic.serviceClient.LoadDocumentItems(ADocumentItemID).DocumentItem.Select();
 			if (CRows.Length <= 0)
 			{
 				return null;
@@ -180,7 +180,7 @@ namespace Torrerix.IntraWeb.Studio
 			ProjectTreeDS S = ServerProject.FProjectTree;
 			// With preserveChanges false, server values overwrite any local edits to rows that
 			// have the same key.
-			S.Merge(ServerLogic.serviceClient.GetProjectTree(this.ProjectKey), false);
+			S.Merge(ServerLogic.serviceClient.LoadProjectTree(this.ProjectKey), false);
 			// Folder wrappers are created before document wrappers, so each document's folder is
 			// handled before the document is.
 			foreach (ProjectTreeDS.FolderRow TheRow in ServerProject.FProjectTree.Folder)
@@ -204,7 +204,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		public DocumentListDS GetAllDocs()
 		{
-			DocumentListDS ds = ServerLogic.serviceClient.GetDocuments(this.ProjectKey, -1);
+			DocumentListDS ds = ServerLogic.serviceClient.LoadDocumentList(this.ProjectKey, -1);
 			// Tree rows are added only for documents the tree doesn't already hold, so running
 			// this again doesn't create duplicates.
 			foreach (DocumentListDS.DocumentRow DRow in ds.Document)

@@ -23,6 +23,7 @@ namespace Torrerix.IntraWeb.Studio {
         internal static bool LargeIcons;
         internal static string LastUsername = "";
         internal static string LastRepository = "";
+        internal static int LastProject = -1;
         internal static int[] FilesColumnOrder;
         internal static bool ShowTips;
         internal static int LastTip;
@@ -39,6 +40,8 @@ namespace Torrerix.IntraWeb.Studio {
 
         internal static void LoadSettings() {
             Maximized = true;
+            Width = 800;
+            Height = 600;
             LanguageListHeight = 106;
             ShowTips = true;
             LastTip = -1;
@@ -120,6 +123,9 @@ namespace Torrerix.IntraWeb.Studio {
 
                     if (!R.IsLastRepositoryNull())
                         LastRepository = R.LastRepository;
+
+                    if (!R.IsLastProjectNull())
+                        LastProject = R.LastProject;
 
                     if (!R.IsShowTipsNull())
                         ShowTips = R.ShowTips;
@@ -205,6 +211,7 @@ namespace Torrerix.IntraWeb.Studio {
 
             R.LastUsername = LastUsername;
             R.LastRepository = LastRepository;
+            R.LastProject = LastProject;
 
             R.ShowTips = ShowTips;
             R.LastTip = LastTip;

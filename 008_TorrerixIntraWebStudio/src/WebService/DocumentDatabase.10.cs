@@ -65,12 +65,12 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void SaveDocItem(int ADocItemID, byte[] APreviousMb, OutputType AOutputType)
 		{          
-            DocItemInfo di = GetDocItemByID(ADocItemID);
+            DocItemInfo di = GetDocItemById(ADocItemID);
             DocInfo ANewDoc = LoadDocById(di.Doc_ID);
 
             if (AOutputType != default(OutputType) &&
-                (ANewDoc.DocumentType == DocumentType.Page || ANewDoc.DocumentType == DocumentType.Variable ||
-                 ANewDoc.DocumentType == DocumentType.Template || ANewDoc.DocumentType == DocumentType.Form))
+                (ANewDoc.DocumentType == DocumentType.HTML || ANewDoc.DocumentType == DocumentType.Variable ||
+                 ANewDoc.DocumentType == DocumentType.Template || ANewDoc.DocumentType == DocumentType.IWForm))
             {
                 APreviousMb = ResolveFolderLinks(GetFolderById(ANewDoc.ParentFolderID), APreviousMb);
                 SaveDependencies(ANewDoc, ADocItemID, APreviousMb);
@@ -112,7 +112,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
                     RemoveDeployedDoc(ADocItemID);
 
-                    if (ANewDoc.DocumentType == DocumentType.File)
+                    if (ANewDoc.DocumentType == DocumentType.Binary)
                     {
                         ClearDeployedDoc(ANewDoc.ID);
                     }
@@ -416,7 +416,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 						if (ATemplateID != 0)
 						{
 							cmdMb.Parameters[1].Value = ATemplateID;
-							cmdMb.Parameters[2].Value = "";
+							cmdMb.Parameters[2].Value = "F";
 						}
 						else
 						{
@@ -468,11 +468,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     cmdMb.Parameters[0].Value = ADocId;
                     if (AIncludeInRSSFeed)
                     {
-                        cmdMb.Parameters[1].Value = "1";
+                        cmdMb.Parameters[1].Value = "T";
                     }
                     else
                     {
-                        cmdMb.Parameters[1].Value = "0";
+                        cmdMb.Parameters[1].Value = "F";
                     }
 
                     cmdMb.ExecuteNonQuery();

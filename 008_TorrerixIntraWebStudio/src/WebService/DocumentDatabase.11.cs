@@ -85,10 +85,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					this.DeleteFolderTree(int.Parse(row[0].ToString()), transaction);
 				}
 			}
-			string cmdText = string.Intern("DELETE FROM FOLDER WHERE FOLDER_ID=@AFOLDERID AND INDEXVALUE=@AINDEX");
+			string cmdText = string.Intern("DELETE FROM FOLDER WHERE FOLDER_ID=@AFOLDERID AND INDEXVALUE IS NOT DISTINCT FROM @AINDEX");
 			FbCommand fbCommand = new FbCommand(cmdText, transaction.Connection, transaction);
 			fbCommand.Parameters.Add(string.Intern("@AFOLDERID"), FbDbType.Integer);
 			fbCommand.Parameters[0].Value = folderId;
+			fbCommand.Parameters.Add("@AINDEX", FbDbType.Integer).Value = folderInfo.Index > 0 ? (object)folderInfo.Index : DBNull.Value;
 			fbCommand.ExecuteNonQuery();
 			fbCommand.Dispose();
 			if (folderInfo.Index > 0)
@@ -228,7 +229,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				FbTransaction fbTransaction = fbConnection.BeginTransaction();
 				try
 				{
-					string text = string.Intern("DELETE FROM USERS WHERE CODE=");
+					string text = string.Intern("DELETE FROM DEPLOY WHERE DEPLOY_ID=");
 					string cmdText = text + folderId.ToString();
 					FbCommand fbCommand = new FbCommand(cmdText, fbConnection, fbTransaction);
 					fbCommand.ExecuteNonQuery();
@@ -249,7 +250,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 		internal string BuildFolderKey(int folderId)
 		{
-			string text = string.Intern("SELECT PASSWORD FROM USERS WHERE CODE=");
+			string text = string.Intern("SELECT FIELD4 FROM DEPLOY WHERE DEPLOY_ID=");
 			return this.QueryStringNewConnection(text + folderId.ToString());
 		}
 	}

@@ -41,7 +41,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         cmd1.Dispose();
 					}
 					else {
-						deployInfo.ID = CountRecords("DEPLOYINFO_ID",tran);
+						deployInfo.ID = CountRecords("DEPLOY_ID",tran);
 					}
 
 					sql = "";
@@ -52,36 +52,36 @@ namespace Torrerix.IntraWeb.Studio.WebService
 							DeployFTPInfo di = deployInfo as DeployFTPInfo;
 
 
-							sql = "UPDATE DEPLOYINFO SET " +
-								" NAME = @NAME, " +
-								" REMOTEROOT = @REMOTEROOT, " +
-								" HOST = @HOST, " +
-								" PORT = " + di.Port + ", " +
-								" USERNAME = @USERNAME, " +
-								" PASSWORD = @PASSWORD, " +
-                                " STARTURL = @STARTURL, " +
+							sql = "UPDATE DEPLOY SET " +
+								" DESCRIPTION = @NAME, " +
+								" FIELD5 = @REMOTEROOT, " +
+								" FIELD1 = @HOST, " +
+								" FIELD2 = '" + di.Port + "', " +
+								" FIELD3 = @USERNAME, " +
+								" FIELD4 = @PASSWORD, " +
+                                " HTTPBASE = @STARTURL, " +
 								" PROJECT_ID = " + di.ProjectID + ", " +
-								" DEFAULTVALUE = " + (deployInfo.Default ? "'T'" : "'F'") + ", " +
+								" DEPLOY_DEFAULT = " + (deployInfo.Default ? "'1'" : "'0'") + ", " +
 								" OUTPUTTYPE = " + GetOutputTypeAsString(deployInfo.OutputType) + ", " +
-								" PASSIVE = " + (di.Passive ? "'T'" : "'F'") +
+								" FIELD6 = " + (di.Passive ? "'1'" : "'0'") +
 
-								" WHERE DEPLOYINFO_ID = @AID";
+								" WHERE DEPLOY_ID = @AID";
 						}
 
 						if (deployInfo is DeployLocalInfo) {
 							DeployLocalInfo di = deployInfo as DeployLocalInfo;
 
 
-							sql = "UPDATE DEPLOYINFO SET " +
-								" NAME = @NAME, " +
+							sql = "UPDATE DEPLOY SET " +
+								" DESCRIPTION = @NAME, " +
 		                          
-								" LOCALROOT = @LOCALROOT, " +
-                                " STARTURL = @STARTURL, " +
+								" FIELD1 = @LOCALROOT, " +
+                                " HTTPBASE = @STARTURL, " +
 								" PROJECT_ID = " + di.ProjectID + ", " +
-								" DEFAULTVALUE = " + (deployInfo.Default ? "'T'" : "'F'") + ", " +
+								" DEPLOY_DEFAULT = " + (deployInfo.Default ? "'1'" : "'0'") + ", " +
 								" OUTPUTTYPE = " + GetOutputTypeAsString(deployInfo.OutputType) + " " +
 
-								" WHERE DEPLOYINFO_ID = @AID";
+								" WHERE DEPLOY_ID = @AID";
 						}
 					}
 					else {
@@ -89,23 +89,23 @@ namespace Torrerix.IntraWeb.Studio.WebService
 						if (deployInfo is DeployFTPInfo) {
 							
 							DeployFTPInfo di = deployInfo as DeployFTPInfo;
-							sql = @"INSERT INTO DEPLOYINFO (DEPLOYINFO_ID, NAME, REMOTEROOT, HOST, PORT, USERNAME, PASSWORD, 
-											STARTURL, PROJECT_ID, COUNTERS, DEPLOYED, DEFAULTVALUE, OUTPUTTYPE, PASSIVE) VALUES 
-											(@AID, @NAME, @REMOTEROOT, @HOST, " + di.Port + ", @USERNAME, @PASSWORD, @STARTURL, " + 
-								di.ProjectID + ", " + " 0, 0, " +
-								(deployInfo.Default ? "'T'" : "'F'") + "," + GetOutputTypeAsString(deployInfo.OutputType) + "," +
-								(di.Passive ? "'T'" : "'F'") + ")";
+							sql = @"INSERT INTO DEPLOY (DEPLOY_ID, DESCRIPTION, FIELD5, FIELD1, FIELD2, FIELD3, FIELD4, 
+											HTTPBASE, PROJECT_ID, DEPLOY_TYPE, DEPLOYSUPPORTFILES, DEPLOY_DEFAULT, OUTPUTTYPE, FIELD6) VALUES 
+											(@AID, @NAME, @REMOTEROOT, @HOST, '" + di.Port + "', @USERNAME, @PASSWORD, @STARTURL, " + 
+								di.ProjectID + ", " + " 2, 'T', " +
+								(deployInfo.Default ? "'1'" : "'0'") + "," + GetOutputTypeAsString(deployInfo.OutputType) + "," +
+								(di.Passive ? "'1'" : "'0'") + ")";
 
 						}
 
 						if (deployInfo is DeployLocalInfo) {
 							
 							DeployLocalInfo di = deployInfo as DeployLocalInfo;
-							sql = @"INSERT INTO DEPLOYINFO (DEPLOYINFO_ID, NAME, LOCALROOT, 
-											STARTURL, PROJECT_ID, COUNTERS, DEPLOYED, DEFAULTVALUE, OUTPUTTYPE) VALUES 
+							sql = @"INSERT INTO DEPLOY (DEPLOY_ID, DESCRIPTION, FIELD1, 
+											HTTPBASE, PROJECT_ID, DEPLOY_TYPE, DEPLOYSUPPORTFILES, DEPLOY_DEFAULT, OUTPUTTYPE) VALUES 
 											(@AID, @NAME, @LOCALROOT, @STARTURL, " + 
-								di.ProjectID + ", " + " 0, 0, " +
-								(deployInfo.Default ? "'T'" : "'F'") + "," + GetOutputTypeAsString(deployInfo.OutputType) 
+								di.ProjectID + ", " + " 1, 'T', " +
+								(deployInfo.Default ? "'1'" : "'0'") + "," + GetOutputTypeAsString(deployInfo.OutputType) 
 								+ ")";
 
 						}
@@ -188,7 +188,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			
 			ExecuteSqlWithInt(sql, folderID);
 			
-			IdNameDS list = GetFolderSubFolderAndFiles(folderID);
+			IdNameDS list = GetSubfolders(folderID);
 			foreach (DataRow row in list.List) {
 				MarkFolderTreeModified(int.Parse(row[FIELD_ID].ToString()));
 			}
@@ -207,14 +207,14 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				( SELECT DOC_ID FROM DOC WHERE FOLDER = @AID )",folderID);
 			}
 			
-			IdNameDS list = GetFolderSubFolderAndFiles(folderID);
+			IdNameDS list = GetSubfolders(folderID);
 			foreach (DataRow row in list.List) {
 				SetFolderDocsModified(int.Parse(row[FIELD_ID].ToString()), UpdateOnlyDeployableFolders);
 			}
 		}
 		
 		internal void MarkProjectModified(int ProjectID) {
-			ProjectInfo pi = ProjectGet(ProjectID);
+			ProjectInfo pi = GetProject(ProjectID);
 			
 			SetFolderDocsModified(pi.RootFolderID, false);
 		}

@@ -100,13 +100,13 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal int GetProjectRootFolderId(int aProjectID)
         {
-            ProjectInfo Prj = GetProjectById(aProjectID);
+            ProjectInfo Prj = GetProject(aProjectID);
             return Prj.RootFolderID;
         }
 
         internal void DeleteProject(int aProjectID)
         {
-            ProjectInfo P = GetProjectById(aProjectID);
+            ProjectInfo P = GetProject(aProjectID);
             FbConnection FDB = OpenConnection();
             try
             {
@@ -258,7 +258,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     ret.ID = CountRecords("GEN_PROJECT_ID", FT);
                     SQL = "INSERT INTO PROJECT(" +
                              "PROJECT_ID, " +
-                             "PROJECTROOTFOLDER, " +
+                             "ROOTFOLDER, " +
                              "NAME, " +
                              "SHORTNAME, " +
                              "DEFAULTLANGUAGE, " +

@@ -81,7 +81,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 		internal IDDS ResolveDocumentLinksById(int id)
 		{
-			return ResolveDocumentLinks(LoadDocById(LoadDocContent(id).Doc_ID), GetRawDocumentBytes(id));
+			return ResolveDocumentLinks(LoadDocById(GetDocItemById(id).Doc_ID), GetRawDocumentBytes(id));
 		}
 		#endregion
 

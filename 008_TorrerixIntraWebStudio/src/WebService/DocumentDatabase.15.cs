@@ -136,8 +136,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
             EnsureNameAvailable(IntFolderID, StrName);
             DocInfo docInfo2 = AddDocument(IntFolderID, docInfo.ProjectID, StrName, docInfo.DocumentType);
-            byte[] data = GetDocumentBytes(docInfo.DefaultDocItemID, docInfo.ProjectID, OutputType.HTML);
-            SaveDocItem(docInfo2.DefaultDocItemID, data, OutputType.HTML);
+            byte[] data = GetDocumentBytes(docInfo.DefaultDocItemID, docInfo.ProjectID, OutputType.Raw);
+            SaveDocItem(docInfo2.DefaultDocItemID, data, OutputType.Raw);
             ExecuteSql("UPDATE DOC SET DESCRIPTION = (SELECT DESCRIPTION FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + docInfo2.ID);
             ExecuteSql("UPDATE DOC SET TEMPLATE_ID = (SELECT TEMPLATE_ID FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + docInfo2.ID);
             ExecuteSql("UPDATE DOC SET INCLUDEINRSSFEED = (SELECT INCLUDEINRSSFEED FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + docInfo2.ID);
@@ -198,7 +198,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal DocInfo GetProjectHomeDocument(DocInfo docInfo)
         {
-            ProjectInfo projectInfo = GetProjectById(docInfo.ProjectID);
+            ProjectInfo projectInfo = GetProject(docInfo.ProjectID);
             return GetDocByFolderAndName(projectInfo.RootFolderID, string.Intern(StringDecoder.Decrypt("", 1054590190)), false);
         }
 

@@ -19,7 +19,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					break;
 				}
 				string inner = template.Substring(start + openTag.Length, end - (start + openTag.Length));
-				DocInfo target = this.GetRelativeDoc(doc, mode);
+				DocInfo target = this.NavigateDocument(doc, mode);
 				if (target != null)
 				{
 					if (inner.IndexOf(string.Intern("{%URL.NAME%}")) != -1)
@@ -51,7 +51,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				|| template.IndexOf(string.Intern("{%") + tagName + ".LINK%}") > -1
 				|| template.IndexOf(string.Intern("{%") + tagName + ".NAME%}") > -1)
 			{
-				DocInfo current = this.GetRelativeDoc(doc, mode);
+				DocInfo current = this.NavigateDocument(doc, mode);
 				if (current == null)
 				{
 					current = doc;
@@ -69,15 +69,15 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 			if (template.IndexOf("{%URL.NEXT%}") > -1)
 			{
-				template = this.ReplaceDocUrlTag(template, "{%URL.NEXT%}", this.GetNextDoc(doc));
+				template = this.ReplaceLink(template, "{%URL.NEXT%}", this.GetNextDocument(doc));
 			}
 			if (template.IndexOf("{%URL.PREVIOUS%}") > -1)
 			{
-				template = this.ReplaceDocUrlTag(template, "{%URL.PREVIOUS%}", this.GetPreviousDoc(doc));
+				template = this.ReplaceLink(template, "{%URL.PREVIOUS%}", this.GetPreviousDocument(doc));
 			}
 			if (template.IndexOf("{%URL.ROOT%}") > -1)
 			{
-				DocInfo rootDoc = this.GetRootDoc(doc);
+				DocInfo rootDoc = this.GetProjectHomeDocument(doc);
 				string rootUrl = "";
 				if (rootDoc != null)
 				{
@@ -87,7 +87,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 			if (template.IndexOf("{%URL.UP%}") > -1)
 			{
-				DocInfo parentDoc = this.GetParentDoc(doc);
+				DocInfo parentDoc = this.GetParentDocument(doc);
 				string upUrl = "";
 				if (parentDoc != null)
 				{
@@ -97,7 +97,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 			if (template.IndexOf("{%URL.FIRST%}") > -1)
 			{
-				DocInfo firstDoc = this.GetFirstDoc(doc);
+				DocInfo firstDoc = this.GetFirstDocument(doc);
 				string firstUrl = "";
 				if (firstDoc != null)
 				{
@@ -107,7 +107,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 			if (template.IndexOf("{%URL.LAST%}") > -1)
 			{
-				DocInfo lastDoc = this.GetLastDoc(doc);
+				DocInfo lastDoc = this.GetLastDocument(doc);
 				string lastUrl = "";
 				if (lastDoc != null)
 				{

@@ -63,7 +63,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
                 if (rssOnly)
                 {
-                    if (this.LoadDocById(row.ID).DocumentType != DocumentType.Page || !this.LoadDocById(row.ID).IncludeInRSSFeed)
+                    if (this.LoadDocById(row.ID).DocumentType != DocumentType.HTML || !this.LoadDocById(row.ID).IncludeInRSSFeed)
                     {
                         continue;
                     }
@@ -123,11 +123,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
         internal string ReplaceDocumentPlaceholders(int docId, string path, string prefix, string template, int language)
         {
             DocInfo doc = this.LoadDocById(docId);
-            if (doc.DocumentType != DocumentType.Page && doc.DocumentType != DocumentType.ManagedDoc)
+            if (doc.DocumentType != DocumentType.HTML && doc.DocumentType != DocumentType.ManagedDoc)
             {
                 return "";
             }
-            ProjectInfo project = this.GetProjectById(doc.ProjectID);
+            ProjectInfo project = this.GetProject(doc.ProjectID);
             DocItemInfo item = this.FindDocItem(doc.ID, language, project.DefaultLanguage);
             if (prefix != "")
                 prefix += StringDecoder.Decrypt("", 1878996700);
@@ -194,7 +194,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 transaction = connection.BeginTransaction();
                 try
                 {
-                    int count = this.CountRecords(StringDecoder.Decrypt("", 1661348689), transaction);
+                    int count = CountRecords(StringDecoder.Decrypt("", 1661348689), transaction);
                     FbCommand command = new FbCommand(StringDecoder.Decrypt("", 1662253515), connection, transaction);
                     command.Parameters.Add(StringDecoder.Decrypt("", 1506675006), FbDbType.Integer);
                     command.Parameters.Add(StringDecoder.Decrypt("", 617559540), FbDbType.Integer);

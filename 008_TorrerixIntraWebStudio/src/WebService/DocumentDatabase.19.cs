@@ -3,6 +3,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
     using System;
     using System.Data;
     using FirebirdSql.Data.FirebirdClient;
+    using Torrerix.IntraWeb.Studio.DeployEngine;
 
     internal partial class DocumentDatabase
     {
@@ -189,7 +190,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 {
                     CloseConnection(connection);
                 }
-                subFolders = bx(folderId);
+                subFolders = GetSubfolders(folderId);
                 foreach (DataTable table in subFolders.Tables)
                 {
                     foreach (DataRow row in table.Rows)
@@ -226,7 +227,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 IdNameDS languages;
                 string[] sql;
 
-                project = __n9e0b0350f3df16636b2ce8fe(projectId);
+                project = GetProject(projectId);
                 deployStatus.Cancel = false;
                 deployStatus.Progress = 0;
                 deployStatus.ProgressMax = 0;
@@ -284,7 +285,6 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     {
                         localInfo.Location = localInfo.Location + "/";
                     }
-                    localInfo.Location = localInfo.Location.TrimStart("/\\".ToCharArray());
                     deploy = new DeployLocal(info.Name, info.Default, localInfo.Location);
                 }
 

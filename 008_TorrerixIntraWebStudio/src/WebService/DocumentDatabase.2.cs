@@ -51,7 +51,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 try
                 {
                     bool flag = false;
-                    FbCommand command = new FbCommand(string.Intern("SELECT INC_USERS.INLINE_USERNAME FROM INC_USERS WHERE IDUSERS = @IDUSERS"), connection, transaction);
+                    FbCommand command = new FbCommand(string.Intern("SELECT ISPROJECTADMIN FROM PROJECTHASDEVELOPER WHERE PROJECT_ID = @IDUSERS AND DEVELOPER_ID = @IDRULES"), connection, transaction);
                     command.Parameters.Add(string.Intern("@IDRULES"), FbDbType.Integer);
                     command.Parameters.Add(string.Intern("@IDUSERS"), FbDbType.Integer);
                     command.Parameters[0].Value = ruleId;
@@ -59,7 +59,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     FbDataReader reader = command.ExecuteReader();
                     if (reader.Read())
                     {
-                        flag = reader.GetString(0) == string.Intern("##**ANONYMOUS**##");
+                        flag = reader.GetString(0) == string.Intern("T");
                     }
                     command.Dispose();
                     transaction.Commit();
@@ -246,7 +246,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 {
                     return null;
                 }
-                return QueryIdNameList(string.Intern("CALL INC_PROJECTADMIN_LISTPROJ_ADMIN() AS LIST"));
+                return QueryIdNameList(string.Intern("SELECT PROJECT_ID, NAME FROM PROJECT ORDER BY NAME"));
             }
             if (code == 1)
             {
@@ -258,7 +258,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
         internal bool ContainsName(string name)
         {
             name = name.Trim().ToUpper();
-            IdNameDS ds = QueryIdNameList(string.Intern("SELECT INLINE_USERNAME FROM INC_USERS WHERE INLINE_USERNAME NOT LIKE '##**%'"));
+            IdNameDS ds = QueryIdNameList(string.Intern("SELECT PROJECT_ID, SHORTNAME FROM PROJECT"));
             foreach (DataRow current in ds.List.Rows)
             {
                 if (current[1].ToString().Trim().ToUpper() == name)
@@ -272,7 +272,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
         internal bool ContainsNameFast(string name)
         {
             name = name.Trim().ToUpper();
-            IdNameDS ds = QueryIdNameList(string.Intern("SELECT PROJECTNAME FROM INC_PROJECTS"));
+            IdNameDS ds = QueryIdNameList(string.Intern("SELECT PROJECT_ID, NAME FROM PROJECT"));
             foreach (DataRow current in ds.List.Rows)
             {
                 if (current[1].ToString().Trim().ToUpper() == name)
@@ -289,17 +289,17 @@ namespace Torrerix.IntraWeb.Studio.WebService
             {
                 return null;
             }
-            return QueryIdNameList(string.Intern("CALL INC_PROJECTADMIN_LISTVALIDADMINS() AS LIST"));
+            return QueryIdNameList(string.Intern("SELECT DEVELOPER_ID, NAME FROM DEVELOPER ORDER BY NAME"));
         }
 
         internal IdNameDS IdNameForNumber(int number)
         {
-            return QueryIdNameList((string.Intern("CALL INC_PROJECTADMIN_LISTUSER(") + number.ToString()) + string.Intern(") AS LIST"));
+            return QueryIdNameList((string.Intern("SELECT DEPLOY_ID, DESCRIPTION FROM DEPLOY WHERE PROJECT_ID = ") + number.ToString()) + string.Intern(" ORDER BY DESCRIPTION"));
         }
 
         internal IdNameDS IdNameForValue(int value)
         {
-            return QueryIdNameList((string.Intern("CALL INC_PROJECT_PRIMLINK(") + value.ToString()) + string.Intern(") AS LIST"));
+            return QueryIdNameList((string.Intern("SELECT LANGUAGE.LANGUAGE_ID, LANGUAGE.ENGLISHNAME FROM LANGUAGE, PROJECTHASLANG WHERE PROJECTHASLANG.LANGUAGE_ID = LANGUAGE.LANGUAGE_ID AND PROJECTHASLANG.PROJECT_ID = ") + value.ToString()) + string.Intern(" ORDER BY LANGUAGE.ENGLISHNAME"));
         }
     }
 }

@@ -20,23 +20,23 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 		private static string noticeText = "";
 		internal static bool databaseChecked = false;
-		private static ArrayList pendingList = new ArrayList();
+		private static ArrayList statusList = new ArrayList();
 		private static ArrayList deployStatusList = new ArrayList();
 		private static Hashtable testDeployStatuses = Hashtable.Synchronized( new Hashtable() );
 
 		internal void DeployFile(DeployBase deploy, DeployInfo deployInfoInfo, int FolderItemID, int ItemKind, int projectRootID, string folderHierarchy, string fileName)
 		{
-			at.CurrentFile = "";
-			at.CurrentFile = fileName;
+			deployStatus.CurrentFile = "";
+			deployStatus.CurrentFile = fileName;
 
 			byte[] item = RenderDocument( FolderItemID, projectRootID, OutputType.Deploy, ItemKind, deployInfoInfo.OutputType );
 			deploy.Put( folderHierarchy + fileName, new MemoryStream( item, true ) );
 
-			lock ( au.SyncRoot )
-				au.Add( folderHierarchy + fileName + " - " + folderHierarchy + fileName );
+			lock ( deployedFiles.SyncRoot )
+				deployedFiles.Add( folderHierarchy + fileName + " - " + folderHierarchy + fileName );
 
-			DeployStatus deployStatus = at;
-			deployStatus.Progress = deployStatus.Progress + 1;
+			DeployStatus status = deployStatus;
+			status.Progress = status.Progress + 1;
 		}
 
 		internal void RunDeployment()
@@ -49,17 +49,17 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 			try
 			{
-				deployID = ar;
-				projectID = dc058fa5e85e532b;
+				deployID = deployId;
+				projectID = deployRetryCount;
 
-				rootItem = GetProjectInfo( dc058fa5e85e532b );
+				rootItem = GetProject( deployRetryCount );
 
-				at.Cancel = false;
-				at.CurrentStage = DeployStages.Starting;
-				at.Result = DeployResult.InProgess;
-				at.Progress = 0;
-				at.ProgressMax = 0;
-				at.ProgressMax = CountSubfolders( rootItem.RootFolderID );
+				deployStatus.Cancel = false;
+				deployStatus.CurrentStage = DeployStages.Preparing;
+				deployStatus.Result = DeployResult.InProgess;
+				deployStatus.Progress = 0;
+				deployStatus.ProgressMax = 0;
+				deployStatus.ProgressMax = CountSubfolders( rootItem.RootFolderID );
 
 				// Create a deploy instance
 				deployInfo = GetDefaultDeployInfo( deployID );
@@ -91,8 +91,6 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					if ( !location.EndsWith( string.Intern( "" ) ) )
 						( ( DeployLocalInfo ) deployInfo ).Location += string.Intern( "" );
 
-					( ( DeployLocalInfo ) deployInfo ).Location = ( ( DeployLocalInfo ) deployInfo ).Location.TrimStart( "/\\".ToCharArray() );
-
 					deploy = new Torrerix.IntraWeb.Studio.DeployEngine.DeployLocal
 						(
 							deployInfo.Name,
@@ -104,35 +102,35 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				// Create an outputter for the deploy
 				InitForProjectDeployment( projectID );
 
-				at.CurrentStage = DeployStages.Connecting;
-				at.Result = DeployResult.InProgess;
+				deployStatus.CurrentStage = DeployStages.Connecting;
+				deployStatus.Result = DeployResult.InProgess;
 				deploy.BeginDeploy();
 				try
 				{
-					at.CurrentStage = DeployStages.Deploying;
-					ProjectTreeDeploy( deploy, deployInfo, rootItem, rootItem.RootFolderID, "" );
+					deployStatus.CurrentStage = DeployStages.Deploying;
+					DeployFolder( deploy, deployInfo, rootItem, rootItem.RootFolderID, "", GetLanguage( rootItem.DefaultLanguage ), new IdNameDS() );
 				}
 				finally
 				{
-					at.CurrentStage = DeployStages.Disconnecting;
+					deployStatus.CurrentStage = DeployStages.Disconnecting;
 					deploy.EndDeploy();
 				}
 
-				at.CurrentStage = DeployStages.Finishing;
+				deployStatus.CurrentStage = DeployStages.Finishing;
 
 			}
 			catch ( Exception ex )
 			{
-				lock ( av.SyncRoot )
-					av.Add( string.Intern( "" ) + ex.Message );
+				lock ( errors.SyncRoot )
+					errors.Add( string.Intern( "" ) + ex.Message );
 
-				at.CurrentStage = DeployStages.Finished;
-				at.Result = DeployResult.Failed;
+				deployStatus.CurrentStage = DeployStages.Finished;
+				deployStatus.Result = DeployResult.Failed;
 				return;
 			}
 
-			at.CurrentStage = DeployStages.Finished;
-			at.Result = DeployResult.Successful;
+			deployStatus.CurrentStage = DeployStages.Finished;
+			deployStatus.Result = DeployResult.Finished;
 		}
 
 		internal int CountFilesToDeploy( int projectID, int deployID, bool modifiedOnly )
@@ -142,49 +140,49 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 		internal int StartTestDeploy( DeployFTPInfo ftp )
 		{
-			aw = ftp;
-			if ( aw.Password == string.Intern( "" ) )
-				aw.Password = BuildFolderKey( aw.ID );
+			ftpInfo = ftp;
+			if ( ftpInfo.Password == string.Intern( "" ) )
+				ftpInfo.Password = BuildFolderKey( ftpInfo.ID );
 
-			ceb4b1cc0652ad27 = new TestDeployStatus();
-			testDeployStatuses.Add( ceb4b1cc0652ad27.ID, ceb4b1cc0652ad27 );
+			testDeployStatus = new TestDeployStatus();
+			testDeployStatuses.Add( testDeployStatus.ID, testDeployStatus );
 
 			Thread deployThread = new System.Threading.Thread( new ThreadStart( RunTestDeploy ) );
 			deployThread.Start();
-			return ceb4b1cc0652ad27.ID;
+			return testDeployStatus.ID;
 		}
 
 		internal void RunTestDeploy()
 		{
 			try
 			{
-				var objVar = ceb4b1cc0652ad27;
+				var objVar = testDeployStatus;
 				objVar.Cancel = false;
-				ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Preparing;
-				ceb4b1cc0652ad27.Result = DeployResult.InProgess;
+				testDeployStatus.CurrentStage = TestDeployStages.Preparing;
+				testDeployStatus.Result = DeployResult.InProgess;
 
-				if ( !aw.RemoteRoot.EndsWith( string.Intern( "" ) ) )
-					aw.RemoteRoot = aw.RemoteRoot + string.Intern( "" );
+				if ( !ftpInfo.RemoteRoot.EndsWith( string.Intern( "" ) ) )
+					ftpInfo.RemoteRoot = ftpInfo.RemoteRoot + string.Intern( "" );
 
-				aw.RemoteRoot = ( aw.RemoteRoot ).TrimStart( "/\\".ToCharArray() );
+				ftpInfo.RemoteRoot = ( ftpInfo.RemoteRoot ).TrimStart( "/\\".ToCharArray() );
 
 				using ( FTP ftp = new FTP() )
 				{
-					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Connecting;
+					testDeployStatus.CurrentStage = TestDeployStages.Connecting;
 
-					ftp.Host = aw.Host;
-					ftp.Port = aw.Port;
-					ftp.Username = aw.Username;
-					ftp.Password = aw.Password;
-					ftp.Passive = aw.Passive;
+					ftp.Host = ftpInfo.Host;
+					ftp.Port = ftpInfo.Port;
+					ftp.Username = ftpInfo.Username;
+					ftp.Password = ftpInfo.Password;
+					ftp.Passive = ftpInfo.Passive;
 
 					ftp.Connect();
 
-					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.ChangingDirectory;
+					testDeployStatus.CurrentStage = TestDeployStages.ChangingDirectory;
 
-					ftp.ChangeDir( this.aw.RemoteRoot );
+					ftp.ChangeDir( this.ftpInfo.RemoteRoot );
 
-					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Listing;
+					testDeployStatus.CurrentStage = TestDeployStages.Listing;
 
 					TStringList list = new TStringList();
 					ftp.List( list, "", true );
@@ -196,25 +194,25 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 						if ( item.ItemType == DirItemType.ditDirectory ||
 							item.ItemType == DirItemType.ditSymbolicLinkDir )
-							ceb4b1cc0652ad27.Listing.Add( item.FileName + '/' );
+							testDeployStatus.Listing.Add( item.FileName + '/' );
 						else
-							ceb4b1cc0652ad27.Listing.Add( item.FileName );
+							testDeployStatus.Listing.Add( item.FileName );
 					}
 
-					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Disconnecting;
+					testDeployStatus.CurrentStage = TestDeployStages.Disconnecting;
 
 					ftp.Disconnect();
 
-					ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Finished;
-					ceb4b1cc0652ad27.Result = DeployResult.Successful;
+					testDeployStatus.CurrentStage = TestDeployStages.Finished;
+					testDeployStatus.Result = DeployResult.Finished;
 				}
 			}
 			catch ( Exception ex )
 			{
-				ceb4b1cc0652ad27.Error = ex.Message + ". Server raised an error.";
+				testDeployStatus.Error = ex.Message + ". Server raised an error.";
 
-				ceb4b1cc0652ad27.CurrentStage = TestDeployStages.Finished;
-				ceb4b1cc0652ad27.Result = DeployResult.Failed;
+				testDeployStatus.CurrentStage = TestDeployStages.Finished;
+				testDeployStatus.Result = DeployResult.Failed;
 			}
 		}
 
@@ -406,7 +404,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			using ( DBConnection conn = new DBConnection() )
 			{
 				// Load all related folders
-				projTree.Load( conn, GetProjectRootID( projectID ) );
+				projTree.Load( conn, GetProjectRootFolderId( projectID ) );
 			}
 
 			return projTree;

@@ -12,7 +12,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
     {
         internal IdNameDS LoadRootNames()
         {
-            return QueryIdNameList(string.Intern(@"" + "DOCPROJECT.RDB" + @""));
+            return QueryIdNameList(string.Intern("SELECT LANGUAGE_ID, ENGLISHNAME FROM LANGUAGE ORDER BY ENGLISHNAME"));
         }
         internal virtual FolderInfo GetFolderById(int AID)
         {
@@ -355,7 +355,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
             else
             {
-                tmp.DocumentType=DocumentType.Document;
+                tmp.DocumentType=DocumentType.HTML;
             }
             if (!dr.IsDBNull(5))
             {

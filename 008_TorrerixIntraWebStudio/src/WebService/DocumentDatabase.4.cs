@@ -388,7 +388,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
             try {
                 FirebirdSql.Data.FirebirdClient.FbTransaction trans = conn.BeginTransaction();
                 try {
-                    string cmdText = "SELECT e.LANGUAGE, e.ENGLISH, e.NATIONAL, e.ISO " + "FROM EXLANG e WHERE e.LANGUAGE = @ALANGID";
+                    string cmdText = "SELECT e.LANGUAGE_ID, e.ENGLISHNAME, e.NATIONALNAME, e.ISOCODE " + "FROM LANGUAGE e WHERE e.LANGUAGE_ID = @ALANGID";
                     FirebirdSql.Data.FirebirdClient.FbCommand cmd = new FirebirdSql.Data.FirebirdClient.FbCommand(cmdText, conn, trans);
                     {
                         cmd.Parameters.Add("@ALANGID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer);

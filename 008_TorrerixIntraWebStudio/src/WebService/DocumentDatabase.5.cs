@@ -29,7 +29,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
           string strSql;
           FbCommand cmd;
 
-          strSql = "SELECT LANGUAGE_ID, NAME, NATIONALNAME, ISOCODE FROM LANGUAGE WHERE ISOCODE = @AISOCODE";
+          strSql = "SELECT LANGUAGE_ID, ENGLISHNAME, NATIONALNAME, ISOCODE FROM LANGUAGE WHERE ISOCODE = @AISOCODE";
 
           cmd = new FbCommand(strSql, conn, trans);
           cmd.Parameters.Add("@AISOCODE", FbDbType.VarChar);
@@ -83,11 +83,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
           if (id > 0)
           {
-            strSql = "UPDATE LANGUAGE SET NAME = @ANAME, NATIONALNAME = @ANATIONALNAME, ISOCODE = @AISOCODE WHERE LANGUAGE_ID = @AID";
+            strSql = "UPDATE LANGUAGE SET ENGLISHNAME = @ANAME, NATIONALNAME = @ANATIONALNAME, ISOCODE = @AISOCODE WHERE LANGUAGE_ID = @AID";
           }
           else
           {
-            strSql = "INSERT INTO LANGUAGE (LANGUAGE_ID, NAME, NATIONALNAME, ISOCODE) VALUES (@AID, @ANAME, @ANATIONALNAME, @AISOCODE)";
+            strSql = "INSERT INTO LANGUAGE (LANGUAGE_ID, ENGLISHNAME, NATIONALNAME, ISOCODE) VALUES (@AID, @ANAME, @ANATIONALNAME, @AISOCODE)";
             aLanguage.ID = CountRecords("LANGUAGE_ID", trans);
           }
 

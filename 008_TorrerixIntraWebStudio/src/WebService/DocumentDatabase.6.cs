@@ -235,7 +235,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     str2 = ".iwp";
                     break;
             }
-            if (doc.DocumentType == DocumentType.Page)
+            if (doc.DocumentType == DocumentType.HTML)
             {
                 if (str2 == "")
                 {
@@ -261,7 +261,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal string GetDocumentFileName(DocumentType type, string name)
         {
-            if (type == DocumentType.Page)
+            if (type == DocumentType.HTML)
             {
                 if (name.IndexOf(string.Intern(StringDecoder.Decrypt("", 124698150))) == -1)
                 {
@@ -416,7 +416,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal DocInfo FindVariable(int projectId, string name)
         {
-            int rootFolderId = this.GetProjectById(projectId).RootFolderID;
+            int rootFolderId = this.GetProject(projectId).RootFolderID;
             DocInfo variable = this.GetDocByFolderAndName(rootFolderId, name, false);
             if ((variable != null) && (variable.DocumentType == DocumentType.Variable))
             {

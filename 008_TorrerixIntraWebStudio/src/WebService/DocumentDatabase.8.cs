@@ -147,7 +147,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 						{
 							item = GetDocItemByDocAndLanguage(variable.ID, m);
 							if (item == null)
-								item = GetDocItemByDocAndLanguage(variable.ID, GetProjectById(projectID).DefaultLanguage);
+								item = GetDocItemByDocAndLanguage(variable.ID, GetProject(projectID).DefaultLanguage);
 						}
 						if (item != null)
 						{
@@ -178,7 +178,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			if (obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 494793557))))
 			{
 				string code = obj.Substring(string.Intern(StringDecoder.Decrypt("", 262238439)).Length);
-				string fileName = GetDeployFileName(folder, deploy, OutputType.Merge);
+				string fileName = GetDeployFileName(folder, deploy, OutputType.Deploy);
 				LanguageInfo language = GetLanguageByCode(code);
 				if (language == null)
 				{
@@ -284,7 +284,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		internal string ReplaceNestedVariables(DocInfo folder, int projectID, string text, DeployOutputType deploy, LanguageInfo language)
 		{
 			ArrayList tags = ParseUrlTags(text);
-			ProjectInfo project = GetProjectById(projectID);
+			ProjectInfo project = GetProject(projectID);
 			int defaultLanguage = project.DefaultLanguage;
 			int depth = 0;
 			while (depth < 10 && tags != null)

@@ -49,10 +49,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					t.Rollback();
 				}
 
-				if (outputType == OutputType.Stream)
+				if (outputType == OutputType.Raw)
 					return content;
 
-				DocItemInfo item = GetDocItem(DocumentID);
+				DocItemInfo item = GetDocItemById(DocumentID);
 				DocInfo doc = LoadDocById(item.Doc_ID);
 
 				LanguageInfo langInfo;
@@ -61,8 +61,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				else
 					langInfo = GetLanguage(nLangID);
 
-				if (doc.DocumentType != DocumentType.HTMLDoc && doc.DocumentType != DocumentType.Variable
-					&& doc.DocumentType != DocumentType.VirtualDoc && doc.DocumentType != DocumentType.ManagedDoc)
+				if (doc.DocumentType != DocumentType.HTML && doc.DocumentType != DocumentType.Variable
+					&& doc.DocumentType != DocumentType.HTML && doc.DocumentType != DocumentType.ManagedDoc)
 					return content;
 
 				// Faz a conversão do array de byte para string pois o conteúdo vai ser alterado várias
@@ -84,10 +84,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					// Aplica a template do documento
 					if (doc.Template > 0)
 					{
-						DocItemInfo template = FindDocItem(doc.Template, langInfo.ID, GetSite(nSiteID).DefaultLanguage);
+						DocItemInfo template = FindDocItem(doc.Template, langInfo.ID, GetProject(nSiteID).DefaultLanguage);
 						if (template != null)
 						{
-							string templateText = DecodeUtf8(GetDocumentBytes(template.ID, nSiteID, OutputType.Stream));
+							string templateText = DecodeUtf8(GetDocumentBytes(template.ID, nSiteID, OutputType.Raw));
 							templateText = ResolveVariables(templateText);
 							stext = TrimValue(ExtractTagValue(stext, string.Intern(StringDecoder.Decrypt("", 213024456))));
 							stext = templateText.Replace(string.Intern(StringDecoder.Decrypt("", 988777268)), stext);

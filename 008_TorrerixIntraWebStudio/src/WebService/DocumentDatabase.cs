@@ -127,7 +127,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void EnsureLockHeld(int docId)
         {
-            if (this.QueryIntNewConnection("SELECT COUNT(*) FROM DOCITEM WHERE DOC_ID = " + docId + " AND LOCKEDBY = " + this.GetCurrentDeveloperId()) == 0)
+            if (this.QueryIntNewConnection("SELECT COUNT(*) FROM DOCITEM WHERE DOC_ID = " + docId + " AND LOCKEDBY = " + this.GetCurrentUserId()) == 0)
             {
                 throw new ActionRequiresLockException("This action requires the document to be locked.");
             }
@@ -151,7 +151,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void ValidateFolderParent(int folderId, int parentId)
         {
-            if (this.GetParentFolderId(folderId) != parentId)
+            if (this.GetFolderProjectId(folderId) != parentId)
             {
                 throw new IllegalParamsException("The specified folder is invalid");
             }
@@ -168,7 +168,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
                 if (num > LicenseManager.MaxLanguages)
                 {
-                    throw new LicenseException(licenseErrorMessage);
+                    throw new LicenseException(NO_LICENSE);
                 }
             }
         }
@@ -184,7 +184,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
                 if (num > LicenseManager.MaxDocuments)
                 {
-                    throw new LicenseException(licenseErrorMessage);
+                    throw new LicenseException(NO_LICENSE);
                 }
             }
         }
@@ -200,7 +200,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
                 if (num > LicenseManager.MaxWebsites)
                 {
-                    throw new LicenseException(licenseErrorMessage);
+                    throw new LicenseException(NO_LICENSE);
                 }
             }
         }
@@ -294,7 +294,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 {
                     FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection, transaction);
                     {
-                        command.Parameters.Add("@IDParam_" + this.deployRetryCount.ToString(), FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = value;
+                        command.Parameters.Add("@AID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = value;
                     }
                     command.ExecuteNonQuery();
                     command.Dispose();
@@ -537,7 +537,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
         internal static int CountRecords(string word, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
         {
             int num;
-            FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand("SELECT COUNT(*) FROM KEYWORD WHERE KEYWORD.WORD = '" + (word ?? "").Replace("'", "''") + "'", transaction.Connection, transaction);
+            string entity = (word ?? "").StartsWith("GEN_") ? word.Substring(4) : (word ?? "");
+            entity = entity.EndsWith("_ID") ? entity.Substring(0, entity.Length - 3) : entity;
+            FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand("SELECT GEN_ID(\"" + entity + ADOPlus.DBConnection.GeneratorSuffix + "\", 1) FROM RDB$DATABASE", transaction.Connection, transaction);
             FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();
             try
             {
@@ -554,11 +556,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal static string BoolToFlag(bool orderByName)
         {
-            if (orderByName)
-            {
-                return " ORDER BY DOC.NAME";
-            }
-            return " ORDER BY DOC.CREATED";
+            return orderByName ? "T" : "F";
         }
 
         internal static bool TryGetEarliestCreated(out DateTime created)
@@ -681,8 +679,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
                 catch
                 {
+                    // A new, empty database has no SYSTEMINFO yet: DBChecker gives it the schema.
                     transaction.Rollback();
-                    throw;
+                    flag = true;
                 }
                 if (!flag)
                 {

@@ -137,7 +137,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				IInfo.ParentFolderID = inParentFolderID;
 				IInfo.ProjectID = inTargetProject;
 
-				bool IsManaged = (inDocType == DocumentType.Managed) || (inDocType == DocumentType.ManagedDoc);
+				bool IsManaged = (inDocType == DocumentType.HTML) || (inDocType == DocumentType.ManagedDoc);
 
 				FolderInfo Parent = GetFolderById(inParentFolderID);
 				if ((inIndex > 0) && (Parent.OrderFilesByName==false) && IsManaged)
@@ -173,7 +173,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 							else
 								SQLCommand.Parameters[5].Value = GetNextDocIndex(inParentFolderID);
 						}
-						if ((IInfo.DocumentType == DocumentType.Managed) && (IInfo.Name.ToLower() != "index") && (IInfo.Name.ToLower() != "default"))
+						if ((IInfo.DocumentType == DocumentType.HTML) && (IInfo.Name.ToLower() != "index") && (IInfo.Name.ToLower() != "default"))
 							SQLCommand.Parameters[6].Value = string.Intern(StringDecoder.Decrypt("", 544215491));
 						else
 							SQLCommand.Parameters[6].Value = string.Intern(StringDecoder.Decrypt("", 423839081));
@@ -189,7 +189,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					throw;
 				}
 
-				DocItemInfo DefaultItem = InsertDocItem(IInfo.ID, inTargetProject, GetAppItemInfoID(inTargetProject).DefaultLanguage, inReference);
+				DocItemInfo DefaultItem = InsertDocItem(IInfo.ID, inTargetProject, GetProject(inTargetProject).DefaultLanguage, inReference);
 
 				IInfo.DefaultDocItemID = DefaultItem.ID;
 
@@ -212,24 +212,24 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		#region RelinkFolderTree
 		internal void RelinkFolderTree(int inTargetProject, int inFolderID)
 		{
-			IdNameDS LDocItems = GetDocItemInfoList(inFolderID);
+			IdNameDS LDocItems = GetFolderDocuments(inFolderID);
 			foreach (DataRow ADocRow in LDocItems.List)
 			{
-				DocInfo IDoc = LoadDocById(int.Parse(ADocRow["DOC_ID"].ToString()));
-				if (IDoc.DocumentType == DocumentType.Managed || IDoc.DocumentType == DocumentType.Include || IDoc.DocumentType == DocumentType.Template || IDoc.DocumentType == DocumentType.ManagedDoc)
+				DocInfo IDoc = LoadDocById(int.Parse(ADocRow[0].ToString()));
+				if (IDoc.DocumentType == DocumentType.HTML || IDoc.DocumentType == DocumentType.Variable || IDoc.DocumentType == DocumentType.Template || IDoc.DocumentType == DocumentType.ManagedDoc)
 				{
 					IdNameDS AItemLst = GetDocItemIDList(IDoc.ID);
 					foreach (DataRow AItemRow in AItemLst.List)
 					{
-						int DocItemID = int.Parse(AItemRow["DOCITEM_ID"].ToString());
+						int DocItemID = int.Parse(AItemRow[0].ToString());
 						SaveDocItem(DocItemID, GetDocumentBytes(DocItemID,inTargetProject,OutputType.Relink) , OutputType.Relink);
 					}
 				}
 			}
-			IdNameDS LSubfolders = GetFolderInfoIDList(inFolderID);
+			IdNameDS LSubfolders = GetSubfolders(inFolderID);
 			foreach (DataRow ADocRow in LSubfolders.List)
 			{
-				RelinkFolderTree(inTargetProject, int.Parse(ADocRow["FOLDER_ID"].ToString()));
+				RelinkFolderTree(inTargetProject, int.Parse(ADocRow[0].ToString()));
 			}	
 		}
 		#endregion     
@@ -305,7 +305,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		#region RelinkProjectFolder
 		internal void RelinkProjectFolder(int inTargetProject)
 		{
-			int RootFolderID = GetAppItemInfoID(inTargetProject).RootFolderID;
+			int RootFolderID = GetProject(inTargetProject).RootFolderID;
 			RelinkFolderTree(inTargetProject, RootFolderID);
 		}
 		#endregion
@@ -365,8 +365,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
 						SQLCommand.Parameters[1].Value = DItem.Doc_ID;
 						SQLCommand.Parameters[2].Value = DItem.Language;
 
-						DocInfo IInfo = GetDocInfo(inDocID);
-						if ((IInfo.DocumentType == DocumentType.Managed) || (IInfo.DocumentType == DocumentType.ManagedDoc))
+						DocInfo IInfo = PVT_GetDoc(inDocID);
+						if ((IInfo.DocumentType == DocumentType.HTML) || (IInfo.DocumentType == DocumentType.ManagedDoc))
 						{
 							if (inReference != "")
 							{
@@ -397,7 +397,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				{
 					//Create the first content
 					DocumentType DocType = LoadDocById(inDocID).DocumentType;
-					if ((DocType == DocumentType.Managed) || (DocType == DocumentType.Template) || (DocType == DocumentType.ManagedDoc))
+					if ((DocType == DocumentType.HTML) || (DocType == DocumentType.Template) || (DocType == DocumentType.ManagedDoc))
 					{
 						string DefInt = "<HTML>\n<HEAD>\n</HEAD>\n<BODY>\n</BODY>\n</HTML>";
 						Byte[] def = EncodeUtf8(DefInt);			
@@ -405,7 +405,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					}
 				}
 
-				return GetDocItemInfoEx(DItem.ID ); 
+				return GetDocItemById(DItem.ID ); 
 				
 			}
 			finally

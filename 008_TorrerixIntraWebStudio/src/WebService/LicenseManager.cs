@@ -426,7 +426,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			ResetInitialized();
 			Initialize();
 
-			return amb;
+			return Registration;
 		}
 
 		internal static string GetEmptyValue()

@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using IWS.Tests.Support;
+using Torrerix.IntraWeb.Studio;
+using Torrerix.IntraWeb.Studio.WebService;
+using Xunit;
+
+namespace IWS.Tests.Main
+{
+    // The main window started as Main starts it (settings, repository from the LastRepository setting, login, FormMain)
+    // on a fresh repository. The back end keeps its connection in statics, so these run with the back-end tests' collection.
+    [Collection("DocumentDatabase")]
+    public class MainWindowTests : IDisposable
+    {
+        private readonly string settingsDir = Path.Combine(Path.GetTempPath(), "iws-main-" + Guid.NewGuid().ToString("N"));
+        private readonly string repository = TestRepository.Create();
+        private int siteID, otherID;
+
+        public MainWindowTests()
+        {
+            Directory.CreateDirectory(settingsDir);
+            SettingsManager.SettingsFilePath = Path.Combine(settingsDir, "Settings.xml");
+            SettingsManager.LoadSettings();
+            SettingsManager.LastRepository = repository;
+            SettingsManager.LastProject = -1;
+            ServerLogic.ClearCaches();
+            Assert.True(FormMain.ConnectRepository());
+
+            // the projects are made through the program's own classes
+            LanguageInfo english = new LanguageInfo();
+            english.ID = -1;
+            english.EnglishName = "English";
+            english.NationalName = "English";
+            english.ISOCode = "en";
+            ServerLogic.SetLanguage(english);
+            int language = ServerLogic.GetLanguageList().GetIDByIndex(0);
+            siteID = ServerLogic.CreateProject("Site", "site", language).ProjectKey;
+            ServerFolder news = ServerLogic.GetProject(siteID).GetFolders().CreateFolder("News");
+            news.CreateDoc("index.html", DocumentType.HTML);
+            otherID = ServerLogic.CreateProject("Other", "other", language).ProjectKey;
+            ServerLogic.ClearCaches();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(settingsDir, true);
+            TestRepository.Drop(repository);
+        }
+
+        private static T Field<T>(FormMain form, string name)
+        {
+            return (T)typeof(FormMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        private static FormMain Start()
+        {
+            FormMain form = new FormMain();
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        [Fact]
+        public void Start_ShowsProjectTreeAndTheSelectedFolderDocuments()
+        {
+            SettingsManager.LastProject = siteID;
+            using (FormMain form = Start())
+            {
+                TreeView tree = Field<TreeView>(form, "folderTree");
+                ListView list = Field<ListView>(form, "documentList");
+                Assert.Equal("Site", tree.Nodes[0].Text);
+                Assert.Equal("Site", Field<StatusBarPanel>(form, "statusNamePanel").Text);
+                TreeNode news = tree.Nodes[0].Nodes[0];
+                Assert.Equal("News", news.Text);
+                Assert.Empty(list.Items);
+
+                tree.SelectedNode = news;
+                Assert.Equal("index.html", Assert.Single(list.Items).Text);
+                Assert.Equal("Document", list.Items[0].SubItems[1].Text);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ChooseAnotherProject_ShowsItsTree()
+        {
+            SettingsManager.LastProject = siteID;
+            using (FormMain form = Start())
+            {
+                SettingsManager.LastProject = otherID;
+                form.SetCurrentProject(SelectProjectForm.SelectProject(form));
+                TreeView tree = Field<TreeView>(form, "folderTree");
+                Assert.Equal("Other", Assert.Single(tree.Nodes).Text);
+                Assert.Empty(tree.Nodes[0].Nodes);
+                Assert.Empty(Field<ListView>(form, "documentList").Items);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void Close_SavesTheSettingsAndTheNextStartRestoresThem()
+        {
+            SettingsManager.LastProject = otherID;
+            using (FormMain form = Start())
+            {
+                form.WindowState = FormWindowState.Normal;
+                form.Width = 700;
+                Field<TreeView>(form, "folderTree").Width = 180;
+                Field<ListView>(form, "documentList").Columns[2].Width = 77;
+                Field<MenuItem>(form, "menuDetails").PerformClick();
+                form.Close();
+            }
+            Assert.True(File.Exists(SettingsManager.SettingsFilePath));
+
+            SettingsManager.LastProject = -1;
+            SettingsManager.FolderTreeWidth = 0;
+            SettingsManager.LoadSettings();
+            Assert.True(FormMain.ConnectRepository());
+            using (FormMain form = Start())
+            {
+                Assert.Equal("Other", Field<TreeView>(form, "folderTree").Nodes[0].Text);
+                Assert.Equal(180, Field<TreeView>(form, "folderTree").Width);
+                Assert.Equal(700, form.Width);
+                Assert.Equal(77, Field<ListView>(form, "documentList").Columns[2].Width);
+                Assert.Equal(View.List, Field<ListView>(form, "documentList").View);
+                form.Close();
+            }
+        }
+    }
+}
