@@ -548,8 +548,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 					return false;
 
 				string localpath = System.AppDomain.CurrentDomain.BaseDirectory;
-				if (!localpath.EndsWith("\\"))
-					localpath += "\\";
+				if (!localpath.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
+					localpath += System.IO.Path.DirectorySeparatorChar;
 
 				if (!System.IO.File.Exists(localpath + LangID + ".dic"))
 					LangID = LangID + "_" + LangID;

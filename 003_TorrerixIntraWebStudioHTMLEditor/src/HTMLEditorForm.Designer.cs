@@ -59,7 +59,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			LinkMailItem.Enabled = !SourceFoldItem.Checked;
 		}
 
-		private static ToolBarButton Button(string text, string tag, bool toggle)
+		private static ToolBarButton ToolButton(string text, string tag, bool toggle)
 		{
 			ToolBarButton button = new ToolBarButton(text);
 			button.Tag = tag;
@@ -262,57 +262,57 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 			// toolbars; the buttons of the design toolbar are found by position too (0 design, 2 grid, 3 snap)
 			this.MainToolBar = Bar(OnToolBarButtonClick,
-				this.ZoomButton = Button("Design", "useVisualStyles", true),
-				this.ViewDesignButton = Button("Borders", "toggleborders", true),
-				this.ColorButton = Button("Grid", "togglegrid", true),
-				this.ElementPropertiesButton = Button("Snap", "togglesnap", true),
-				this.ValidateButton = Button("Source", "togglesource", false),
-				this.FindButton = Button("Help line", "helpline", true),
-				this.HelpButton = Button("Multiple selection", "toggleselectionmode", true),
-				this.ZoomOutButton = Button("Absolute", "toggleabspos", true),
-				this.LinkButton = Button("Linked styles", "togglelinkstyles", true),
-				this.TableButton = Button("Table designer", "tabledesigner", true),
-				this.ImageButton = Button("Auto URL", "autourl", true));
+				this.ZoomButton = ToolButton("Design", "useVisualStyles", true),
+				this.ViewDesignButton = ToolButton("Borders", "toggleborders", true),
+				this.ColorButton = ToolButton("Grid", "togglegrid", true),
+				this.ElementPropertiesButton = ToolButton("Snap", "togglesnap", true),
+				this.ValidateButton = ToolButton("Source", "togglesource", false),
+				this.FindButton = ToolButton("Help line", "helpline", true),
+				this.HelpButton = ToolButton("Multiple selection", "toggleselectionmode", true),
+				this.ZoomOutButton = ToolButton("Absolute", "toggleabspos", true),
+				this.LinkButton = ToolButton("Linked styles", "togglelinkstyles", true),
+				this.TableButton = ToolButton("Table designer", "tabledesigner", true),
+				this.ImageButton = ToolButton("Auto URL", "autourl", true));
 			this.ZoomButton.Pushed = true;
 			this.FormatToolBar = Bar(OnEditCommandClick,
-				this.SpellButton = Button("Apply", "applychanges", false),
-				this.PrintPreviewButton = Button("Redo", "redo", false),
-				this.PreviewButton = Button("Delete", "delete", false),
-				this.ReplaceButton = Button("Find/Replace", "findreplace", false));
+				this.SpellButton = ToolButton("Apply", "applychanges", false),
+				this.PrintPreviewButton = ToolButton("Redo", "redo", false),
+				this.PreviewButton = ToolButton("Delete", "delete", false),
+				this.ReplaceButton = ToolButton("Find/Replace", "findreplace", false));
 			this.FormatToolBar.ImageList = this.FormatImageList;
 			this.StandardToolBar = Bar(OnMainToolbarClick,
-				this.StandardNewButton = Button("New", "New", false),
-				this.StandardOpenButton = Button("Open", "Open", false),
-				this.StandardSaveButton = Button("Save", "Save", false),
-				this.StandardPrintButton = Button("Print", "Print", false),
-				this.StandardFindButton = Button("Source", "Source", true));
+				this.StandardNewButton = ToolButton("New", "New", false),
+				this.StandardOpenButton = ToolButton("Open", "Open", false),
+				this.StandardSaveButton = ToolButton("Save", "Save", false),
+				this.StandardPrintButton = ToolButton("Print", "Print", false),
+				this.StandardFindButton = ToolButton("Source", "Source", true));
 			this.TableToolBar = Bar(HandleToolbarCommand,
-				this.TableInsertButton = Button("View HTML", "ViewHTML", false),
-				this.TableDeleteButton = Button("Spelling", "SpellChecker", false),
-				this.TableMergeButton = Button("HTML cleaner", "HTMLCleaner", false),
-				this.TableSplitButton = Button("Paste cleaner", "PasteCleaner", false));
+				this.TableInsertButton = ToolButton("View HTML", "ViewHTML", false),
+				this.TableDeleteButton = ToolButton("Spelling", "SpellChecker", false),
+				this.TableMergeButton = ToolButton("HTML cleaner", "HTMLCleaner", false),
+				this.TableSplitButton = ToolButton("Paste cleaner", "PasteCleaner", false));
 			this.ViewToolBar = Bar(OnElementToolbarClick,
-				this.NavBackButton = Button("Absolute", "Absolute", false),
-				this.NavForwardButton = Button("Relative", "Relative", false),
-				this.TablePropertiesButton = Button("Properties", "Properties", false),
-				this.TableBorderButton = Button("Lock", "Lock", false),
-				this.TableCellButton = Button("Snap", "Snap", false));
+				this.NavBackButton = ToolButton("Absolute", "Absolute", false),
+				this.NavForwardButton = ToolButton("Relative", "Relative", false),
+				this.TablePropertiesButton = ToolButton("Properties", "Properties", false),
+				this.TableBorderButton = ToolButton("Lock", "Lock", false),
+				this.TableCellButton = ToolButton("Snap", "Snap", false));
 			// the alignment buttons carry the hidden tags that HandleAlignmentClick compares
 			this.AlignToolBar = Bar(HandleAlignmentClick,
-				this.ViewSourceButton = Button("Layout", Dialogs.StringDecryptor.Decrypt("", 2122248776), true),
-				this.ViewRulerButton = Button("Left", Dialogs.StringDecryptor.Decrypt("", 1535849839), false),
-				this.ViewStatusButton = Button("Right", Dialogs.StringDecryptor.Decrypt("", 1140725274), false),
-				this.ViewSplitButton = Button("Bottom", Dialogs.StringDecryptor.Decrypt("", 970317848), false),
-				this.ViewPreviewButton = Button("Top", Dialogs.StringDecryptor.Decrypt("", 67748098), false),
-				this.ViewZoomButton = Button("Middle", Dialogs.StringDecryptor.Decrypt("", 671769100), false),
-				this.ViewGridButton = Button("Center", Dialogs.StringDecryptor.Decrypt("", 1578399851), false),
-				this.ViewHintButton = Button("Front", Dialogs.StringDecryptor.Decrypt("", 682587389), false),
-				this.ViewPropertiesButton = Button("Back", Dialogs.StringDecryptor.Decrypt("", 220796944), false));
+				this.ViewSourceButton = ToolButton("Layout", Dialogs.StringDecryptor.Decrypt("", 2122248776), true),
+				this.ViewRulerButton = ToolButton("Left", Dialogs.StringDecryptor.Decrypt("", 1535849839), false),
+				this.ViewStatusButton = ToolButton("Right", Dialogs.StringDecryptor.Decrypt("", 1140725274), false),
+				this.ViewSplitButton = ToolButton("Bottom", Dialogs.StringDecryptor.Decrypt("", 970317848), false),
+				this.ViewPreviewButton = ToolButton("Top", Dialogs.StringDecryptor.Decrypt("", 67748098), false),
+				this.ViewZoomButton = ToolButton("Middle", Dialogs.StringDecryptor.Decrypt("", 671769100), false),
+				this.ViewGridButton = ToolButton("Center", Dialogs.StringDecryptor.Decrypt("", 1578399851), false),
+				this.ViewHintButton = ToolButton("Front", Dialogs.StringDecryptor.Decrypt("", 682587389), false),
+				this.ViewPropertiesButton = ToolButton("Back", Dialogs.StringDecryptor.Decrypt("", 220796944), false));
 			this.ViewRulerButton.Enabled = this.ViewStatusButton.Enabled = this.ViewSplitButton.Enabled = this.ViewPreviewButton.Enabled = false;
 			this.ViewZoomButton.Enabled = this.ViewGridButton.Enabled = this.ViewHintButton.Enabled = this.ViewPropertiesButton.Enabled = false;
 			this.SearchToolBar = Bar(OnToolbarClick,
-				this.SearchCloseButton = Button("OK", "OK", false),
-				this.SpellStartButton = Button("Properties", "Properties", false));
+				this.SearchCloseButton = ToolButton("OK", "OK", false),
+				this.SpellStartButton = ToolButton("Properties", "Properties", false));
 
 			// status bar; the last panel shows the tags around the selection
 			this.statusPanel = new StatusBarPanel();
@@ -349,19 +349,18 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			// summary page: title, and the summary shown when FindCaseCheck is checked
 			this.FindLabel = new Label();
 			this.FindLabel.Text = "Title:";
-			this.FindLabel.SetBounds(4, 6, 60, 20);
+			this.FindLabel.Dock = DockStyle.Left;
+			this.FindLabel.Width = 60;
 			this.titleTextBox = new TextBox();
-			this.titleTextBox.SetBounds(68, 4, 400, 20);
-			this.titleTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			this.titleTextBox.Dock = DockStyle.Fill;
 			this.FindCaseCheck = new CheckBox();
 			this.FindCaseCheck.Text = "Summary";
-			this.FindCaseCheck.SetBounds(476, 4, 100, 20);
-			this.FindCaseCheck.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+			this.FindCaseCheck.Dock = DockStyle.Right;
 			this.FindCaseCheck.CheckedChanged += new EventHandler(OnShowPanelsChanged);
 			this.FindPanel = new Panel();
 			this.FindPanel.Dock = DockStyle.Top;
-			this.FindPanel.Height = 28;
-			this.FindPanel.Controls.AddRange(new Control[] { this.FindLabel, this.titleTextBox, this.FindCaseCheck });
+			this.FindPanel.Height = 24;
+			this.FindPanel.Controls.AddRange(new Control[] { this.titleTextBox, this.FindLabel, this.FindCaseCheck });
 			this.ReplaceLabel = new Label();
 			this.ReplaceLabel.Text = "Summary:";
 			this.ReplaceLabel.Dock = DockStyle.Left;

@@ -12,8 +12,8 @@ namespace IntraWebStudio
 {
   public partial class RootDesignerLoader
   {
-    /// <summary>Root of a new (empty) document: the web form of the runtime library, found by name.</summary>
-    private const string NewDocumentRootTypeName = "Torrerix.Intraweb.IWAppForm";
+    /// <summary>Root of a new (empty) document: the web form of the runtime library (its stand-in assembly), found by name.</summary>
+    private const string NewDocumentRootTypeName = "Torrerix.Intraweb.IWAppForm, Stubs";
 
     /// <summary>Puts the root and its components into the host: from the initial SOAP CodeDom, or a new root for empty content.</summary>
     public override void BeginLoad(IDesignerLoaderHost host)

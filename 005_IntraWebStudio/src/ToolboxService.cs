@@ -124,8 +124,7 @@ namespace IntraWebStudio
 
         ToolboxItemCollection IToolboxService.GetToolboxItems(IDesignerHost host)
         {
-            // Unlike the other overloads, this one returns null and not the list.
-            return null;
+            return toolboxItems;
         }
 
         ToolboxItemCollection IToolboxService.GetToolboxItems()

@@ -1,7 +1,7 @@
 // Stand-in for Comzept.Genesis.NetRix (an HTML editing control that wraps Internet Explorer, not served by any
-// registry): the editing control. Internet Explorer is not here, so nothing is rendered; the control holds the
-// document's HTML as an element tree, and its commands (load, inserts, selection, find and replace, clipboard,
-// undo, tables, save) work on that content. Printing draws the document's text.
+// registry): the editing control. Internet Explorer is not here, so the page is not rendered: the control shows the
+// document's text only. It holds the document's HTML as an element tree, and its commands (load, inserts, selection,
+// find and replace, clipboard, undo, tables, save) work on that content. Printing draws the document's text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -115,6 +115,7 @@ namespace Comzept.Genesis.NetRix
 			undo.Clear();
 			redo.Clear();
 			FrameSet = DocumentProperties.NumberOfFrames > 0 ? new HtmlFrameSet(this) : null;
+			Invalidate();
 			if (!notify) return;
 			if (ReadyStateChanged != null) ReadyStateChanged(this, new ReadyStateChangedEventArgs("complete"));
 			if (DocumentComplete != null) DocumentComplete(this, EventArgs.Empty);
@@ -154,6 +155,7 @@ namespace Comzept.Genesis.NetRix
 		{
 			if (--changeDepth > 0) return;
 			if (GetRawHtml() != before) { undo.Add(before); redo.Clear(); }
+			Invalidate();
 		}
 
 		public void Undo()
@@ -282,6 +284,12 @@ namespace Comzept.Genesis.NetRix
 				if (CellSelectionChanged != null) CellSelectionChanged(this, args);
 				if (CellCountChanged != null) CellCountChanged(this, args);
 			}
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			e.Graphics.Clear(SystemColors.Window);
+			e.Graphics.DrawString(Root.InnerText, Font, SystemBrushes.WindowText, ClientRectangle);
 		}
 
 		protected override void OnMouseUp(MouseEventArgs e)

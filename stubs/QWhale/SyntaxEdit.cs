@@ -1,6 +1,6 @@
 // Stand-in for QWhale.Editor / QWhale.Syntax (a commercial source code editor control, not served by any
 // registry): a plain multi-line text box with the members the HTML editor calls: its text, selection commands,
-// undo, a find and replace dialog, and a spelling callback for each word.
+// undo, a find and replace dialog, and the spelling event (this stand-in checks no spelling of its own).
 using System;
 using System.Drawing;
 using System.Text.RegularExpressions;
@@ -43,27 +43,13 @@ namespace QWhale.Editor
 			SearchDialog = new SearchDialog();
 		}
 
-		/// <summary>Raised for each word of the text when it is spell checked; the handler says whether it is correct.</summary>
+		/// <summary>Raised for a word when the control checks spelling; the handler says whether it is correct.</summary>
 		public event WordSpellEvent WordSpell;
 
 		public override string Text { get { return Box.Text; } set { Box.Text = value; } }
 		public SelectionCommands Selection { get; private set; }
 		public TextSource Source { get; private set; }
 		public ISearchDialog SearchDialog { get; set; }
-
-		/// <summary>Asks WordSpell about every word and returns the ones found incorrect.</summary>
-		public string[] CheckSpelling()
-		{
-			System.Collections.Generic.List<string> wrong = new System.Collections.Generic.List<string>();
-			if (WordSpell != null)
-				foreach (Match m in Regex.Matches(Text, "\\w+"))
-				{
-					WordSpellEventArgs e = new WordSpellEventArgs { Text = m.Value };
-					WordSpell(this, e);
-					if (!e.Correct) wrong.Add(m.Value);
-				}
-			return wrong.ToArray();
-		}
 
 		public bool Find(string text, bool matchCase, bool wholeWord)
 		{

@@ -16,7 +16,7 @@ namespace IWS.Tests.Editor
         public int Saves, Closings;
         public IDictionary Config = new Hashtable();
         public string Language = "";
-        public string HyperlinkUrl = "http://example.invalid/page", HyperlinkTarget = "_blank", ImageUrl = "IW00000042S";
+        public string HyperlinkUrl = "http://example.invalid/page", HyperlinkTarget = "_blank", ImageUrl = "{%URL.DOC.42%}";
         public object[] Bookmarks;
         public string LastHyperlinkUrl;
 

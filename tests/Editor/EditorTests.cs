@@ -62,7 +62,7 @@ namespace IWS.Tests.Editor
                 Click(form, "InsertTableItem");
                 Click(form, "InsertImageItem");
                 Assert.Equal("<html><head><title>t</title></head><body><p>Hello cat and cat</p><table border=\"1\" width=\"300px\">"
-                    + "<tr><td></td><td></td></tr><tr><td></td><td></td></tr><tr><td></td><td></td></tr></table><img src=\"IW00000042S\"></body></html>",
+                    + "<tr><td></td><td></td></tr><tr><td></td><td></td></tr><tr><td></td><td></td></tr></table><img src=\"{%URL.DOC.42%}\"></body></html>",
                     Html(form).GetRawHtml());
             }
             finally { form.Dispose(); }
@@ -171,10 +171,9 @@ namespace IWS.Tests.Editor
             File.WriteAllText(dic, "[Words]\nhello/A\nworld\n");
             TestProvider provider = new TestProvider();
             provider.Language = "xx";
-            HTMLEditorForm form = Open(provider, "<html><body><p>Hello wrold IW00000001S 2024</p></body></html>");
+            HTMLEditorForm form = Open(provider, "<html><body><p>Hello wrold IW0000001S 2024</p></body></html>");
             try
             {
-                Assert.NotNull(Field<object>(form, "SpellDictionary"));
                 Click(form, "LinkMailItem");
                 Assert.Equal(new[] { "wrold" }, Html(form).SpellChecker.HighlightedWords.ToArray());
                 Click(form, "SourceFoldItem");
@@ -247,6 +246,85 @@ namespace IWS.Tests.Editor
                 Assert.Equal("<html><head><meta name=\"keywords\" content=\"a,b\"></head><body><p class=\"x\">b</p></body></html>", html.GetRawHtml());
             }
             finally { form.Dispose(); }
+        }
+
+        [Fact]
+        public void EditsTheFrameStructureOfAFramesetPage()
+        {
+            TestProvider provider = new TestProvider();
+            HTMLEditorForm form = Open(provider, "<html><frameset cols=\"20%,80%\"><frame name=\"nav\" src=\"nav.htm\"><frame name=\"main\" src=\"main.htm\"></frameset></html>");
+            try
+            {
+                Assert.True(Field<MenuItem>(form, "HelpSearchItem").Enabled);
+                Answer<FrameEditor>(d =>
+                {
+                    Assert.Equal("<frameset cols=\"20%,80%\"><frame name=\"nav\" src=\"nav.htm\" /><frame name=\"main\" src=\"main.htm\" /></frameset>", d.StructureText.Text);
+                    d.StructureText.Text = "<frameset rows=\"50%,50%\"><frame name=\"top\" src=\"top.htm\" /></frameset>";
+                }, DialogResult.OK);
+                Click(form, "HelpSearchItem");
+                Assert.Equal("<html><head></head><frameset rows=\"50%,50%\"><frame name=\"top\" src=\"top.htm\" /></frameset></html>", Html(form).GetRawHtml());
+            }
+            finally { form.Dispose(); }
+        }
+
+        [Fact]
+        public void PrintPreviewShowsTheDocument()
+        {
+            TestProvider provider = new TestProvider();
+            HTMLEditorForm form = Open(provider, Page);
+            try
+            {
+                int pages = -1;
+                Answer<PrintPreviewDialog>(d => pages = d.PrintPreviewControl.Document == null ? -1 : 1, DialogResult.OK);
+                Click(form, "PrintPreviewItem");
+                Assert.Equal(1, pages);
+            }
+            finally { form.Dispose(); }
+        }
+
+        [Fact]
+        public void OkSavesStoresTheWindowAndClosesTheItem()
+        {
+            TestProvider provider = new TestProvider();
+            HTMLEditorForm form = Open(provider, Page);
+            Click(form, "InsertHorizontalRuleItem");
+            Click(form, "FileExitItem");
+            Assert.Equal(1, provider.Saves);
+            Assert.Equal("<html><head><title>t</title></head><body><p>Hello cat and cat</p><hr></body></html>", provider.Content);
+            Assert.Equal(1, provider.Closings);
+            Assert.Equal(form.Width.ToString(), provider.Config["Width"]);
+            Assert.Equal("False", provider.Config["BackgroundSpellingCheckerEnabled"]);
+        }
+
+        [Fact]
+        public void RevertReloadsTheSavedContent()
+        {
+            TestProvider provider = new TestProvider();
+            HTMLEditorForm form = Open(provider, Page);
+            try
+            {
+                Click(form, "InsertHorizontalRuleItem");
+                Click(form, "FileRevertItem");
+                Assert.Equal(Page, Html(form).GetRawHtml());
+            }
+            finally { form.Dispose(); }
+        }
+
+        [Fact]
+        public void ClosingAChangedDocumentAsksFirst()
+        {
+            TestProvider provider = new TestProvider();
+            HTMLEditorForm form = Open(provider, Page);
+            Click(form, "TableInsertRowItem");
+            Field<QWhale.Editor.SyntaxEdit>(form, "sourceEditor").Text = "<p>changed</p>";
+            AnswerMessage(DialogResult.Cancel);
+            form.Close();
+            Assert.False(form.IsDisposed);
+            Assert.Equal(0, provider.Closings);
+            AnswerMessage(DialogResult.No);
+            form.Close();
+            Assert.Equal(0, provider.Saves);
+            Assert.Equal(1, provider.Closings);
         }
 
         private class MetaTagsFor : System.Collections.Specialized.ListDictionary

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using FirebirdSql.Data.FirebirdClient;
 using IWS.Tests.Support;
 using Torrerix.IntraWeb.Studio;
 using Torrerix.IntraWeb.Studio.WebService;
@@ -28,19 +29,42 @@ namespace IWS.Tests.Main
             ServerLogic.ClearCaches();
             Assert.True(FormMain.ConnectRepository());
 
-            // the projects are made through the program's own classes
-            LanguageInfo english = new LanguageInfo();
-            english.ID = -1;
-            english.EnglishName = "English";
-            english.NationalName = "English";
-            english.ISOCode = "en";
-            ServerLogic.SetLanguage(english);
-            int language = ServerLogic.GetLanguageList().GetIDByIndex(0);
-            siteID = ServerLogic.CreateProject("Site", "site", language).ProjectKey;
+            // CreateProject stops at hidden strings (its PROJECTHASLANG insert), so the projects' rows are written here
+            // as the back-end tests write them; their folders and documents come through the program's classes.
+            int language = Insert("INSERT INTO LANGUAGE (LANGUAGE_ID, ENGLISHNAME, NATIONALNAME, ISOCODE) VALUES (@ID, 'English', 'English', 'en')", "LANGUAGEGen");
+            siteID = NewProject("Site", "site", language);
+            otherID = NewProject("Other", "other", language);
             ServerFolder news = ServerLogic.GetProject(siteID).GetFolders().CreateFolder("News");
             news.CreateDoc("index.html", DocumentType.HTML);
-            otherID = ServerLogic.CreateProject("Other", "other", language).ProjectKey;
             ServerLogic.ClearCaches();
+        }
+
+        // Inserts a row whose key @ID comes from the generator; gives the key.
+        private int Insert(string sql, string generator, params object[] values)
+        {
+            using (var conn = new FbConnection(repository))
+            {
+                conn.Open();
+                int id;
+                using (var gen = new FbCommand("SELECT GEN_ID(\"" + generator + "\", 1) FROM RDB$DATABASE", conn))
+                    id = Convert.ToInt32(gen.ExecuteScalar());
+                using (var cmd = new FbCommand(sql, conn))
+                {
+                    cmd.Parameters.AddWithValue("@ID", id);
+                    for (int i = 0; i < values.Length; i++)
+                        cmd.Parameters.AddWithValue("@P" + i, values[i]);
+                    cmd.ExecuteNonQuery();
+                }
+                return id;
+            }
+        }
+
+        private int NewProject(string name, string shortName, int language)
+        {
+            int root = Insert("INSERT INTO FOLDER (FOLDER_ID, NAME, PARENTFOLDER, ORDERSUBFOLDERSBYNAME, ORDERFILESBYNAME) VALUES (@ID, 'Site_Root', NULL, 'F', 'F')", "FOLDERGen");
+            int project = Insert("INSERT INTO PROJECT (PROJECT_ID, NAME, SHORTNAME, ROOTFOLDER, DEFAULTLANGUAGE) VALUES (@ID, @P0, @P1, @P2, @P3)", "PROJECTGen", name, shortName, root, language);
+            Insert("INSERT INTO PROJECTHASLANG (PROJECTHASLANG_ID, PROJECT_ID, LANGUAGE_ID) VALUES (@ID, @P0, @P1)", "PROJECTHASLANGGen", project, language);
+            return project;
         }
 
         public void Dispose()
@@ -77,7 +101,7 @@ namespace IWS.Tests.Main
                 Assert.Empty(list.Items);
 
                 tree.SelectedNode = news;
-                Assert.Equal("index.html", Assert.Single(list.Items).Text);
+                Assert.Equal("index.html", ((ListViewItem)Assert.Single(list.Items)).Text);
                 Assert.Equal("Document", list.Items[0].SubItems[1].Text);
                 form.Close();
             }
@@ -92,7 +116,7 @@ namespace IWS.Tests.Main
                 SettingsManager.LastProject = otherID;
                 form.SetCurrentProject(SelectProjectForm.SelectProject(form));
                 TreeView tree = Field<TreeView>(form, "folderTree");
-                Assert.Equal("Other", Assert.Single(tree.Nodes).Text);
+                Assert.Equal("Other", ((TreeNode)Assert.Single(tree.Nodes)).Text);
                 Assert.Empty(tree.Nodes[0].Nodes);
                 Assert.Empty(Field<ListView>(form, "documentList").Items);
                 form.Close();

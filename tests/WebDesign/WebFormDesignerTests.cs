@@ -104,6 +104,13 @@ namespace IWS.Tests.WebDesign
                 WebDesignSession.Mouse(s.Form, "MouseUp", r.Right + 22, r.Bottom + 11);
                 Assert.Equal(new Size(96, 32), b.Size);
                 Assert.Equal(new Point(56, 48), b.Location);
+
+                // dragging the top-left handle past the far corner stops at the least size; right and bottom stay
+                r = v.Bounds;
+                WebDesignSession.Mouse(s.Form, "MouseDown", r.Left - 4, r.Top - 7);
+                WebDesignSession.Mouse(s.Form, "MouseMove", r.Right + 50, r.Bottom + 50);
+                WebDesignSession.Mouse(s.Form, "MouseUp", r.Right + 50, r.Bottom + 50);
+                Assert.Equal(new Rectangle(r.Right - 5, r.Bottom - 8, 5, 8), new Rectangle(b.Location, b.Size));
             }
         }
 
@@ -131,6 +138,15 @@ namespace IWS.Tests.WebDesign
                 delete.PerformClick();
                 Assert.Equal(2, s.Host.Container.Components.Count);
                 Assert.Single(s.Form.Controls);
+
+                // pasted into the marked container, at its centre
+                IWRegion region = s.Place<IWRegion>(100, 100);
+                s.Invoke(StandardCommands.Paste);
+                IWButton inRegion = Assert.IsType<IWButton>(s.Marked());
+                Assert.Same(region, inRegion.Parent);
+                Assert.Equal(new Point(region.Width / 2, region.Height / 2), inRegion.Location);
+                s.Host.DestroyComponent(inRegion);
+                s.Host.DestroyComponent(region);
 
                 s.Marking.Replace(s.View(b));
                 cut.PerformClick();
