@@ -29,7 +29,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			FindPanel.Visible = dataProvider.ShouldShowSummaryPage();
 			titleTextBox.Text = dataProvider.GetTitle();
 			summaryTextBox.Text = dataProvider.GetSummary();
-			FindCaseCheck.Checked = dataProvider.SummaryPageExpanded();
+			FindCaseCheck.Checked = dataProvider.ShouldShowSummaryPage() && dataProvider.SummaryPageExpanded();
 			OnShowPanelsChanged(this, EventArgs.Empty);
 
 			LoadDictionary(dataProvider.GetDocumentLanguage());

@@ -54,6 +54,27 @@ namespace Torrerix.IntraWeb.Studio
 			return WebService.DeployOutputType.Static;
 		}
 
+		// The settings of a saved location; its password stays stored ("******" keeps it when saved).
+		public DeployConfigFTP(WebService.DeployFTPInfo AInfo) : this()
+		{
+			txtName.Text = AInfo.Name;
+			txtHost.Text = AInfo.Host;
+			numPort.Value = AInfo.Port;
+			txtUser.Text = AInfo.Username;
+			txtPassword.Text = "******";
+			txtRemoteRoot.Text = AInfo.RemoteRoot;
+			chkPassive.Checked = AInfo.Passive;
+			txtStartUrl.Text = AInfo.StartUrl;
+			SetOutputType(deploymentMode, AInfo.OutputType);
+		}
+
+		internal static void SetOutputType(DeploymentMode AMode, WebService.DeployOutputType AType)
+		{
+			AMode.rbDynamicDotNetIWP.Checked = AType == WebService.DeployOutputType.DynamicDotNetIWP;
+			AMode.rbDynamicDotNetASPX.Checked = AType == WebService.DeployOutputType.DynamicDotNetASPX;
+			AMode.rbStatic.Checked = AType == WebService.DeployOutputType.Static;
+		}
+
 		public void LoadInfo(WebService.DeployFTPInfo AInfo)
 		{
 			AInfo.Name = txtName.Text;

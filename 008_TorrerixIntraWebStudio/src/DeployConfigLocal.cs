@@ -33,6 +33,14 @@ namespace Torrerix.IntraWeb.Studio
 			base.Dispose(disposing);
 		}
 
+		public DeployConfigLocal(WebService.DeployLocalInfo AInfo) : this()
+		{
+			txtName.Text = AInfo.Name;
+			txtLocation.Text = AInfo.Location;
+			txtStartUrl.Text = AInfo.StartUrl;
+			DeployConfigFTP.SetOutputType(deploymentMode, AInfo.OutputType);
+		}
+
 		public void LoadInfo(WebService.DeployLocalInfo AInfo)
 		{
 			AInfo.Name = txtName.Text;

@@ -110,8 +110,31 @@ public class DeploymentLocationsForm : FormTemplate {
    UpdateDeployList();
   }
 
+  private void btnEditLocation_Click(object sender, EventArgs args) {
+    foreach (DictionaryEntry Item in FDeploys) {
+      if (lstLocations.SelectedIndex != -1 && (string) lstLocations.SelectedItem == (string) Item.Value) {
+        WebService.DeployInfo ADeploy = FProject.GetDeploy(int.Parse((string) Item.Key));
+        Form AConfig = ADeploy is WebService.DeployFTPInfo ? (Form) new DeployConfigFTP((WebService.DeployFTPInfo) ADeploy)
+          : new DeployConfigLocal((WebService.DeployLocalInfo) ADeploy);
+        if (AConfig.ShowDialog(this) == DialogResult.OK)
+          HandleSaveDeployForm(AConfig, ADeploy);
+        UpdateDeployList();
+        break;
+      }
+    }
+  }
+
   private void btnOk_Click(object sender, EventArgs args) {
     if (cmbDefaultDeploy.SelectedIndex != -1) {
+      foreach (DictionaryEntry Item in FDeploys) {
+        WebService.DeployInfo ADeploy = FProject.GetDeploy(int.Parse((string) Item.Key));
+        if (ADeploy.Default != ((string) Item.Value == (string) cmbDefaultDeploy.SelectedItem)) {
+          ADeploy.Default = !ADeploy.Default;
+          if (ADeploy is WebService.DeployFTPInfo)
+            ((WebService.DeployFTPInfo) ADeploy).Password = "******"; // keeps the stored password
+          FProject.SaveDeploy(ADeploy);
+        }
+      }
       DialogResult = DialogResult.OK;
     }
     else {
@@ -143,8 +166,8 @@ public class DeploymentLocationsForm : FormTemplate {
             this.btnRemove.Name = "btnRemove";
             this.btnRemove.Size = new System.Drawing.Size(88, 23);
             this.btnRemove.TabIndex = 8;
-            this.btnRemove.Text = "Old";
-            this.btnRemove.Click += new System.EventHandler(this.btnRemove_Click);
+            this.btnRemove.Text = "Remove";
+            this.btnRemove.Click += new System.EventHandler(this.btnEdit_Click);
             // 
             // btnOk
             // 
@@ -186,7 +209,7 @@ public class DeploymentLocationsForm : FormTemplate {
             this.btnEdit.Size = new System.Drawing.Size(88, 23);
             this.btnEdit.TabIndex = 14;
             this.btnEdit.Text = "Edit";
-            this.btnEdit.Click += new System.EventHandler(this.btnEdit_Click);
+            this.btnEdit.Click += new System.EventHandler(this.btnEditLocation_Click);
             // 
             // btnAdd
             // 
@@ -194,7 +217,7 @@ public class DeploymentLocationsForm : FormTemplate {
             this.btnAdd.Name = "btnAdd";
             this.btnAdd.Size = new System.Drawing.Size(88, 23);
             this.btnAdd.TabIndex = 15;
-            this.btnAdd.Text = "Add";
+            this.btnAdd.Text = "Add FTP";
             this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
             // 
             // btnRefresh
@@ -203,7 +226,7 @@ public class DeploymentLocationsForm : FormTemplate {
             this.btnRefresh.Name = "btnRefresh";
             this.btnRefresh.Size = new System.Drawing.Size(88, 23);
             this.btnRefresh.TabIndex = 16;
-            this.btnRefresh.Text = "Refresh";
+            this.btnRefresh.Text = "Add Local";
             this.btnRefresh.Click += new System.EventHandler(this.btnRemove_Click);
             // 
             // DeploymentLocationsForm

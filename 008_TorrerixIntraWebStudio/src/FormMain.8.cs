@@ -68,6 +68,7 @@ namespace Torrerix.IntraWeb.Studio
 			documentList.Items.Clear();
 			FileListView.Items.Clear();
 			outputList.Items.Clear();
+			DocumentsMenu.MenuItems.Clear();
 			statusInfoPanel.Text = ServerLogic.GetUserName();
 			if (AProject == null)
 			{
@@ -80,6 +81,12 @@ namespace Torrerix.IntraWeb.Studio
 			SettingsManager.LastProject = AProject.ProjectKey;
 			Text = "IntraWeb Studio - " + AProject.GetName();
 			statusNamePanel.Text = AProject.GetName();
+			foreach (DictionaryEntry language in AProject.GetLanguageList())
+			{
+				MenuItemWithTag item = new MenuItemWithTag((string)language.Value, new EventHandler(HandleAddLanguageClick));
+				item.Tag = int.Parse((string)language.Key);
+				DocumentsMenu.MenuItems.Add(item);
+			}
 			TreeNode root = new TreeNode(AProject.GetName());
 			root.Tag = AProject.GetFolders();
 			folderTree.Nodes.Add(root);
@@ -345,6 +352,16 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			using (AboutForm about = new AboutForm())
 				about.ShowDialog(this);
+		}
+
+		// Adds the selected document's item in the language of the DocumentsMenu item.
+		private void HandleAddLanguageClick(object sender, EventArgs e)
+		{
+			ServerDoc doc = GetSelectedDoc();
+			if (doc == null)
+				return;
+			doc.AddDocItem((int)((MenuItemWithTag)sender).Tag);
+			RefreshDocItems(doc);
 		}
 	}
 }

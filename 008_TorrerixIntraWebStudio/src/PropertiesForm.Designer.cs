@@ -251,6 +251,8 @@ namespace Torrerix.IntraWeb.Studio
 			// handlers
 			this.button2.Click += new System.EventHandler(this.btnOK_Click);
 			this.tabControl1.SelectedIndexChanged += new System.EventHandler(this.tabControl1_SelectedIndexChanged);
+			// the page shown first gets no SelectedIndexChanged: it is filled when the dialog opens
+			this.Load += new System.EventHandler(this.tabControl1_SelectedIndexChanged);
 			this.chkExternalTemplate.CheckedChanged += new System.EventHandler(this.chkExternalTemplate_CheckedChanged);
 			this.buttonChange.Click += new System.EventHandler(this.btnChangeTemplate_Click);
 			this.btnSet.Click += new System.EventHandler(this.btnChooseTemplate_Click);

@@ -107,7 +107,7 @@ namespace Torrerix.IntraWeb.Studio
 				Tab = 0;
 				IDataObject objData;
 				objData = Clipboard.GetDataObject();
-				if (objData.GetDataPresent(DataFormats.Text)) 
+				if (objData != null && objData.GetDataPresent(DataFormats.Text)) 
 				{
 					string v;
 					v = (string)objData.GetData(DataFormats.Text);

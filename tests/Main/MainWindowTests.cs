@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -30,12 +31,13 @@ namespace IWS.Tests.Main
             Assert.True(FormMain.ConnectRepository());
 
             // CreateProject stops at hidden strings (its PROJECTHASLANG insert), so the projects' rows are written here
-            // as the back-end tests write them; their folders and documents come through the program's classes.
+            // as the back-end tests write them; their folders and documents come through the program's classes (an HTML
+            // document's first content stops at hidden strings too, in ReplaceFolderLinks, so the document is a plain file).
             int language = Insert("INSERT INTO LANGUAGE (LANGUAGE_ID, ENGLISHNAME, NATIONALNAME, ISOCODE) VALUES (@ID, 'English', 'English', 'en')", "LANGUAGEGen");
             siteID = NewProject("Site", "site", language);
             otherID = NewProject("Other", "other", language);
             ServerFolder news = ServerLogic.GetProject(siteID).GetFolders().CreateFolder("News");
-            news.CreateDoc("index.html", DocumentType.HTML);
+            news.CreateDoc("index.html", DocumentType.Other);
             ServerLogic.ClearCaches();
         }
 
@@ -102,7 +104,7 @@ namespace IWS.Tests.Main
 
                 tree.SelectedNode = news;
                 Assert.Equal("index.html", ((ListViewItem)Assert.Single(list.Items)).Text);
-                Assert.Equal("Document", list.Items[0].SubItems[1].Text);
+                Assert.Equal("HTML File", list.Items[0].SubItems[1].Text);
                 form.Close();
             }
         }
@@ -149,6 +151,67 @@ namespace IWS.Tests.Main
                 Assert.Equal(700, form.Width);
                 Assert.Equal(77, Field<ListView>(form, "documentList").Columns[2].Width);
                 Assert.Equal(View.List, Field<ListView>(form, "documentList").View);
+                form.Close();
+            }
+        }
+
+        private static void Invoke(FormMain form, string handler, params object[] args)
+        {
+            typeof(FormMain).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, args);
+        }
+
+        [Fact]
+        public void FlatLayout_ListsTheWholeProjectByPath()
+        {
+            SettingsManager.LastProject = siteID;
+            using (FormMain form = Start())
+            {
+                Field<MenuItem>(form, "FlatLayoutMenuItem").PerformClick();
+                ListView list = Field<ListView>(form, "documentList");
+                Assert.False(Field<TreeView>(form, "folderTree").Visible);
+                Assert.Equal("News/index.html", ((ListViewItem)Assert.Single(list.Items)).Text);
+                Field<MenuItem>(form, "TreeLayoutMenuItem").PerformClick();
+                Assert.Empty(list.Items);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void DragDocument_ToAnotherFolder()
+        {
+            SettingsManager.LastProject = siteID;
+            using (FormMain form = Start())
+            {
+                TreeView tree = Field<TreeView>(form, "folderTree");
+                ListView list = Field<ListView>(form, "documentList");
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                list.Items[0].Selected = true;
+                TreeNode root = tree.Nodes[0];
+                Point at = tree.PointToScreen(new Point(root.Bounds.X + 2, root.Bounds.Y + 2));
+                Invoke(form, "OnTreeDragDrop", tree, new DragEventArgs(new DataObject("IWSPendingList", list.Items[0]), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+                Assert.Empty(list.Items);
+                tree.SelectedNode = root;
+                Assert.Equal("index.html", ((ListViewItem)Assert.Single(list.Items)).Text);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ListContextMenu_OffersFolderOrDocumentCommands()
+        {
+            SettingsManager.LastProject = siteID;
+            using (FormMain form = Start())
+            {
+                Field<TreeView>(form, "folderTree").SelectedNode = Field<TreeView>(form, "folderTree").Nodes[0].Nodes[0];
+                Invoke(form, "UpdateMenuState", form, EventArgs.Empty);
+                Assert.True(Field<MenuItem>(form, "importMenuItem").Visible);
+                Assert.False(Field<MenuItem>(form, "runMenuItem").Visible);
+
+                Field<ListView>(form, "documentList").Items[0].Selected = true;
+                Invoke(form, "UpdateMenuState", form, EventArgs.Empty);
+                Assert.False(Field<MenuItem>(form, "importMenuItem").Visible);
+                Assert.True(Field<MenuItem>(form, "runMenuItem").Visible);
+                Assert.True(Field<MenuItem>(form, "tileViewMenuItem").Checked);
                 form.Close();
             }
         }

@@ -23,21 +23,21 @@ namespace Torrerix.IntraWeb.Studio.WebService
         internal int GetFolderProjectId(int AFolderID)
         {
             int root = AFolderID;
-            for (int parent = AFolderID; parent > 0; parent = QueryIntNewConnection("SELECT COALESCE(PARENTFOLDER, -1) FROM FOLDER WHERE FOLDER_ID = " + root))
+            for (int parent = AFolderID; parent > 0; parent = QueryIntWithId("SELECT PARENTFOLDER FROM FOLDER WHERE FOLDER_ID = @AID", root))
                 root = parent;
-            return QueryIntNewConnection("SELECT PROJECT_ID FROM PROJECT WHERE ROOTFOLDER = " + root);
+            return QueryIntWithId("SELECT PROJECT_ID FROM PROJECT WHERE ROOTFOLDER = @AID", root);
         }
 
         /// <summary>The subfolders (ID, NAME) of a folder, by their index when ordered.</summary>
         internal IdNameDS GetSubfolders(int AFolderID, bool AOrdered = false)
         {
-            return QueryIdNameList("SELECT FOLDER_ID, NAME FROM FOLDER WHERE PARENTFOLDER = " + AFolderID + (AOrdered ? " ORDER BY INDEXVALUE, NAME" : ""));
+            return FillIdName(new IdNameDS(), "SELECT FOLDER_ID AS ID, NAME FROM FOLDER WHERE PARENTFOLDER = @AID" + (AOrdered ? " ORDER BY INDEXVALUE, NAME" : ""), AFolderID);
         }
 
         /// <summary>The documents (ID, NAME) of a folder, by their index when ordered, without the hidden ones when asked.</summary>
         internal IdNameDS GetFolderDocuments(int AFolderID, bool AOrdered = false, bool AOnlyVisible = false)
         {
-            return QueryIdNameList("SELECT DOC_ID, NAME FROM DOC WHERE FOLDER = " + AFolderID + (AOnlyVisible ? " AND ISHIDDEN <> 'T'" : "") + (AOrdered ? " ORDER BY INDEXVALUE, NAME" : ""));
+            return FillIdName(new IdNameDS(), "SELECT DOC_ID AS ID, NAME FROM DOC WHERE FOLDER = @AID" + (AOnlyVisible ? " AND ISHIDDEN <> 'T'" : "") + (AOrdered ? " ORDER BY INDEXVALUE, NAME" : ""), AFolderID);
         }
 
         /// <summary>The items of a document (DOCITEM_ID, TITLE) whose links are removed with the document.</summary>
@@ -49,13 +49,13 @@ namespace Torrerix.IntraWeb.Studio.WebService
         /// <summary>The items (DOCITEM_ID) that link to a document, with their titles.</summary>
         internal IdNameDS GetLinksTo(int ADocID)
         {
-            return QueryIdNameList("SELECT DEPENDS.DOCITEM_ID, DOCITEM.TITLE FROM DEPENDS, DOCITEM WHERE DOCITEM.DOCITEM_ID = DEPENDS.DOCITEM_ID AND DEPENDS.DEPENDS_ON_DOC_ID = " + ADocID);
+            return FillIdName(new IdNameDS(), "SELECT DEPENDS.DOCITEM_ID AS ID, DOCITEM.TITLE AS NAME FROM DEPENDS, DOCITEM WHERE DOCITEM.DOCITEM_ID = DEPENDS.DOCITEM_ID AND DEPENDS.DEPENDS_ON_DOC_ID = @AID", ADocID);
         }
 
         /// <summary>The default-language items (DOCITEM_ID, NAME) of the pages (HTML and managed documents) of a project.</summary>
         internal IdNameDS PageList(int AProjectID)
         {
-            return QueryIdNameList("SELECT DOCITEM.DOCITEM_ID, DOC.NAME FROM DOC, DOCITEM, PROJECT WHERE DOCITEM.DOC_ID = DOC.DOC_ID AND PROJECT.PROJECT_ID = DOC.PROJECT AND DOCITEM.LANGUAGE = PROJECT.DEFAULTLANGUAGE AND DOC.PROJECT = " + AProjectID + " AND DOC.DOCUMENT_TYPE IN (1, 6)");
+            return FillIdName(new IdNameDS(), "SELECT DOCITEM.DOCITEM_ID AS ID, DOC.NAME FROM DOC, DOCITEM, PROJECT WHERE DOCITEM.DOC_ID = DOC.DOC_ID AND PROJECT.PROJECT_ID = DOC.PROJECT AND DOCITEM.LANGUAGE = PROJECT.DEFAULTLANGUAGE AND DOC.PROJECT = @AID AND DOC.DOCUMENT_TYPE IN (1, 6)", AProjectID);
         }
 
         internal int FindProjectIdByName(string AName)
@@ -149,15 +149,22 @@ namespace Torrerix.IntraWeb.Studio.WebService
         {
             if (AIndex >= 0)
                 return AIndex;
-            return QueryIntNewConnection(AFolders
-                ? "SELECT COALESCE(MAX(INDEXVALUE), 0) + 1 FROM FOLDER WHERE PARENTFOLDER = " + AFolderID
-                : "SELECT COALESCE(MAX(INDEXVALUE), 0) + 1 FROM DOC WHERE FOLDER = " + AFolderID);
+            return QueryIntWithId(AFolders
+                ? "SELECT COALESCE(MAX(INDEXVALUE), 0) + 1 FROM FOLDER WHERE PARENTFOLDER = @AID"
+                : "SELECT COALESCE(MAX(INDEXVALUE), 0) + 1 FROM DOC WHERE FOLDER = @AID", AFolderID);
+        }
+
+        /// <summary>The first column of the first row of a query on one id; -1 for no row or NULL.</summary>
+        private int QueryIntWithId(string ASql, int AID)
+        {
+            DataTable table = QueryList(ASql, AID).Tables[0];
+            return table.Rows.Count == 0 || table.Rows[0][0] == DBNull.Value ? -1 : Convert.ToInt32(table.Rows[0][0]);
         }
 
         /// <summary>The templates (DOC_ID, NAME) of a project.</summary>
         internal IdNameDS EnumTemplates(int AProjectID)
         {
-            return QueryIdNameList("SELECT DOC_ID, NAME FROM DOC WHERE PROJECT = " + AProjectID + " AND DOCUMENT_TYPE = " + ToDocumentTypeCode(DocumentType.Template) + " ORDER BY NAME");
+            return FillIdName(new IdNameDS(), "SELECT DOC_ID AS ID, NAME FROM DOC WHERE PROJECT = @AID AND DOCUMENT_TYPE = 4 ORDER BY NAME", AProjectID);
         }
 
         /// <summary>The folders and documents below a folder.</summary>
