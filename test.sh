@@ -14,4 +14,4 @@ if [ -n "$pkgs" ]; then
 fi
 ./start-firebird.sh
 export MONO_IOMAP=all
-xvfb-run -a dotnet test tests/Tests.csproj "$@"
+xvfb-run -a dotnet test tests/Tests.csproj --blame-hang-timeout 5m --blame-hang-dump-type none "$@"
