@@ -111,11 +111,11 @@ namespace IWSLogic
                             pNewDocItem.InSync = eRow.ISINSYNC != "F";
                             pNewDocItem.Language = eRow.LANGUAGE;
                             pNewDocItem.LockedBy = "";
-                            // A named lock owner wins; with no owner but stored data the item is
-                            // shown as locked by "Admin", and with neither it stays empty.
+                            // A named lock owner wins; a lock by an id with no developer row (the built-in
+                            // administrator) shows as "Admin", and with no lock it stays empty.
                             if (!eRow.IsNull[DocItemDetailBase.ColIdx.LOCKEDBY]) 
                                 pNewDocItem.LockedBy = eRow.LOCKEDBY;
-                            else if (!eRow.IsNull[DocItemDetailBase.ColIdx.DATASIZE]) 
+                            else if (!eRow.IsNull[DocItemDetailBase.ColIdx.LOCKEDBYID]) 
                                 pNewDocItem.LockedBy = "Admin";
                             pNewDocItem.Size = eRow.DATASIZE;
 
@@ -189,7 +189,7 @@ namespace IWSLogic
                             pNewDocItem.LockedBy = "";
                             if (!eRow.IsNull[DocItemDetailBase.ColIdx.LOCKEDBY]) 
                                 pNewDocItem.LockedBy = eRow.LOCKEDBY;
-                            else if (!eRow.IsNull[DocItemDetailBase.ColIdx.DATASIZE]) pNewDocItem.LockedBy = "Admin";
+                            else if (!eRow.IsNull[DocItemDetailBase.ColIdx.LOCKEDBYID]) pNewDocItem.LockedBy = "Admin";
 							pNewDocItem.Size = eRow.DATASIZE;
 
 							DocumentItem.AddDocumentItemRow(pNewDocItem);
@@ -267,7 +267,7 @@ namespace IWSLogic
                     lNewDocItem.LockedBy = "";
                     if (!eRow.IsNull[DocItemDetailBase.ColIdx.LOCKEDBY])
                         lNewDocItem.LockedBy = eRow.LOCKEDBY;
-                    else if (!eRow.IsNull[DocItemDetailBase.ColIdx.DATASIZE])
+                    else if (!eRow.IsNull[DocItemDetailBase.ColIdx.LOCKEDBYID])
                         lNewDocItem.LockedBy = "Admin";
                     lNewDocItem.Size = eRow.DATASIZE;
 

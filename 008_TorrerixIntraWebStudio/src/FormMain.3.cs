@@ -290,7 +290,7 @@ namespace Torrerix.IntraWeb.Studio
 					}
 					else if (System.IO.File.Exists(filename))
 					{
-						string name = filename.Substring(filename.LastIndexOf("\\")+1);
+						string name = System.IO.Path.GetFileName(filename);
 
 						if (folder.GetObject(name) != null)
 						{

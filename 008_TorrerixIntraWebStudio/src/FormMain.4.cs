@@ -107,7 +107,7 @@ namespace Torrerix.IntraWeb.Studio {
 					ShowErrorDialog("There's already a folder/project with that name at this location!");
 				}
 				else {
-					FileFolderServer fdo = GetCurrentFolder().GetObject(e.Label);
+					FileFolderServer fdo = GetNodeFolder(e.Node.Parent).GetObject(e.Label);
 					if(fdo == null) {
 						GetNodeFolder(e.Node).Rename(e.Label);
 						return;

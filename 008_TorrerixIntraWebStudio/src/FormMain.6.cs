@@ -409,7 +409,11 @@ namespace Torrerix.IntraWeb.Studio
       MoveFolderToProjectForm Dlg = new MoveFolderToProjectForm();
       DialogResult res = Dlg.ShowDialog();
       if (res == DialogResult.OK)
-        ServerLogic.serviceClient.SetDeployPath( GetCurrentFolder().FolderId, Dlg.ProjectID, Dlg.FolderName);
+      {
+        ServerLogic.serviceClient.MoveFolderToProject( GetCurrentFolder().FolderId, Dlg.ProjectID, Dlg.FolderName);
+        GetCurrentFolder().RefreshProjectTree();
+        LoadFolderNodes(folderTree.Nodes[0]);
+      }
     }
 
     private void MarkFolderForDeployment(object sender, System.EventArgs e)
@@ -567,7 +571,7 @@ namespace Torrerix.IntraWeb.Studio
 
     private void BlockLockedRename(object sender, LabelEditEventArgs e)
     {
-      e.CancelEdit = GetSelectedDoc().GetDefaultDocItem().LockedByName() != "";
+      e.CancelEdit = GetItemDoc(documentList.Items[e.Item]).GetDefaultDocItem().LockedByName() != "";
       if (e.CancelEdit)
       {
         ShowInfoDialog("You can't rename this document because it's locked.");

@@ -447,7 +447,7 @@ namespace Torrerix.IntraWeb.Studio
       }
       stream.Close();
       stream = null;
-      int index2 = AFileName.LastIndexOf(@"\");
+      int index2 = AFileName.LastIndexOfAny(new char[] { '\\', '/' });
       string name = AFileName.Substring(index2 + 1);
       var docType = DocumentType.Other;
       if (name.ToLower().EndsWith(".htm") || name.ToLower().EndsWith(".html"))
@@ -490,13 +490,13 @@ namespace Torrerix.IntraWeb.Studio
 
     public ServerFolder ImportFolder(string AFolderName)
     {
-      if (AFolderName.EndsWith("\\"))
+      if (AFolderName.EndsWith("\\") || AFolderName.EndsWith("/"))
       {
         AFolderName = AFolderName.Substring(0, AFolderName.Length - 1);
       }
-      int j = AFolderName.LastIndexOf("\\");
+      int j = AFolderName.LastIndexOfAny(new char[] { '\\', '/' });
       string LShortName = AFolderName.Substring(j + 1);
-      AFolderName = AFolderName + "\\";
+      AFolderName = AFolderName + Path.DirectorySeparatorChar;
       FileFolderServer serv = GetObject(LShortName);
       ServerFolder targetFolder = null;
       if (serv == null)

@@ -262,6 +262,7 @@ namespace Torrerix.IntraWeb.Studio
 		public static void SetLanguage(LanguageInfo ALang)
 		{
 			serviceClient.SaveLanguage(ALang);
+			FLanguageCache.Remove(ALang.ID);
 		}
 
 		public static event EventHandler BeginCallWebservice;

@@ -17,8 +17,8 @@ namespace IWS.Tests.Main
     public class MainWindowTests : IDisposable
     {
         private readonly string settingsDir = Path.Combine(Path.GetTempPath(), "iws-main-" + Guid.NewGuid().ToString("N"));
-        private readonly string repository = TestRepository.Create();
-        private int siteID, otherID;
+        internal readonly string repository = TestRepository.Create();
+        internal int siteID, otherID;
 
         public MainWindowTests()
         {
@@ -42,7 +42,7 @@ namespace IWS.Tests.Main
         }
 
         // Inserts a row whose key @ID comes from the generator; gives the key.
-        private int Insert(string sql, string generator, params object[] values)
+        internal int Insert(string sql, string generator, params object[] values)
         {
             using (var conn = new FbConnection(repository))
             {
@@ -75,12 +75,12 @@ namespace IWS.Tests.Main
             TestRepository.Drop(repository);
         }
 
-        private static T Field<T>(FormMain form, string name)
+        internal static T Field<T>(FormMain form, string name)
         {
             return (T)typeof(FormMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
         }
 
-        private static FormMain Start()
+        internal static FormMain Start()
         {
             FormMain form = new FormMain();
             form.Show();
@@ -155,7 +155,7 @@ namespace IWS.Tests.Main
             }
         }
 
-        private static void Invoke(FormMain form, string handler, params object[] args)
+        internal static void Invoke(FormMain form, string handler, params object[] args)
         {
             typeof(FormMain).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, args);
         }

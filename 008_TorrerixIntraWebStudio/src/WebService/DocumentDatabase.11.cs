@@ -183,6 +183,36 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 		}
 
+		// Moves a folder, its subfolders and their documents under the root folder of another project, renamed when a
+		// new name is given.
+		internal void MoveFolderToProject(int folderId, int projectId, string newName)
+		{
+			this.MoveFolder(folderId, this.GetProjectRootFolderId(projectId));
+			if (newName != "")
+				this.RenameFolder(folderId, newName);
+			this.SetFolderTreeProject(folderId, projectId);
+		}
+
+		private void SetFolderTreeProject(int folderId, int projectId)
+		{
+			FbConnection fbConnection = this.OpenConnection();
+			try
+			{
+				FbCommand fbCommand = new FbCommand("UPDATE DOC SET PROJECT = @APROJECT WHERE FOLDER = @AID", fbConnection);
+				fbCommand.Parameters.Add("@APROJECT", FbDbType.Integer).Value = projectId;
+				fbCommand.Parameters.Add("@AID", FbDbType.Integer).Value = folderId;
+				fbCommand.ExecuteNonQuery();
+				fbCommand.Dispose();
+			}
+			finally
+			{
+				this.CloseConnection(fbConnection);
+			}
+			foreach (DataTable table in this.GetSubfolders(folderId).Tables)
+				foreach (DataRow row in table.Rows)
+					this.SetFolderTreeProject(Convert.ToInt32(row[0]), projectId);
+		}
+
 		internal void RenameFolder(int folderId, string newName)
 		{
 			FolderInfo folderInfo = this.GetFolder(folderId);
