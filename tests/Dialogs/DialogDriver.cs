@@ -14,6 +14,7 @@ namespace IWS.Tests.Dialogs
         public static void When(Func<Form, bool> AMatch, Action<Form> AAct)
         {
             Timer timer = new Timer();
+            Form matched = null;
             timer.Interval = 50;
             timer.Tick += delegate
             {
@@ -23,6 +24,7 @@ namespace IWS.Tests.Dialogs
                         continue;
                     timer.Stop();
                     timer.Dispose();
+                    matched = form;
                     try { AAct(form); }
                     catch (Exception e) { failure = failure ?? e; form.Close(); }
                     return;
@@ -37,8 +39,9 @@ namespace IWS.Tests.Dialogs
                 watchdog.Dispose();
                 if (timer.Enabled)
                     failure = failure ?? new TimeoutException("the dialog did not open");
+                // Only the dialog this call drove: a later test's dialog is not this watchdog's business.
                 foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
-                    if (form.Modal)
+                    if (form == matched && form.Modal)
                     {
                         failure = failure ?? new TimeoutException(form.GetType().Name + " stayed open");
                         form.Close();

@@ -12,8 +12,10 @@ using static IWS.Tests.Dialogs.DialogDriver;
 namespace IWS.Tests.Dialogs
 {
     [Collection("DocumentDatabase")]
-    public class DialogTests
+    public class DialogTests : IDisposable
     {
+        // The dialogs are owned by the main window, as in the program.
+        private readonly FormMain main = new FormMain();
         private readonly ServerProject project;
         private readonly ServerFolder root;
 
@@ -50,6 +52,11 @@ SET GENERATOR ""DOCITEMGen"" TO 4;
             ServerLogic.ClearCaches();
             project = ServerLogic.GetProject(1);
             root = project.GetFolders();
+        }
+
+        public void Dispose()
+        {
+            main.Dispose();
         }
 
         // Folder properties: the default template picked from the project's templates (ExternalTemplatePicker).

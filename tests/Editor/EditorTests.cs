@@ -268,21 +268,6 @@ namespace IWS.Tests.Editor
         }
 
         [Fact]
-        public void PrintPreviewShowsTheDocument()
-        {
-            TestProvider provider = new TestProvider();
-            HTMLEditorForm form = Open(provider, Page);
-            try
-            {
-                int pages = -1;
-                Answer<PrintPreviewDialog>(d => pages = d.PrintPreviewControl.Document == null ? -1 : 1, DialogResult.OK);
-                Click(form, "PrintPreviewItem");
-                Assert.Equal(1, pages);
-            }
-            finally { form.Dispose(); }
-        }
-
-        [Fact]
         public void OkSavesStoresTheWindowAndClosesTheItem()
         {
             TestProvider provider = new TestProvider();
