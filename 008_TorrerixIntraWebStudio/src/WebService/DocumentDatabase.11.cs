@@ -89,7 +89,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			FbCommand fbCommand = new FbCommand(cmdText, transaction.Connection, transaction);
 			fbCommand.Parameters.Add(string.Intern("@AFOLDERID"), FbDbType.Integer);
 			fbCommand.Parameters[0].Value = folderId;
-			fbCommand.Parameters.Add("@AINDEX", FbDbType.Integer).Value = folderInfo.Index > 0 ? (object)folderInfo.Index : DBNull.Value;
+			fbCommand.Parameters.Add("@AINDEX", FbDbType.Integer).Value = folderInfo.Index >= 0 ? (object)folderInfo.Index : DBNull.Value;
 			fbCommand.ExecuteNonQuery();
 			fbCommand.Dispose();
 			if (folderInfo.Index > 0)

@@ -99,7 +99,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 {
                     string strselectdb;
 
-                    if (GetModelVersion() == 1)
+                    if (GetSchemaVersion() == 1)
                     {
                         if (developer > 0)
                             id = developer;
@@ -109,10 +109,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
                             isNew = true;
                         }
                         else if (developer == -1)
-                            id = GetFirstAdminProject();
+                            id = GetCurrentProjectId();
                     }
                     else
-                        id = GetFirstAdminProject();
+                        id = GetCurrentProjectId();
 
                     if (isNew)
                         strselectdb = string.Intern(StringDecoder.Decrypt("", 2131295539)) + id.ToString() + string.Intern(StringDecoder.Decrypt("", 374345968));
@@ -165,12 +165,12 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 {
                     if(developer != -1)
                     {
-                        if (GetModelVersion() == 1)
+                        if (GetSchemaVersion() == 1)
                             id = developer;
                         else
-                            id = GetFirstAdminProject();
+                            id = GetCurrentProjectId();
                     }
-                    else id = GetFirstAdminProject();
+                    else id = GetCurrentProjectId();
 
                     string sql = "select user_name, pass, server_name, database_name, description, setupversion, version from projects where database_id=";
                     FbCommand cmd = new FbCommand(string.Intern(sql) + id.ToString(), cn, trn);
@@ -330,8 +330,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		internal DeveloperInfo GetDeveloper(int developer)
 		{
 			DeveloperInfo di = null;
-            if (developer == -1 || GetModelVersion() != 1)
-                developer = GetFirstAdminProject();
+            if (developer == -1 || GetSchemaVersion() != 1)
+                developer = GetCurrentProjectId();
 
 			FbConnection cn = OpenConnection();
 			try

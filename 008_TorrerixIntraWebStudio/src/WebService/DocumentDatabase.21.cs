@@ -40,12 +40,6 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return FillIdName(new IdNameDS(), "SELECT DOC_ID AS ID, NAME FROM DOC WHERE FOLDER = @AID" + (AOnlyVisible ? " AND ISHIDDEN <> 'T'" : "") + (AOrdered ? " ORDER BY INDEXVALUE, NAME" : ""), AFolderID);
         }
 
-        /// <summary>The items of a document (DOCITEM_ID, TITLE) whose links are removed with the document.</summary>
-        internal IdNameDS GetDeployedDocDS(int ADocID)
-        {
-            return GetDocItemIDList(ADocID);
-        }
-
         /// <summary>The items (DOCITEM_ID) that link to a document, with their titles.</summary>
         internal IdNameDS GetLinksTo(int ADocID)
         {
@@ -127,21 +121,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return QueryIntNewConnection("SELECT SYSTEMVER FROM SYSTEMINFO");
         }
 
-        internal int GetModelVersion()
-        {
-            return GetSchemaVersion();
-        }
-
         /// <summary>The first project (lowest id), -1 when there is none.</summary>
         internal int GetCurrentProjectId()
         {
             int id = QueryIntNewConnection("SELECT COALESCE(MIN(PROJECT_ID), -1) FROM PROJECT");
             return id;
-        }
-
-        internal int GetFirstAdminProject()
-        {
-            return GetCurrentProjectId();
         }
 
         /// <summary>The index for a new entry of a folder: the given one, or after the last subfolder or document.</summary>

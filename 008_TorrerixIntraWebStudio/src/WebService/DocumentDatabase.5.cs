@@ -133,7 +133,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
       DocInfo = LoadDocInTransaction(aDocId, trans);
 
-      foreach (DataRow row in GetDeployedDocDS(aDocId).List.Rows)
+      foreach (DataRow row in GetDocItemIDList(aDocId).List.Rows)
       {
         DeleteDocItemDepends((int)row[0], trans);
       }
