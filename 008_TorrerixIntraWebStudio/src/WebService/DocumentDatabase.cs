@@ -159,14 +159,14 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void CheckLanguageLicense(int projectId, bool adding)
         {
-            if (LicenseManager.MaxLanguages != -1)
+            if (LicenseManager.MaxVersion != -1)
             {
                 int num = this.QueryIntNewConnection("SELECT COUNT(DISTINCT PROJLANG.LANG_ID) FROM PROJLANG, PROJECT WHERE PROJLANG.PROJ_ID = PROJECT.PROJ_ID AND PROJECT.EXPARTHATCH = " + projectId);
                 if (adding)
                 {
                     num++;
                 }
-                if (num > LicenseManager.MaxLanguages)
+                if (num > LicenseManager.MaxVersion)
                 {
                     throw new LicenseException(NO_LICENSE);
                 }
@@ -175,14 +175,14 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void CheckDocumentLicense(int projectId, bool adding)
         {
-            if (LicenseManager.MaxDocuments != -1)
+            if (LicenseManager.MinVersion != -1)
             {
                 int num = this.QueryIntNewConnection("SELECT COUNT(DOC_ID) FROM DOC WHERE EXPARTHATCH = " + projectId);
                 if (adding)
                 {
                     num++;
                 }
-                if (num > LicenseManager.MaxDocuments)
+                if (num > LicenseManager.MinVersion)
                 {
                     throw new LicenseException(NO_LICENSE);
                 }
@@ -191,14 +191,14 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void CheckWebsiteLicense(bool adding)
         {
-            if (LicenseManager.MaxWebsites != -1)
+            if (LicenseManager.SeatCount != -1)
             {
                 int num = this.QueryIntNewConnection("SELECT COUNT(PROJ_ID) FROM PROJECT");
                 if (adding)
                 {
                     num++;
                 }
-                if (num > LicenseManager.MaxWebsites)
+                if (num > LicenseManager.SeatCount)
                 {
                     throw new LicenseException(NO_LICENSE);
                 }
@@ -207,9 +207,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void CheckDeployLicense(int projectId)
         {
-            if (LicenseManager.LicenseError != "")
+            if (!string.IsNullOrEmpty(LicenseManager.StatusMessage))
             {
-                throw new LicenseException("You cannot deploy, because: " + LicenseManager.LicenseError);
+                throw new LicenseException("You cannot deploy, because: " + LicenseManager.StatusMessage);
             }
             System.Collections.Specialized.StringCollection strings = new System.Collections.Specialized.StringCollection();
             try

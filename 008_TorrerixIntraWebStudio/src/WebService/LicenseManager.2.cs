@@ -1,22 +1,11 @@
 namespace Torrerix.IntraWeb.Studio.WebService
 {
 	/// <summary>
-	/// The limits and registration data of the licence under the names that the back end reads; the four limits
-	/// are the four edition limits (-1 = unlimited), in the order that RegistrationInfo lists them.
+	/// The registration data of the licence as the back end hands it on; the four limits are the four edition limits
+	/// (-1 = unlimited), in the order that RegistrationInfo lists them.
 	/// </summary>
 	internal partial class LicenseManager
 	{
-		internal static int MaxWebsites { get { EnsureInitialized(); return seatCount; } }
-
-		internal static int MaxDocuments { get { EnsureInitialized(); return minVersion; } }
-
-		internal static int MaxLanguages { get { EnsureInitialized(); return maxVersion; } }
-
-		internal static int MaxUsers { get { EnsureInitialized(); return licenseLimit; } }
-
-		/// <summary>Why the licence is not in order; empty when it is.</summary>
-		internal static string LicenseError { get { return StatusMessage ?? ""; } }
-
 		internal static RegistrationInfo Registration
 		{
 			get
