@@ -677,10 +677,15 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     }
                     transaction.Commit();
                 }
-                catch
+                catch (FirebirdSql.Data.FirebirdClient.FbException exception)
                 {
-                    // A new, empty database has no SYSTEMINFO yet: DBChecker gives it the schema.
                     transaction.Rollback();
+                    // A new, empty database has no SYSTEMINFO yet (table unknown): DBChecker gives it the schema.
+                    bool tableUnknown = false;
+                    foreach (FirebirdSql.Data.FirebirdClient.FbError error in exception.Errors)
+                        tableUnknown |= error.Number == 335544580;
+                    if (!tableUnknown)
+                        throw;
                     flag = true;
                 }
                 if (!flag)
