@@ -130,8 +130,8 @@ namespace Torrerix.Intraweb.Design
 
 		internal void addControlView(ControlView cv)
 		{
-			Controls.Add(cv);
 			cv.ISetLocaltion();
+			Controls.Add(cv);
 			Repaint();
 		}
 

@@ -832,8 +832,6 @@ namespace Torrerix.Intraweb.Design
             {
                 mcs.RemoveCommand(menuCommandMergeToParent);
                 mcs.RemoveCommand(menuCommandCopy);
-                mcs.RemoveCommand(menuCommandPaste);
-                mcs.RemoveCommand(menuCommandDelete);
                 mcs.RemoveCommand(menuCommandAlignLefts);
                 mcs.RemoveCommand(menuCommandAlignRights);
                 mcs.RemoveCommand(menuCommandAlignBottoms);
@@ -850,9 +848,6 @@ namespace Torrerix.Intraweb.Design
                 mcs.RemoveCommand(menuCommandCenterVert);
                 mcs.RemoveCommand(menuCommandBringToFront);
                 mcs.RemoveCommand(menuCommandSendToBack);
-                mcs.RemoveCommand(menuCommandShowGrid);
-                mcs.RemoveCommand(menuCommandSelectAll);
-                mcs.RemoveCommand(menuCommandProperties);
                 mcs.RemoveCommand(menuCommandSizeToGrid);
                 mcs.RemoveCommand(menuCommandCenterHorzInParent);
                 mcs.RemoveCommand(menuCommandCenterVertInParent);

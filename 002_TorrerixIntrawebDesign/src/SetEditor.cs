@@ -25,6 +25,7 @@ namespace Torrerix.Intraweb.Design
 					view.init ((System.Enum)value, editorService);
 
 					editorService.DropDownControl (view);
+					view.SetEditorControl_Leave (view, EventArgs.Empty);
 
 					value = view.m_value;
 				}

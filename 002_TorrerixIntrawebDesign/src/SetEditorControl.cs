@@ -83,7 +83,7 @@ namespace Torrerix.Intraweb.Design
 			}
 		}
 
-		private void SetEditorControl_Leave(System.Object sender, System.EventArgs e)
+		internal void SetEditorControl_Leave(System.Object sender, System.EventArgs e)
 		{
 			Type type = m_value.GetType();
 			string sValue = "";

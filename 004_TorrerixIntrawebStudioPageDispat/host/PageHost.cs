@@ -1,6 +1,6 @@
 // Example host for 004 (Debian's xsp4 does not start with Mono 6.8): serves a deployed site folder on 127.0.0.1.
 // An HttpListener takes each request and hands it to ASP.NET's ApplicationHost through a SimpleWorkerRequest; the
-// site's web.config maps it to the dispatcher. The site's bin/ must hold PageHost.exe, PageDispatcher.dll, Stubs.dll.
+// site's web.config maps it to the dispatcher. The site's bin/ must hold PageHost.exe, PageDispatcher.dll, Torrerix.Intraweb.dll.
 // Usage: mono PageHost.exe <site folder> <port>
 using System;
 using System.Collections.Generic;
@@ -43,11 +43,27 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher.Host
             public MemoryStream Body = new MemoryStream();
             public ManualResetEvent Done = new ManualResetEvent(false);
             public int Status = 200;
+            private string filePath, pathInfo;
 
+            // Mono's SimpleWorkerRequest takes all after the first '/' as path info; here it begins after the page's
+            // file only (index.aspx/resource), as in ASP.NET's own servers.
             public Request(string page, string query, Dictionary<string, string> headers)
                 : base(page, query, TextWriter.Null)
             {
                 requestHeaders = headers;
+                int slash = page.LastIndexOf('.') < 0 ? -1 : page.IndexOf('/', page.LastIndexOf('.'));
+                filePath = slash < 0 ? page : page.Substring(0, slash);
+                pathInfo = slash < 0 ? "" : page.Substring(slash);
+            }
+
+            public override string GetFilePath()
+            {
+                return "/" + filePath;
+            }
+
+            public override string GetPathInfo()
+            {
+                return pathInfo;
             }
 
             public override string GetKnownRequestHeader(int index)

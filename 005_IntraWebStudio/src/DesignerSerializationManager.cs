@@ -196,7 +196,7 @@ namespace IntraWebStudio
 			{
 				result = container.Components[name];
 			}
-			return result ?? instances[name];
+			return result ?? instances[name] ?? host.Container.Components[name];
 		}
 		
 		public Type GetType(string typeName)

@@ -13,7 +13,7 @@ namespace IntraWebStudio
   public partial class RootDesignerLoader
   {
     /// <summary>Root of a new (empty) document: the web form of the runtime library (its stand-in assembly), found by name.</summary>
-    private const string NewDocumentRootTypeName = "Torrerix.Intraweb.IWAppForm, Stubs";
+    private const string NewDocumentRootTypeName = "Torrerix.Intraweb.IWAppForm, Torrerix.Intraweb";
 
     /// <summary>Puts the root and its components into the host: from the initial SOAP CodeDom, or a new root for empty content.</summary>
     public override void BeginLoad(IDesignerLoaderHost host)

@@ -31,6 +31,7 @@ namespace Torrerix.IntraWeb.Studio
 		private Button btnCancel;
 		private Timer tmrTest;
 		private int testID = -1;
+		private int deployID;
 		private System.ComponentModel.IContainer components = null;
 
 		public DeployConfigFTP()
@@ -57,6 +58,7 @@ namespace Torrerix.IntraWeb.Studio
 		// The settings of a saved location; its password stays stored ("******" keeps it when saved).
 		public DeployConfigFTP(WebService.DeployFTPInfo AInfo) : this()
 		{
+			deployID = AInfo.ID;
 			txtName.Text = AInfo.Name;
 			txtHost.Text = AInfo.Host;
 			numPort.Value = AInfo.Port;
@@ -98,6 +100,7 @@ namespace Torrerix.IntraWeb.Studio
 			}
 			WebService.DeployFTPInfo info = new WebService.DeployFTPInfo();
 			LoadInfo(info);
+			info.ID = deployID; // the stored password of a saved location ("******")
 			lstTest.Items.Clear();
 			testID = ServerLogic.serviceClient.StartTestDeploy(info);
 			btnTest.Text = "Cancel Test";

@@ -142,7 +142,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.copyPathMenuItem.Visible = false;
 			this.sessionEndMenuItem.Visible = true;
 			this.feedbackMenuItem.Visible = !this.isFlatLayout;
-			this.reportBugMenuItem.Visible = !this.isFlatLayout;
+			this.reportBugMenuItem.Visible = this.isFlatLayout;
 
 			if (this.IsReadOnlyMode())
 			{

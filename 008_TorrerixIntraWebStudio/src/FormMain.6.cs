@@ -413,6 +413,7 @@ namespace Torrerix.IntraWeb.Studio
         ServerLogic.serviceClient.MoveFolderToProject( GetCurrentFolder().FolderId, Dlg.ProjectID, Dlg.FolderName);
         GetCurrentFolder().RefreshProjectTree();
         LoadFolderNodes(folderTree.Nodes[0]);
+        folderTree.SelectedNode = folderTree.Nodes[0];
       }
     }
 

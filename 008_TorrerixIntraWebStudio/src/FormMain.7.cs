@@ -33,6 +33,7 @@ namespace Torrerix.IntraWeb.Studio
 		private void HandleToolBarButtonClick(object sender, ToolBarButtonClickEventArgs e)
 		{
 			MenuItem command = e.Button.Tag as MenuItem;
+			UpdateEditMenuState(sender, e);
 			if (command != null && command.Enabled)
 				command.PerformClick();
 		}
@@ -42,7 +43,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.components = new System.ComponentModel.Container();
 
 			// File menu: projects and deployment
-			this.openMenuItem = NewMenuItem("&Open Project...", new EventHandler(HandleEditProjectsClick));
+			this.openMenuItem = NewMenuItem("&Edit Projects...", new EventHandler(HandleEditProjectsClick));
 			this.saveMenuItem = NewMenuItem("&New Project...", new EventHandler(HandleNewProjectClick));
 			this.saveAllMenuItem = NewMenuItem("Project &Properties...", new EventHandler(HandlePropertiesClick));
 			this.closeMenuItem = NewMenuItem("-", null);
@@ -244,7 +245,7 @@ namespace Torrerix.IntraWeb.Studio
 
 			// Toolbar
 			this.newButton = NewButton("New", refreshMenuItem);
-			this.openButton = NewButton("Open", openMenuItem);
+			this.openButton = NewButton("Projects", openMenuItem);
 			this.saveButton = NewButton("Import", exitMenuItem);
 			this.printButton = NewButton("Deploy", renameMenuItem);
 			this.copyButton = NewButton("Folder", newWindowMenuItem);

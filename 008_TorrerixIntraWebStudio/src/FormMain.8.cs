@@ -58,6 +58,8 @@ namespace Torrerix.IntraWeb.Studio
 				WindowState = FormWindowState.Maximized;
 			isLoaded = true;
 			SetCurrentProject(SelectProjectForm.SelectProject(this));
+			if (SettingsManager.ShowTips)
+				ShowTipOfDay(this, EventArgs.Empty);
 		}
 
 		internal void SetCurrentProject(ServerProject AProject)
@@ -176,8 +178,8 @@ namespace Torrerix.IntraWeb.Studio
 				ServerDoc doc = ServerLogic.GetServerDoc(row.DocumentID);
 				ListViewItem item = new ListViewItem(APath + doc.GetName());
 				item.Tag = doc;
-				documentList.Items.Add(item);
 				ChangeManagedDirItemFilter(item, doc);
+				documentList.Items.Add(item);
 			}
 			if (!isFlatLayout)
 				return;

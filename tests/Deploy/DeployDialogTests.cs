@@ -1,6 +1,7 @@
 // The deploy dialogs under Xvfb on a fresh repository: the locations dialog (add, edit, remove, default) and a
 // deploy started from DeploySelectForm, whose DeployForm shows the back end's status.
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -75,6 +76,36 @@ INSERT INTO PROJECTHASLANG (PROJECTHASLANG_ID, PROJECT_ID, LANGUAGE_ID) VALUES (
             Assert.Equal("B2", saved.Name);
             Assert.Equal("/tmp/b", saved.Location);
             Assert.Single(project.GetDeployList());
+        }
+
+        // Test of a saved FTP location, its password masked ("******") in the dialog: it connects with the stored one.
+        [Fact]
+        public void TestOfSavedFtpLocationUsesStoredPassword()
+        {
+            Directory.CreateDirectory(Path.Combine(target, "www", "docs"));
+            int port = DeployTests.FreePort();
+            Process server = DeployTests.FtpServer(target, port);
+            try
+            {
+                DeployFTPInfo info = new DeployFTPInfo { ProjectID = 1, Name = "FTP", Host = "127.0.0.1", Port = port,
+                    Username = "deploy", Password = "secret", RemoteRoot = "/www/", Passive = true };
+                project.AddDeploy(info);
+                string listing = null;
+                When<DeployConfigFTP>(c => Click(c, "Test"));
+                When(f => f is DeployConfigFTP && Field<Button>(f, "btnTest").Text == "Test" && Field<ListBox>(f, "lstTest").Items.Count > 0, f =>
+                {
+                    listing = string.Join(",", Field<ListBox>(f, "lstTest").Items.Cast<object>());
+                    Click(f, "Cancel");
+                });
+                new DeployConfigFTP((DeployFTPInfo)project.GetDeploy(info.ID)).ShowDialog();
+                Check();
+                Assert.EndsWith(",docs/", listing);
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit(5000);
+            }
         }
 
         // Deploy from DeploySelectForm: DeployForm starts the run and shows its status until the run is finished.

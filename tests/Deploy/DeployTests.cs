@@ -121,7 +121,19 @@ INSERT INTO DOCITEM (DOCITEM_ID, DOC_ID, TITLE, CREATED, MODIFIED, DATASIZE, LAN
             return status;
         }
 
-        private static int FreePort()
+        // A local FTP server for the user deploy/secret on the given root.
+        internal static Process FtpServer(string root, int port)
+        {
+            Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3",
+                "-m pyftpdlib -i 127.0.0.1 -p " + port + " -w -d " + root + " -u deploy -P secret")
+                { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
+            server.BeginErrorReadLine();
+            server.BeginOutputReadLine();
+            WaitForPort(port);
+            return server;
+        }
+
+        internal static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -138,15 +150,9 @@ INSERT INTO DOCITEM (DOCITEM_ID, DOC_ID, TITLE, CREATED, MODIFIED, DATASIZE, LAN
             string root = Path.Combine(work, "ftproot");
             Directory.CreateDirectory(Path.Combine(root, "www"));
             int port = FreePort();
-            Process server = Process.Start(new ProcessStartInfo("/usr/bin/python3",
-                "-m pyftpdlib -i 127.0.0.1 -p " + port + " -w -d " + root + " -u deploy -P secret")
-                { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
+            Process server = FtpServer(root, port);
             try
             {
-                server.BeginErrorReadLine();
-                server.BeginOutputReadLine();
-                WaitForPort(port);
-
                 db.SaveDeployInfo(new DeployFTPInfo { ID = -1, ProjectID = 1, Name = "FTP", Host = "127.0.0.1", Port = port,
                     Username = "deploy", Password = "secret", RemoteRoot = "/www/", Passive = true, StartUrl = "http://127.0.0.1/" });
                 int deployID = (int)db.IdNameForNumber(1).Tables[0].Rows[0][0];

@@ -147,9 +147,6 @@ namespace IWS.Tests.Designer
         [Fact]
         public void GenerateAssembly_FromMenuAndForDeploy()
         {
-            string bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bin");
-            Directory.CreateDirectory(bin);
-            File.Copy(typeof(Torrerix.Intraweb.Units.Global).Assembly.Location, Path.Combine(bin, "Torrerix.Intraweb.dll"), true);
             string dir = Path.Combine(Path.GetTempPath(), "iws-designer-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string oldDir = Environment.CurrentDirectory;

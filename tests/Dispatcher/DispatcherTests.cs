@@ -28,6 +28,7 @@ namespace IWS.Tests.Dispatcher
         {
             Root = Path.Combine(Path.GetTempPath(), "iws-site-" + Guid.NewGuid().ToString("N"));
             WritePage(Root, "index", "en", new[] { "en", "de" });
+            WritePage(Path.Combine(Root, "ferries"), "crossings", "en", new[] { "en" });
             File.WriteAllText(Path.Combine(Root, "style.css"), "body { color: black; }");
             File.WriteAllText(Path.Combine(Root, "broken.aspx"), "<page fileName=\"broken.htm\"");
             File.WriteAllText(Path.Combine(Root, "nofile.aspx"), "<page defaultLang=\"en\" />");
@@ -119,6 +120,7 @@ namespace IWS.Tests.Dispatcher
             HttpWebResponse response = site.Get("index.aspx");
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             Assert.Equal("<p>index en</p>", SiteFixture.Text(response));
+            Assert.Equal("<p>crossings en</p>", SiteFixture.Text(site.Get("ferries/crossings.aspx")));
         }
 
         [Fact]

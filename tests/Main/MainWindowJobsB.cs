@@ -24,7 +24,6 @@ namespace IWS.Tests.Main
         public MainWindowJobsB()
         {
             SettingsManager.LastProject = main.siteID;
-            SettingsManager.ShowTips = false;
             form = MainWindowTests.Start();
             tree = MainWindowTests.Field<TreeView>(form, "folderTree");
             list = MainWindowTests.Field<ListView>(form, "documentList");
@@ -121,6 +120,8 @@ namespace IWS.Tests.Main
             Assert.Equal(new[] { "News/page.php" }, Names());
 
             Select("News/page.php");
+            MainWindowTests.Invoke(form, "UpdateMenuState", form, EventArgs.Empty);
+            Assert.True(Field<MenuItem>(form, "reportBugMenuItem").Visible);
             Menu("reportBugMenuItem");
             Assert.Equal(new[] { "page.php" }, Names());
             Menu("TreeLayoutMenuItem");
@@ -137,6 +138,7 @@ namespace IWS.Tests.Main
             Doc("second.php", 6, 2, "<p>2</p>");
             Reload();
 
+            MainWindowTests.Invoke(form, "UpdateEditMenuState", form, EventArgs.Empty);
             Select("index.html");
             When<PropertiesForm>(f =>
             {
@@ -144,7 +146,8 @@ namespace IWS.Tests.Main
                 Field<TextBox>(f, "txtDescription").Text = "The start page";
                 Click(f, "OK");
             });
-            Menu("findMenuItem");
+            Call(Field<ToolBar>(form, "MainToolBar"), "OnButtonClick", new ToolBarButtonClickEventArgs(Field<ToolBarButton>(form, "zoomInButton")));
+            Check();
             Reload();
             Assert.Equal("The start page", ((ServerDoc)Item("index.html").Tag).GetDescription());
 

@@ -27,6 +27,7 @@ namespace IWS.Tests.Main
             SettingsManager.LoadSettings();
             SettingsManager.LastRepository = repository;
             SettingsManager.LastProject = -1;
+            SettingsManager.ShowTips = false;
             ServerLogic.ClearCaches();
             Assert.True(FormMain.ConnectRepository());
 
@@ -92,8 +93,12 @@ namespace IWS.Tests.Main
         public void Start_ShowsProjectTreeAndTheSelectedFolderDocuments()
         {
             SettingsManager.LastProject = siteID;
+            SettingsManager.ShowTips = true;
+            bool tip = false;
+            Dialogs.DialogDriver.When<formTipDay>(f => { tip = true; f.Close(); });
             using (FormMain form = Start())
             {
+                Assert.True(tip);
                 TreeView tree = Field<TreeView>(form, "folderTree");
                 ListView list = Field<ListView>(form, "documentList");
                 Assert.Equal("Site", tree.Nodes[0].Text);

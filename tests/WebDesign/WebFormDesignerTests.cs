@@ -58,6 +58,7 @@ namespace IWS.Tests.WebDesign
                 WebDesignSession.Mouse(tray, "MouseUp", 5, 5);
                 IWLayoutMgrHTML m = Assert.IsType<IWLayoutMgrHTML>(s.Marked());
                 Assert.Contains(tray.Controls.Cast<Control>(), c => ((ComponentProxy)c).Component == m);
+                s.Designer.Dispose();   // as at exit: the designer takes its commands off the host's menus
             }
         }
 
@@ -132,8 +133,10 @@ namespace IWS.Tests.WebDesign
                 IWButton copied = Assert.IsType<IWButton>(s.Marked());
                 Assert.NotSame(b, copied);
                 Assert.Equal("Send", copied.Text);
+                Assert.Equal(b.Size, copied.Size);
                 Assert.Same(s.Host.RootComponent, copied.Parent);
                 Assert.Equal(3, s.Host.Container.Components.Count);
+                Assert.Equal("", ((TextBox)WebDesignSession.Field(s.Window, "messageTextBox")).Text);
 
                 delete.PerformClick();
                 Assert.Equal(2, s.Host.Container.Components.Count);
@@ -229,7 +232,6 @@ namespace IWS.Tests.WebDesign
                     WebDesignSession.Call(c, "OnLoad", EventArgs.Empty);
                     l.SetItemChecked(l.Items.IndexOf("Bold"), true);
                     l.SetItemChecked(l.Items.IndexOf("Underline"), true);
-                    WebDesignSession.Call(c, "OnLeave", EventArgs.Empty);
                 };
                 Assert.Equal(TFontStyles.Bold | TFontStyles.Underline, Edit(s, label, "FontStyle", svc));
 
@@ -302,9 +304,6 @@ namespace IWS.Tests.WebDesign
                 Assert.Same(s.Form, s.View(r).Parent);
                 Assert.Equal(new[] { "red", "green" }, Assert.Single(s.Host.Container.Components.OfType<IWListbox>()).Items.Cast<string>());
 
-                string bin = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Bin");  // the runtime library's place (its stand-in)
-                Directory.CreateDirectory(bin);
-                File.Copy(typeof(IWAppForm).Assembly.Location, Path.Combine(bin, "Torrerix.Intraweb.dll"), true);
                 string dll = Path.Combine(Path.GetTempPath(), "webdesign-" + Guid.NewGuid().ToString("N") + ".dll");
                 s.Window.GenerateAssembly(dll);
                 Assert.True(File.Exists(dll));

@@ -141,7 +141,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		internal int StartTestDeploy( DeployFTPInfo ftp )
 		{
 			ftpInfo = ftp;
-			if ( ftpInfo.Password == string.Intern( "" ) )
+			if ( ftpInfo.Password == string.Intern( "" ) || ftpInfo.Password == "******" )
 				ftpInfo.Password = BuildFolderKey( ftpInfo.ID );
 
 			testDeployStatus = new TestDeployStatus();
