@@ -76,7 +76,10 @@ namespace ADOPlus
         /// </summary>
         public int Execute(string aSQL, int aCount)
         {
-            return Execute(PrepareQuery(aSQL), aCount);
+            using (FbCommand aCmd = PrepareQuery(aSQL))
+            {
+                return Execute(aCmd, aCount);
+            }
         }
 
 
