@@ -93,6 +93,7 @@ namespace ADOPlus
                 _CurrentRow = null;
 
                 FbDataReader aReader = _Reader;
+                _Reader = null;
                 
                 aReader.Close();
 
@@ -116,6 +117,7 @@ namespace ADOPlus
                 else
                 {
                     _Reader.Close();
+                    _Reader = null;
                     return result;
                 }
             }
