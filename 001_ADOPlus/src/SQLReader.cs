@@ -43,7 +43,9 @@ namespace ADOPlus
                 }
                 else if(_SQL.ToUpper().IndexOf("WHERE") >= 0)
                 {
-                    _ = _SQL + " and (" + _Where + ")";
+                    int pos = _SQL.ToUpper().IndexOf("GROUP BY");
+                    if(pos < 0) pos = _SQL.ToUpper().IndexOf("ORDER BY");
+                    _ = pos >= 0 ? _SQL.Insert(pos, " and (" + _Where + ")\n") : _SQL + " and (" + _Where + ")";
                 }
                 else if(_SQL.ToUpper().IndexOf("GROUP BY") >= 0)
                 {
