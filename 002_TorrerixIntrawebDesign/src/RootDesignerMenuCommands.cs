@@ -129,6 +129,7 @@ namespace Torrerix.Intraweb.Design
                 // Walks leftwards from the primary control, which never moves. Each control is
                 // placed against its right neighbour, which this loop has already moved, so the
                 // spacing adds up outward.
+                int shift = 0;
                 for (int i = index - 1; i >= 0; i--)
                 {
                     Control first = (Control)markedCtrls[i];
@@ -137,28 +138,31 @@ namespace Torrerix.Intraweb.Design
                     // A negative gap means the pair overlaps. It is treated as touching, so the
                     // result is always at least SPACE apart. For example, Right 100 and Left 90
                     // gives 0, then 5.
-                    int gap = second.Left - first.Right;
+                    int gap = second.Left - shift - first.Right;
                     if (gap < 0) gap = 0;
                     gap += SPACE;
 
                     // Keeps the control's width and moves only its left edge, so its right edge
                     // ends up gap pixels before the neighbour.
-                    first.Left = second.Left - gap - first.Width;
+                    shift = second.Left - gap - first.Width - first.Left;
+                    first.Left += shift;
                 }
 
                 // Walks rightwards from the primary control. Each control is placed after its left
                 // neighbour, which is already final. The gap is measured before the move, so each
                 // pair keeps its own gap plus SPACE.
+                shift = 0;
                 for (int i = index + 1; i < markedCtrls.Count; i++)
                 {
                     Control second = (Control)markedCtrls[i];
                     Control first = (Control)markedCtrls[i - 1];
 
-                    int gap = second.Left - first.Right;
+                    int gap = second.Left - first.Right + shift;
                     if (gap < 0) gap = 0;
                     gap += SPACE;
 
-                    second.Left = first.Right + gap;
+                    shift = first.Right + gap - second.Left;
+                    second.Left += shift;
                 }
             }
 
@@ -185,33 +189,37 @@ namespace Torrerix.Intraweb.Design
 
                 // Same outward walk as the increase command. The primary control stays put, and
                 // controls to its left are pulled toward it.
+                int shift = 0;
                 for (int i = index - 1; i >= 0; i--)
                 {
                     Control first = (Control)markedCtrls[i];
                     Control second = (Control)markedCtrls[i + 1];
 
-                    int gap = second.Left - first.Right;
+                    int gap = second.Left - shift - first.Right;
                     // Shrinks the existing gap by SPACE and stops at zero, so neighbours may end
                     // up touching but never overlapping. For example, a gap of 12 becomes 7, and a
                     // gap of 3 becomes 0.
                     gap -= SPACE;
                     if (gap < 0) gap = 0;
 
-                    first.Left = second.Left - gap - first.Width;
+                    shift = second.Left - gap - first.Width - first.Left;
+                    first.Left += shift;
                 }
 
                 // Controls to the right of the primary control are pulled left. Each one is
-                // measured against the neighbour that was already moved.
+                // placed against the neighbour that was already moved.
+                shift = 0;
                 for (int i = index + 1; i < markedCtrls.Count; i++)
                 {
                     Control second = (Control)markedCtrls[i];
                     Control first = (Control)markedCtrls[i - 1];
 
-                    int gap = second.Left - first.Right;
+                    int gap = second.Left - first.Right + shift;
                     gap -= SPACE;
                     if (gap < 0) gap = 0;
 
-                    second.Left = first.Right + gap;
+                    shift = first.Right + gap - second.Left;
+                    second.Left += shift;
                 }
             }
 
@@ -235,6 +243,7 @@ namespace Torrerix.Intraweb.Design
 
                 // Walks upwards from the primary control, which keeps its Top. Each control is
                 // placed above the already moved control below it.
+                int shift = 0;
                 for (int i = index - 1; i >= 0; i--)
                 {
                     var item = markedCtrlsCopy[i] as Control;
@@ -242,25 +251,28 @@ namespace Torrerix.Intraweb.Design
 
                     // Overlapping rows count as a zero gap before SPACE is added, so the result is
                     // never closer than SPACE.
-                    int delta = itemBelow.Top - item.Bottom;
+                    int delta = itemBelow.Top - shift - item.Bottom;
                     if (delta < 0) delta = 0;
                     delta += SPACE;
 
-                    item.Top = itemBelow.Top - delta - item.Height;
+                    shift = itemBelow.Top - delta - item.Height - item.Top;
+                    item.Top += shift;
                 }
 
                 // Walks downwards from the primary control. Each control is placed below the
                 // already final control above it.
+                shift = 0;
                 for (int i = index + 1; i < markedCtrlsCopy.Count; i++)
                 {
                     var item = markedCtrlsCopy[i] as Control;
                     var itemAbove = markedCtrlsCopy[i - 1] as Control;
 
-                    int delta = item.Top - itemAbove.Bottom;
+                    int delta = item.Top - itemAbove.Bottom + shift;
                     if (delta < 0) delta = 0;
                     delta += SPACE;
 
-                    item.Top = itemAbove.Bottom + delta;
+                    shift = itemAbove.Bottom + delta - item.Top;
+                    item.Top += shift;
                 }
             }
 
@@ -281,30 +293,34 @@ namespace Torrerix.Intraweb.Design
                 Control primary = markingService.getPrimary();
                 int index = markedCtrlsCopy.IndexOf(primary);
 
+                int shift = 0;
                 for (int i = index - 1; i >= 0; i--)
                 {
                     var item = markedCtrlsCopy[i] as Control;
                     var itemBelow = markedCtrlsCopy[i + 1] as Control;
 
-                    int delta = itemBelow.Top - item.Bottom;
+                    int delta = itemBelow.Top - shift - item.Bottom;
                     // The gap shrinks by SPACE with a floor of zero, so rows may touch but are
                     // never pushed into overlap.
                     delta -= SPACE;
                     if (delta < 0) delta = 0;
 
-                    item.Top = itemBelow.Top - delta - item.Height;
+                    shift = itemBelow.Top - delta - item.Height - item.Top;
+                    item.Top += shift;
                 }
 
+                shift = 0;
                 for (int i = index + 1; i < markedCtrlsCopy.Count; i++)
                 {
                     var item = markedCtrlsCopy[i] as Control;
                     var itemAbove = markedCtrlsCopy[i - 1] as Control;
 
-                    int delta = item.Top - itemAbove.Bottom;
+                    int delta = item.Top - itemAbove.Bottom + shift;
                     delta -= SPACE;
                     if (delta < 0) delta = 0;
 
-                    item.Top = itemAbove.Bottom + delta;
+                    shift = itemAbove.Bottom + delta - item.Top;
+                    item.Top += shift;
                 }
             }
 

@@ -189,6 +189,14 @@ namespace IWS.Tests.WebDesign
                 s.Invoke(StandardCommands.HorizSpaceConcatenate);
                 Assert.Equal(a.Left + a.Width, primary.Left);
 
+                // Every gap on the primary's side grows, not only the one beside it.
+                s.Marking.Replace(new ArrayList { s.View(a), s.View(e), s.View(primary) });
+                e.Location = new Point(s.View(a).Right + 10, 16);
+                primary.Location = new Point(s.View(e).Right + 10, 16);
+                s.Invoke(StandardCommands.HorizSpaceIncrease);
+                Assert.Equal(15, e.Left - s.View(a).Right);
+                Assert.Equal(15, primary.Left - s.View(e).Right);
+
                 PropertyDescriptor grid = TypeDescriptor.GetProperties(s.Host.RootComponent)["GridSize"];
                 grid.SetValue(s.Host.RootComponent, new Size(10, 10));
                 a.Location = new Point(13, 27);
