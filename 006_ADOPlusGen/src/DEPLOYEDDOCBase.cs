@@ -322,8 +322,8 @@ namespace ADOPlusGen {
 		public void Update(Row aRow) {
 			DoValidate(aRow);
 
-			// When nothing changed, no statement is built or run.
-			if (aRow.IsRowModified()) {
+			// When no column outside the key changed, no statement is built or run.
+			if (aRow.IsModified[ColIdx.DOC_ID] || aRow.IsModified[ColIdx.DEPLOY_ID] || aRow.IsModified[ColIdx.MODIFIED]) {
 				StringBuilder sql = new StringBuilder("UPDATE `DEPLOYEDDOC` SET ");
 				if (aRow.IsModified[ColIdx.DOC_ID]) { sql.Append("`DOC_ID`=@PDOC_ID, "); }
 				if (aRow.IsModified[ColIdx.DEPLOY_ID]) { sql.Append("`DEPLOY_ID`=@PDEPLOY_ID, "); }
