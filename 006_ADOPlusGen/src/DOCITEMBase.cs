@@ -243,8 +243,11 @@ namespace ADOPlusGen
 			// cutting into "SET ".
 			if ( aRow.IsRowModified() ) {
 				StringBuilder SB = new StringBuilder("UPDATE `DOCITEM` SET ");
-				// The key column is not in the SET list; the row is located by its current
+				// The key column is in the SET list when modified; the row is located by its current
 				// DOCITEM_ID value.
+				if ( aRow.IsModified[DOCITEMBase.ColIdx.DOCITEM_ID] ) {
+					SB.Append("`DOCITEM_ID`=@PDOCITEM_ID, ");
+				}
 				if ( aRow.IsModified[DOCITEMBase.ColIdx.DOC_ID] ) {
 					SB.Append("`DOC_ID`=@PDOC_ID, ");
 				}
@@ -281,8 +284,7 @@ namespace ADOPlusGen
 				SB.Append(" where `DOCITEM_ID`=" + aRow.DOCITEM_ID);
 				string SQL = SB.ToString();
 				using ( FbCommand cmd = Connection.PrepareQuery(SQL) ) {
-					// A key parameter is added when the key was modified even though the SET list
-					// never names it.
+					// A key parameter is added when the key was modified, matching the SET list.
 					if ( aRow.IsModified[DOCITEMBase.ColIdx.DOCITEM_ID] ) {
 						cmd.Parameters.Add("@PDOCITEM_ID", FbDbType.Integer).Value = 
 							aRow.IsNull[DOCITEMBase.ColIdx.DOCITEM_ID] ? null : (object)aRow.DOCITEM_ID;
