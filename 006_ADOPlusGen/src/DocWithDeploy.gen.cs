@@ -668,7 +668,7 @@ namespace ADOPlusGen
 		{
 			System.Collections.Hashtable oclResult = new System.Collections.Hashtable();
 			for (Row oclR = Read(); oclR != null; oclR = Read())
-				oclResult.Add(oclR[aColIdx], oclR);
+				oclResult[oclR[aColIdx]] = oclR;
 			return oclResult;
 		}
 	}
