@@ -212,6 +212,9 @@ namespace ADOPlusGen {
       // An unmodified row sends no statement at all, but it is still validated first.
       if(aRow.IsRowModified()) {
         StringBuilder aFields = new StringBuilder("UPDATE `Dual` SET ");
+        if(aRow.IsModified[ColIdx.Dual_ID]) {
+          aFields.Append(@"`Dual_ID`=@PDual_ID, ");
+        }
         aFields.Length -= 2;
         aFields.Append(" where `Dual_ID`="+aRow.Dual_ID.ToString());
         string aSql = aFields.ToString();
