@@ -200,22 +200,23 @@ namespace ADOPlusGen
             if (aRow.IsRowModified())
             {
                 StringBuilder lSb = new StringBuilder("UPDATE " + '`' + "PROJECTHASLANG" + '`' + " SET ");
-                // The key column is never in the SET list; the row is located by its current key
-                // value embedded in the where clause, so changing the key on a row cannot move it.
+                // A modified key is set to itself; the row is located by its current key value
+                // embedded in the where clause, so changing the key on a row cannot move it.
+                if (aRow.IsModified[ColIdx.PROJECTHASLANG_ID])
+                    lSb.Append('`' + "PROJECTHASLANG_ID" + '`' + "=@P" + "PROJECTHASLANG_ID" + ", ");
                 if (aRow.IsModified[ColIdx.PROJECT_ID])
                     lSb.Append('`' + "PROJECT_ID" + '`' + "=@P" + "PROJECT_ID" + ", ");
                 if (aRow.IsModified[ColIdx.LANGUAGE_ID])
                     lSb.Append('`' + "LANGUAGE_ID" + '`' + "=@P" + "LANGUAGE_ID" + ", ");
                 lSb.Length -= 2;
-                // With PROJECT_ID and LANGUAGE_ID both unmodified but the key modified, the
-                // trimming above leaves "SET" with no assignments.
+                // IsRowModified guarantees at least one assignment before the trimming above.
                 lSb.Append(" where " + '`' + "PROJECTHASLANG_ID" + '`' + "=" + aRow.PROJECTHASLANG_ID.ToString());
 
                 FbCommand lCmd = Connection.PrepareQuery(lSb.ToString());
                 using( lCmd )
                 {
-                    // A key parameter may be added here even though the SQL names no
-                    // @PPROJECTHASLANG_ID placeholder.
+                    // The key parameter is added when the key is modified, matching its
+                    // placeholder in the SET list.
                     if (aRow.IsModified[ColIdx.PROJECTHASLANG_ID])
                         lCmd.Parameters.Add("@P" + "PROJECTHASLANG_ID", FbDbType.Integer).Value = aRow.IsNull[ColIdx.PROJECTHASLANG_ID] ? null : (object)aRow.PROJECTHASLANG_ID;
                     if (aRow.IsModified[ColIdx.PROJECT_ID])
