@@ -138,11 +138,13 @@ namespace ADOPlusGen {
 			// An unchanged row sends no statement, but DoValidate still runs first and may throw.
 			if (aRow.IsRowModified()) {
 				System.Text.StringBuilder sb = new System.Text.StringBuilder("UPDATE `SYSTEMINFO` SET ");
+				if (aRow.IsModified[ColIdx.SYSTEMINFO_ID]) {
+					sb.Append("`SYSTEMINFO_ID`=@PSYSTEMINFO_ID, ");
+				}
 				if (aRow.IsModified[ColIdx.SYSTEMVER]) {
 					sb.Append("`SYSTEMVER`=@PSYSTEMVER, ");
 				}
-				// When only SYSTEMINFO_ID is modified, SET gets no column and this trim eats into
-				// "SET ", leaving malformed SQL.
+				// Drops the trailing ", " left by the last column appended to SET.
 				sb.Length -= 2;
 				// The key goes straight into the text from the current SYSTEMINFO_ID, so a row
 				// whose key was changed updates the row carrying the new key.
