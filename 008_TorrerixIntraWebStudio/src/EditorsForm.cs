@@ -81,6 +81,8 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void btnEdit_Click(object sender, System.EventArgs e)
 		{
+			if (lvTemplates.SelectedItems.Count == 0)
+				return;
 			string sName = txtName.Text.ToLower();
 			string sValue = txtValue.Text;
 
@@ -101,6 +103,8 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void btnRemove_Click(object sender, System.EventArgs e)
 		{
+			if (lvTemplates.SelectedItems.Count == 0)
+				return;
 			SettingsManager.DocumentEditors.Remove(eName);
 			lvTemplates.Items.Remove(lvTemplates.SelectedItems[0]);
 		}

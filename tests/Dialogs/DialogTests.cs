@@ -151,6 +151,8 @@ SET GENERATOR ""DOCITEMGen"" TO 4;
             {
                 Field<TextBox>(f, "txtName").Text = ".CSS";
                 Field<TextBox>(f, "txtValue").Text = "/usr/bin/gedit";
+                Click(f, "btnEdit");
+                Click(f, "btnRemove");
                 Click(f, "btnAdd");
                 Click(f, "btnOK");
             });
