@@ -173,6 +173,8 @@ namespace ADOPlusGen
             if (aRow.IsRowModified())
             {
                 StringBuilder lSb = new StringBuilder("UPDATE " + '`' + "DEPENDS" + '`' + " SET ");
+                if (aRow.IsModified[ColIdx.DEPENDS_ID])
+                    lSb.Append('`' + "DEPENDS_ID" + '`' + "=@P" + "DEPENDS_ID" + ", ");
                 if (aRow.IsModified[ColIdx.DOCITEM_ID])
                     lSb.Append('`' + "DOCITEM_ID" + '`' + "=@P" + "DOCITEM_ID" + ", ");
                 if (aRow.IsModified[ColIdx.DEPENDS_ON_DOC_ID])

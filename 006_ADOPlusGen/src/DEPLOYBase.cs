@@ -143,8 +143,9 @@ namespace ADOPlusGen
 
       StringBuilder lSQL = new StringBuilder(@"UPDATE `DEPLOY` SET ");
 
-      // DEPLOY_ID is never part of the SET list, because the row is located by its current key
+      // A modified DEPLOY_ID is set to itself, because the row is located by its current key
       // value in the where clause.
+      if(aRow.IsModified[ColIdx.DEPLOY_ID]) lSQL.Append("`DEPLOY_ID`=@PDEPLOY_ID, ");
       if(aRow.IsModified[ColIdx.DEPLOY_TYPE]) lSQL.Append("`DEPLOY_TYPE`=@PDEPLOY_TYPE, "); 
       if(aRow.IsModified[ColIdx.PROJECT_ID]) lSQL.Append("`PROJECT_ID`=@PPROJECT_ID, "); 
       if(aRow.IsModified[ColIdx.DESCRIPTION]) lSQL.Append("`DESCRIPTION`=@PDESCRIPTION, "); 

@@ -587,9 +587,10 @@ namespace ADOPlusGen
 			// An unchanged row sends no statement at all.
 			if (aRow.IsRowModified()) 
 			{
-				// DEVELOPER_ID is never included in SET. It only selects the row, and the value
+				// A modified DEVELOPER_ID is set to itself. It only selects the row, and the value
 				// used is the one the row holds now.
 				System.Text.StringBuilder lUpdt = new System.Text.StringBuilder("UPDATE `DEVELOPER` SET ");
+				if (aRow.IsModified[ColIdx.DEVELOPER_ID]) 	    	    lUpdt.Append("`DEVELOPER_ID`=@PDEVELOPER_ID, ");
 				if (aRow.IsModified[ColIdx.NAME]) 	    	    lUpdt.Append("`NAME`=@PNAME, ");
 				if (aRow.IsModified[ColIdx.DESCRIPTION]) 	    	    lUpdt.Append("`DESCRIPTION`=@PDESCRIPTION, ");
 				if (aRow.IsModified[ColIdx.USERNAME]) 	    	    lUpdt.Append("`USERNAME`=@PUSERNAME, ");

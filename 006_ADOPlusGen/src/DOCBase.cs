@@ -245,6 +245,8 @@ namespace ADOPlusGen
 			if (aRow.IsRowModified())
 		  {
 				StringBuilder sb = new StringBuilder("UPDATE `DOC` SET ");
+				if (aRow.IsModified[DOCBase.ColIdx.DOC_ID])
+					sb.Append("`DOC_ID`=@PDOC_ID, ");
 				if (aRow.IsModified[DOCBase.ColIdx.FOLDER])
 					sb.Append("`FOLDER`=@PFOLDER, ");
 				if (aRow.IsModified[DOCBase.ColIdx.NAME])
@@ -274,8 +276,7 @@ namespace ADOPlusGen
 				sb.Append(" where `DOC_ID`=" + aRow.DOC_ID);
 				using (FbCommand cmdUpdate = Connection.PrepareQuery(sb.ToString()))
 				{
-					// DOC_ID never appears in the SET list, so this parameter is added without a
-					// matching placeholder whenever DOC_ID is flagged modified.
+					// DOC_ID is set to itself whenever it is flagged modified.
 					if (aRow.IsModified[DOCBase.ColIdx.DOC_ID])	
 						cmdUpdate.Parameters.Add("@PDOC_ID", FbDbType.Integer).Value = aRow.IsNull[DOCBase.ColIdx.DOC_ID] ? null : (object)aRow.DOC_ID;
 					if (aRow.IsModified[DOCBase.ColIdx.FOLDER])

@@ -433,9 +433,14 @@ namespace ADOPlusGen
 
             if (aRow.IsRowModified())
             {
-                // FOLDER_ID is never in the SET list. The row is picked out by its current
+                // A modified FOLDER_ID is set to itself. The row is picked out by its current
                 // FOLDER_ID value.
                 StringBuilder r = new StringBuilder("UPDATE `FOLDER` SET ");
+
+                if (aRow.IsModified[ColIdx.FOLDER_ID])
+                {
+                    r.Append("`FOLDER_ID`=@PFOLDER_ID, ");
+                }
 
                 if (aRow.IsModified[ColIdx.PARENTFOLDER])
                 {

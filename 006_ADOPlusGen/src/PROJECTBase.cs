@@ -184,8 +184,9 @@ namespace ADOPlusGen
             {
                 StringBuilder sb = new StringBuilder("UPDATE `PROJECT` SET ");
      
-                // PROJECT_ID is never put in the SET list; the key picks the row in the where
+                // A modified PROJECT_ID is set to itself; the key picks the row in the where
                 // clause and is not changed by Update.
+                if(aRow.IsModified[ColIdx.PROJECT_ID]) sb.Append("`PROJECT_ID`=@PPROJECT_ID, ");
                 if(aRow.IsModified[ColIdx.NAME]) sb.Append("`NAME`=@PNAME, ");
                 if(aRow.IsModified[ColIdx.DESCRIPTION]) sb.Append("`DESCRIPTION`=@PDESCRIPTION, ");
                 if(aRow.IsModified[ColIdx.DATESTARTED]) sb.Append("`DATESTARTED`=@PDATESTARTED, ");
@@ -203,7 +204,6 @@ namespace ADOPlusGen
                 FbCommand cmd = Connection.PrepareQuery(s);
                 using (cmd)
                 {
-                    // This parameter has no placeholder in the statement built above.
                     if(aRow.IsModified[ColIdx.PROJECT_ID]) 
                         cmd.Parameters.Add("@PPROJECT_ID", FbDbType.Integer).Value = aRow.IsNull[ColIdx.PROJECT_ID] ? null : (object)aRow.PROJECT_ID;
     

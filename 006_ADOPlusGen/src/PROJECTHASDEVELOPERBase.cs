@@ -182,6 +182,8 @@ namespace ADOPlusGen {
         return;
       String SQL;
       StringBuilder SB = new StringBuilder("UPDATE `PROJECTHASDEVELOPER` SET ");
+      if (aRow.IsModified[ColIdx.PROJECTHASDEV_ID])
+        SB.Append("`PROJECTHASDEV_ID`=@PPROJECTHASDEV_ID, ");
       if (aRow.IsModified[ColIdx.DEVELOPER_ID])
         SB.Append("`DEVELOPER_ID`=@PDEVELOPER_ID, ");
       if (aRow.IsModified[ColIdx.PROJECT_ID])

@@ -107,8 +107,9 @@ namespace ADOPlusGen
       // Validation runs even when nothing changed, but no SQL is issued for an unmodified row.
       if (!aRow.IsRowModified()) return;
       StringBuilder SQL = new StringBuilder(@"UPDATE `SESSION` SET ");
-      // SESSION_ID is never in the SET list; it only selects the row, so changing the key through
-      // Update does not rename the stored row.
+      // A modified SESSION_ID is set to itself; it only selects the row, so changing the key
+      // through Update does not rename the stored row.
+      if (aRow.IsModified[ColIdx.SESSION_ID]) SQL.Append(@"`SESSION_ID`=@PSESSION_ID, ");
       if (aRow.IsModified[ColIdx.USER_ID]) SQL.Append(@"`USER_ID`=@PUSER_ID, ");
       if (aRow.IsModified[ColIdx.EXPIRES]) SQL.Append(@"`EXPIRES`=@PEXPIRES, ");
       SQL.Length -= 2;

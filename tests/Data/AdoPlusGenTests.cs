@@ -56,6 +56,7 @@ namespace IWS.Tests.Data
                 back.TITLE = "Start";
                 t.Update(back);
                 Assert.Equal("Start", DOCITEMBase.RowByKey(db, r.DOCITEM_ID).TITLE);
+                t.Update(new DOCITEMBase.Row { DOCITEM_ID = r.DOCITEM_ID });
                 Assert.True(t.Delete(r.DOCITEM_ID));
             }
         }
@@ -219,6 +220,7 @@ namespace IWS.Tests.Data
                 back.USER_ID = 2;
                 t.Update(back);
                 Assert.Equal(2, SESSIONBase.RowByKey(db, 4711).USER_ID);
+                t.Update(new SESSIONBase.Row { SESSION_ID = "4711" });
                 Assert.True(t.Delete(4711));
             }
         }
