@@ -26,7 +26,7 @@ namespace Torrerix.Intraweb.Design
 
 		private void designerLoadComplete(object sender, EventArgs e)
 		{
-			//#86026 - Toolbox item for UserControl.
+			// Toolbox item for the user control.
 			IDesignerHost dh = (IDesignerHost)sender;
 			dh.LoadComplete -= new EventHandler(designerLoadComplete);		//removed to prevent multiple-entrance when add component to toolbox.
 			IToolboxService service = this.ToolboxService;
@@ -51,7 +51,6 @@ namespace Torrerix.Intraweb.Design
 				}
 				service.AddLinkedToolboxItem(ti, "Intraweb UserControl", dh);
 			}
-			//#86026 - Toolbox item for UserControl.
 		}
 	}
 }
