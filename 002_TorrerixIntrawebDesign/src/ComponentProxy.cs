@@ -60,11 +60,11 @@ namespace Torrerix.Intraweb.Design
             
 			ToolboxItemCollection tic = ts.GetToolboxItems(formDesigner.DesignerHost);
 			
-			string strBitmap = component.GetType().FullName;
+			string typeName = component.GetType().FullName;
 			
 			foreach(ToolboxItem tbm in tic) 
 			{
-				if (tbm.TypeName == strBitmap)
+				if (tbm.TypeName == typeName)
 				{
 					FImage = tbm.Bitmap;
 				}

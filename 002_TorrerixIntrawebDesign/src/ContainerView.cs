@@ -121,7 +121,7 @@ namespace Torrerix.Intraweb.Design
 		}
 
 		/// <summary>Draws the resize frames of the marked children over them, once all are painted.</summary>
-		internal void ShowPopupMenu()
+		internal void PaintResizeFrames()
 		{
 			using (Graphics g = CreateGraphics())
 				foreach (ControlView cv in Controls)
@@ -130,7 +130,7 @@ namespace Torrerix.Intraweb.Design
 
 		internal void addControlView(ControlView cv)
 		{
-			cv.ISetLocaltion();
+			cv.SetBoundsFromControl();
 			Controls.Add(cv);
 			Repaint();
 		}

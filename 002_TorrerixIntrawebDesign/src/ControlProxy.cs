@@ -54,7 +54,7 @@ namespace Torrerix.Intraweb.Design
 			ContainerView p = (Parent as ContainerView);
 			int index = p.Controls.IndexOf(this);
 			int max = p.Controls.Count - 1;
-			if (index == max) p.ShowPopupMenu();
+			if (index == max) p.PaintResizeFrames();
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs pevent)

@@ -29,7 +29,7 @@ namespace Torrerix.Intraweb.Design
 		/// <summary>After a resize drag the view takes the bounds the control kept.</summary>
 		internal void ResetGroupSizeState()
 		{
-			ISetLocaltion();
+			SetBoundsFromControl();
 		}
 	}
 }

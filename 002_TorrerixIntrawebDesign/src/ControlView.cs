@@ -269,7 +269,7 @@ namespace Torrerix.Intraweb.Design
 
 		#region internals
 
-		internal void ISetLocaltion()
+		internal void SetBoundsFromControl()
 		{
             if (this is FormProxy) return;
 

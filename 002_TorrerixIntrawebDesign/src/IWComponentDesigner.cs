@@ -38,14 +38,14 @@ namespace Torrerix.Intraweb.Design
             IWFormDesigner frmDsgn = (IWFormDesigner)iFormDesigner;
             IWComponentTray cpnTray = frmDsgn.DesignSurface.ComponentTray;
             
-            this.ce = new ComponentProxy(frmDsgn, this, (TPlatformComponent)component);
-            cpnTray.addComponent(this.ce);
+            this.componentProxy = new ComponentProxy(frmDsgn, this, (TPlatformComponent)component);
+            cpnTray.addComponent(this.componentProxy);
         }
 
-        private ComponentProxy ce;
+        private ComponentProxy componentProxy;
         public ComponentProxy ComponentProxy 
         {
-            get { return this.ce; }
+            get { return this.componentProxy; }
         }
 
         protected override void PreFilterProperties(IDictionary properties)

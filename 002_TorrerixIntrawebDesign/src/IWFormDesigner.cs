@@ -15,7 +15,7 @@ namespace Torrerix.Intraweb.Design
 
 	public class IWFormDesigner : IWBaseDesigner, IRootDesigner, IToolboxUser
 	{
-		DesignSurface FControlDesigner;
+		DesignSurface FDesignSurface;
 		DesignerVerb FVerbAbout;
 		DesignerVerb aboutVerb = new DesignerVerb(string.Intern("AppFormDesigner.About.Torrerix.Intraweb.Design"), null);
 		IMenuCommandService FMenuCommandService;
@@ -37,7 +37,7 @@ namespace Torrerix.Intraweb.Design
 			base.Initialize(component);
 			FMenuCommandService = (IMenuCommandService)GetService(typeof(IMenuCommandService));
 			FFormProxy = new FormProxy(this, (BaseContainer)component);
-			FControlDesigner = new DesignSurface(FFormProxy);
+			FDesignSurface = new DesignSurface(FFormProxy);
 			if (FMenuCommandService != null) FFormProxy.AttachMenuCommands(FMenuCommandService);
 			ComponentChangeService.ComponentAdded += new ComponentEventHandler(DesignerHost_ComponentAdded);
 			ComponentChangeService.ComponentRemoved += new ComponentEventHandler(DesignerHost_ComponentRemoved);
@@ -49,7 +49,7 @@ namespace Torrerix.Intraweb.Design
 		{
 			get
 			{
-				return FControlDesigner;
+				return FDesignSurface;
 			}
 		}
 
@@ -83,9 +83,9 @@ namespace Torrerix.Intraweb.Design
 
 		bool ExitsInToolBox(ToolboxItemCollection items, ToolboxItem item)
 		{
-			foreach (ToolboxItem tmp in items)
+			foreach (ToolboxItem existing in items)
 			{
-				if (tmp.TypeName.Equals(item.TypeName)) return true;
+				if (existing.TypeName.Equals(item.TypeName)) return true;
 			}
 			return false;
 		}
@@ -166,7 +166,7 @@ namespace Torrerix.Intraweb.Design
 		public new object GetView(ViewTechnology technology) 
 		{
 			if (technology == ViewTechnology.WindowsForms)
-				return FControlDesigner;
+				return FDesignSurface;
 			throw new ArgumentException(string.Intern("AppFormDesigner.Designer.UnsupportedTecnology.Torrerix.Intraweb.Design"));
 		}
 
@@ -216,7 +216,7 @@ namespace Torrerix.Intraweb.Design
 						FFormProxy.DetachMenuCommands(FMenuCommandService);
 						FFormProxy.Dispose();
 					}
-				if (FControlDesigner != null) FControlDesigner.Dispose();
+				if (FDesignSurface != null) FDesignSurface.Dispose();
 				disposed = true;
 			}
 			finally
@@ -292,7 +292,7 @@ namespace Torrerix.Intraweb.Design
                 IDesigner dTmp= d;
 				IWFormDesigner tmp = this;
 				ComponentProxy aProxy1 = new ComponentProxy(tmp, dTmp, e.Component);
-				FControlDesigner.ComponentTray.addComponent(aProxy1);
+				FDesignSurface.ComponentTray.addComponent(aProxy1);
 			}
         }
 
