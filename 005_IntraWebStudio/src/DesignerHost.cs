@@ -14,7 +14,7 @@ namespace IntraWebStudio
 		TypeDescriptorFilterService _filterService;
 		ExtenderProviderService _extenderService;
 		IMenuCommandService _menuService;
-		DesignerSerializationService _serviceService;
+		DesignerSerializationService _serializationService;
 		TypeResolutionService _typeService;
 		IComponent _root;
 		ComponentCollection _components;
@@ -38,12 +38,12 @@ namespace IntraWebStudio
 			_nameService = new NameCreationService();
 			_eventService = new EventBindingService();
 			_window = new DocumentWindow();
-			_serviceService = new DesignerSerializationService(this);
+			_serializationService = new DesignerSerializationService(this);
 			_typeService = new TypeResolutionService(this);
 			IServiceContainer sc = this;
 			sc.AddService(typeof(IComponentChangeService), _changeService);
 			sc.AddService(typeof(IDesignerHost), this);
-			sc.AddService(typeof(IDesignerSerializationService), _serviceService);
+			sc.AddService(typeof(IDesignerSerializationService), _serializationService);
 			sc.AddService(typeof(ITypeResolutionService), _typeService);
 			sc.AddService(typeof(ITypeDescriptorFilterService), _filterService);
 			sc.AddService(typeof(IExtenderProviderService), _extenderService);

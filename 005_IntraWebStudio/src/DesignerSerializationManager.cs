@@ -52,11 +52,11 @@ namespace IntraWebStudio
 			{
 				if (o is RootDesignerSerializerAttribute)
 				{
-					RootDesignerSerializerAttribute ch = o as RootDesignerSerializerAttribute;
-					Type baseType = this.GetType(ch.SerializerBaseTypeName);
+					RootDesignerSerializerAttribute serializerAttr = o as RootDesignerSerializerAttribute;
+					Type baseType = this.GetType(serializerAttr.SerializerBaseTypeName);
 					if (baseType == typeof(System.ComponentModel.Design.Serialization.CodeDomSerializer))
 					{						
-						Type t = GetType(ch.SerializerTypeName);
+						Type t = GetType(serializerAttr.SerializerTypeName);
 						object obj = Activator.CreateInstance(t);
 						return (System.ComponentModel.Design.Serialization.CodeDomSerializer)obj;
 					}
@@ -158,9 +158,9 @@ namespace IntraWebStudio
 			object instance = null;
 			if (arguments != null && arguments.Count > 0)
 			{
-				Object[] _args_ = new Object[arguments.Count];
-				arguments.CopyTo(_args_, 0);
-				instance = Activator.CreateInstance(type, _args_);
+				Object[] args = new Object[arguments.Count];
+				arguments.CopyTo(args, 0);
+				instance = Activator.CreateInstance(type, args);
 			}
 			else
 			{

@@ -80,7 +80,7 @@ namespace IntraWebStudio
 			serviceContainer.AddService(typeof(ISelectionService), selectionService);
 	
 			this.messageTextBox.Dock = DockStyle.Top;
-			this.messageTextBox.Name = "f9f8yhe";
+			this.messageTextBox.Name = "messageTextBox";
 			this.messageTextBox.TabIndex = 0;
 	
 			this.messageTextBox.Height = 200;

@@ -21,7 +21,7 @@ namespace IntraWebStudio
             _designerHost = host;
         }
 
-        internal CodeNamespace ParseIt(string className)
+        internal CodeNamespace SerializeRoot(string className)
         {
 
             RootComponentCodeDomSerializationManager _seriliazationManager = new RootComponentCodeDomSerializationManager(_designerHost);
@@ -49,7 +49,7 @@ namespace IntraWebStudio
 
         public string GenerateCS(string className)
         {
-            CodeNamespace _namespace = ParseIt(className);
+            CodeNamespace _namespace = SerializeRoot(className);
             return GenerateCode(_namespace);
         }
 
@@ -72,7 +72,7 @@ namespace IntraWebStudio
 
         public string GenerateSOAP(string className)
         {
-            CodeNamespace _namespace = ParseIt(className);
+            CodeNamespace _namespace = SerializeRoot(className);
             SoapFormatter _generator = new SoapFormatter();
 
             MemoryStream _memStream = new MemoryStream();

@@ -12,7 +12,7 @@ namespace IntraWebStudio
         {
             Unselect();
             this.arrows.Controls.Clear();
-            this.categories1.Clear();
+            this.toolsByCheckBox.Clear();
             ArrayList items = new ArrayList();
             foreach (DictionaryEntry entry in this.tools)
             {
@@ -32,7 +32,7 @@ namespace IntraWebStudio
                 tool.Dock = DockStyle.Top;
                 tool.MouseDown += new MouseEventHandler(tool_MouseDown);
                 tool.MouseDown += new MouseEventHandler(tool_DoubleClick);
-                this.categories1.Add(tool, item);
+                this.toolsByCheckBox.Add(tool, item);
                 this.arrows.Controls.Add(tool);
             }
         }
@@ -41,7 +41,7 @@ namespace IntraWebStudio
         {
             if (e.Clicks > 1 && this.toolboxUser != null)
             {
-                ToolboxItem item = (ToolboxItem)this.categories1[sender];
+                ToolboxItem item = (ToolboxItem)this.toolsByCheckBox[sender];
                 this.toolboxUser.ToolPicked(item);
                 this.ToolboxService.SelectedToolboxItemUsed();
             }

@@ -29,7 +29,7 @@ namespace IntraWebStudio
         /// Keyed by tool check box; GetSelectedToolboxItem casts the value found here to
         /// ToolboxItem.
         /// </summary>
-        private Hashtable categories1 = new Hashtable();
+        private Hashtable toolsByCheckBox = new Hashtable();
         private string currentCategory;
         private Control view;
         private ScrollableControl arrows;
@@ -89,8 +89,8 @@ namespace IntraWebStudio
         {
             if (this.selectedCheckBox == null)
                 return null;
-            // Yields null if the selected check box has no entry in categories1.
-            return (ToolboxItem)this.categories1[this.selectedCheckBox];
+            // Yields null if the selected check box has no entry in toolsByCheckBox.
+            return (ToolboxItem)this.toolsByCheckBox[this.selectedCheckBox];
         }
 
         public void Unselect()

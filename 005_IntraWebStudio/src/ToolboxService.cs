@@ -32,7 +32,7 @@ namespace IntraWebStudio
 
         }
 
-        void IToolboxService.AddLinkedToolboxItem(ToolboxItem a, IDesignerHost b)
+        void IToolboxService.AddLinkedToolboxItem(ToolboxItem toolboxItem, IDesignerHost host)
         {
 
         }
@@ -41,7 +41,7 @@ namespace IntraWebStudio
             return null;
         }
 
-        ToolboxItem IToolboxService.DeserializeToolboxItem(object a)
+        ToolboxItem IToolboxService.DeserializeToolboxItem(object serializedObject)
         {
             return null;
         }
