@@ -108,7 +108,7 @@ namespace Torrerix.Intraweb.Design
 
 				e.Graphics.FillRectangle(hatch, rect);
 
-				rect.X = (int)(bounds.X  + ( bounds.Width - 7));
+				rect.X = bounds.X  + ( bounds.Width - 7);
 				rect.Y = bounds.Y;
 				rect.Width = 7;
 				rect.Height = bounds.Height;
@@ -116,7 +116,7 @@ namespace Torrerix.Intraweb.Design
 				e.Graphics.FillRectangle(hatch, rect);
 
 				rect.X = bounds.X;
-				rect.Y = (int)(bounds.Y + (bounds.Height - 7));
+				rect.Y = bounds.Y + (bounds.Height - 7);
 				rect.Width = bounds.Width;
 				rect.Height = 7;
 

@@ -38,7 +38,7 @@ namespace Torrerix.Intraweb.Design
 			if (c.doMouseMove(new MouseEventArgs(e.Button, e.Clicks, c.PointToClient(PointToScreen(new Point(e.X, e.Y))).X, c.PointToClient(PointToScreen(new Point(e.X, e.Y))).Y, e.Delta), true)) return;
 			if (e.Button == MouseButtons.Left)
 			{
-				((ContainerView) this.Parent).beginDragDrop(this.PointToScreen(new Point(e.X, e.Y)));
+				c.beginDragDrop(this.PointToScreen(new Point(e.X, e.Y)));
 				return;
 			}
 			Cursor = Cursors.SizeAll;

@@ -196,7 +196,7 @@ namespace Torrerix.Intraweb.Design
 			}
 
 			IDesigner designerParent = 
-				d.GetDesigner((System.ComponentModel.IComponent)ANewParent);
+				d.GetDesigner(ANewParent);
 
 			if (designerParent is IWFormDesigner)
 			{
@@ -208,7 +208,7 @@ namespace Torrerix.Intraweb.Design
 			IWContainerDesinger cd = designerParent as IWContainerDesinger;
 
 			if (cd != null)
-				((IWContainerDesinger)designerParent).ContainerProxy.addControlView(this);
+				cd.ContainerProxy.addControlView(this);
 		}
 
 		private void Control_DisposeEvent(object sender, EventArgs e)

@@ -118,8 +118,8 @@ namespace Torrerix.Intraweb.Design
                             deserializedData = ds.Deserialize(data);
 
                             Size tornSize = Size.Empty;
-                            int insertX = ((NETBaseControl)MarkingService.getLastSelectedContainer().IWContainer).Width / 2;
-                            int insertY = ((NETBaseControl)MarkingService.getLastSelectedContainer().IWContainer).Height / 2;
+                            int insertX = MarkingService.getLastSelectedContainer().IWContainer.Width / 2;
+                            int insertY = MarkingService.getLastSelectedContainer().IWContainer.Height / 2;
 
                             int n = deserializedData.Count;
                             if (n > 1)
@@ -199,13 +199,13 @@ namespace Torrerix.Intraweb.Design
                                     if (toInsert is NETBaseControl)
                                     {
                                         ((NETBaseControl)toInsert).Parent = null;
-                                        ((NETBaseControl)toInsert).Parent = (NETBaseControl) MarkingService.getLastSelectedContainer().IWContainer;
+                                        ((NETBaseControl)toInsert).Parent = MarkingService.getLastSelectedContainer().IWContainer;
                                     }
 
                                     if (toInsert is BaseContainer)
                                     {
                                         ((NETBaseControl)toInsert).Parent = null;
-                                        ((NETBaseControl)toInsert).Parent = (NETBaseControl) MarkingService.getLastSelectedContainer().IWContainer;
+                                        ((NETBaseControl)toInsert).Parent = MarkingService.getLastSelectedContainer().IWContainer;
                                     }
                                 }
                             }

@@ -177,7 +177,7 @@ namespace Torrerix.Intraweb.Design
 		public Control getPrimary()
 		{
 			if (markedProxies.Count > 0)
-				return (Control)((IList)markedProxies)[markedProxies.Count-1];
+				return (Control)markedProxies[markedProxies.Count-1];
 			return null;
 		}
 

@@ -32,7 +32,7 @@ namespace IntraWebStudio
 		{
 			_host = host;
 			DesignerSerializationManager ds = new DesignerSerializationManager(_host, null);
-			CodeDomSerializer ser = (CodeDomSerializer) ds.getRootSerializer(typeof(CodeDomSerializedObject));
+			CodeDomSerializer ser = ds.getRootSerializer(typeof(CodeDomSerializedObject));
 			_codedomObject = (CodeDomSerializedObject) ser.Deserialize(ds, _root);
 			_objects = _codedomObject.Components;
 		}

@@ -297,7 +297,7 @@ namespace IntraWebStudio
 			_designers.Add(component, designer);
 			ComponentEventArgs e = new ComponentEventArgs(component);
 			_changeService.OnComponentAdded(e);
-			_changeService.OnComponentRename(component, null, ((ISite)component.Site).Name);
+			_changeService.OnComponentRename(component, null, component.Site.Name);
 		}
 		
 		public void Dispose()

@@ -201,13 +201,13 @@ namespace IntraWebStudio
 		
 		public Type GetType(string typeName)
 		{
-			ITypeResolutionService res = (ITypeResolutionService)((IServiceProvider)host).GetService(typeof(ITypeResolutionService));
+			ITypeResolutionService res = (ITypeResolutionService)host.GetService(typeof(ITypeResolutionService));
 			return (res.GetType(typeName));
 		}
 
 		public object GetService(Type serviceType)
 		{
-			return ((IServiceProvider)host).GetService(serviceType);
+			return host.GetService(serviceType);
 		}
 
 		private Hashtable instances = new Hashtable();

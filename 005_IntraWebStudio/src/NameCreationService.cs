@@ -20,7 +20,7 @@ namespace IntraWebStudio
 
     do
     {
-      _result = ((Char)char.ToLower(dataType.Name[0])) + dataType.Name.Substring(1) + _counter;
+      _result = char.ToLower(dataType.Name[0]) + dataType.Name.Substring(1) + _counter;
       _counter++;
 
     }

@@ -16,7 +16,7 @@ namespace IntraWebStudio
 		private static IDesignerFilter GetDesignerFilter(IComponent component)
 		{
 			// Requires a sited component whose site provides IDesignerHost; otherwise this throws.
-			IDesignerHost host = (IDesignerHost)((IServiceProvider)component.Site).GetService(typeof(IDesignerHost));
+			IDesignerHost host = (IDesignerHost)component.Site.GetService(typeof(IDesignerHost));
 			IDesigner d = host.GetDesigner(component);
 			// Designers that do not implement IDesignerFilter leave the dictionary as it is.
 			if (d is IDesignerFilter)
