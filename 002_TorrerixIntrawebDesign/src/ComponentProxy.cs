@@ -188,8 +188,7 @@ namespace Torrerix.Intraweb.Design
 				case MouseButtons.Right:
 				{
 					Point screenP = this.PointToScreen(new Point(e.X, e.Y));
-					FormProxy fp = FFormDesigner.FormProxy;
-					fp.showContextMenu(screenP.X, screenP.Y);					
+					FFormDesigner.FormProxy.showContextMenu(screenP.X, screenP.Y);					
 					break;
 				}
 

@@ -227,9 +227,8 @@ namespace Torrerix.Intraweb.Design
 			if (FassigningSize) return;
 
             Size S = ((NETBaseControl)sender).Size;
-            Size x = Size;
 
-			if (x.Equals(S)) return;
+			if (Size.Equals(S)) return;
 
 			
 			PropertyDescriptorCollection pdc = 
@@ -251,9 +250,7 @@ namespace Torrerix.Intraweb.Design
 
 		private void Control_NameChanged(object sender, EventArgs e)
 		{
-			IWBaseDesigner designerHost = Designer;
-			
-			IComponentChangeService change = designerHost.ComponentChangeService;
+			IComponentChangeService change = Designer.ComponentChangeService;
 
 			PropertyDescriptorCollection pdc = 
 				System.ComponentModel.TypeDescriptor.GetProperties(sender);
@@ -289,10 +286,7 @@ namespace Torrerix.Intraweb.Design
 		{
 			if (!dontcheckSize)
 			{
-				int w	= Width;
-				int h	= Height;
-
-				Size S = new Size(w, h);
+				Size S = new Size(Width, Height);
 
 				if ((Control != null) && (!Control.Size.Equals(S)))
 				{
@@ -374,9 +368,7 @@ namespace Torrerix.Intraweb.Design
 			{			
 				if (Control != null)
 				{
-					NETBaseControl parent = Control.Parent;
-
-					if (parent != null)
+					if (Control.Parent != null)
 						Control.Parent = null;
 				}
 

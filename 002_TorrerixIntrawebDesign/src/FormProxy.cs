@@ -218,8 +218,7 @@ namespace Torrerix.Intraweb.Design
                     {
                         foreach (Object toInsert in deserializedData)
                         {
-                            IComponent ile = (IComponent)toInsert;
-                            IDesigner iDsn = Designer.DesignerHost.GetDesigner(ile);
+                            IDesigner iDsn = Designer.DesignerHost.GetDesigner((IComponent)toInsert);
 
                             if (iDsn is IWControlDesigner)
                             {
@@ -303,9 +302,7 @@ namespace Torrerix.Intraweb.Design
             if (!doPaint)
                 return;
 
-            Graphics dcg = pe.Graphics;
-            Pen pen = Pens.Gray;
-            dcg.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
+            pe.Graphics.DrawRectangle(Pens.Gray, 0, 0, Width - 1, Height - 1);
         }
 
         public void showContextMenu(int x, int y)

@@ -52,9 +52,7 @@ namespace Torrerix.Intraweb.Design
 		{
 			get 
 			{
-				IComponent c = DesignerHost.RootComponent;
-				IDesigner d = DesignerHost.GetDesigner(c);
-				return (IWFormDesigner) d;
+				return (IWFormDesigner) DesignerHost.GetDesigner(DesignerHost.RootComponent);
 			}
 		}
 		

@@ -81,9 +81,7 @@ namespace Torrerix.Intraweb.Design
         }
 
         protected override void OnDragOver(DragEventArgs e) {
-            IWBaseDesigner iwBase = iwDesigner;
-            
-            IToolboxService ts = iwBase.IWFormDesigner.ToolboxService;
+            IToolboxService ts = iwDesigner.IWFormDesigner.ToolboxService;
             IDesignerHost dh = iwDesigner.IWFormDesigner.DesignerHost;
             if (ts == null)
                 return;

@@ -289,9 +289,7 @@ namespace Torrerix.Intraweb.Design
 				if (e.Component is NETBaseControl || e.Component is IDbCommand)
 					return;
 				IDesigner d = DesignerHost.GetDesigner(e.Component);
-                IDesigner dTmp= d;
-				IWFormDesigner tmp = this;
-				ComponentProxy aProxy1 = new ComponentProxy(tmp, dTmp, e.Component);
+				ComponentProxy aProxy1 = new ComponentProxy(this, d, e.Component);
 				FDesignSurface.ComponentTray.addComponent(aProxy1);
 			}
         }

@@ -138,11 +138,9 @@ namespace Torrerix.Intraweb.Design
             if (_resizeMode == ResizeMode.None)
             {
                 
-                int ox = e.X;
-                int oy = e.Y;
                 // Hover is checked against the hatched border and grip areas. A hit returns true
                 // so the caller treats the event as handled.
-                if (inResizeEdge(ox, oy) && showGiper())
+                if (inResizeEdge(e.X, e.Y) && showGiper())
                 {
                     // Inside a TabControl the frame shows the default cursor, and the resize
                     // cursors are not offered.
@@ -290,11 +288,8 @@ namespace Torrerix.Intraweb.Design
             // bounds.
             calcGripers();
 
-            HatchStyle hs = HatchStyle.SmallCheckerBoard;
-            Color fc = Color.Gray;
-
             // The brush is created on each paint and is not disposed here.
-            Brush hatch = new HatchBrush(hs, fc, Color.DarkGray);
+            Brush hatch = new HatchBrush(HatchStyle.SmallCheckerBoard, Color.Gray, Color.DarkGray);
             g.FillRectangle(hatch, resizerGriper);
             g.FillRectangle(hatch, resizerMoveLeft);
             g.FillRectangle(hatch, resizerMoveRight);

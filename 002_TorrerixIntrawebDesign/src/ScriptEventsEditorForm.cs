@@ -102,8 +102,7 @@ namespace Torrerix.Intraweb.Design
 			else
 				font = normFont;
 			SizeF nextRowSize = e.Graphics.MeasureString(defName, font);
-			int h = nextRowSize.ToSize().Height;
-			e.ItemHeight = h;
+			e.ItemHeight = nextRowSize.ToSize().Height;
 		}
 
 		private void EmptyHandler(object sender, System.EventArgs e)

@@ -68,15 +68,13 @@ namespace Torrerix.Intraweb.Design
 		{
 			string[] elements;
 			string sValue = Enum.Format(m_value.GetType(), m_value, "g");
-			string items = sValue;
 			chkList.ClearSelected();
 			if (sValue.Equals(m_value.GetType().FullName))
 				return;
-			elements = items.Split(",".ToCharArray());
+			elements = sValue.Split(",".ToCharArray());
 			for (int i = 0; i < elements.Length; i++) 
 			{
-				string s = elements[i];
-				string item = s.Trim();
+				string item = elements[i].Trim();
 				int index = chkList.Items.IndexOf(item);
 				if (index >= 0)
 					chkList.SetItemChecked(index, true);
