@@ -24,8 +24,7 @@ namespace IntraWebStudio
 			CodeDomSerializer ser = 
 				(CodeDomSerializer) manager.GetSerializer(typeof(Component), 
 				typeof(CodeDomSerializer));
-			object o = ser.Serialize(manager, value);
-			return o;
+			return ser.Serialize(manager, value);
 		}
 	}
 }

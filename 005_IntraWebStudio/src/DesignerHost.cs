@@ -125,8 +125,7 @@ namespace IntraWebStudio
 		
 		IComponent IDesignerHost.CreateComponent(Type componentClass)
 		{
-			IComponent comp = CreateComponent(componentClass, null);
-			return comp;
+			return CreateComponent(componentClass, null);
 		}
 		
 		public IComponent CreateComponent(Type componentClass, string name)

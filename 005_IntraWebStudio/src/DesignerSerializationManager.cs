@@ -57,8 +57,7 @@ namespace IntraWebStudio
 					if (baseType == typeof(System.ComponentModel.Design.Serialization.CodeDomSerializer))
 					{						
 						Type t = GetType(serializerAttr.SerializerTypeName);
-						object obj = Activator.CreateInstance(t);
-						return (System.ComponentModel.Design.Serialization.CodeDomSerializer)obj;
+						return (System.ComponentModel.Design.Serialization.CodeDomSerializer)Activator.CreateInstance(t);
 					}
 				}
 			}
@@ -113,8 +112,7 @@ namespace IntraWebStudio
 		
 		public object GetSerializer(Type objectType, Type serializerType)
 		{
-			object _ = GetSerializerFromAttributes(objectType, serializerType);
-			return _ ?? GetSerializerFromProviders(objectType, serializerType);
+			return GetSerializerFromAttributes(objectType, serializerType) ?? GetSerializerFromProviders(objectType, serializerType);
 		}
 		private object GetSerializerFromAttributes(Type type , Type serializerType)
 		{
@@ -131,8 +129,7 @@ namespace IntraWebStudio
 					continue;
 				}
 				Type type1 = GetType(dse.SerializerTypeName);
-				object serializer = Activator.CreateInstance(type1);
-				return serializer;
+				return Activator.CreateInstance(type1);
 			}
 			return GetSerializerFromAttributes(type.BaseType, serializerType);
 		}

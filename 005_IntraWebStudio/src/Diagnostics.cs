@@ -27,8 +27,7 @@ namespace IntraWebStudio
 			
 			StringWriter sw = new StringWriter();
 			generator.GenerateCodeFromType(ctd, sw, new CodeGeneratorOptions());
-			string dump = sw.ToString();
-			MessageBox.Show(dump);
+			MessageBox.Show(sw.ToString());
 		}
 		public static void DumpCodeDom(CodeCompileUnit ccu)
 		{
@@ -37,8 +36,7 @@ namespace IntraWebStudio
 			
 			StringWriter sw = new StringWriter();
 			generator.GenerateCodeFromCompileUnit(ccu, sw, new CodeGeneratorOptions());
-			string dump = sw.ToString();
-			MessageBox.Show(dump);
+			MessageBox.Show(sw.ToString());
 		}
 		public static void DumpCodeDom(CodeNamespace cn)
 		{
@@ -47,8 +45,7 @@ namespace IntraWebStudio
 			
 			StringWriter sw = new StringWriter();
 			generator.GenerateCodeFromNamespace(cn, sw, new CodeGeneratorOptions());
-			string dump = sw.ToString();
-			MessageBox.Show(dump);
+			MessageBox.Show(sw.ToString());
 		}
 	}
 

@@ -49,8 +49,7 @@ namespace IntraWebStudio
 
         public string GenerateCS(string className)
         {
-            CodeNamespace _namespace = SerializeRoot(className);
-            return GenerateCode(_namespace);
+            return GenerateCode(SerializeRoot(className));
         }
 
         internal static string GenerateCode(CodeNamespace _namespace)
@@ -58,16 +57,12 @@ namespace IntraWebStudio
             CSharpCodeProvider _provider = new CSharpCodeProvider();
             ICodeGenerator _generator = _provider.CreateGenerator();
 
-            ICodeGenerator _gen = _generator;
             CodeGeneratorOptions _options = new CodeGeneratorOptions();
             _options.BracingStyle = "C#";
             StringWriter _writer = new StringWriter();
 
-            _gen.GenerateCodeFromNamespace(_namespace, _writer, _options);
-            string s = _writer.ToString();
-            string _code = @"using System; using IW=Torrerix.Intraweb; using Torrerix.Intraweb.Units;" + s;
-
-            return _code;
+            _generator.GenerateCodeFromNamespace(_namespace, _writer, _options);
+            return @"using System; using IW=Torrerix.Intraweb; using Torrerix.Intraweb.Units;" + _writer.ToString();
         }
 
         public string GenerateSOAP(string className)
@@ -83,8 +78,7 @@ namespace IntraWebStudio
 
         public void GenerateAssembly(string className, string pathToResultAssembly)
         {
-            string _code = this.GenerateCS(className);
-            CompileAssembly(_code, pathToResultAssembly);
+            CompileAssembly(this.GenerateCS(className), pathToResultAssembly);
         }
 
         internal static void CompileAssembly(string _code, string outPath)
@@ -92,8 +86,7 @@ namespace IntraWebStudio
             CSharpCodeProvider csc = new CSharpCodeProvider();
             ICodeCompiler cc = csc.CreateCompiler();
 
-            AppDomain appDomain = AppDomain.CurrentDomain;
-            String appDir = appDomain.BaseDirectory;
+            String appDir = AppDomain.CurrentDomain.BaseDirectory;
             CompilerParameters _params = new CompilerParameters();
             _params.GenerateExecutable = false;
             _params.ReferencedAssemblies.Add("System.dll");
@@ -103,7 +96,7 @@ namespace IntraWebStudio
          
             _params.OutputAssembly = outPath;
 
-            CompilerResults cr = cc.CompileAssemblyFromSource(_params, _code);
+            cc.CompileAssemblyFromSource(_params, _code);
         }
 
 

@@ -58,8 +58,7 @@ namespace IntraWebStudio
       get
       {
         RootComponentCodeDomGenerator _generator = new RootComponentCodeDomGenerator(_host);
-        string _result = _generator.GenerateCS(_documentName);
-        return _result;
+        return _generator.GenerateCS(_documentName);
       }
     }
 

@@ -84,8 +84,7 @@ namespace IntraWebStudio
                     }
                     if (assembly != null)
                     {
-                        Type t = assembly.GetType(tn, throwOnError, ignoreCase);
-                        return t;
+                        return assembly.GetType(tn, throwOnError, ignoreCase);
                     }
 
                     return System.Type.GetType(tn, throwOnError, ignoreCase);
