@@ -334,7 +334,7 @@ namespace Torrerix.Intraweb.Design
 
         public void doKeyPressed(KeyPressEventArgs e)
         {
-            if (e.KeyChar == 27)
+            if (e.KeyChar == (char)Keys.Escape)
                 this.markingService.doEscape();
         }
 
