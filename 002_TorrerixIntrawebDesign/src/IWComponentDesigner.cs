@@ -33,9 +33,7 @@ namespace Torrerix.Intraweb.Design
         {
             base.Initialize(component);
           
-            IComponent iFormComponent = DesignerHost.RootComponent;
-            IDesigner iFormDesigner = DesignerHost.GetDesigner(iFormComponent);
-            IWFormDesigner frmDsgn = (IWFormDesigner)iFormDesigner;
+            IWFormDesigner frmDsgn = (IWFormDesigner)DesignerHost.GetDesigner(DesignerHost.RootComponent);
             IWComponentTray cpnTray = frmDsgn.DesignSurface.ComponentTray;
             
             this.componentProxy = new ComponentProxy(frmDsgn, this, (TPlatformComponent)component);

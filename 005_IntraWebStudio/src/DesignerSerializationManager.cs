@@ -128,8 +128,7 @@ namespace IntraWebStudio
 				{
 					continue;
 				}
-				Type type1 = GetType(dse.SerializerTypeName);
-				return Activator.CreateInstance(type1);
+				return Activator.CreateInstance(GetType(dse.SerializerTypeName));
 			}
 			return GetSerializerFromAttributes(type.BaseType, serializerType);
 		}
