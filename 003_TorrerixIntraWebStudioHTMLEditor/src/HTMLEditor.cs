@@ -66,10 +66,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 			A_url = A_url.Replace("%7B", "{").Replace("%7D", "}").Replace("%25", "%");
 
-			DataProviderBase pData = dataProvider;
-			string A_linkTarget = A_target;
-
-			if (!pData.ShowHyperlinkDialog(A_linkTarget, A_url, GetAnchorNames()))
+			if (!dataProvider.ShowHyperlinkDialog(A_target, A_url, GetAnchorNames()))
 			{
 				if (isNew)
 				{
@@ -109,8 +106,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			string A_image;
 
-            DataProviderBase pData = dataProvider; A_image = "";
-            if (pData.ShowImageDialog(A_image))
+            A_image = "";
+            if (dataProvider.ShowImageDialog(A_image))
             {
                 ImageElement image = (ImageElement)htmlEditor.Document.InsertImage();
                 image.src = dataProvider.GetImageUrl();
@@ -194,9 +191,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		#region PasteSelection
 		private void PasteSelection(object sender, EventArgs e)
 		{
-			Control control = ActiveControl;
-
-			if (control as System.Windows.Forms.TextBox != null)
+			if (ActiveControl as System.Windows.Forms.TextBox != null)
 			{
 				((System.Windows.Forms.TextBox)ActiveControl).Paste();
 			}
@@ -259,8 +254,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		private void OnReadyStateChanged(object sender,
 			Comzept.Genesis.NetRix.Events.ReadyStateChangedEventArgs e)
 		{
-			string A_readyState = e.ReadyState;
-			if (A_readyState == "loading")
+			if (e.ReadyState == "loading")
 			{
 				IsSpellChecking = true;
 				Enabled = false;
@@ -285,8 +279,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			if (mainTabs.SelectedIndex == 1)
 			{
-				ISearchDialog search_Dialog = sourceEditor.SearchDialog;
-				search_Dialog.Execute(sourceEditor, false, true);
+				sourceEditor.SearchDialog.Execute(sourceEditor, false, true);
 			}
 			else
 			{
@@ -322,9 +315,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			if (mainTabs.SelectedIndex == 1)
 			{
-				ISearchDialog search_Dialog = sourceEditor.SearchDialog;
-				bool find = false;
-				search_Dialog.Execute(sourceEditor, find, false);
+				sourceEditor.SearchDialog.Execute(sourceEditor, false, false);
 			}
 			else
 			{

@@ -47,10 +47,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		private DialogResult PickUrl(ITypeDescriptorContext context, ref string url)
 		{
 			DialogResult result = DialogResult.Cancel;
-			string tempUrl = url;
- 
 			// decode the encoded script markers
-			url = tempUrl.Replace("%7B", "{").Replace("%7D", "}").Replace("%25", "%");
+			url = url.Replace("%7B", "{").Replace("%7D", "}").Replace("%25", "%");
  
 			switch(context.Instance.GetType().ToString())
 			{
@@ -335,10 +333,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			ArrayList selected = (ArrayList)e.SelectedElements;
 			if (selected.Count > 0)
 			{
-				object[] elements = new object[selected.Count];
-				selected.CopyTo(elements);
 				SelectedElement = (IElement)selected[0];
-				StatusLabel.Text = elements.Length.ToString() + " selected: ";
+				StatusLabel.Text = selected.Count.ToString() + " selected: ";
 				foreach (IElement element in selected)
 				{
 					StatusLabel.Text += string.Format("<{0}> ", element.TagName);

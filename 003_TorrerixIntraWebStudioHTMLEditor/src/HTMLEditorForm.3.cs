@@ -265,8 +265,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
                 return;
 
             FrameEditor fe = new FrameEditor();
-            XmlDocument srcData = FrameSet.GetFrameStructure();
-            fe.SetStructure(srcData);
+            fe.SetStructure(FrameSet.GetFrameStructure());
             if (fe.ShowDialog() == DialogResult.OK)
             {
                 LoadDocument(fe.GetStructure(), "");
@@ -414,8 +413,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
         #region SourceEditorSupport
         private void ShowSourceView(object sender, EventArgs e)
         {
-            string Html = DecodeIterators(htmlEditor.GetRawHtml());
-            this.sourceEditor.Text = Html;
+            this.sourceEditor.Text = DecodeIterators(htmlEditor.GetRawHtml());
             this.mainTabs.SelectedIndex = 1;
         }
         private void MarkChanged(object sender, System.EventArgs e)

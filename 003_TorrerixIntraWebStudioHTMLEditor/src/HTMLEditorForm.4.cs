@@ -193,9 +193,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		private void HandleToolbarCommand(object sender, ToolBarButtonClickEventArgs e)
 		{
-			ToolBarButton button = e.Button;
-			
-			switch(button.Tag.ToString())
+			switch(e.Button.Tag.ToString())
 			{
 				case "ViewHTML":
 					this.htmlEditor.SendIDMCommand(2301);
@@ -262,8 +260,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
         #region Layout events and handlers
         private void OnLayoutMenuClick(object sender, EventArgs e)
         {
-            System.Windows.Forms.MenuItem item = this.ShowGridLinesItem;
-            item.Checked = !this.ShowGridLinesItem.Checked;
+            this.ShowGridLinesItem.Checked = !this.ShowGridLinesItem.Checked;
             this.htmlEditor.AbsolutePositioningEnabled = this.ShowGridLinesItem.Checked;
             this.htmlEditor.MultipleSelectionEnabled = this.ShowGridLinesItem.Checked;
             this.htmlEditor.GridVisible = this.ShowGridLinesItem.Checked;
@@ -287,10 +284,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
         private void OnElementToolbarClick(object sender, ToolBarButtonClickEventArgs e)
         {
-            ToolBarButton item = e.Button;
-
             // Evaluate the Button property to determine which button was clicked.
-            switch (item.Tag.ToString())
+            switch (e.Button.Tag.ToString())
             {
                 case "Absolute":
                     this.ZoomOutButton.Pushed = true;

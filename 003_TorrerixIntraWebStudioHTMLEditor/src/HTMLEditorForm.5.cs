@@ -228,8 +228,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 				{
 					string obj = (string)o;
 
-					DataObject d = new System.Windows.Forms.DataObject(obj);
-					Clipboard.SetDataObject(d);
+					Clipboard.SetDataObject(new System.Windows.Forms.DataObject(obj));
 
 					htmlEditor.Paste();
 
