@@ -124,7 +124,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		#region Toolbar click handling
 		private void OnToolBarButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
-			switch((string)e.Button.Tag.ToString().ToLower())
+			switch(e.Button.Tag.ToString().ToLower())
 			{
 				case "usevisualstyles" :
 					if (e.Button.Pushed)
@@ -210,7 +210,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			ToolBarButton button = e.Button;
 			
-			switch ((string)((button.Tag!=null) ? button.Tag.ToString() : string.Empty))
+			switch ((button.Tag!=null) ? button.Tag.ToString() : string.Empty)
 			{
 				case "applychanges" :
 					break;

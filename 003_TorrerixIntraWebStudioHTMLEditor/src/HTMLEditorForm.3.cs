@@ -132,7 +132,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
             }
             ll.Font = f;
             ll.Location = new Point(curX, 4);
-            int width = (int)System.Math.Ceiling((double)g.MeasureString(ll.Text, f).Width);
+            int width = (int)System.Math.Ceiling(g.MeasureString(ll.Text, f).Width);
             int height = (int)System.Math.Ceiling(g.MeasureString(ll.Text, f).Height);
             ll.Size = new Size(width, height);
             
