@@ -256,16 +256,16 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			if (e.ReadyState == "loading")
 			{
-				IsSpellChecking = true;
+				IsLoadingDocument = true;
 				Enabled = false;
 				Cursor = Cursors.WaitCursor;
 				return;
 			}
 			else if (e.ReadyState == "complete")
 			{
-				if (IsSpellChecking)
+				if (IsLoadingDocument)
 				{
-					IsSpellChecking = false;
+					IsLoadingDocument = false;
 					Enabled = true;
 					Cursor = Cursors.Default;
 					if (SourceFoldItem.Checked)
@@ -462,8 +462,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			ReplacePanel.Visible = ReplaceSplitter.Visible = FindCaseCheck.Checked;
 		}
 		#endregion
-		#region CloseForm2
-		private void CloseForm2(object sender, EventArgs e)
+		#region DisposeForm
+		private void DisposeForm(object sender, EventArgs e)
 		{
 			Dispose(true);
 		}

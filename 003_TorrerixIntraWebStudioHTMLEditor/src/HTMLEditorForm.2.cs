@@ -157,7 +157,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 					break;
 				case "togglesource" :
 					if (ViewRulerItem.Checked)
-						hglv_showSource_Click(sender,new EventArgs());
+						OnSourceViewActivated(sender,new EventArgs());
 					else if (TableInsertRowItem.Checked)
 						OnSourceViewDeactivated(sender,new EventArgs());
 					break;

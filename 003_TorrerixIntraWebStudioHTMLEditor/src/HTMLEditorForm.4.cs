@@ -107,29 +107,29 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
         private void FillLabelTable()
         {
-            if (this.ControlTags.Count == 0)
+            if (this.ColorNames.Count == 0)
             {
-                this.ControlTags.Add("#000000","black");
-                this.ControlTags.Add("#C0C0C0","silver");
+                this.ColorNames.Add("#000000","black");
+                this.ColorNames.Add("#C0C0C0","silver");
 
-                this.ControlTags.Add("#808080","gray");
-                this.ControlTags.Add("#FFFFFF","white");
+                this.ColorNames.Add("#808080","gray");
+                this.ColorNames.Add("#FFFFFF","white");
 
-                this.ControlTags.Add("#800000","maroon");
-                this.ControlTags.Add("#FF0000","red");
-                this.ControlTags.Add("#800080","purple");
-                this.ControlTags.Add("#FF00FF","fuchsia");
+                this.ColorNames.Add("#800000","maroon");
+                this.ColorNames.Add("#FF0000","red");
+                this.ColorNames.Add("#800080","purple");
+                this.ColorNames.Add("#FF00FF","fuchsia");
 
-                this.ControlTags.Add("#00FF00","lime");
-                this.ControlTags.Add("#008000","green");
-                this.ControlTags.Add("#808000","olive");
-                this.ControlTags.Add("#FFFF00","yellow");
+                this.ColorNames.Add("#00FF00","lime");
+                this.ColorNames.Add("#008000","green");
+                this.ColorNames.Add("#808000","olive");
+                this.ColorNames.Add("#FFFF00","yellow");
 
-                this.ControlTags.Add("#000080","navy");
-                this.ControlTags.Add("#0000FF","blue");
-                this.ControlTags.Add("#008080","teal");
-                this.ControlTags.Add("#00FFFF","aqua");
-                this.ControlTags.Add("#FFA500","orange");
+                this.ColorNames.Add("#000080","navy");
+                this.ColorNames.Add("#0000FF","blue");
+                this.ColorNames.Add("#008080","teal");
+                this.ColorNames.Add("#00FFFF","aqua");
+                this.ColorNames.Add("#FFA500","orange");
             }
         }
 
@@ -251,7 +251,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
             
             try
             {
-                string x = defaultCultureName.Split('-')[1].ToLower();
+                string languageCode = defaultCultureName.Split('-')[1].ToLower();
             }
             catch
             {}

@@ -239,14 +239,14 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		private void UpdateTableMenus(object sender, System.EventArgs e)
 		{
-			WindowTileItem.Enabled = (SavedIndex < 2) == false;
+			WindowTileItem.Enabled = (SelectedCellCount < 2) == false;
 
-			FormatClearItem.Enabled = htmlEditor.TableFormatter.CanMergeLeft && SavedIndex == 0;
-			FormatStyleItem.Enabled = htmlEditor.TableFormatter.CanMergeRight && SavedIndex == 0;
-			FormatAlignLeftItem.Enabled = htmlEditor.TableFormatter.CanMergeUp && SavedIndex == 0;
-			FormatAlignCenterItem.Enabled = htmlEditor.TableFormatter.CanMergeDown && SavedIndex == 0;
-			FormatHighlightItem.Enabled = htmlEditor.TableFormatter.CanSplitHorizontal && SavedIndex == 0;
-			FormatColorItem.Enabled = htmlEditor.TableFormatter.CanSplitVertical && SavedIndex == 0;
+			FormatClearItem.Enabled = htmlEditor.TableFormatter.CanMergeLeft && SelectedCellCount == 0;
+			FormatStyleItem.Enabled = htmlEditor.TableFormatter.CanMergeRight && SelectedCellCount == 0;
+			FormatAlignLeftItem.Enabled = htmlEditor.TableFormatter.CanMergeUp && SelectedCellCount == 0;
+			FormatAlignCenterItem.Enabled = htmlEditor.TableFormatter.CanMergeDown && SelectedCellCount == 0;
+			FormatHighlightItem.Enabled = htmlEditor.TableFormatter.CanSplitHorizontal && SelectedCellCount == 0;
+			FormatColorItem.Enabled = htmlEditor.TableFormatter.CanSplitVertical && SelectedCellCount == 0;
 			FormatAlignRightItem.Enabled = htmlEditor.TableFormatter.CurrentCell != null;
 			WindowArrangeItem.Enabled = htmlEditor.TableFormatter.CanDeleteTableRow;
 			WindowCloseItem.Enabled = htmlEditor.TableFormatter.CurrentCell != null;
@@ -274,13 +274,13 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			propertyGrid.SelectedObjects = e.TableCellCollection;
 			StatusLabel.Text = e.CellCount.ToString() + " Cell(s) Selected";
-			SavedIndex = e.CellCount;
+			SelectedCellCount = e.CellCount;
 			IsLoading = true;
 		}
 
 		private void OnCellCountChanged(object sender, Comzept.Genesis.NetRix.WebEditing.Behaviors.TableDesigner.TableCellSelectionEventArgs e)
 		{
-			SavedIndex = e.CellCount;
+			SelectedCellCount = e.CellCount;
 		}
 
 		private void OnTableDesignerLoad(object sender, Comzept.Genesis.NetRix.Events.LoadEventArgs e)

@@ -91,7 +91,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		private void InitializeComponent()
 		{
 			this.Components = new System.ComponentModel.Container();
-			this.ControlTags = new Hashtable();
+			this.ColorNames = new Hashtable();
 			this.EditorStateHolder = new EditorState();
 			this.openFileDialog = new OpenFileDialog();
 			this.ImportOpenDialog = new OpenFileDialog();
@@ -221,7 +221,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			this.ToolsMacroItem.Popup += new EventHandler(UpdateTableMenus);
 			this.ViewMenu = new MenuItem("&View", new MenuItem[] {
 				this.ViewRulerItem = new MenuItem("&Design", OnSourceViewDeactivated),
-				this.TableInsertRowItem = new MenuItem("&Source", hglv_showSource_Click),
+				this.TableInsertRowItem = new MenuItem("&Source", OnSourceViewActivated),
 				new MenuItem("-", OnViewSeparatorClick),
 				this.SearchCaseItem = new MenuItem("Element properties in a &pane", OnViewToggleClick) });
 			this.ViewRulerItem.RadioCheck = this.TableInsertRowItem.RadioCheck = true;

@@ -97,7 +97,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		#region Views
 		/// <summary>Shows the source view with the design view's document.</summary>
-		private void hglv_showSource_Click(object sender, EventArgs e)
+		private void OnSourceViewActivated(object sender, EventArgs e)
 		{
 			ShowSourceView(sender, e);
 			ViewRulerItem.Checked = false;
@@ -117,7 +117,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		private void OnViewTabChanged(object sender, EventArgs e)
 		{
 			if (mainTabs.SelectedIndex == 1 && !TableInsertRowItem.Checked)
-				hglv_showSource_Click(sender, e);
+				OnSourceViewActivated(sender, e);
 			else if (mainTabs.SelectedIndex == 0 && TableInsertRowItem.Checked)
 				OnSourceViewDeactivated(sender, e);
 		}

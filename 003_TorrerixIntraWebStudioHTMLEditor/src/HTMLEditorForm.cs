@@ -19,7 +19,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 	public partial class HTMLEditorForm : Torrerix.Base.FormTemplate
 	{
 		private TableElement SelectedTable;
-		private int SavedIndex;
+		private int SelectedCellCount;
 		private ElementCollection Elements;
 		private ElementCollection SelectedElements;
 		private bool IsDirty;
@@ -401,8 +401,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		private int ZoomLevel;
 		private Comzept.Genesis.NetRix.WebEditing.Documents.HtmlFrameSet FrameSet;
 		private HTMLEditorForm.EditorState EditorStateHolder;
-		private System.Collections.Hashtable ControlTags;
-		private bool IsSpellChecking;
+		private System.Collections.Hashtable ColorNames;
+		private bool IsLoadingDocument;
 		private NetSpell.SpellChecker.Dictionary.WordDictionary SpellDictionary;
 		/// <summary>
 		/// Loads a page into the visual editor, either from the html argument or from the file
