@@ -284,7 +284,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			else
 			{
 				searchReplace = new SearchReplace();
-				searchReplace.checkBox4.Checked = true;
+				searchReplace.replaceCheckBox.Checked = true;
 				if (this.searchReplace.ShowDialog() == DialogResult.OK)
 				{
 					if (searchReplace.WithReplace)

@@ -152,7 +152,7 @@ namespace IWS.Tests.Editor
             HTMLEditorForm form = Open(provider, Page);
             try
             {
-                Answer<SearchReplace>(d => { d.searchText.Text = "cat"; d.checkBox4.Checked = true; d.replaceText.Text = "dog"; }, DialogResult.OK);
+                Answer<SearchReplace>(d => { d.searchText.Text = "cat"; d.replaceCheckBox.Checked = true; d.replaceText.Text = "dog"; }, DialogResult.OK);
                 AnswerMessage(DialogResult.OK);
                 Click(form, "EditFindNextItem");
                 Assert.Contains("<p>Hello dog and dog</p>", Html(form).GetRawHtml());
