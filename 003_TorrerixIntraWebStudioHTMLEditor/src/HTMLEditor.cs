@@ -19,7 +19,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 	public partial class HTMLEditorForm : FormTemplate
 	{
-		#region UNINJECTED_events_instance_methods_headers_1437215045855
+		#region Commands and event handlers
 		#region EditHyperlink
 		private void EditHyperlink(object sender, EventArgs e)
 		{
@@ -494,7 +494,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		}
 		#endregion
 		#endregion
-		#region UNINJECTED_events_instance_subclasses_1437215045855
+		#region Hatching of the frames not being edited
 		private class EditorState : Comzept.Genesis.NetRix.WebEditing.Behaviors.BaseBehavior
 		{
 			private System.Drawing.Drawing2D.HatchBrush hatchBrush;
