@@ -37,9 +37,7 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
 
         public void ProcessRequest(HttpContext context)
         {
-            HttpContext page = context;
-
-            page.Response.StatusCode = m_statusCode;
+            context.Response.StatusCode = m_statusCode;
             string response;
             if (m_statusCode == 404)
             {

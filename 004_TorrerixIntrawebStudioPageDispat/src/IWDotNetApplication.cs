@@ -54,8 +54,7 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
             // Initialize NETPageMode
             NETPageModeInit.IWRun();
 
-            IReferenceService dResolveService = new ReferenceService(m_TableIWForms);
-            NETPageModeWebDispatcherModule.GReferenceService = dResolveService;
+            NETPageModeWebDispatcherModule.GReferenceService = new ReferenceService(m_TableIWForms);
         }
 
         /// <summary>
@@ -72,9 +71,7 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
 
             try
             {
-                Boolean resourceRequest = (context.Request.PathInfo.ToLower() == "/resource");
-
-                if (resourceRequest)
+                if (context.Request.PathInfo.ToLower() == "/resource")
                 {
                     handler = new ResourceHttpHandler("Torrerix.Intraweb.Studio.PageDispatcher.idle.png");
                     return handler;
@@ -112,9 +109,7 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
                 }
                 else
                 {
-                    HttpCookieCollection cookies = context.Request.Cookies;
-
-                    if (cookies["wc"] != null)
+                    if (context.Request.Cookies["wc"] != null)
                     {
                         strLang = context.Request.Cookies["wc"].Value;
                     }

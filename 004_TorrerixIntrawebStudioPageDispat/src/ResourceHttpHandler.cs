@@ -18,13 +18,11 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
 
         public void ProcessRequest(HttpContext context)
         {
-            Assembly currAssembly = this.GetType().Assembly;
-
-            Stream strm = currAssembly.GetManifestResourceStream(m_resourceName);
+            Stream strm = this.GetType().Assembly.GetManifestResourceStream(m_resourceName);
 
             byte[] ba = new byte[strm.Length];
 
-            int count = strm.Read(ba, 0, ba.Length);
+            strm.Read(ba, 0, ba.Length);
 
             strm.Close();
 
