@@ -51,7 +51,7 @@ namespace Torrerix.IntraWeb.Studio
 			eName = txtName.Text;
 		}
 
-		private bool IsValid(string sName)
+		private bool IsNameTaken(string sName)
 		{
 			// Returns true when the name is already taken, after warning the user; callers go
 			// ahead only on false.
@@ -69,11 +69,11 @@ namespace Torrerix.IntraWeb.Studio
 			// count as the same entry.
 			string sName = txtName.Text.ToLower();
 			string sValue = txtValue.Text;
-			if (!IsValid(sName)) {
-				ListViewItem xx = new ListViewItem();
-				xx.Text = sName;
-				xx.SubItems.Add(sValue);
-				lvTemplates.Items.Add(xx);
+			if (!IsNameTaken(sName)) {
+				ListViewItem item = new ListViewItem();
+				item.Text = sName;
+				item.SubItems.Add(sValue);
+				lvTemplates.Items.Add(item);
 				SettingsManager.DocumentEditors[sName] = sValue;
 			}
 		}
@@ -88,7 +88,7 @@ namespace Torrerix.IntraWeb.Studio
 
 			// Keeping the same name is not a clash, so the duplicate check runs only when the name
 			// changes.
-			if ((sName != eName) && (IsValid(sName)))
+			if ((sName != eName) && (IsNameTaken(sName)))
 				return;
 
 			lvTemplates.SelectedItems[0].SubItems[0].Text = sName;
