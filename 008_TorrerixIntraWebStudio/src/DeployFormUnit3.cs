@@ -52,24 +52,24 @@ public class DeploymentLocationsForm : FormTemplate {
     AForm.ShowDialog(AParent);
   }
 
-  private void HandleSaveDeployForm(Form ADepList, WebService.DeployInfo AInfo) {
+  private void HandleSaveDeployForm(Form AConfigForm, WebService.DeployInfo AInfo) {
     bool AIsNew = AInfo == null;
     if (AIsNew) {
-      if (ADepList is DeployConfigFTP)
+      if (AConfigForm is DeployConfigFTP)
         AInfo = new WebService.DeployFTPInfo();
-      if (ADepList is DeployConfigLocal)
+      if (AConfigForm is DeployConfigLocal)
         AInfo = new WebService.DeployLocalInfo();
       AInfo.ProjectID = FProject.ProjectKey;
     }
     // update deploy info in the GUI
     if (AInfo is WebService.DeployFTPInfo) {
                 WebService.DeployFTPInfo AFtpInfo = (WebService.DeployFTPInfo) AInfo;
-      DeployConfigFTP f = (DeployConfigFTP) ADepList;
+      DeployConfigFTP f = (DeployConfigFTP) AConfigForm;
       f.LoadInfo(AFtpInfo);
     }
     if (AInfo is WebService.DeployLocalInfo) {
                 WebService.DeployLocalInfo Localinfo = (WebService.DeployLocalInfo) AInfo;
-      DeployConfigLocal f = (DeployConfigLocal) ADepList;
+      DeployConfigLocal f = (DeployConfigLocal) AConfigForm;
       f.LoadInfo(Localinfo);
     }
     if (AIsNew) {
@@ -89,7 +89,7 @@ public class DeploymentLocationsForm : FormTemplate {
     UpdateDeployList();
   }
 
-  private void btnEdit_Click(object sender, EventArgs args) {
+  private void btnRemove_Click(object sender, EventArgs args) {
     if (lstLocations.SelectedIndex != -1) {
    foreach( DictionaryEntry Item in FDeploys) {
       if ((string) lstLocations.SelectedItem == (string)Item.Value){
@@ -102,7 +102,7 @@ public class DeploymentLocationsForm : FormTemplate {
     }
   }
 
-  private void btnRemove_Click(object sender, EventArgs args) {
+  private void btnAddLocal_Click(object sender, EventArgs args) {
     DeployConfigLocal AConfig = new DeployConfigLocal();
     if (AConfig.ShowDialog(this) == DialogResult.OK){
       HandleSaveDeployForm(AConfig,null);
@@ -167,7 +167,7 @@ public class DeploymentLocationsForm : FormTemplate {
             this.btnRemove.Size = new System.Drawing.Size(88, 23);
             this.btnRemove.TabIndex = 8;
             this.btnRemove.Text = "Remove";
-            this.btnRemove.Click += new System.EventHandler(this.btnEdit_Click);
+            this.btnRemove.Click += new System.EventHandler(this.btnRemove_Click);
             // 
             // btnOk
             // 
@@ -227,7 +227,7 @@ public class DeploymentLocationsForm : FormTemplate {
             this.btnRefresh.Size = new System.Drawing.Size(88, 23);
             this.btnRefresh.TabIndex = 16;
             this.btnRefresh.Text = "Add Local";
-            this.btnRefresh.Click += new System.EventHandler(this.btnRemove_Click);
+            this.btnRefresh.Click += new System.EventHandler(this.btnAddLocal_Click);
             // 
             // DeploymentLocationsForm
             // 
@@ -371,8 +371,8 @@ public class DeploySelectForm : FormTemplate {
     UpdateDeployList();
   }
   public static void Deploy(Form AForm, ServerProject AProject){
-    DeploySelectForm AForm1 = new DeploySelectForm(AProject);
-    AForm1.ShowDialog(AForm);
+    DeploySelectForm selectForm = new DeploySelectForm(AProject);
+    selectForm.ShowDialog(AForm);
   }
   protected override void Dispose( bool disposing) {
     if( disposing && components != null) {
