@@ -454,8 +454,8 @@ namespace Torrerix.IntraWeb.Studio
 
 		void SetSizeLabel(int ASize)
 		{
-			double _tmp = ASize / 1024.0;
-			lblSize.Text = _tmp.ToString("0.") + " KB";
+			double _kilobytes = ASize / 1024.0;
+			lblSize.Text = _kilobytes.ToString("0.") + " KB";
 		}
 		#endregion
 
@@ -775,20 +775,20 @@ namespace Torrerix.IntraWeb.Studio
 				FFilesOrderChanged = true;
 		}
 
-		private void chkNoTemplate_CheckedChanged_1(object sender, System.EventArgs e)
+		private void btnClearTemplate_Click(object sender, System.EventArgs e)
 		{
 			FTemplateFileID = 0;
 			txtDefaultTemplate.Text = "- No Template Selected -";
 		}
 
-		private void updnDocumentsToDeploy_ValueChanged(object sender, System.EventArgs e)
+		private void chkShowRepeat_CheckedChanged(object sender, System.EventArgs e)
 		{
 			updnDocumentsToDeploy.Enabled = chkShowRepeat.Checked;
 			if (!updnDocumentsToDeploy.Enabled)
 				updnDocumentsToDeploy.Value = 20;
 		}
 
-		private void chkUseParent_CheckChanged(object sender, System.EventArgs e)
+		private void btnUseParentTemplate_Click(object sender, System.EventArgs e)
 		{
 			FTemplateFileID = -1;
 			txtDefaultTemplate.Text = "- Use Parent Folder Setting -";
