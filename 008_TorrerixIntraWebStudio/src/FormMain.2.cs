@@ -145,14 +145,14 @@ namespace Torrerix.IntraWeb.Studio
                         _ServerDoc.RemoveFromCaches();
                     }
 
-                    ChangeManagedDirItemFilter(item, serverDoc);
+                    ShowDocInListItem(item, serverDoc);
                 }
 
                 if (documentList.SelectedItems.Count == 1)
                 {
                     foreach (ListViewItem item in FileListView.Items)
                     {
-                        ChangeManagedDirItemFilterLV(item, (ServerDocItem)item.Tag);
+                        ShowDocItemInListItem(item, (ServerDocItem)item.Tag);
                     }
                     ShowDocProperties(GetSelectedDoc());
                 }
@@ -182,14 +182,14 @@ namespace Torrerix.IntraWeb.Studio
                 foreach (ListViewItem item in documentList.Items)
                 {
                     ServerDoc _ServerDoc = (ServerDoc)item.Tag;
-                    ChangeManagedDirItemFilter(item, _ServerDoc);
+                    ShowDocInListItem(item, _ServerDoc);
                 }
 
                 if (documentList.SelectedItems.Count == 1)
                 {
                     foreach (ListViewItem item in FileListView.Items)
                     {
-                        ChangeManagedDirItemFilterLV(item, (ServerDocItem)item.Tag);
+                        ShowDocItemInListItem(item, (ServerDocItem)item.Tag);
                     }
                 }
             }
@@ -247,7 +247,7 @@ namespace Torrerix.IntraWeb.Studio
 
                 if (showItems)
                 {
-                    CheckOutAll();
+                    ShowDocItems();
 
                     IWSStringDictionary fItems = item.GetDocItemList();
 
@@ -258,7 +258,7 @@ namespace Torrerix.IntraWeb.Studio
                         ListViewItem lv = new ListViewItem((string)key);
 
                         ServerDocItem doci = item.GetDocItem((int)kv.Key);
-                        ChangeManagedDirItemFilterLV(lv, doci);
+                        ShowDocItemInListItem(lv, doci);
 
                         FileListView.Items.Add(lv);
                     }

@@ -180,7 +180,7 @@ namespace Torrerix.IntraWeb.Studio
 				Application.Exit();
 		}
 
-		private void HandleFolderTreeAfterSelect(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
+		private void HandleFolderTreeBeforeExpand(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
 		{
 			LoadFolderNodes(e.Node);
 		}

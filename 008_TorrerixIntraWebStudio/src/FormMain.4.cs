@@ -237,7 +237,7 @@ namespace Torrerix.IntraWeb.Studio {
 			return path;
 		}
 
-		private void OpenInExternalEditor2(ServerDocItem d) {
+		private void OpenInDocumentEditor(ServerDocItem d) {
 			string path = GetExternalEditPath(d);
 			string editor = SettingsManager.GetDocumentEditor(Path.GetExtension(path));
 
@@ -296,7 +296,7 @@ namespace Torrerix.IntraWeb.Studio {
 							if(!forceexternal) {
 								OpenHtmlEditor(docToOpen);
 							} else {
-								OpenInExternalEditor2(docToOpen);
+								OpenInDocumentEditor(docToOpen);
 							}
 							break;
 						case DocumentType.IWForm:
@@ -314,14 +314,14 @@ namespace Torrerix.IntraWeb.Studio {
 								if(episode) {
 									OpenHtmlEditor(docToOpen);
 								} else {
-									OpenInExternalEditor2(docToOpen);
+									OpenInDocumentEditor(docToOpen);
 								}
 							} else {
-								OpenInExternalEditor2(docToOpen);
+								OpenInDocumentEditor(docToOpen);
 							}
 							break;
 						default:
-							OpenInExternalEditor2(docToOpen);
+							OpenInDocumentEditor(docToOpen);
 							break;
 					}
 				} catch(Exception) {

@@ -274,7 +274,7 @@ namespace Torrerix.IntraWeb.Studio
 			newItem.Tag = newDoc;
 			newItem.ImageIndex = 0;
 			this.documentList.Items.Add(newItem);
-			this.ChangeManagedDirItemFilter(newItem, newDoc);
+			this.ShowDocInListItem(newItem, newDoc);
 			newItem.BeginEdit();
 		}
 

@@ -183,12 +183,12 @@ namespace Torrerix.IntraWeb.Studio
 			ApplyToSelectedItems(false);
 		}
 
-		private void ShowDefaultDocProperties(object sender, System.EventArgs e)
+		private void EditDefaultDocExternally(object sender, System.EventArgs e)
 		{
 			EditDocument(GetSelectedDoc().GetDefaultDocItem(), true);
 		}
 
-		private void ShowSelectedDocProperties(object sender, System.EventArgs e)
+		private void EditSelectedDocExternally(object sender, System.EventArgs e)
 		{
 			EditDocument(GetSelectedDocItem(), true);
 		}
@@ -295,7 +295,7 @@ namespace Torrerix.IntraWeb.Studio
       itm.ImageIndex = 0;
 
       documentList.Items.Add(itm);
-      ChangeManagedDirItemFilter(itm, (ServerDoc)itm.Tag);
+      ShowDocInListItem(itm, (ServerDoc)itm.Tag);
 
       itm.BeginEdit();
     }

@@ -79,7 +79,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.refreshMenuItem = NewMenuItem("New &Item...", new EventHandler(CreateNewItem));
 			this.exitMenuItem = NewMenuItem("I&mport Files...", new EventHandler(HandleOpenFileClick));
 			this.editButton = NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick));
-			this.searchMenuItem = NewMenuItem("Edit with E&xternal Editor", new EventHandler(ShowDefaultDocProperties));
+			this.searchMenuItem = NewMenuItem("Edit with E&xternal Editor", new EventHandler(EditDefaultDocExternally));
 			this.sortMenuItem = NewMenuItem("&Rename", new EventHandler(HandleRenameClick));
 			this.replaceMenuItem = NewMenuItem("De&lete", new EventHandler(OnDeleteDocumentsClick));
 			this.findMenuItem = NewMenuItem("&Properties...", new EventHandler(OnDocumentPropertiesClick));
@@ -191,7 +191,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.importMenuItem = NewMenuItem("I&mport Files...", new EventHandler(HandleOpenFileClick));
 			this.copyPathMenuItem = NewMenuItem("&Search...", new EventHandler(FilterDocuments));
 			this.runMenuItem = NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick));
-			this.workspaceMenuItem = NewMenuItem("Edit with E&xternal Editor", new EventHandler(ShowDefaultDocProperties));
+			this.workspaceMenuItem = NewMenuItem("Edit with E&xternal Editor", new EventHandler(EditDefaultDocExternally));
 			this.sessionStartMenuItem = NewMenuItem("&View", new EventHandler(ViewDefaultDoc));
 			this.cacheMenuItem = NewMenuItem("Edit in Associated &Program", new EventHandler(EditDefaultDoc));
 			this.viewMenuItem = NewMenuItem("&Open Copy", new EventHandler(OpenDefaultEnvironmentDocument));
@@ -225,7 +225,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.DocumentsMenu.Popup += new EventHandler(UpdateMenuItemsEnabled);
 			this.secondContextMenu = new ContextMenu();
 			this.secondContextMenu.MenuItems.AddRange(new MenuItem[] {
-				NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick)), NewMenuItem("Edit with E&xternal Editor", new EventHandler(ShowSelectedDocProperties)),
+				NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick)), NewMenuItem("Edit with E&xternal Editor", new EventHandler(EditSelectedDocExternally)),
 				NewMenuItem("&View", new EventHandler(ViewSelectedDoc)), NewMenuItem("Edit in Associated &Program", new EventHandler(EditSelectedDoc)),
 				NewMenuItem("&Open Copy", new EventHandler(OpenEnvironmentDocument)), NewMenuItem("Commit Changes", new EventHandler(CommitSelectedDoc)),
 				NewMenuItem("&Unlock", new EventHandler(UnlockSelectedDoc)), NewMenuItem("Force &Unlock", new EventHandler(ConfirmForceUnlockSelected)),
@@ -306,7 +306,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.folderTree.LabelEdit = true;
 			this.folderTree.AllowDrop = true;
 			this.folderTree.ImageList = treeImages;
-			this.folderTree.BeforeExpand += new TreeViewCancelEventHandler(HandleFolderTreeAfterSelect);
+			this.folderTree.BeforeExpand += new TreeViewCancelEventHandler(HandleFolderTreeBeforeExpand);
 			this.folderTree.AfterSelect += new TreeViewEventHandler(HandleFolderSelected);
 			this.folderTree.AfterSelect += new TreeViewEventHandler(UpdateFolderMenus);
 			this.folderTree.AfterLabelEdit += new NodeLabelEditEventHandler(OnTreeLabelEdit);

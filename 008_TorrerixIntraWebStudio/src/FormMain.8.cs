@@ -178,7 +178,7 @@ namespace Torrerix.IntraWeb.Studio
 				ServerDoc doc = ServerLogic.GetServerDoc(row.DocumentID);
 				ListViewItem item = new ListViewItem(APath + doc.GetName());
 				item.Tag = doc;
-				ChangeManagedDirItemFilter(item, doc);
+				ShowDocInListItem(item, doc);
 				documentList.Items.Add(item);
 			}
 			if (!isFlatLayout)
@@ -202,7 +202,7 @@ namespace Torrerix.IntraWeb.Studio
 		}
 
 		// Shows a document's state in its row of the document list.
-		private void ChangeManagedDirItemFilter(ListViewItem AItem, ServerDoc ADoc)
+		private void ShowDocInListItem(ListViewItem AItem, ServerDoc ADoc)
 		{
 			ServerDocItem docItem = ADoc.GetDefaultDocItem();
 			string name = AItem.Text.Substring(0, AItem.Text.LastIndexOf('/') + 1) + ADoc.GetName();
@@ -221,7 +221,7 @@ namespace Torrerix.IntraWeb.Studio
 		}
 
 		// Shows a language item's state in its row of the language list.
-		private void ChangeManagedDirItemFilterLV(ListViewItem AItem, ServerDocItem ADocItem)
+		private void ShowDocItemInListItem(ListViewItem AItem, ServerDocItem ADocItem)
 		{
 			AItem.Tag = ADocItem;
 			string language = AItem.Text;
@@ -240,7 +240,7 @@ namespace Torrerix.IntraWeb.Studio
 			FileListView.Enabled = false;
 		}
 
-		private void CheckOutAll()
+		private void ShowDocItems()
 		{
 			FileListView.Enabled = true;
 		}
