@@ -14,39 +14,39 @@ namespace Torrerix.IntraWeb.Studio
 {
 	public partial class FormMain : Base.FormTemplate
 	{
-		private void ShowDocProperties(ServerDoc e)
+		private void ShowDocProperties(ServerDoc ADoc)
 		{
 			outputList.Items.Clear();
 
-            if (e != null)
+            if (ADoc != null)
 			{
-                AddProperty("Name", e.GetName());
+                AddProperty("Name", ADoc.GetName());
 
-                if (e.GetDocumentType() == DocumentType.HTML || e.GetDocumentType() == DocumentType.ManagedDoc)
+                if (ADoc.GetDocumentType() == DocumentType.HTML || ADoc.GetDocumentType() == DocumentType.ManagedDoc)
                 {
-                    AddProperty("Title", e.GetDefaultDocItem().GetTitle());
+                    AddProperty("Title", ADoc.GetDefaultDocItem().GetTitle());
                 }
-                AddProperty("Type", GetDocumentTypeName(e));
+                AddProperty("Type", GetDocumentTypeName(ADoc));
 
-                int idx = e.GetIndex();
+                int idx = ADoc.GetIndex();
 
                 if (idx > -1)
                 {
-                    AddProperty("Index", e.GetIndex().ToString());
+                    AddProperty("Index", ADoc.GetIndex().ToString());
                 }
 
-                int size = e.GetDefaultDocItem().GetSize();
+                int size = ADoc.GetDefaultDocItem().GetSize();
 
                 AddProperty("Size", size + " Bytes");
 
-                if (e.GetDefaultDocItem().LockedByName() != "")
+                if (ADoc.GetDefaultDocItem().LockedByName() != "")
                 {
-                    AddProperty("Locked By", e.GetDefaultDocItem().LockedByName());
+                    AddProperty("Locked By", ADoc.GetDefaultDocItem().LockedByName());
                 }
 
-                AddProperty("Last Modified", e.GetDefaultDocItem().GetLastModifiedDate().ToString());
+                AddProperty("Last Modified", ADoc.GetDefaultDocItem().GetLastModifiedDate().ToString());
 
-                ServerDoc d = e.GetTemplate();
+                ServerDoc d = ADoc.GetTemplate();
                 if (d == null)
                 {
                     AddProperty("Default Template", "");
@@ -61,9 +61,9 @@ namespace Torrerix.IntraWeb.Studio
                         AddProperty("Default Template", p.GetName() + @""":// " + d.GetHTTPRef());
                 }
 
-                if (e.GetDocumentType() == DocumentType.HTML || e.GetDocumentType() == DocumentType.ManagedDoc)
+                if (ADoc.GetDocumentType() == DocumentType.HTML || ADoc.GetDocumentType() == DocumentType.ManagedDoc)
                 {
-                    if (e.GetIncludeInRSSFeed())
+                    if (ADoc.GetIncludeInRSSFeed())
                     {
                         AddProperty("Include in RSS Feed", "True");
                     }
@@ -71,26 +71,26 @@ namespace Torrerix.IntraWeb.Studio
                         AddProperty("Include in RSS Feed", "False");
                 }
 
-                AddProperty("IWS Identifier", e.GetIWSIdentifier());
+                AddProperty("IWS Identifier", ADoc.GetIWSIdentifier());
 			}
 		}
-        private void ShowFolderProperties(ServerFolder e)
+        private void ShowFolderProperties(ServerFolder AFolder)
         {
             outputList.Items.Clear();
 
-            if (e != null)
+            if (AFolder != null)
             {
-                AddProperty("Name", e.GetName());
-                AddProperty("Title", e.GetTitle());
+                AddProperty("Name", AFolder.GetName());
+                AddProperty("Title", AFolder.GetTitle());
 
-                AddProperty("IWS Identifier", e.GetIWSIdentifier());
+                AddProperty("IWS Identifier", AFolder.GetIWSIdentifier());
 
                 ServerDoc doc = null;
-                bool useParent = e.UseParentTemplate();
+                bool useParent = AFolder.UseParentTemplate();
 
                 if (useParent)
                 {
-                    ServerFolder folder = e.Parent;
+                    ServerFolder folder = AFolder.Parent;
 
                     while (folder != null && folder.UseParentTemplate())
                     {
@@ -106,7 +106,7 @@ namespace Torrerix.IntraWeb.Studio
                 }
                 else
                 {
-                    doc = e.GetDefaultTemplate();
+                    doc = AFolder.GetDefaultTemplate();
                 }
 
                 string defTemplate = "None";
@@ -181,8 +181,8 @@ namespace Torrerix.IntraWeb.Studio
 		    {
                 foreach (ListViewItem item in documentList.Items)
                 {
-                    ServerDoc _ServerDoc = (ServerDoc)item.Tag;
-                    ShowDocInListItem(item, _ServerDoc);
+                    ServerDoc serverDoc = (ServerDoc)item.Tag;
+                    ShowDocInListItem(item, serverDoc);
                 }
 
                 if (documentList.SelectedItems.Count == 1)
@@ -331,8 +331,8 @@ namespace Torrerix.IntraWeb.Studio
 
 			if (key != null)
 			{
-				string[] valueNames2 = key.GetValueNames();
-				foreach (string keyName in valueNames2)
+				string[] valueNames = key.GetValueNames();
+				foreach (string keyName in valueNames)
 				{
 					string url = (string)key.GetValue(keyName);
 
@@ -389,11 +389,11 @@ namespace Torrerix.IntraWeb.Studio
 
 			idx = idx + 1;
 
-			int idx2 = msg.IndexOf("\n" + exceptionText, idx);
+			int endIdx = msg.IndexOf("\n" + exceptionText, idx);
 
-			if (idx2 != -1)
+			if (endIdx != -1)
 			{
-				return message.Substring(idx, idx2 - idx);
+				return message.Substring(idx, endIdx - idx);
 			}
 
 			return message;

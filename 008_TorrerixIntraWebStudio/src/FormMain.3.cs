@@ -129,10 +129,10 @@ namespace Torrerix.IntraWeb.Studio
 					inner = inner.InnerException;
 				}
 
-				string h = System.AppDomain.CurrentDomain.BaseDirectory;
-				if (!h.EndsWith("\\"))
-					h += @"\";
-				StreamWriter sw = new StreamWriter(h+"error.log" , true, Encoding.UTF8);
+				string logDir = System.AppDomain.CurrentDomain.BaseDirectory;
+				if (!logDir.EndsWith("\\"))
+					logDir += @"\";
+				StreamWriter sw = new StreamWriter(logDir+"error.log" , true, Encoding.UTF8);
 				sw.Write(info);
 				sw.WriteLine("------------------------------------------------------------------------");
 				sw.Close();

@@ -146,8 +146,8 @@ namespace Torrerix.IntraWeb.Studio {
 		}
 
 		private string ExportTempFile(ServerDocItem d, bool view, out string tempdir) {
-			string title = TempDir;
-			tempdir = title;
+			string tempRoot = TempDir;
+			tempdir = tempRoot;
 			string rootFileName = d.Doc().GetName();
 
 			// Store all dependent files
@@ -157,24 +157,24 @@ namespace Torrerix.IntraWeb.Studio {
 				ServerDoc doc = (ServerDoc) dependencies[x];
 				if(doc == null) continue;
 
-				string onedir;
+				string onePath;
 				if(view) {
-					onedir = title + doc.GetHTTPRef();
+					onePath = tempRoot + doc.GetHTTPRef();
 				}
 				else {
-					onedir = title + doc.GetIWSIdentifier();
+					onePath = tempRoot + doc.GetIWSIdentifier();
 				}
-				if(System.IO.File.Exists(onedir)) continue;
+				if(System.IO.File.Exists(onePath)) continue;
 				ServerDocItem di = doc.GetDefaultDocItem();
-				di.GetContentAsFile(OutputType.Edit, onedir);
+				di.GetContentAsFile(OutputType.Edit, onePath);
 			}
 
 			if(! view) {
 				if(d.Doc().GetDocumentType() == DocumentType.HTML || d.Doc().GetDocumentType() == DocumentType.Template || d.Doc().GetDocumentType() == DocumentType.Variable) {
 					rootFileName += ".txt";
 				}
-				d.GetContentAsFile(OutputType.Deploy, title + rootFileName);
-				return title + rootFileName;
+				d.GetContentAsFile(OutputType.Deploy, tempRoot + rootFileName);
+				return tempRoot + rootFileName;
 			}
 
 			// Template stuff
@@ -183,10 +183,10 @@ namespace Torrerix.IntraWeb.Studio {
 				dependencies = template.GetDefaultDocItem().GetDependencies();
 				for(int i = 0; i < dependencies.Count; i++) {
 					ServerDoc one = (ServerDoc) dependencies[i];
-					string onedir = title + one.GetHTTPRef();
-					if(System.IO.File.Exists(onedir)) continue;
+					string onePath = tempRoot + one.GetHTTPRef();
+					if(System.IO.File.Exists(onePath)) continue;
 					ServerDocItem di = one.GetDefaultDocItem();
-					di.GetContentAsFile(OutputType.Edit, onedir);
+					di.GetContentAsFile(OutputType.Edit, onePath);
 				}
 			}
 
@@ -195,8 +195,8 @@ namespace Torrerix.IntraWeb.Studio {
 			}
 
 			// Store root file in temp
-			d.GetContentAsFile(OutputType.Deploy, title + rootFileName);
-			return title + rootFileName;
+			d.GetContentAsFile(OutputType.Deploy, tempRoot + rootFileName);
+			return tempRoot + rootFileName;
 		}
 
 		private void OpenHtmlEditor(ServerDocItem d) {
@@ -309,9 +309,9 @@ namespace Torrerix.IntraWeb.Studio {
 							break;
 						case DocumentType.ManagedDoc:
 							if(!forceexternal) {
-								bool episode = docToOpen.Doc().GetName().ToLower().EndsWith(".template.javascript")
+								bool opensInHtmlEditor = docToOpen.Doc().GetName().ToLower().EndsWith(".template.javascript")
 									|| docToOpen.Doc().GetName().ToLower().EndsWith(".variable.text");
-								if(episode) {
+								if(opensInHtmlEditor) {
 									OpenHtmlEditor(docToOpen);
 								} else {
 									OpenInDocumentEditor(docToOpen);

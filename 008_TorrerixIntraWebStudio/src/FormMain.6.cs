@@ -53,16 +53,16 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void ApplyTemplateToSelected(object sender, System.EventArgs e)
 		{
-			int ProjectID;
-			ProjectID = ExternalTemplatePicker.PickTemplate(this, GetCurrentProject().ProjectKey);
-			if(ProjectID != -1) 
+			int TemplateID;
+			TemplateID = ExternalTemplatePicker.PickTemplate(this, GetCurrentProject().ProjectKey);
+			if(TemplateID != -1) 
 			{
 				try 
 				{
 					SetBusy();
 					try 
 					{
-						ServerDoc template = GetCurrentProject().GetTemplate(ProjectID);
+						ServerDoc template = GetCurrentProject().GetTemplate(TemplateID);
 						for(int i=0; i < documentList.Items.Count; i++)
 						{
 							if (documentList.Items[i].Selected)
@@ -118,12 +118,12 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void UpdateMenuItemsEnabled(object sender, System.EventArgs e)
 		{
-			IWSStringDictionary DocTypeList;
-			DocTypeList = GetSelectedDoc().GetDocItemList();
+			IWSStringDictionary DocItemList;
+			DocItemList = GetSelectedDoc().GetDocItemList();
 
 			foreach (MenuItem mi in DocumentsMenu.MenuItems)
 			{
-				mi.Enabled = DocTypeList.GetKeyByValue(mi.Text) == null;
+				mi.Enabled = DocItemList.GetKeyByValue(mi.Text) == null;
 			}
 		}
 
@@ -303,8 +303,8 @@ namespace Torrerix.IntraWeb.Studio
     // Edit events
     private void OpenInViewer(ServerDocItem currentDocItem)
     {
-      string extension;
-      string filename = ExportTempFile(currentDocItem, true, out extension);
+      string tempdir;
+      string filename = ExportTempFile(currentDocItem, true, out tempdir);
 
       try
       {
