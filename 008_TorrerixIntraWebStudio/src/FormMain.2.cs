@@ -97,11 +97,9 @@ namespace Torrerix.IntraWeb.Studio
                         folder = folder.Parent;
                     }
 
-                    ServerFolder aux = folder;
-
-                    if (aux != null)
+                    if (folder != null)
                     {
-                        doc = aux.GetDefaultTemplate();
+                        doc = folder.GetDefaultTemplate();
                     }
                 }
                 else
@@ -137,12 +135,11 @@ namespace Torrerix.IntraWeb.Studio
 		    {
                 foreach (ListViewItem item in documentList.SelectedItems)
                 {
-                    ServerDoc _ServerDoc = (ServerDoc)item.Tag;
-                    ServerDoc serverDoc = _ServerDoc;
+                    ServerDoc serverDoc = (ServerDoc)item.Tag;
 
                     if (status)
                     {
-                        _ServerDoc.RemoveFromCaches();
+                        serverDoc.RemoveFromCaches();
                     }
 
                     ShowDocInListItem(item, serverDoc);
@@ -208,7 +205,7 @@ namespace Torrerix.IntraWeb.Studio
         }
         
         
-        private void RefreshDocItems(ServerDoc item)
+        private void RefreshDocItems(ServerDoc serverDoc)
         {
 
             if (GetCurrentProject().GetIsMultiLanguage())
@@ -223,8 +220,6 @@ namespace Torrerix.IntraWeb.Studio
                 }
                 else
                 {
-                    ServerDoc serverDoc = item;
-
                     if (serverDoc != null)
                     {
                         switch (serverDoc.GetDocumentType())
@@ -249,15 +244,13 @@ namespace Torrerix.IntraWeb.Studio
                 {
                     ShowDocItems();
 
-                    IWSStringDictionary fItems = item.GetDocItemList();
+                    IWSStringDictionary fItems = serverDoc.GetDocItemList();
 
                     foreach (DictionaryEntry kv in fItems)
                     {
-                        object key = kv.Value;
+                        ListViewItem lv = new ListViewItem((string)kv.Value);
 
-                        ListViewItem lv = new ListViewItem((string)key);
-
-                        ServerDocItem doci = item.GetDocItem((int)kv.Key);
+                        ServerDocItem doci = serverDoc.GetDocItem((int)kv.Key);
                         ShowDocItemInListItem(lv, doci);
 
                         FileListView.Items.Add(lv);
@@ -269,7 +262,7 @@ namespace Torrerix.IntraWeb.Studio
 
             if (documentList.SelectedItems.Count == 1)
             {
-                ShowDocProperties(item);
+                ShowDocProperties(serverDoc);
             }
             else
             {
@@ -402,10 +395,9 @@ namespace Torrerix.IntraWeb.Studio
 
         internal static string GetVersionString()
         {
-            string version = Assembly.GetExecutingAssembly().GetName().Version.Major.ToString()
+            return Assembly.GetExecutingAssembly().GetName().Version.Major.ToString()
                                 + "." + Assembly.GetExecutingAssembly().GetName().Version.Minor.ToString()
                                 + "." + Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
-			return version;
         }
 	}
 }

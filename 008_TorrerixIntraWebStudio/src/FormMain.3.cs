@@ -53,8 +53,7 @@ namespace Torrerix.IntraWeb.Studio
 
 				if (e.Message.ToLower().IndexOf("<html>")>=0)
 				{
-					string field = ExtractSegment(e.Message, "title");
-					message = field;
+					message = ExtractSegment(e.Message, "title");
 					friendlyMessage = message;
 				}
 				else
@@ -206,18 +205,16 @@ namespace Torrerix.IntraWeb.Studio
 			if (form.ShowDialog(this) == DialogResult.OK)
 			{
 				string[] names = form.Filenames;
-				string name;
 
-				foreach(string s in names)
+				foreach(string name in names)
 				{
-					if (s == "")
+					if (name == "")
 						continue;
 						
-					if (GetCurrentFolder().OutputFilenameExists(s))
+					if (GetCurrentFolder().OutputFilenameExists(name))
 						ShowErrorDialog("The a file or folder with the specified name already exists.");
 					else 
 					{
-						name = s;
 						switch (form.InsertPosition) 
 						{
 							case FolderInsertPosition.After :

@@ -225,8 +225,7 @@ namespace Torrerix.IntraWeb.Studio {
 
 			if (fdh.IsDocumentDirty) {
 				d.SetContent(UTF8Encoding.UTF8.GetBytes(fdh.ResultDocumentContent), OutputType.Edit);
-				ServerDoc newDoc = GetSelectedDoc();
-				this.RefreshDocItems(newDoc);
+				this.RefreshDocItems(GetSelectedDoc());
 			}
 		}
 

@@ -16,7 +16,7 @@ namespace Torrerix.IntraWeb.Studio
 				{
 					this.FEditors.RemoveAt(c);
 				}
-				else if (!((System.Windows.Forms.Control) ((DataProvider) FEditors[c]).Form).Visible)
+				else if (!((DataProvider) FEditors[c]).Form.Visible)
 				{
 					this.FEditors.RemoveAt(c);
 				}

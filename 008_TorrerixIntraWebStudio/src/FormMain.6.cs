@@ -20,8 +20,7 @@ namespace Torrerix.IntraWeb.Studio
         {
           if (di.StartUrl != "")
           {
-            ServerProject di2 = GetCurrentProject();
-            Shell.Execute(di2.GetDefaultDeploy().StartUrl);
+            Shell.Execute(GetCurrentProject().GetDefaultDeploy().StartUrl);
           }
           else
             System.Windows.Forms.MessageBox.Show("You didn't set a start location for the default deployment location.","Warning");
@@ -48,7 +47,7 @@ namespace Torrerix.IntraWeb.Studio
 		private void OnEnterKeyPressed(object sender, KeyPressEventArgs e)
 		{
 			if(e.KeyChar == (char) Keys.Enter)
-				OnEditDocumentClick(sender, (EventArgs)e);
+				OnEditDocumentClick(sender, e);
 		}
 
 		private void ApplyTemplateToSelected(object sender, System.EventArgs e)
@@ -202,12 +201,11 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void ConfirmForceUnlock(ServerDocItem currentDocItem)
 		{
-			FormMain parent = this;
 			String LockString;
 
 			LockString = "Locked by " + currentDocItem.LockedByName() + ". Do you want to remove the lock?";
 
-			System.Windows.Forms.DialogResult dr = System.Windows.Forms.MessageBox.Show(parent, LockString, "Warning!", MessageBoxButtons.YesNo, MessageBoxIcon.Question , MessageBoxDefaultButton.Button1);
+			System.Windows.Forms.DialogResult dr = System.Windows.Forms.MessageBox.Show(this, LockString, "Warning!", MessageBoxButtons.YesNo, MessageBoxIcon.Question , MessageBoxDefaultButton.Button1);
 			if (dr == System.Windows.Forms.DialogResult.Yes)
 			{
 				currentDocItem.UnLock();
@@ -327,7 +325,7 @@ namespace Torrerix.IntraWeb.Studio
           string filename = GetExternalEditPath(currentDocItem);
           currentDocItem.GetContentAsFile(OutputType.Deploy, filename);
           Shell.Edit(filename);
-          int index = FExternalEditors.Add(currentDocItem);
+          FExternalEditors.Add(currentDocItem);
         }
         catch(Exception)
         {
@@ -521,8 +519,7 @@ namespace Torrerix.IntraWeb.Studio
 
     private void FilterDocuments(object sender, System.EventArgs e)
     {
-      FormMain Form = this;
-      String NewFilter = InputBox.ShowInputBox(Form, "Enter the filter (e.g. event code), and press RETURN.", "Filter");
+      String NewFilter = InputBox.ShowInputBox(this, "Enter the filter (e.g. event code), and press RETURN.", "Filter");
       if (NewFilter != "") 
       {
         SetBusy();
@@ -562,12 +559,10 @@ namespace Torrerix.IntraWeb.Studio
 
     private void UpdateFolderMenus(object sender, System.EventArgs e)
     {
-      MenuItem Item = this.FolderOptionsMenuItem;
       bool NewEnable;
       this.ItemMenuItem.Enabled = NewEnable = GetCurrentFolder() != null;
-      Boolean enable = NewEnable;
-      this.FolderMenuItem.Enabled = enable;
-      Item.Enabled = enable;
+      this.FolderMenuItem.Enabled = NewEnable;
+      this.FolderOptionsMenuItem.Enabled = NewEnable;
     }
 
     private void BlockLockedRename(object sender, LabelEditEventArgs e)
