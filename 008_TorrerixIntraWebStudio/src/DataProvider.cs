@@ -229,8 +229,7 @@ namespace Torrerix.IntraWeb.Studio
 			SettingsManager.HTMLEditorMaximized = Boolean.Parse(lValue.ToString());
             if (!SettingsManager.HTMLEditorMaximized) {
                 SettingsManager.HTMLEditorTop = Int32.Parse(AConfig[StringDecoder.Decrypt("", 1872619026)].ToString());
-                int lLeft = Int32.Parse(AConfig[StringDecoder.Decrypt("", 96949720)].ToString());
-                SettingsManager.HTMLEditorLeft = lLeft;
+                SettingsManager.HTMLEditorLeft = Int32.Parse(AConfig[StringDecoder.Decrypt("", 96949720)].ToString());
 				SettingsManager.HTMLEditorWidth = Int32.Parse(AConfig[StringDecoder.Decrypt("", 2051479746)].ToString());
 				SettingsManager.HTMLEditorHeight = Int32.Parse(AConfig[StringDecoder.Decrypt("", 358492551)].ToString());
             }

@@ -38,16 +38,14 @@ namespace Torrerix.IntraWeb.Studio {
                 return "";
             }
 
-            string lResult;
             AMessage = AMessage.Substring(AMessage.IndexOf(StringDecoder.Decrypt("", 1972894990))+5);
             string lClass = AMessage.Substring(0, AMessage.IndexOf(StringDecoder.Decrypt("", 1830246712)));
             AMessage = AMessage.Substring(lClass.Length+5);
 
             string lStack = AMessage.Substring(AMessage.IndexOf(StringDecoder.Decrypt("", 174524186))+5);
             AMessage = AMessage.Substring(0, AMessage.IndexOf(StringDecoder.Decrypt("", 352270836)));
-            lResult = lStack;
 
-            return lResult;
+            return lStack;
         }
 	}
 }

@@ -49,11 +49,10 @@ namespace Torrerix.IntraWeb.Studio
     {
       set
       {
-        bool cansib = value;
         rbFirst.Enabled		= 
           rbBefore.Enabled	= 
           rbAfter.Enabled		= 
-          rbLast.Enabled		= cansib;
+          rbLast.Enabled		= value;
       }
     }
     public bool CanCreateChildren

@@ -518,8 +518,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void btnChooseTemplate_Click(object sender, EventArgs e)
 		{
-			ServerProject proj = FProject;
-			int _docID = ExternalTemplatePicker.PickTemplate(this, proj.ProjectKey);
+			int _docID = ExternalTemplatePicker.PickTemplate(this, FProject.ProjectKey);
 			if(_docID != -1)
 			{
 				txtDefaultTemplate.Text = ServerLogic.GetServerDoc(_docID).GetHTTPRef();

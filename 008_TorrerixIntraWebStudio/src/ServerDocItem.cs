@@ -121,8 +121,7 @@ namespace Torrerix.IntraWeb.Studio
             else
             {
                 DocItemInfo LDocInfo = GetFromCache();
-                int doc_ID = LDocInfo.Doc_ID;
-                FDoc = ServerLogic.GetServerDoc(doc_ID);
+                FDoc = ServerLogic.GetServerDoc(LDocInfo.Doc_ID);
             }
             if (this.FProject == null)
                 this.FProject = FDoc.Project;
@@ -242,8 +241,7 @@ namespace Torrerix.IntraWeb.Studio
         /// <returns></returns>
         public byte[] GetContent(OutputType AConvert)
         {
-            byte[] LData = ServerLogic.serviceClient.GetDocumentBytes(this.FileId, this.FProject.ProjectKey, AConvert);
-            return LData;
+            return ServerLogic.serviceClient.GetDocumentBytes(this.FileId, this.FProject.ProjectKey, AConvert);
         }
 
         /// <summary>

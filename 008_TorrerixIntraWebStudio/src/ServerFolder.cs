@@ -123,8 +123,7 @@ namespace Torrerix.IntraWeb.Studio
       int idx = GetProjectTreeFolder().DefaultTemplate;
       while (idx > 0)
       {
-        ServerDoc doc = ServerLogic.GetServerDoc(idx);
-        return doc;
+        return ServerLogic.GetServerDoc(idx);
       }
 
       return null;

@@ -37,8 +37,7 @@ namespace Torrerix.IntraWeb.Studio
 			ServerDocItem result = null;
 			if((result = (ServerDocItem)FDocItemCache[AID]) == null)
 			{
-				ServerProject lProject = null;
-				result = new ServerDocItem(lProject, ADoc, AID);
+				result = new ServerDocItem(null, ADoc, AID);
 				FDocItemCache.Add(AID, result);
 			}
 			return result;
@@ -113,8 +112,7 @@ namespace Torrerix.IntraWeb.Studio
 			{
 				try
 				{
-					ServerProject lProject = null;
-					lserverdoc = new ServerDoc(lProject, GetServerFolder(AFolderID), AID);
+					lserverdoc = new ServerDoc(null, GetServerFolder(AFolderID), AID);
 					FDocCache[AID] = lserverdoc;
 				}
 				catch // there was a problem creating it

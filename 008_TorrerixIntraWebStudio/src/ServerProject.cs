@@ -24,9 +24,7 @@ namespace Torrerix.IntraWeb.Studio
 			// On a cache miss the folder is fetched from the service and added, then selected
 			// again. Null is returned only if the added row still doesn't match the filter.
 			WebService.FolderInfo fi = ServerLogic.serviceClient.GetFolderById(AFolderID);
-			ProjectTreeDS.FolderDataTable FTT = ServerProject.FProjectTree.Folder;
-			FTT.AddFolderRow(fi.ID, fi.Name, fi.ParentFolderID, fi.DefaultTemplate, fi.Title, fi.DeployAsRSS, fi.RSSNumberOfDocs, fi.RSSDescription, fi.Index, fi.OrderSubfoldersByName, fi.OrderFilesByName);
-			FT = ServerProject.FProjectTree.Folder;
+			FT.AddFolderRow(fi.ID, fi.Name, fi.ParentFolderID, fi.DefaultTemplate, fi.Title, fi.DeployAsRSS, fi.RSSNumberOfDocs, fi.RSSDescription, fi.Index, fi.OrderSubfoldersByName, fi.OrderFilesByName);
 			ProjectTreeDS.FolderRow[] CRows = (ProjectTreeDS.FolderRow[])FT.Select("FolderID = " + AFolderID);
 			if (CRows.Length > 0)
 			{
@@ -44,10 +42,9 @@ namespace Torrerix.IntraWeb.Studio
 				return DRows[0];
 			}
 			WebService.DocInfo D = ServerLogic.serviceClient.LoadDocById(ADocumentID);
-			ProjectTreeDS.DocumentDataTable TT = ServerProject.FProjectTree.Document;
 			// The parent folder row is resolved first and may itself trigger a service call,
 			// because the document row links to its folder row.
-			TT.AddDocumentRow(D.ID, ServerProject.GetProjectTreeFolderRow(D.ParentFolderID), D.Name, ServerFolder.DocumentTypeToInt(D.DocumentType));
+			FT.AddDocumentRow(D.ID, ServerProject.GetProjectTreeFolderRow(D.ParentFolderID), D.Name, ServerFolder.DocumentTypeToInt(D.DocumentType));
 			ProjectTreeDS.DocumentRow[] CRows = (ProjectTreeDS.DocumentRow[])ServerProject.FProjectTree.Document.Select("DocumentID = " + ADocumentID);
 			if (CRows.Length > 0)
 			{
@@ -80,8 +77,7 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			ProjectTreeDS.FolderDataTable FT = ServerProject.FProjectTree.Folder;
 			ProjectTreeDS.FolderRow[] FRows = (ProjectTreeDS.FolderRow[])FT.Select("FolderID = " + AFolderID);
-			int FResults = FRows.Length;
-			if (FResults > 0)
+			if (FRows.Length > 0)
 			{
 				ServerProject.FProjectTree.Folder.RemoveFolderRow(FRows[0]);
 			}
@@ -135,10 +131,8 @@ namespace Torrerix.IntraWeb.Studio
 		public static void DocumentListRemoveDocItem(int ADocumentItemID)
 		{
 			DocumentListDS.DocumentItemDataTable FT = ServerProject.FDocumentList.DocumentItem;
-			string Filter = ("DocumentItemID = " + ADocumentItemID);
-			DocumentListDS.DocumentItemRow[] Rows = (DocumentListDS.DocumentItemRow[])FT.Select(Filter);
-			int FResults = Rows.Length;
-			if (FResults > 0)
+			DocumentListDS.DocumentItemRow[] Rows = (DocumentListDS.DocumentItemRow[])FT.Select("DocumentItemID = " + ADocumentItemID);
+			if (Rows.Length > 0)
 			{
 				ServerProject.FDocumentList.DocumentItem.RemoveDocumentItemRow(Rows[0]);
 			}
