@@ -180,14 +180,14 @@ namespace Torrerix.IntraWeb.Studio
 				AStartUrl = FDocItem.Doc().GetHTTPRef();
 			}
 
-			ServerDoc lDoc2 = ProjectFilePicker.PickFile(null, FProject, PickFileDocumentType.All, AStartUrl);
-			if (lDoc2 != null)
+			ServerDoc lPickedDoc = ProjectFilePicker.PickFile(null, FProject, PickFileDocumentType.All, AStartUrl);
+			if (lPickedDoc != null)
 			{				
-				string lFile = FTempPath + lDoc2.GetIWSIdentifier();
+				string lFile = FTempPath + lPickedDoc.GetIWSIdentifier();
 				System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
-				lDoc2.GetDefaultDocItem().GetContentAsFile(OutputType.Edit, lFile);
+				lPickedDoc.GetDefaultDocItem().GetContentAsFile(OutputType.Edit, lFile);
 
-				FImageUrl = lDoc2.GetIWSIdentifier();
+				FImageUrl = lPickedDoc.GetIWSIdentifier();
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 				return true;
 			}

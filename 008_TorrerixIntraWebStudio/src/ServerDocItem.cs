@@ -259,9 +259,9 @@ namespace Torrerix.IntraWeb.Studio
                 while (enumerator.MoveNext())
                 {
                     DictionaryEntry entry = (DictionaryEntry)enumerator.Current;
-                    Int32 LDocID = Int32.Parse(entry.Key.ToString());
-                    if (LDocID != this.FileId)
-                        ServerLogic.serviceClient.RemoveFolderRecord(LDocID);
+                    Int32 LDocItemID = Int32.Parse(entry.Key.ToString());
+                    if (LDocItemID != this.FileId)
+                        ServerLogic.serviceClient.RemoveFolderRecord(LDocItemID);
                 }
             }
             // otherwise mark doc itself as in sync

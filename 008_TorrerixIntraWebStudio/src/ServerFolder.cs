@@ -175,8 +175,8 @@ namespace Torrerix.IntraWeb.Studio
       int I = AUrl.IndexOf("/");
       if (I > -1)
       {
-        string LTemp = AUrl.Substring(0, I);
-        FileFolderServer folderOrDoc = GetObject(LTemp);
+        string LFirstName = AUrl.Substring(0, I);
+        FileFolderServer folderOrDoc = GetObject(LFirstName);
         if (folderOrDoc is ServerFolder)
         {
           AUrl = AUrl.Substring(I + 1);
@@ -248,8 +248,8 @@ namespace Torrerix.IntraWeb.Studio
       var folders = GetFolders();
       foreach (var folder in folders)
       {
-        var folderObj = GetFolder(folder.FolderID).GetName().ToLower();
-        if (folderObj == AName.ToLower())
+        var folderName = GetFolder(folder.FolderID).GetName().ToLower();
+        if (folderName == AName.ToLower())
         {
           return GetFolder(folder.FolderID);
         }
@@ -258,8 +258,8 @@ namespace Torrerix.IntraWeb.Studio
       var files = GetFiles();
       foreach (DocumentListDS.DocumentRow doc in files.Document)
       {
-        var docObj = GetDoc(doc.DocumentID).GetName().ToLower();
-        if (docObj == AName.ToLower())
+        var docName = GetDoc(doc.DocumentID).GetName().ToLower();
+        if (docName == AName.ToLower())
         {
           return GetDoc(doc.DocumentID);
         }
@@ -436,18 +436,18 @@ namespace Torrerix.IntraWeb.Studio
         content = new byte[stream.Length];
         int index = 0;
         int count = content.Length;
-        int num3;
+        int bytesRead;
         while (count > 0)
         {
-          num3 = stream.Read(content, index, count);
-          index += num3;
-          count -= num3;
+          bytesRead = stream.Read(content, index, count);
+          index += bytesRead;
+          count -= bytesRead;
         }
       }
       stream.Close();
       stream = null;
-      int index2 = AFileName.LastIndexOfAny(new char[] { '\\', '/' });
-      string name = AFileName.Substring(index2 + 1);
+      int lastSeparator = AFileName.LastIndexOfAny(new char[] { '\\', '/' });
+      string name = AFileName.Substring(lastSeparator + 1);
       var docType = DocumentType.Other;
       if (name.ToLower().EndsWith(".htm") || name.ToLower().EndsWith(".html"))
       {
