@@ -127,7 +127,7 @@ namespace Torrerix.IntraWeb.Studio
             }
         }
 
-        private void ApplyToSelectedItems(bool status)
+        private void RefreshSelectedItems(bool clearCaches)
 		{
 			this.SetBusy();
 
@@ -137,7 +137,7 @@ namespace Torrerix.IntraWeb.Studio
                 {
                     ServerDoc serverDoc = (ServerDoc)item.Tag;
 
-                    if (status)
+                    if (clearCaches)
                     {
                         serverDoc.RemoveFromCaches();
                     }

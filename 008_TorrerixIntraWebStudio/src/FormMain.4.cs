@@ -134,7 +134,7 @@ namespace Torrerix.IntraWeb.Studio {
 
 		private void OnDocumentPropertiesClick(object sender, EventArgs e) {
 			PropertiesForm.Show(this, GetSelectedDoc(), GetCurrentProject());
-			ApplyToSelectedItems(false);
+			RefreshSelectedItems(false);
 		}
 
 		private void ExecuteShell(string viewer, string path) {
@@ -262,7 +262,7 @@ namespace Torrerix.IntraWeb.Studio {
 			} catch(Exception) {
 				d.UnLock();
 				MessageBox.Show(this, "An error occurred while starting the external editor.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-				ApplyToSelectedItems(false);
+				RefreshSelectedItems(false);
 			}
 		}
 
@@ -286,7 +286,7 @@ namespace Torrerix.IntraWeb.Studio {
 			if(docToOpen.Lock()) {
 				// Open the file...
 				try {
-					ApplyToSelectedItems(true);
+					RefreshSelectedItems(true);
 					ServerDoc doc = docToOpen.Doc();
 					switch(doc.GetDocumentType()) {
 						case DocumentType.HTML:
@@ -303,7 +303,7 @@ namespace Torrerix.IntraWeb.Studio {
 								OpenFormDesigner(docToOpen);
 							} finally {
 								docToOpen.UnLock();
-								ApplyToSelectedItems(false);
+								RefreshSelectedItems(false);
 							}
 							break;
 						case DocumentType.ManagedDoc:
@@ -325,11 +325,11 @@ namespace Torrerix.IntraWeb.Studio {
 					}
 				} catch(Exception) {
 					docToOpen.UnLock();
-					ApplyToSelectedItems(false);
+					RefreshSelectedItems(false);
 					throw;
 				}
 			} else {
-				ApplyToSelectedItems(true);
+				RefreshSelectedItems(true);
 				string locked_by = docToOpen.LockedByName();
 				if(locked_by == "") locked_by = "<unknown>";
 				MessageBox.Show(this, "The file is already locked by " + locked_by + ".", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -73,7 +73,7 @@ namespace Torrerix.IntraWeb.Studio
 								}
 							}
 						}
-						ApplyToSelectedItems(false);
+						RefreshSelectedItems(false);
 					}
 					finally
 					{
@@ -157,13 +157,13 @@ namespace Torrerix.IntraWeb.Studio
 		private void CommitDefaultDoc(object sender, System.EventArgs e)
 		{
 			CommitExternalEdit(GetSelectedDoc().GetDefaultDocItem());
-			ApplyToSelectedItems(false);
+			RefreshSelectedItems(false);
 		}
 
 		private void CommitSelectedDoc(object sender, System.EventArgs e)
 		{
 			CommitExternalEdit(GetSelectedDocItem());
-			ApplyToSelectedItems(false);
+			RefreshSelectedItems(false);
 		}
 
 		private void UnlockDefaultDoc(object sender, System.EventArgs e)
@@ -171,7 +171,7 @@ namespace Torrerix.IntraWeb.Studio
 			ServerDocItem currentDocItem = GetSelectedDoc().GetDefaultDocItem();
 			currentDocItem.UnLock();
 			FExternalEditors.Remove(currentDocItem);
-			ApplyToSelectedItems(false);
+			RefreshSelectedItems(false);
 		}
 
 		private void UnlockSelectedDoc(object sender, System.EventArgs e)
@@ -179,7 +179,7 @@ namespace Torrerix.IntraWeb.Studio
 			ServerDocItem currentDocItem = GetSelectedDocItem();
 			currentDocItem.UnLock();
 			FExternalEditors.Remove(currentDocItem);
-			ApplyToSelectedItems(false);
+			RefreshSelectedItems(false);
 		}
 
 		private void EditDefaultDocExternally(object sender, System.EventArgs e)
@@ -209,7 +209,7 @@ namespace Torrerix.IntraWeb.Studio
 			if (dr == System.Windows.Forms.DialogResult.Yes)
 			{
 				currentDocItem.UnLock();
-				ApplyToSelectedItems(false);
+				RefreshSelectedItems(false);
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace Torrerix.IntraWeb.Studio
       {
         try
         {
-          this.ApplyToSelectedItems(false);
+          this.RefreshSelectedItems(false);
 
           string filename = GetExternalEditPath(currentDocItem);
           currentDocItem.GetContentAsFile(OutputType.Deploy, filename);
@@ -331,7 +331,7 @@ namespace Torrerix.IntraWeb.Studio
         {
           currentDocItem.UnLock();
           MessageBox.Show(this, "An error occurred when trying to open the editor.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);        
-          this.ApplyToSelectedItems(false);
+          this.RefreshSelectedItems(false);
         }
       }
     }
@@ -389,7 +389,7 @@ namespace Torrerix.IntraWeb.Studio
               if (doc.GetDocumentType() == DocumentType.ManagedDoc)
                 doc.SetTemplate(null);
             }
-          ApplyToSelectedItems(false);
+          RefreshSelectedItems(false);
         }
         finally
         {

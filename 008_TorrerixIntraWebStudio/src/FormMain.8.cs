@@ -317,7 +317,7 @@ namespace Torrerix.IntraWeb.Studio
 			if (doc == null)
 				return;
 			doc.SetDocumentType((DocumentType)viewTypeMenuItem.MenuItems.IndexOf((MenuItem)sender));
-			ApplyToSelectedItems(false);
+			RefreshSelectedItems(false);
 		}
 
 		// Runs a repository action of the back end (1 check consistency, 2 fix errors, 3 mark a folder for
