@@ -16,7 +16,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		{
 			DocumentDatabase worker = new DocumentDatabase();
 			worker.deployId = deployID;
-			worker.deployRetryCount = projectID;
+			worker.deployProjectId = projectID;
 			worker.fileTypesToDeploy = fileTypes;
 			worker.deployStatus = new DeployStatus();
 			worker.deployedFiles = new ArrayList();
@@ -83,9 +83,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			ThreadStart job;
 			switch (action)
 			{
-				case 1: job = new ThreadStart(worker.ProcessProject); break;
-				case 2: job = new ThreadStart(worker.LoadProject); break;
-				case 3: job = new ThreadStart(worker.ResetProjectOrder); break;
+				case 1: job = new ThreadStart(worker.BuildProjectLinks); break;
+				case 2: job = new ThreadStart(worker.RelinkProject); break;
+				case 3: job = new ThreadStart(worker.MarkFolderTreeForDeploy); break;
 				default: throw new ArgumentOutOfRangeException("action");
 			}
 			lock (statusList.SyncRoot)
@@ -119,7 +119,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		}
 
 		/// <summary>Turns the repository's own indexes (not those of its keys) off, or on again, which builds them anew.</summary>
-		internal void CreateTextIndex(bool active)
+		internal void SetIndexesActive(bool active)
 		{
 			DataSet indexes = QueryList("SELECT TRIM(RDB$INDEX_NAME) FROM RDB$INDICES WHERE COALESCE(RDB$SYSTEM_FLAG, 0) = 0 AND RDB$INDEX_NAME NOT IN (SELECT RDB$INDEX_NAME FROM RDB$RELATION_CONSTRAINTS WHERE RDB$INDEX_NAME IS NOT NULL) AND @AID = @AID", 0);
 			foreach (DataRow row in indexes.Tables[0].Rows)

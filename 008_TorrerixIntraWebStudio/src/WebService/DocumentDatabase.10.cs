@@ -33,7 +33,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         cmd.Parameters.Add("@ADEPID", FbDbType.Integer);
 						cmd.Parameters.Add("@AID", FbDbType.Integer);
 						cmd.Parameters.Add("@ADOCID", FbDbType.Integer);
-						cmd.Parameters[0].Value = CountRecords(StringDecoder.Decrypt("", 237481362), trans);
+						cmd.Parameters[0].Value = NextGeneratorValue(StringDecoder.Decrypt("", 237481362), trans);
 						cmd.Parameters[1].Value = AID;
                         cmd.Parameters[2].Value = int.Parse(dr[0].ToString());
 

@@ -41,7 +41,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         cmd1.Dispose();
 					}
 					else {
-						deployInfo.ID = CountRecords("DEPLOY_ID",tran);
+						deployInfo.ID = NextGeneratorValue("DEPLOY_ID",tran);
 					}
 
 					sql = "";
@@ -243,7 +243,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					cmd.Parameters.Add("",FbDbType.Integer);
 					cmd.Parameters.Add("",FbDbType.Integer);
 					cmd.Parameters.Add("",FbDbType.Integer);
-					cmd.Parameters[0].Value = CountRecords("",tran);
+					cmd.Parameters[0].Value = NextGeneratorValue("",tran);
 					cmd.Parameters[1].Value = sourceID;
 					cmd.Parameters[2].Value = targetID;
 					cmd.ExecuteNonQuery();

@@ -243,7 +243,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 FbTransaction FT = FDB.BeginTransaction();
                 try
                 {
-                    ret.RootFolderID = CountRecords("GEN_FOLDER_ID", FT);
+                    ret.RootFolderID = NextGeneratorValue("GEN_FOLDER_ID", FT);
                     string SQL = "INSERT INTO FOLDER(FOLDER_ID, NAME, PARENTFOLDER, ORDERSUBFOLDERSBYNAME, ORDERFILESBYNAME) VALUES " +
                                 "(@AID, @ANAME, NULL,'T','T')";
 
@@ -255,7 +255,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     C.ExecuteNonQuery();
                     C.Dispose();
 
-                    ret.ID = CountRecords("GEN_PROJECT_ID", FT);
+                    ret.ID = NextGeneratorValue("GEN_PROJECT_ID", FT);
                     SQL = "INSERT INTO PROJECT(" +
                              "PROJECT_ID, " +
                              "ROOTFOLDER, " +
@@ -296,7 +296,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     C.Parameters.Add(StringDecoder.Decrypt("", 1198367889), FbDbType.Integer);
                     C.Parameters.Add(StringDecoder.Decrypt("", 858763463), FbDbType.Integer);
                     C.Parameters.Add(StringDecoder.Decrypt("", 1451781148), FbDbType.Integer);
-                    C.Parameters[0].Value = CountRecords(StringDecoder.Decrypt("", 554161634), FT);
+                    C.Parameters[0].Value = NextGeneratorValue(StringDecoder.Decrypt("", 554161634), FT);
                     C.Parameters[1].Value = ret.ID;
                     C.Parameters[2].Value = ret.DefaultLanguage;
                     C.ExecuteNonQuery();

@@ -105,7 +105,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                             id = developer;
                         else if (developer == -100)
                         {
-                            id = CountRecords(string.Intern(StringDecoder.Decrypt("", 478314608)), trn);
+                            id = NextGeneratorValue(string.Intern(StringDecoder.Decrypt("", 478314608)), trn);
                             isNew = true;
                         }
                         else if (developer == -1)
@@ -282,7 +282,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                             int n = updateList[i];
                             object[] os = new object[7];
                             os[0] = string.Intern("delete from projects_assistance where developer_id=");
-                            os[1] = CountRecords(string.Intern("+"), trn);
+                            os[1] = NextGeneratorValue(string.Intern("+"), trn);
                             os[2] = string.Intern(" and database_id=");
                             os[3] = currentid;
                             os[4] = string.Intern(" and type_assistance='M' or type_assistance='N'");
@@ -302,7 +302,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                             int n = delList[i];
                             object[] os = new object[7];
                             os[0] = string.Intern("insert into projects_assistance (developer_id, database_id, type_assistance) values(");
-                            os[1] = CountRecords(string.Intern("+"), trn);
+                            os[1] = NextGeneratorValue(string.Intern("+"), trn);
                             os[2] = ", ";
                             os[3] = currentid;
                             os[4] = ", 'M'";

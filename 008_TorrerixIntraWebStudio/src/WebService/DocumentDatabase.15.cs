@@ -25,7 +25,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         oneRepositoryAdminAccount = true;
                         if (insert)
                         {
-                            data.ID = CountRecords(string.Intern(StringDecoder.Decrypt("", 426747424)), fbTransaction);
+                            data.ID = NextGeneratorValue(string.Intern(StringDecoder.Decrypt("", 426747424)), fbTransaction);
                         }
                     }
                     else

@@ -194,7 +194,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 transaction = connection.BeginTransaction();
                 try
                 {
-                    int count = CountRecords(StringDecoder.Decrypt("", 1661348689), transaction);
+                    int count = NextGeneratorValue(StringDecoder.Decrypt("", 1661348689), transaction);
                     FbCommand command = new FbCommand(StringDecoder.Decrypt("", 1662253515), connection, transaction);
                     command.Parameters.Add(StringDecoder.Decrypt("", 1506675006), FbDbType.Integer);
                     command.Parameters.Add(StringDecoder.Decrypt("", 617559540), FbDbType.Integer);

@@ -217,7 +217,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             try
             {
                 int deployInfoId = deployId;
-                int projectId = deployRetryCount;
+                int projectId = deployProjectId;
                 ProjectInfo project;
                 int count;
                 int folderCount;

@@ -165,7 +165,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         command.Parameters.Add(string.Intern("@IDRULES"), FbDbType.Integer);
                         command.Parameters.Add(string.Intern("@VIEW"), FbDbType.Integer);
                         FbParameter parameter = command.Parameters[0];
-                        parameter.Value = CountRecords(string.Intern("_girl"), transaction);
+                        parameter.Value = NextGeneratorValue(string.Intern("_girl"), transaction);
                         command.Parameters[1].Value = ruleId;
                         command.Parameters[2].Value = viewId;
                         command.ExecuteNonQuery();

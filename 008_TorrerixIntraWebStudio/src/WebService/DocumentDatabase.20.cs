@@ -50,9 +50,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			try
 			{
 				deployID = deployId;
-				projectID = deployRetryCount;
+				projectID = deployProjectId;
 
-				rootItem = GetProject( deployRetryCount );
+				rootItem = GetProject( deployProjectId );
 
 				deployStatus.Cancel = false;
 				deployStatus.CurrentStage = DeployStages.Preparing;

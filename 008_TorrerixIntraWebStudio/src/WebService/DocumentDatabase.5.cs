@@ -88,7 +88,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
           else
           {
             strSql = "INSERT INTO LANGUAGE (LANGUAGE_ID, ENGLISHNAME, NATIONALNAME, ISOCODE) VALUES (@AID, @ANAME, @ANATIONALNAME, @AISOCODE)";
-            aLanguage.ID = CountRecords("LANGUAGE_ID", trans);
+            aLanguage.ID = NextGeneratorValue("LANGUAGE_ID", trans);
           }
 
           FbCommand cmd = new FbCommand(strSql, conn, trans);

@@ -10,7 +10,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
         public const int SessionTimeoutInMinutes = 44640;
         private AsyncActionStatus actionStatus;
         private int deployId;
-        private int deployRetryCount;
+        private int deployProjectId;
         private FileTypesToDeploy fileTypesToDeploy;
         private DeployStatus deployStatus;
         private System.Collections.ArrayList deployedFiles;
@@ -534,10 +534,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-        internal static int CountRecords(string word, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
+        internal static int NextGeneratorValue(string keyName, FirebirdSql.Data.FirebirdClient.FbTransaction transaction)
         {
             int num;
-            string entity = (word ?? "").StartsWith("GEN_") ? word.Substring(4) : (word ?? "");
+            string entity = (keyName ?? "").StartsWith("GEN_") ? keyName.Substring(4) : (keyName ?? "");
             entity = entity.EndsWith("_ID") ? entity.Substring(0, entity.Length - 3) : entity;
             FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand("SELECT GEN_ID(\"" + entity + ADOPlus.DBConnection.GeneratorSuffix + "\", 1) FROM RDB$DATABASE", transaction.Connection, transaction);
             FirebirdSql.Data.FirebirdClient.FbDataReader reader = command.ExecuteReader();

@@ -44,7 +44,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				FbTransaction SQLTransaction = DB.BeginTransaction();
 				try
 				{	
-					FInfo.ID = CountRecords("FOLDER", SQLTransaction); //Insert the new Folder
+					FInfo.ID = NextGeneratorValue("FOLDER", SQLTransaction); //Insert the new Folder
 					string Query = "INSERT INTO FOLDER(FOLDER_ID, NAME, PARENTFOLDER, ORDERSUBFOLDERSBYNAME, ORDERFILESBYNAME, INDEXVALUE, TITLE) VALUES (@AID, @ANAME, @APARENTFOLDER, @AOFOLDERS, @AOFILES, @AINDEX, @ATITLE)";
 
 					using( FbCommand SQLCommand = new FbCommand(Query, DB, SQLTransaction))
@@ -145,7 +145,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				FbTransaction SQLTransaction = DB.BeginTransaction();
 				try
 				{	//Insert the Document
-					IInfo.ID = CountRecords("DOC", SQLTransaction);
+					IInfo.ID = NextGeneratorValue("DOC", SQLTransaction);
 					IInfo.UniqueRef = IInfo.ID.ToString();
 					while (IInfo.UniqueRef.Length < 7)
 						IInfo.UniqueRef = "0" + IInfo.UniqueRef;
@@ -234,34 +234,34 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		}
 		#endregion     
         
-		#region LoadProject
-		internal void LoadProject()
+		#region RelinkProject
+		internal void RelinkProject()
 		{
 			actionStatus.Status = 0;
 			RelinkProjectFolder(actionStatus.Project);
 			actionStatus.Status = 1 ;				
 		}
 		#endregion
-		#region DisableProjectFlag
-		internal void DisableProjectFlag()
+		#region DeactivateIndexes
+		internal void DeactivateIndexes()
 		{
 			actionStatus.Status = 0;
-			CreateTextIndex(false);
+			SetIndexesActive(false);
 			actionStatus.Status = 1 ;				
 		}
 		#endregion
 
-		#region EnableProjectFlag
-		internal void EnableProjectFlag()
+		#region ActivateIndexes
+		internal void ActivateIndexes()
 		{
 			actionStatus.Status = 0;
-			CreateTextIndex(true);
+			SetIndexesActive(true);
 			actionStatus.Status = 1 ;				
 		}
 		#endregion
 		
-		#region ProcessProject
-		internal void ProcessProject()
+		#region BuildProjectLinks
+		internal void BuildProjectLinks()
 		{
 				actionStatus.Status = 0;
 
@@ -271,8 +271,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		}
 		#endregion
 
-		#region ResetProjectOrder
-		internal void ResetProjectOrder()
+		#region MarkFolderTreeForDeploy
+		internal void MarkFolderTreeForDeploy()
 		{
 			actionStatus.Status = 0;
 			MarkFolderTreeModified(actionStatus.Project);
@@ -352,7 +352,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				FbTransaction SQLTransaction = DB.BeginTransaction();
 				try
 				{	//Insert the Document
-					DItem.ID = CountRecords("DOCITEM", SQLTransaction);
+					DItem.ID = NextGeneratorValue("DOCITEM", SQLTransaction);
 
 					const string Query = "INSERT INTO DOCITEM(DOCITEM_ID, DOC_ID, LANGUAGE, TITLE) VALUES (@AID, @ADOCID, @ALANGUAGE, @ATITLE)";
 					using( FbCommand SQLCommand = new FbCommand(Query, DB, SQLTransaction))
