@@ -334,7 +334,7 @@ namespace Torrerix.IntraWeb.Studio
 			ProgressForm.ShowStatus(ACaption + "...", this);
 			try
 			{
-				while ((status = ServerLogic.serviceClient.FindStatusIndexByHash(handle)) == 0)
+				while ((status = ServerLogic.serviceClient.GetAsyncActionStatus(handle)) == 0)
 				{
 					Application.DoEvents();
 					Thread.Sleep(100);

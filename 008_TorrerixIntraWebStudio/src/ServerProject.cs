@@ -348,13 +348,13 @@ namespace Torrerix.IntraWeb.Studio
 
 		public WebService.DeployInfo GetDeploy(int ADeployID)
 		{
-			return ServerLogic.serviceClient.GetDefaultDeployInfo(ADeployID);
+			return ServerLogic.serviceClient.GetDeployInfoById(ADeployID);
 		}
 
 		public IWSStringDictionary GetDeployList()
 		{
 			IWSStringDictionary Dic = new IWSStringDictionary();
-			DataSet Data = ServerLogic.serviceClient.IdNameForNumber(this.ProjectKey);
+			DataSet Data = ServerLogic.serviceClient.GetDeployList(this.ProjectKey);
 			foreach (DataTable Table in Data.Tables)
 			{
 				foreach (DataRow ThisRow in Table.Rows)
@@ -380,7 +380,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		public void RemoveDeploy(WebService.DeployInfo ADeploy)
 		{
-			ServerLogic.serviceClient.ApplyFolderUpdate(ADeploy.ID);
+			ServerLogic.serviceClient.RemoveDeployInfo(ADeploy.ID);
 		}
 
 		/// <summary>

@@ -43,22 +43,22 @@ namespace IWS.Tests.Backend
             var ftp = new DeployFTPInfo { ID = -1, Name = "ftp", ProjectID = F.ProjectID, Host = "127.0.0.1", Port = 2121, Username = "u", Password = "p", RemoteRoot = "/www", Passive = true, StartUrl = "" };
             F.Db.SaveDeployInfo(ftp);
 
-            Assert.Equal(2, F.Db.IdNameForNumber(F.ProjectID).List.Count);
-            var readFtp = (DeployFTPInfo)F.Db.GetDefaultDeployInfo(ftp.ID);
+            Assert.Equal(2, F.Db.GetDeployList(F.ProjectID).List.Count);
+            var readFtp = (DeployFTPInfo)F.Db.GetDeployInfoById(ftp.ID);
             Assert.Equal(2121, readFtp.Port);
             Assert.True(readFtp.Passive);
-            Assert.Equal("p", F.Db.BuildFolderKey(ftp.ID));
-            Assert.Equal(local.ID, F.Db.GetDeployInfo(F.ProjectID).ID);
+            Assert.Equal("p", F.Db.GetDeployPassword(ftp.ID));
+            Assert.Equal(local.ID, F.Db.GetProjectDefaultDeployInfo(F.ProjectID).ID);
             Assert.True((bool)F.Db.LoadProjectTree(F.ProjectID).DeploymentLocation.Select("DeploymentLocationID = " + local.ID)[0]["Default"]);
 
             ftp.Password = "******";
             ftp.RemoteRoot = "/site";
             F.Db.SaveDeployInfo(ftp);
-            Assert.Equal("p", F.Db.BuildFolderKey(ftp.ID));
-            Assert.Equal("/site", ((DeployFTPInfo)F.Db.GetDefaultDeployInfo(ftp.ID)).RemoteRoot);
+            Assert.Equal("p", F.Db.GetDeployPassword(ftp.ID));
+            Assert.Equal("/site", ((DeployFTPInfo)F.Db.GetDeployInfoById(ftp.ID)).RemoteRoot);
 
-            F.Db.ApplyFolderUpdate(ftp.ID);
-            Assert.Equal(1, F.Db.IdNameForNumber(F.ProjectID).List.Count);
+            F.Db.RemoveDeployInfo(ftp.ID);
+            Assert.Equal(1, F.Db.GetDeployList(F.ProjectID).List.Count);
         }
     }
 }

@@ -59,15 +59,15 @@ INSERT INTO DOCITEM (DOCITEM_ID, DOC_ID, TITLE, CREATED, MODIFIED, DATASIZE, LAN
         {
             string target = Path.Combine(work, "out");
             db.SaveDeployInfo(new DeployLocalInfo { ID = -1, ProjectID = 1, Name = "Local", Location = target, StartUrl = "http://127.0.0.1/" });
-            DataRow row = db.IdNameForNumber(1).Tables[0].Rows[0];
+            DataRow row = db.GetDeployList(1).Tables[0].Rows[0];
             int deployID = (int)row[0];
             Assert.Equal("Local", row[1]);
-            DeployLocalInfo info = Assert.IsType<DeployLocalInfo>(db.GetDefaultDeployInfo(deployID));
+            DeployLocalInfo info = Assert.IsType<DeployLocalInfo>(db.GetDeployInfoById(deployID));
             Assert.Equal(target, info.Location);
             Assert.False(info.Default);
             info.Default = true;
             db.SaveDeployInfo(info);
-            Assert.Equal(deployID, db.GetDeployInfo(1).ID);
+            Assert.Equal(deployID, db.GetProjectDefaultDeployInfo(1).ID);
 
             // the run stops at a hidden SQL statement (its folder count); what it reports is handed on
             int id = db.StartDeploy(1, deployID, FileTypesToDeploy.AllFiles);
@@ -89,8 +89,8 @@ INSERT INTO DOCITEM (DOCITEM_ID, DOC_ID, TITLE, CREATED, MODIFIED, DATASIZE, LAN
             Assert.Equal("<html>home</html>", File.ReadAllText(Path.Combine(target, "docs", "index.htm")));
             Assert.True(File.Exists(Path.Combine(target, "bin", "License.xml")));
 
-            db.ApplyFolderUpdate(deployID);
-            Assert.Equal(0, db.IdNameForNumber(1).Tables[0].Rows.Count);
+            db.RemoveDeployInfo(deployID);
+            Assert.Equal(0, db.GetDeployList(1).Tables[0].Rows.Count);
         }
 
         private DeployStatus WaitDeploy(int id, System.Collections.Generic.List<string> reported)
@@ -155,14 +155,14 @@ INSERT INTO DOCITEM (DOCITEM_ID, DOC_ID, TITLE, CREATED, MODIFIED, DATASIZE, LAN
             {
                 db.SaveDeployInfo(new DeployFTPInfo { ID = -1, ProjectID = 1, Name = "FTP", Host = "127.0.0.1", Port = port,
                     Username = "deploy", Password = "secret", RemoteRoot = "/www/", Passive = true, StartUrl = "http://127.0.0.1/" });
-                int deployID = (int)db.IdNameForNumber(1).Tables[0].Rows[0][0];
-                DeployFTPInfo info = Assert.IsType<DeployFTPInfo>(db.GetDefaultDeployInfo(deployID));
+                int deployID = (int)db.GetDeployList(1).Tables[0].Rows[0][0];
+                DeployFTPInfo info = Assert.IsType<DeployFTPInfo>(db.GetDeployInfoById(deployID));
                 Assert.Equal(port, info.Port);
                 Assert.True(info.Passive);
 
                 // the deploy run's steps: password from the repository, remote root without its leading '/'
                 DeployFTP deploy = new DeployFTP(info.Name, info.Default, info.Host, info.Port, info.Username,
-                    db.BuildFolderKey(deployID), info.Passive, info.RemoteRoot.TrimStart('/'));
+                    db.GetDeployPassword(deployID), info.Passive, info.RemoteRoot.TrimStart('/'));
                 deploy.BeginDeploy();
                 deploy.MakeDir("docs/");
                 deploy.Put("docs/index.htm", Text("<html>home</html>"));
@@ -204,7 +204,7 @@ INSERT INTO DOCITEM (DOCITEM_ID, DOC_ID, TITLE, CREATED, MODIFIED, DATASIZE, LAN
         {
             DateTime until = DateTime.Now.AddSeconds(60);
             int status;
-            while ((status = db.FindStatusIndexByHash(id)) == 0 && DateTime.Now < until)
+            while ((status = db.GetAsyncActionStatus(id)) == 0 && DateTime.Now < until)
                 Thread.Sleep(100);
             return status;
         }

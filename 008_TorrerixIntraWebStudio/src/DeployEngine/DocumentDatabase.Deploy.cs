@@ -73,7 +73,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		/// <summary>
 		/// Starts a repository action of the main window: 1 checks the consistency of a project (its published links are
 		/// built again), 2 fixes the repository errors of a project (its documents are relinked), 3 marks a folder tree
-		/// for deployment. FindStatusIndexByHash takes the id returned: 0 while running, 1 when done, -1 when it failed.
+		/// for deployment. GetAsyncActionStatus takes the id returned: 0 while running, 1 when done, -1 when it failed.
 		/// </summary>
 		internal int StartAsyncAction(int action, int id)
 		{

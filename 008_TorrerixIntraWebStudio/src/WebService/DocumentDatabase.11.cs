@@ -251,7 +251,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 		}
 
-		internal void ApplyFolderUpdate(int folderId)
+		internal void RemoveDeployInfo(int deployId)
 		{
 			FbConnection fbConnection = this.OpenConnection();
 			try
@@ -260,7 +260,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				try
 				{
 					string text = string.Intern("DELETE FROM DEPLOY WHERE DEPLOY_ID=");
-					string cmdText = text + folderId.ToString();
+					string cmdText = text + deployId.ToString();
 					FbCommand fbCommand = new FbCommand(cmdText, fbConnection, fbTransaction);
 					fbCommand.ExecuteNonQuery();
 					fbCommand.Dispose();
@@ -278,10 +278,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 		}
 
-		internal string BuildFolderKey(int folderId)
+		internal string GetDeployPassword(int deployId)
 		{
 			string text = string.Intern("SELECT FIELD4 FROM DEPLOY WHERE DEPLOY_ID=");
-			return this.QueryStringNewConnection(text + folderId.ToString());
+			return this.QueryStringNewConnection(text + deployId.ToString());
 		}
 	}
 }

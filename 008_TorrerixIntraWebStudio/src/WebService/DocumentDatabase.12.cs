@@ -21,7 +21,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					if (!isNew) {
 						//UPDATE password if "******"
 						if (deployInfo is DeployFTPInfo && ((DeployFTPInfo)deployInfo).Password == "******") {
-							((DeployFTPInfo)deployInfo).Password = BuildFolderKey(deployInfo.ID);
+							((DeployFTPInfo)deployInfo).Password = GetDeployPassword(deployInfo.ID);
 						}
 
 						//delete all files of that deployment

@@ -266,11 +266,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
 
                 deploy = null;
-                info = GetDefaultDeployInfo(deployInfoId);
+                info = GetDeployInfoById(deployInfoId);
                 if (info is DeployFTPInfo)
                 {
                     DeployFTPInfo ftpInfo = (DeployFTPInfo)info;
-                    ftpInfo.Password = BuildFolderKey(deployInfoId);
+                    ftpInfo.Password = GetDeployPassword(deployInfoId);
                     if (!ftpInfo.RemoteRoot.EndsWith("/"))
                     {
                         ftpInfo.RemoteRoot = ftpInfo.RemoteRoot + "/";

@@ -292,9 +292,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return QueryIdNameList(string.Intern("SELECT DEVELOPER_ID, NAME FROM DEVELOPER ORDER BY NAME"));
         }
 
-        internal IdNameDS IdNameForNumber(int number)
+        internal IdNameDS GetDeployList(int projectId)
         {
-            return QueryIdNameList((string.Intern("SELECT DEPLOY_ID, DESCRIPTION FROM DEPLOY WHERE PROJECT_ID = ") + number.ToString()) + string.Intern(" ORDER BY DESCRIPTION"));
+            return QueryIdNameList((string.Intern("SELECT DEPLOY_ID, DESCRIPTION FROM DEPLOY WHERE PROJECT_ID = ") + projectId.ToString()) + string.Intern(" ORDER BY DESCRIPTION"));
         }
 
         internal IdNameDS IdNameForValue(int value)

@@ -62,11 +62,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				deployStatus.ProgressMax = CountSubfolders( rootItem.RootFolderID );
 
 				// Create a deploy instance
-				deployInfo = GetDefaultDeployInfo( deployID );
+				deployInfo = GetDeployInfoById( deployID );
 				if ( deployInfo is DeployFTPInfo )
 				{
 					var objVar = ( ( DeployFTPInfo ) deployInfo );
-					objVar.Password = BuildFolderKey( deployID );
+					objVar.Password = GetDeployPassword( deployID );
 					string remoteRoot = objVar.RemoteRoot;
 					if( !remoteRoot.EndsWith( string.Intern( "" ) ) )
 						( ( DeployFTPInfo ) deployInfo ).RemoteRoot += string.Intern( "" );
@@ -142,7 +142,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		{
 			ftpInfo = ftp;
 			if ( ftpInfo.Password == string.Intern( "" ) || ftpInfo.Password == "******" )
-				ftpInfo.Password = BuildFolderKey( ftpInfo.ID );
+				ftpInfo.Password = GetDeployPassword( ftpInfo.ID );
 
 			testDeployStatus = new TestDeployStatus();
 			testDeployStatuses.Add( testDeployStatus.ID, testDeployStatus );

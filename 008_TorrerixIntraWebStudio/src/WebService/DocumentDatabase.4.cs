@@ -218,7 +218,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
             DeleteDeployedDocs(id);
         }
 
-        internal virtual DeployInfo GetDeployInfo(int prjId) {
+        internal virtual DeployInfo GetProjectDefaultDeployInfo(int prjId) {
             DeployInfo resObj = null;
             string cmdText = "SELECT DEPLOY_TYPE, HTTPBASE, FIELD1, FIELD2, FIELD3, FIELD4, FIELD5, FIELD6, DESCRIPTION, DEPLOY_DEFAULT, DEPLOY_ID, OUTPUTTYPE, PROJECT_ID FROM DEPLOY WHERE PROJECT_ID = " + prjId.ToString() + " AND DEPLOY_DEFAULT = '1'";
 
@@ -300,7 +300,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
             }
         }
 
-        internal DeployInfo GetDefaultDeployInfo(int deployId) {
+        internal DeployInfo GetDeployInfoById(int deployId) {
             DeployInfo resObj = null;
             string cmdText = "SELECT DEPLOY_TYPE, HTTPBASE, FIELD1, FIELD2, FIELD3, FIELD4, FIELD5, FIELD6, DESCRIPTION, DEPLOY_DEFAULT, DEPLOY_ID, OUTPUTTYPE, PROJECT_ID FROM DEPLOY WHERE DEPLOY_ID = " + deployId.ToString() + "";
             FirebirdSql.Data.FirebirdClient.FbConnection conn = OpenConnection();

@@ -312,7 +312,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal string GetDeployUrl(int folderId, int projectId)
         {
-            DeployInfo deployInfo = this.GetDeployInfo(projectId);
+            DeployInfo deployInfo = this.GetProjectDefaultDeployInfo(projectId);
             if (deployInfo == null)
             {
                 return "";
@@ -325,7 +325,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal string GetProjectDeployUrl(int itemID)
         {
-            DeployInfo deployInfo = this.GetDeployInfo(this.LoadDocById(itemID).ProjectID);
+            DeployInfo deployInfo = this.GetProjectDefaultDeployInfo(this.LoadDocById(itemID).ProjectID);
             if (deployInfo == null)
             {
                 return "";

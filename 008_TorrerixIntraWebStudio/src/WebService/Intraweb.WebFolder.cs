@@ -288,12 +288,12 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		}
 		#endregion
 
-		#region FindStatusIndexByHash
-		internal int FindStatusIndexByHash(int inAction)
+		#region GetAsyncActionStatus
+		internal int GetAsyncActionStatus(int inHandle)
 		{
 			for (int FItem = 0; FItem < statusList.Count; FItem++)
 			{
-				if (statusList[FItem].GetHashCode()==inAction)
+				if (statusList[FItem].GetHashCode()==inHandle)
 				{
 					return ((AsyncActionStatus)statusList[FItem]).Status;
 				}				
