@@ -349,7 +349,7 @@ namespace Torrerix.IntraWeb.Studio
 
     public ServerFolder CreateFolder(string AName)
     {
-      FolderInfo LFolder = ServerLogic.serviceClient.GetFolder(FolderId, AName);
+      FolderInfo LFolder = ServerLogic.serviceClient.AddFolder(FolderId, AName);
       ServerProject.FProjectTree.Folder.AddFolderRow(LFolder.ID, LFolder.Name, LFolder.ParentFolderID,
           LFolder.DefaultTemplate, LFolder.Title, false, 0, "", LFolder.Index, LFolder.OrderSubfoldersByName, LFolder.OrderFilesByName);
       return ServerLogic.GetServerFolder(LFolder.ID);

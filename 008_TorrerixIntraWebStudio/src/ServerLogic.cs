@@ -360,7 +360,7 @@ namespace Torrerix.IntraWeb.Studio
 		public IWSStringDictionary GetProjectList(int AFilter)
 		{
 			IWSStringDictionary result = new IWSStringDictionary();
-			foreach(DataTable dt in serviceClient.GetIdNameByCode(AFilter).Tables)
+			foreach(DataTable dt in serviceClient.GetProjectList(AFilter).Tables)
 				foreach(DataRow dr in dt.Rows)
 					result.Add(dr[0].ToString(), dr[1].ToString());
 			return result;
@@ -387,7 +387,7 @@ namespace Torrerix.IntraWeb.Studio
 		public IWSStringDictionary GetDeveloperList()
 		{
 			IWSStringDictionary result = new IWSStringDictionary();
-			foreach(DataTable dt in serviceClient.GetDefaultIdName().Tables)
+			foreach(DataTable dt in serviceClient.GetDeveloperList().Tables)
 				foreach(DataRow dr in dt.Rows)
 					result.Add(dr[0].ToString(), dr[1].ToString());
 			return result;
@@ -430,18 +430,18 @@ namespace Torrerix.IntraWeb.Studio
 
 		public static bool ProjectExists(string AName)
 		{
-			return serviceClient.ContainsNameFast(AName);
+			return serviceClient.ProjectExists(AName);
 		}
 
 		public static bool ShortProjectExists(string AName)
 		{
-			return serviceClient.ContainsName(AName);
+			return serviceClient.ShortProjectExists(AName);
 		}
 
 		public static IWSStringDictionary GetLanguageList()
 		{
 			IWSStringDictionary result = new IWSStringDictionary();
-			foreach(DataTable dt in serviceClient.LoadRootNames().Tables)
+			foreach(DataTable dt in serviceClient.GetLanguageList().Tables)
 				foreach(DataRow dr in dt.Rows)
 					result.Add(dr[0].ToString(), dr[1].ToString());
 			return result;

@@ -259,13 +259,13 @@ namespace Torrerix.IntraWeb.Studio
 
 		public bool IsProjectAdmin()
 		{
-			return ServerLogic.serviceClient.IdNameExists(this.ProjectKey, ServerLogic.currentUser.ID) || ServerLogic.currentUser.IsRepositoryAdmin;
+			return ServerLogic.serviceClient.IsProjectAdmin(this.ProjectKey, ServerLogic.currentUser.ID) || ServerLogic.currentUser.IsRepositoryAdmin;
 		}
 
 		public IWSStringDictionary GetLanguageList()
 		{
 			IWSStringDictionary Dic = new IWSStringDictionary();
-			DataSet Data = ServerLogic.serviceClient.IdNameForValue(this.ProjectKey);
+			DataSet Data = ServerLogic.serviceClient.GetProjectLanguageList(this.ProjectKey);
 			// Rows from every returned table are added, using column 0 as the key and column 1 as
 			// the value.
 			foreach (DataTable Table in Data.Tables)
@@ -323,7 +323,7 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			try
 			{
-				ServerLogic.serviceClient.UpdateFolderName(this.ProjectKey, AValue);
+				ServerLogic.serviceClient.UpdateProjectDescription(this.ProjectKey, AValue);
 			}
 			finally
 			{

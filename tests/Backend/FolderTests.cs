@@ -14,7 +14,7 @@ namespace IWS.Tests.Backend
         [Fact]
         public void Folder_AddRenameMoveAndRemove()
         {
-            FolderInfo a = F.Db.GetFolder(F.RootFolderID, "a");
+            FolderInfo a = F.Db.AddFolder(F.RootFolderID, "a");
             FolderInfo b = F.Db.AddFolder(F.RootFolderID, "b", -1);
             FolderInfo first = F.Db.AddFolder(F.RootFolderID, "first", 1);
             Assert.Equal(1, F.Db.GetFolderById(first.ID).Index);

@@ -17,16 +17,16 @@ namespace IWS.Tests.Backend
         {
             F.Db.UpdateProjectName(F.ProjectID, "Intranet");
             F.Db.UpdateProjectShortName(F.ProjectID, "intra");
-            F.Db.UpdateFolderName(F.ProjectID, "The intranet");
+            F.Db.UpdateProjectDescription(F.ProjectID, "The intranet");
             ProjectInfo info = F.Db.GetProject(F.ProjectID);
             Assert.Equal("Intranet", info.Name);
             Assert.Equal("intra", info.ShortName);
             Assert.Equal(F.RootFolderID, info.RootFolderID);
             Assert.Equal("The intranet", F.Text("SELECT EXPORTDIRECTORY FROM PROJECT WHERE PROJECT_ID = " + F.ProjectID));
-            Assert.Single(F.Db.GetIdNameByCode(3).List.Select("ID = " + F.ProjectID + " AND Name = 'Intranet'"));
-            Assert.True(F.Db.ContainsNameFast("intranet"));
-            Assert.True(F.Db.ContainsName("INTRA"));
-            Assert.False(F.Db.ContainsName("other"));
+            Assert.Single(F.Db.GetProjectList(3).List.Select("ID = " + F.ProjectID + " AND Name = 'Intranet'"));
+            Assert.True(F.Db.ProjectExists("intranet"));
+            Assert.True(F.Db.ShortProjectExists("INTRA"));
+            Assert.False(F.Db.ShortProjectExists("other"));
             Assert.Throws<InvalidNameException>(() => F.Db.UpdateProjectShortName(F.ProjectID, "a.b"));
         }
 

@@ -23,16 +23,16 @@ namespace IWS.Tests.Backend
             Assert.Equal("Deutsch (DE)", read.NationalName);
             Assert.Equal("DE", read.ISOCode);
             Assert.Equal(de.ID, F.Db.GetLanguageByCode("de").ID);
-            Assert.Single(F.Db.LoadRootNames().List.Select("ID = " + de.ID + " AND Name = 'German'"));
-            Assert.Single(F.Db.IdNameForValue(F.ProjectID).List.Select("ID = " + F.LanguageID));
-            Assert.Empty(F.Db.IdNameForValue(F.ProjectID).List.Select("ID = " + de.ID));
+            Assert.Single(F.Db.GetLanguageList().List.Select("ID = " + de.ID + " AND Name = 'German'"));
+            Assert.Single(F.Db.GetProjectLanguageList(F.ProjectID).List.Select("ID = " + F.LanguageID));
+            Assert.Empty(F.Db.GetProjectLanguageList(F.ProjectID).List.Select("ID = " + de.ID));
         }
 
         [Fact]
         public void Developer_ListHoldsTheFirstAdmin()
         {
             F.Exec("INSERT INTO DEVELOPER (DEVELOPER_ID, NAME, USERNAME, ISDBADMIN) VALUES (GEN_ID(GDEVELOPER_ID, 1), 'Admin', 'Admin', 'F')");
-            Assert.Single(F.Db.GetDefaultIdName().List.Select("Name = 'Admin'"));
+            Assert.Single(F.Db.GetDeveloperList().List.Select("Name = 'Admin'"));
         }
 
         [Fact]

@@ -347,9 +347,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
         #endregion
 
         #region Snippet
-        internal FolderInfo GetFolder(int folderId, string folderName)
+        internal FolderInfo AddFolder(int parentFolderId, string folderName)
         {
-            return AddFolder(folderId, folderName, -1);
+            return AddFolder(parentFolderId, folderName, -1);
         }
         #endregion
 

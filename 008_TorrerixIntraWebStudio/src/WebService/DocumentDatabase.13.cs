@@ -68,7 +68,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-        internal void UpdateFolderName(int aProjectID, string aFile)
+        internal void UpdateProjectDescription(int aProjectID, string aDescription)
         {
             FbConnection db = this.OpenConnection();
             try
@@ -81,7 +81,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     str = "UPDATE PROJECT SET EXPORTDIRECTORY = @AFILENAME WHERE PROJECT_ID = " + aProjectID.ToString();
                     command = new FbCommand(str, db, transaction);
                     command.Parameters.Add("AFILENAME", FbDbType.VarChar);
-                    command.Parameters[0].Value = aFile;
+                    command.Parameters[0].Value = aDescription;
                     command.ExecuteNonQuery();
                     command.Dispose();
                     transaction.Commit();

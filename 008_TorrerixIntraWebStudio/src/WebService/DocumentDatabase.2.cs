@@ -42,7 +42,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return true;
         }
 
-        internal bool IdNameExists(int userId, int ruleId)
+        internal bool IsProjectAdmin(int projectId, int developerId)
         {
             FbConnection connection = OpenConnection();
             try
@@ -54,8 +54,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     FbCommand command = new FbCommand(string.Intern("SELECT ISPROJECTADMIN FROM PROJECTHASDEVELOPER WHERE PROJECT_ID = @IDUSERS AND DEVELOPER_ID = @IDRULES"), connection, transaction);
                     command.Parameters.Add(string.Intern("@IDRULES"), FbDbType.Integer);
                     command.Parameters.Add(string.Intern("@IDUSERS"), FbDbType.Integer);
-                    command.Parameters[0].Value = ruleId;
-                    command.Parameters[1].Value = userId;
+                    command.Parameters[0].Value = developerId;
+                    command.Parameters[1].Value = projectId;
                     FbDataReader reader = command.ExecuteReader();
                     if (reader.Read())
                     {
@@ -233,7 +233,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return QueryIdNameList(string.Intern("CALL INC_PROJECTADMIN_LISTUSERS(") + projectId.ToString() + string.Intern(") AS LIST"));
         }
 
-        internal IdNameDS GetIdNameByCode(int code)
+        internal IdNameDS GetProjectList(int code)
         {
             int projectId = GetCurrentProjectId();
             if (code == 3)
@@ -255,7 +255,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return QueryIdNameList(string.Intern("CALL INC_PROJECTADMIN_LISTPROJ_ADMINS(CAST(") + projectId.ToString() + string.Intern(" AS INTEGER)) AS LIST ORDER BY INC_USERS.INLINE_USERNAME"));
         }
 
-        internal bool ContainsName(string name)
+        internal bool ShortProjectExists(string name)
         {
             name = name.Trim().ToUpper();
             IdNameDS ds = QueryIdNameList(string.Intern("SELECT PROJECT_ID, SHORTNAME FROM PROJECT"));
@@ -269,7 +269,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return false;
         }
 
-        internal bool ContainsNameFast(string name)
+        internal bool ProjectExists(string name)
         {
             name = name.Trim().ToUpper();
             IdNameDS ds = QueryIdNameList(string.Intern("SELECT PROJECT_ID, NAME FROM PROJECT"));
@@ -283,7 +283,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return false;
         }
 
-        internal IdNameDS GetDefaultIdName()
+        internal IdNameDS GetDeveloperList()
         {
             if (GetSchemaVersion() <= 0)
             {
@@ -297,9 +297,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return QueryIdNameList((string.Intern("SELECT DEPLOY_ID, DESCRIPTION FROM DEPLOY WHERE PROJECT_ID = ") + projectId.ToString()) + string.Intern(" ORDER BY DESCRIPTION"));
         }
 
-        internal IdNameDS IdNameForValue(int value)
+        internal IdNameDS GetProjectLanguageList(int projectId)
         {
-            return QueryIdNameList((string.Intern("SELECT LANGUAGE.LANGUAGE_ID, LANGUAGE.ENGLISHNAME FROM LANGUAGE, PROJECTHASLANG WHERE PROJECTHASLANG.LANGUAGE_ID = LANGUAGE.LANGUAGE_ID AND PROJECTHASLANG.PROJECT_ID = ") + value.ToString()) + string.Intern(" ORDER BY LANGUAGE.ENGLISHNAME"));
+            return QueryIdNameList((string.Intern("SELECT LANGUAGE.LANGUAGE_ID, LANGUAGE.ENGLISHNAME FROM LANGUAGE, PROJECTHASLANG WHERE PROJECTHASLANG.LANGUAGE_ID = LANGUAGE.LANGUAGE_ID AND PROJECTHASLANG.PROJECT_ID = ") + projectId.ToString()) + string.Intern(" ORDER BY LANGUAGE.ENGLISHNAME"));
         }
     }
 }

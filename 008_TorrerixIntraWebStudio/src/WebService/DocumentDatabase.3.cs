@@ -10,7 +10,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 {
     internal partial class DocumentDatabase
     {
-        internal IdNameDS LoadRootNames()
+        internal IdNameDS GetLanguageList()
         {
             return QueryIdNameList(string.Intern("SELECT LANGUAGE_ID, ENGLISHNAME FROM LANGUAGE ORDER BY ENGLISHNAME"));
         }
