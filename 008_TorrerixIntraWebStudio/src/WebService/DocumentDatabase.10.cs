@@ -9,9 +9,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
     internal partial class DocumentDatabase
     {
         #region [ Methods ]
-		private void SaveDependencies(DocInfo ANewDoc, int AID, byte[] PreviousMb)
+		private void SaveDependencies(DocInfo ANewDoc, int AID, byte[] AContent)
 		{
-			IDDS dsTemp = ResolveDocumentLinks(ANewDoc, PreviousMb, true);
+			IDDS links = ResolveDocumentLinks(ANewDoc, AContent, true);
             FbConnection conn = OpenConnection();
 			try
 			{
@@ -27,7 +27,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					cmd.Dispose();
 
 					strSql = "INSERT INTO DEPENDS (DEPENDS_ID, DOCITEM_ID, DEPENDS_ON_DOC_ID) VALUES (@ADEPID, @AID, @ADOCID);";
-                    foreach (IDDS.ListRow dr in dsTemp.List)
+                    foreach (IDDS.ListRow dr in links.List)
 					{
                         cmd = new FbCommand(strSql, conn, trans);
                         cmd.Parameters.Add("@ADEPID", FbDbType.Integer);
@@ -56,14 +56,14 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void SaveDependencyTree(DocInfo ANewDoc)
         {
-            IdNameDS CircularRefs = GetLinksTo(ANewDoc.ID);
-            foreach (IdNameDS.ListRow dr in CircularRefs.List)
+            IdNameDS linkingItems = GetLinksTo(ANewDoc.ID);
+            foreach (IdNameDS.ListRow dr in linkingItems.List)
 			{
                 SaveDependencies(ANewDoc, (int)dr[0], GetDocumentBytes((int)dr[0], ANewDoc.ProjectID, OutputType.Raw));
 			}
 		}
 
-        private void SaveDocItem(int ADocItemID, byte[] APreviousMb, OutputType AOutputType)
+        private void SaveDocItem(int ADocItemID, byte[] AContent, OutputType AOutputType)
 		{          
             DocItemInfo di = GetDocItemById(ADocItemID);
             DocInfo ANewDoc = LoadDocById(di.Doc_ID);
@@ -72,8 +72,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 (ANewDoc.DocumentType == DocumentType.HTML || ANewDoc.DocumentType == DocumentType.Variable ||
                  ANewDoc.DocumentType == DocumentType.Template || ANewDoc.DocumentType == DocumentType.IWForm))
             {
-                APreviousMb = ResolveFolderLinks(GetFolderById(ANewDoc.ParentFolderID), APreviousMb);
-                SaveDependencies(ANewDoc, ADocItemID, APreviousMb);
+                AContent = ResolveFolderLinks(GetFolderById(ANewDoc.ParentFolderID), AContent);
+                SaveDependencies(ANewDoc, ADocItemID, AContent);
             }
                                                  
             FbConnection connection = OpenConnection();
@@ -91,10 +91,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     cmdMb.Parameters.Add(StringDecoder.Decrypt("", 990347824), FbDbType.Integer);
                     cmdMb.Parameters.Add(StringDecoder.Decrypt("", 290959719), FbDbType.TimeStamp);
 
-                    if (APreviousMb != null)
+                    if (AContent != null)
                     {
-                        cmdMb.Parameters[0].Value = APreviousMb;
-                        cmdMb.Parameters[1].Value = APreviousMb.Length;
+                        cmdMb.Parameters[0].Value = AContent;
+                        cmdMb.Parameters[1].Value = AContent.Length;
                     }
                     else
                     {

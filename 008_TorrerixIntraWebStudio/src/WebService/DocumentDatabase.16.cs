@@ -170,7 +170,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			return hashtable;
 		}
 
-		internal string ExpandIterator(int docId, string template, int mode)
+		internal string ExpandIterator(int docId, string template, int language)
 		{
 			template = this.ResolveVariables(template);
 			int start = template.IndexOf("{%ITERATOR");
@@ -305,7 +305,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 							{
 								template.Substring(0, start),
 								header,
-								this.BuildRssItems(folderId, (string)parameters["REGEX"], (string)parameters["NAME"], (string)parameters["INCLUDESUBDIRS"] == "TRUE", "", itemTemplate, docId, (string)parameters["INCLUDESELF"] == "TRUE", mode, (string)parameters["TYPE"] == "TOC", (string)parameters["REVERSE"] == "TRUE"),
+								this.BuildRssItems(folderId, (string)parameters["REGEX"], (string)parameters["NAME"], (string)parameters["INCLUDESUBDIRS"] == "TRUE", "", itemTemplate, docId, (string)parameters["INCLUDESELF"] == "TRUE", language, (string)parameters["TYPE"] == "TOC", (string)parameters["REVERSE"] == "TRUE"),
 								footer,
 								template.Substring(template.IndexOf(string.Intern("%}"), closeStart) + 2)
 							});

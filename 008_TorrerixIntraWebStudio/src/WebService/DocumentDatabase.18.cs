@@ -258,10 +258,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 
 
-		internal void DeployDocument(DeployBase deploy, DeployInfo binfo, string objId, DocumentType docType, ProjectInfo pInfo, string currentUrl, string filePath, LanguageInfo li)
+		internal void DeployDocument(DeployBase deploy, DeployInfo binfo, string docName, DocumentType docType, ProjectInfo pInfo, string currentUrl, string filePath, LanguageInfo li)
 		{
             deployStatus.CurrentFile = filePath;
-			deploy.Put(currentUrl + filePath, this.BuildLanguageXml(objId, docType, pInfo, li));
+			deploy.Put(currentUrl + filePath, this.BuildLanguageXml(docName, docType, pInfo, li));
 
             lock (this.deployedFiles.SyncRoot)
 			{
@@ -320,11 +320,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			deployStatus.Progress = deployStatus.Progress + 1;
 		}
 
-        internal Stream BuildLanguageXml(String objId, DocumentType docType, ProjectInfo pInfo, LanguageInfo li)
+        internal Stream BuildLanguageXml(String docName, DocumentType docType, ProjectInfo pInfo, LanguageInfo li)
 		{
 			XmlDocument doc = new XmlDocument();
 
-			string elem = this.GetDocumentFileName(docType, objId);
+			string elem = this.GetDocumentFileName(docType, docName);
 
 			XmlElement lang = doc.CreateElement(StringDecoder.Decrypt("", 1475367984));
             lang.SetAttribute(StringDecoder.Decrypt("", 1522911793), elem);
@@ -367,11 +367,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		/// <param name="deploy">Handler.</param>
 		/// <param name="projInfo">Project Info.</param>
 		/// <param name="filePath">File Path.</param>
-		internal void DeployBinaryDocument(DeployBase deploy, DeployInfo binfo,  int docId, int docItemId, ProjectInfo projInfo, String currentUrl, String filePath)
+		internal void DeployBinaryDocument(DeployBase deploy, DeployInfo binfo,  int docItemId, int languageId, ProjectInfo projInfo, String currentUrl, String filePath)
 		{
             deployStatus.CurrentFile = filePath;
             String target = currentUrl + filePath;
-            byte[] content = RenderDocument(docId, projInfo.ID, OutputType.Deploy, docItemId, binfo.OutputType);
+            byte[] content = RenderDocument(docItemId, projInfo.ID, OutputType.Deploy, languageId, binfo.OutputType);
 
             deploy.Put(target, new MemoryStream(content, true));
 

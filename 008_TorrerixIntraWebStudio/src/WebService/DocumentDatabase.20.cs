@@ -24,12 +24,12 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		private static ArrayList deployStatusList = new ArrayList();
 		private static Hashtable testDeployStatuses = Hashtable.Synchronized( new Hashtable() );
 
-		internal void DeployFile(DeployBase deploy, DeployInfo deployInfoInfo, int FolderItemID, int ItemKind, int projectRootID, string folderHierarchy, string fileName)
+		internal void DeployFile(DeployBase deploy, DeployInfo deployInfo, int docItemId, int languageId, int projectId, string folderHierarchy, string fileName)
 		{
 			deployStatus.CurrentFile = "";
 			deployStatus.CurrentFile = fileName;
 
-			byte[] item = RenderDocument( FolderItemID, projectRootID, OutputType.Deploy, ItemKind, deployInfoInfo.OutputType );
+			byte[] item = RenderDocument( docItemId, projectId, OutputType.Deploy, languageId, deployInfo.OutputType );
 			deploy.Put( folderHierarchy + fileName, new MemoryStream( item, true ) );
 
 			lock ( deployedFiles.SyncRoot )

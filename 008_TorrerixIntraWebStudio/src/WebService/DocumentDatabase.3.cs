@@ -205,7 +205,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
             return result;
         }
-        internal virtual DocInfo LoadDocByCondition(String APath)
+        internal virtual DocInfo LoadDocByCondition(String ACondition)
         {
             DocInfo result = null;
             FbConnection fbConnection = OpenConnection();
@@ -214,7 +214,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 FbTransaction fbTransaction = fbConnection.BeginTransaction();
                 try
                 {
-                    String commandText = @"SELECT DOC.DOC_ID, DOC.NAME, DOC.FOLDER, DOC.UNIQUEREF, DOC.DOCUMENT_TYPE, DOCITEM.DOCITEM_ID, DOC.DESCRIPTION, DOC.ISHIDDEN, DOC.TEMPLATE_ID, DOC.PROJECT, DOC.INDEXVALUE, DOC.INCLUDEINRSSFEED FROM DOC, DOCITEM, PROJECT WHERE DOC.DOC_ID = DOCITEM.DOC_ID AND DOCITEM.LANGUAGE = PROJECT.DEFAULTLANGUAGE AND PROJECT.PROJECT_ID = DOC.PROJECT AND " + APath;
+                    String commandText = @"SELECT DOC.DOC_ID, DOC.NAME, DOC.FOLDER, DOC.UNIQUEREF, DOC.DOCUMENT_TYPE, DOCITEM.DOCITEM_ID, DOC.DESCRIPTION, DOC.ISHIDDEN, DOC.TEMPLATE_ID, DOC.PROJECT, DOC.INDEXVALUE, DOC.INCLUDEINRSSFEED FROM DOC, DOCITEM, PROJECT WHERE DOC.DOC_ID = DOCITEM.DOC_ID AND DOCITEM.LANGUAGE = PROJECT.DEFAULTLANGUAGE AND PROJECT.PROJECT_ID = DOC.PROJECT AND " + ACondition;
                     FbCommand fbCommand = new FbCommand(commandText, fbConnection, fbTransaction);
                     FbDataReader fbDataReader = fbCommand.ExecuteReader();
                     try

@@ -330,7 +330,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 #region PRIVATE METHODS
 
-    internal void DeleteDocItemDepends(int aDocId, FbTransaction trans)
+    internal void DeleteDocItemDepends(int aDocItemId, FbTransaction trans)
     {
       string strSql;
       FbCommand cmd;
@@ -341,7 +341,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
       cmd.Parameters.Add("@ADOCITEMID", FbDbType.Integer);
 
-      cmd.Parameters[0].Value = aDocId;
+      cmd.Parameters[0].Value = aDocItemId;
 
       cmd.ExecuteNonQuery();
 
@@ -353,7 +353,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
       cmd.Parameters.Add("<unreadable>", FbDbType.Integer);
 
-      cmd.Parameters[0].Value = aDocId;
+      cmd.Parameters[0].Value = aDocItemId;
 
       int ret = cmd.ExecuteNonQuery();
 

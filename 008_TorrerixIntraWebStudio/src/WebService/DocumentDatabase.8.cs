@@ -6,42 +6,42 @@ namespace Torrerix.IntraWeb.Studio.WebService
 {
 	internal partial class DocumentDatabase
 	{
-		internal string ResolveTag(DocInfo folder, string obj, LanguageInfo pLanguage, int m, DeployOutputType deploy)
+		internal string ResolveTag(DocInfo doc, string tag, LanguageInfo pLanguage, int defaultLanguageId, DeployOutputType deploy)
 		{
-			if (obj == string.Intern(StringDecoder.Decrypt("", 756574020)))
+			if (tag == string.Intern(StringDecoder.Decrypt("", 756574020)))
 			{
-				int x = FindDocItem(folder.ID, pLanguage.ID, m).ID;
-				string y = TrimValue(ExtractTagValue(ResolveVariables(DecodeUtf8(GetRawDocumentBytes(x))), string.Intern(StringDecoder.Decrypt("", 1874066275))));
-				y = ExpandIterator(folder.ID, y, pLanguage.ID);
-				y = BuildNavigationLinks(folder.ID, y);
-				return y;
+				int itemID = FindDocItem(doc.ID, pLanguage.ID, defaultLanguageId).ID;
+				string text = TrimValue(ExtractTagValue(ResolveVariables(DecodeUtf8(GetRawDocumentBytes(itemID))), string.Intern(StringDecoder.Decrypt("", 1874066275))));
+				text = ExpandIterator(doc.ID, text, pLanguage.ID);
+				text = BuildNavigationLinks(doc.ID, text);
+				return text;
 			}
-			if (obj == "SUMMARY")
+			if (tag == "SUMMARY")
 			{
-				return FindDocItem(folder.ID, pLanguage.ID, m).ShortDescription;
+				return FindDocItem(doc.ID, pLanguage.ID, defaultLanguageId).ShortDescription;
 			}
-			if (obj == "TITLE")
+			if (tag == "TITLE")
 			{
-				return FindDocItem(folder.ID, pLanguage.ID, m).Title;
+				return FindDocItem(doc.ID, pLanguage.ID, defaultLanguageId).Title;
 			}
-			if (obj == "URL.RSS")
+			if (tag == "URL.RSS")
 			{
-				return "{%URL.RSS." + folder.ParentFolderID.ToString() + string.Intern(StringDecoder.Decrypt("", 864533618));
+				return "{%URL.RSS." + doc.ParentFolderID.ToString() + string.Intern(StringDecoder.Decrypt("", 864533618));
 			}
 
-			if (obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 908313030))))
+			if (tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 908313030))))
 			{
-				string name = obj.Substring(string.Intern(StringDecoder.Decrypt("", 642345703)).Length);
+				string name = tag.Substring(string.Intern(StringDecoder.Decrypt("", 642345703)).Length);
 				string parameters = "";
 				if (name.IndexOf("??") > 0)
 				{
 					parameters = name.Substring(name.IndexOf("??") + 2);
 					name = name.Substring(0, name.IndexOf("??"));
 				}
-				DocInfo variable = FindVariable(folder, folder.Name + string.Intern(StringDecoder.Decrypt("", 676064991)) + name, false);
+				DocInfo variable = FindVariable(doc, doc.Name + string.Intern(StringDecoder.Decrypt("", 676064991)) + name, false);
 				if (variable != null)
 				{
-					int itemID = FindDocItem(variable.ID, pLanguage.ID, m).ID;
+					int itemID = FindDocItem(variable.ID, pLanguage.ID, defaultLanguageId).ID;
 					string text = TrimValue(ExtractTagValue(ResolveVariables(DecodeUtf8(GetRawDocumentBytes(itemID))), string.Intern(StringDecoder.Decrypt("", 1426854684))));
 					if (parameters != "")
 					{
@@ -55,25 +55,25 @@ namespace Torrerix.IntraWeb.Studio.WebService
 							text = text.Replace(string.Intern(StringDecoder.Decrypt("", 2145702150)) + key.ToUpper().Trim() + string.Intern(StringDecoder.Decrypt("", 424381184)), value);
 						}
 					}
-					text = ExpandIterator(folder.ID, text, pLanguage.ID);
-					text = BuildNavigationLinks(folder.ID, text);
+					text = ExpandIterator(doc.ID, text, pLanguage.ID);
+					text = BuildNavigationLinks(doc.ID, text);
 					return text;
 				}
 			}
 
-			if (obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 748254159))))
+			if (tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 748254159))))
 			{
-				string name = obj.Substring(string.Intern(StringDecoder.Decrypt("", 573493041)).Length);
+				string name = tag.Substring(string.Intern(StringDecoder.Decrypt("", 573493041)).Length);
 				string parameters = "";
 				if (name.IndexOf("??") > 0)
 				{
 					parameters = name.Substring(name.IndexOf("??") + 2);
 					name = name.Substring(0, name.IndexOf("??"));
 				}
-				DocInfo variable = FindVariable(folder, name, true);
+				DocInfo variable = FindVariable(doc, name, true);
 				if (variable != null)
 				{
-					int itemID = FindDocItem(variable.ID, pLanguage.ID, m).ID;
+					int itemID = FindDocItem(variable.ID, pLanguage.ID, defaultLanguageId).ID;
 					string text = TrimValue(ExtractTagValue(ResolveVariables(DecodeUtf8(GetRawDocumentBytes(itemID))), string.Intern(StringDecoder.Decrypt("", 1625681322))));
 					if (parameters != "")
 					{
@@ -87,16 +87,16 @@ namespace Torrerix.IntraWeb.Studio.WebService
 							text = text.Replace(string.Intern(StringDecoder.Decrypt("", 319968876)) + key.ToUpper().Trim() + string.Intern(StringDecoder.Decrypt("", 1892029295)), value);
 						}
 					}
-					text = ExpandIterator(folder.ID, text, pLanguage.ID);
-					text = BuildNavigationLinks(folder.ID, text);
+					text = ExpandIterator(doc.ID, text, pLanguage.ID);
+					text = BuildNavigationLinks(doc.ID, text);
 					return text;
 				}
 			}
 
-			if (obj.StartsWith(""))
+			if (tag.StartsWith(""))
 			{
-				DocItemInfo item = FindDocItem(folder.ID, pLanguage.ID, m);
-				string name = obj.Substring("".Length);
+				DocItemInfo item = FindDocItem(doc.ID, pLanguage.ID, defaultLanguageId);
+				string name = tag.Substring("".Length);
 				if (name == string.Intern(StringDecoder.Decrypt("", 1125257769)))
 					return DateTime.Now.ToString("yyyy");
 				if (name == string.Intern(StringDecoder.Decrypt("", 75338617)))
@@ -116,23 +116,23 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				if (name == string.Intern(StringDecoder.Decrypt("", 1175577497)))
 					return pLanguage.ISOCode;
 				if (name == string.Intern(StringDecoder.Decrypt("", 494408288)))
-					return GetDeployFileName(folder, deploy, OutputType.Deploy);
+					return GetDeployFileName(doc, deploy, OutputType.Deploy);
 				if (name == "LINKFILENAME")
-					return GetDeployFileName(folder, deploy, OutputType.Deploy);
+					return GetDeployFileName(doc, deploy, OutputType.Deploy);
 				if (name == "PATH")
-					return GetFolderPath(folder.ParentFolderID);
+					return GetFolderPath(doc.ParentFolderID);
 				if (name == "FULL_PATH")
-					return GetFolderPath(folder.ParentFolderID) + GetDeployFileName(folder, deploy, OutputType.Deploy);
+					return GetFolderPath(doc.ParentFolderID) + GetDeployFileName(doc, deploy, OutputType.Deploy);
 			}
 
-			if (obj == string.Intern(StringDecoder.Decrypt("", 1399351807)))
+			if (tag == string.Intern(StringDecoder.Decrypt("", 1399351807)))
 			{
-				return BuildFolderPath(folder);
+				return BuildFolderPath(doc);
 			}
 
-			if (obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 1309374769))))
+			if (tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 1309374769))))
 			{
-				string variableName = obj.Substring(string.Intern(StringDecoder.Decrypt("", 1521337633)).Length);
+				string variableName = tag.Substring(string.Intern(StringDecoder.Decrypt("", 1521337633)).Length);
 				string projectName = variableName.Substring(0, variableName.IndexOf(string.Intern(StringDecoder.Decrypt("", 1833232599))));
 				projectName = projectName.Replace(string.Intern(StringDecoder.Decrypt("", 930887852)), "").Replace(string.Intern(StringDecoder.Decrypt("", 575471796)), "");
 				variableName = variableName.Substring(variableName.IndexOf(string.Intern(StringDecoder.Decrypt("", 1453733403))) + 2);
@@ -145,67 +145,67 @@ namespace Torrerix.IntraWeb.Studio.WebService
 						DocItemInfo item = GetDocItemByDocAndLanguage(variable.ID, pLanguage.ID);
 						if (item == null)
 						{
-							item = GetDocItemByDocAndLanguage(variable.ID, m);
+							item = GetDocItemByDocAndLanguage(variable.ID, defaultLanguageId);
 							if (item == null)
 								item = GetDocItemByDocAndLanguage(variable.ID, GetProject(projectID).DefaultLanguage);
 						}
 						if (item != null)
 						{
 							byte[] data = GetRawDocumentBytes(item.ID);
-							string text = ExpandIterator(folder.ID, TrimValue(ExtractTagValue(DecodeUtf8(data), string.Intern(StringDecoder.Decrypt("", 1621111760)))), item.Language);
-							return BuildNavigationLinks(folder.ID, text);
+							string text = ExpandIterator(doc.ID, TrimValue(ExtractTagValue(DecodeUtf8(data), string.Intern(StringDecoder.Decrypt("", 1621111760)))), item.Language);
+							return BuildNavigationLinks(doc.ID, text);
 						}
 					}
 				}
 			}
 
-			if (obj == "POWEREDBYIWSTEXT")
+			if (tag == "POWEREDBYIWSTEXT")
 			{
 				return "<A href=\"http://www.vendor.example/IWS/\" target=\"_blank\">Powered by Intraweb Studio</A>";
 			}
-			if (obj == "POWEREDBYIWSSMALL")
+			if (tag == "POWEREDBYIWSSMALL")
 			{
 				return "<A href=\"http://www.vendor.example/IWS/\" target=\"_blank\"><IMG src=\"http://www.vendor.example/images/iwspowersmall.gif\" border=\"0\"></A>";
 			}
 
 			if (deploy == DeployOutputType.Static)
 			{
-				if (obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 527178627))))
-					return ResolveStaticTag(obj.Substring(string.Intern(StringDecoder.Decrypt("", 596634792)).Length));
+				if (tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 527178627))))
+					return ResolveStaticTag(tag.Substring(string.Intern(StringDecoder.Decrypt("", 596634792)).Length));
 				return "";
 			}
 
-			if (obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 494793557))))
+			if (tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 494793557))))
 			{
-				string code = obj.Substring(string.Intern(StringDecoder.Decrypt("", 262238439)).Length);
-				string fileName = GetDeployFileName(folder, deploy, OutputType.Deploy);
+				string code = tag.Substring(string.Intern(StringDecoder.Decrypt("", 262238439)).Length);
+				string fileName = GetDeployFileName(doc, deploy, OutputType.Deploy);
 				LanguageInfo language = GetLanguageByCode(code);
 				if (language == null)
 				{
-					throw new Exception("Unknown language \"" + code + "\" in {%" + obj + string.Intern(StringDecoder.Decrypt("", 517761862)));
+					throw new Exception("Unknown language \"" + code + "\" in {%" + tag + string.Intern(StringDecoder.Decrypt("", 517761862)));
 				}
 				return string.Intern(StringDecoder.Decrypt("", 795021147)) + fileName + string.Intern(StringDecoder.Decrypt("", 1408777412)) + code + string.Intern(StringDecoder.Decrypt("", 1590443135)) + language.NationalName + string.Intern(StringDecoder.Decrypt("", 1365943847));
 			}
 
-			if (obj == string.Intern(StringDecoder.Decrypt("", 647024806)))
+			if (tag == string.Intern(StringDecoder.Decrypt("", 647024806)))
 			{
-				return QueryJoinedText(0, folder.ProjectID, GetDeployFileName(folder, deploy, OutputType.Deploy));
+				return QueryJoinedText(0, doc.ProjectID, GetDeployFileName(doc, deploy, OutputType.Deploy));
 			}
-			if (obj == string.Intern(StringDecoder.Decrypt("", 1786771816)))
+			if (tag == string.Intern(StringDecoder.Decrypt("", 1786771816)))
 			{
-				return QueryJoinedText(1, folder.ProjectID, GetDeployFileName(folder, deploy, OutputType.Deploy));
+				return QueryJoinedText(1, doc.ProjectID, GetDeployFileName(doc, deploy, OutputType.Deploy));
 			}
-			if (obj == string.Intern(StringDecoder.Decrypt("", 814998907)))
+			if (tag == string.Intern(StringDecoder.Decrypt("", 814998907)))
 			{
-				return QueryJoinedText(2, folder.ProjectID, GetDeployFileName(folder, deploy, OutputType.Deploy));
+				return QueryJoinedText(2, doc.ProjectID, GetDeployFileName(doc, deploy, OutputType.Deploy));
 			}
 
-			if (obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 176102691)))
-				|| obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 2286439)))
-				|| obj.StartsWith(string.Intern(StringDecoder.Decrypt("", 49352283)))
-				|| obj.StartsWith("URL."))
+			if (tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 176102691)))
+				|| tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 2286439)))
+				|| tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 49352283)))
+				|| tag.StartsWith("URL."))
 			{
-				return string.Intern(StringDecoder.Decrypt("", 872210589)) + obj + string.Intern(StringDecoder.Decrypt("", 1653114667));
+				return string.Intern(StringDecoder.Decrypt("", 872210589)) + tag + string.Intern(StringDecoder.Decrypt("", 1653114667));
 			}
 			return "";
 		}
@@ -213,11 +213,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		/// <summary>
 		/// Builds the chain of links to the parent folders of the given document.
 		/// </summary>
-		internal string BuildFolderPath(DocInfo c)
+		internal string BuildFolderPath(DocInfo doc)
 		{
 			string path = "";
 			string prefix = string.Intern(StringDecoder.Decrypt("", 1066033722));
-			FolderInfo parent = GetFolderById(c.ParentFolderID);
+			FolderInfo parent = GetFolderById(doc.ParentFolderID);
 			while (parent != null)
 			{
 				string title = parent.Title;
@@ -244,33 +244,33 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		/// <summary>
 		/// Returns the string decoded from the specified UTF-8 byte array.
 		/// </summary>
-		internal string DecodeUtf8(byte[] c)
+		internal string DecodeUtf8(byte[] bytes)
 		{
-			return Encoding.UTF8.GetString(c);
+			return Encoding.UTF8.GetString(bytes);
 		}
 
 		/// <summary>
 		/// Returns the UTF-8 bytes of the string that was passed in.
 		/// </summary>
-		internal byte[] EncodeUtf8(string c)
+		internal byte[] EncodeUtf8(string text)
 		{
-			return Encoding.UTF8.GetBytes(c);
+			return Encoding.UTF8.GetBytes(text);
 		}
 
 		/// <summary>
 		/// Returns the raw content of a document item.
 		/// </summary>
-		internal byte[] GetRawDocumentBytes(int c)
+		internal byte[] GetRawDocumentBytes(int docItemId)
 		{
-			return RenderDocument(c, -1, OutputType.Raw, -1, DeployOutputType.Static);
+			return RenderDocument(docItemId, -1, OutputType.Raw, -1, DeployOutputType.Static);
 		}
 
 		/// <summary>
-		/// Returns the content of a document item for the given language and output type.
+		/// Returns the content of a document item for the given project and output type.
 		/// </summary>
-		internal byte[] GetDocumentBytes(int c, int e, OutputType o)
+		internal byte[] GetDocumentBytes(int docItemId, int projectId, OutputType outputType)
 		{
-			return RenderDocument(c, e, o, -1, DeployOutputType.Static);
+			return RenderDocument(docItemId, projectId, outputType, -1, DeployOutputType.Static);
 		}
 
 		internal string ReturnText(string text)
@@ -281,7 +281,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		/// <summary>
 		/// Replaces the tags in the text until no tags remain, at most ten levels deep.
 		/// </summary>
-		internal string ReplaceNestedVariables(DocInfo folder, int projectID, string text, DeployOutputType deploy, LanguageInfo language)
+		internal string ReplaceNestedVariables(DocInfo doc, int projectID, string text, DeployOutputType deploy, LanguageInfo language)
 		{
 			ArrayList tags = ParseUrlTags(text);
 			ProjectInfo project = GetProject(projectID);
@@ -291,7 +291,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			{
 				for (int i = 0; i < tags.Count; i++)
 				{
-					text = text.Replace(string.Intern(StringDecoder.Decrypt("", 1592647178)) + (string)tags[i] + string.Intern(StringDecoder.Decrypt("", 1148008841)), ResolveTag(folder, (string)tags[i], language, defaultLanguage, deploy));
+					text = text.Replace(string.Intern(StringDecoder.Decrypt("", 1592647178)) + (string)tags[i] + string.Intern(StringDecoder.Decrypt("", 1148008841)), ResolveTag(doc, (string)tags[i], language, defaultLanguage, deploy));
 				}
 				tags = ParseUrlTags(text);
 				depth++;
@@ -306,15 +306,15 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		/// <summary>
 		/// Builds the RSS link tags of all parent folders that are deployed as RSS.
 		/// </summary>
-		private string BuildRssLinkTag(DocInfo c)
+		private string BuildRssLinkTag(DocInfo doc)
 		{
-			FolderInfo parent = GetFolderById(c.ParentFolderID);
+			FolderInfo parent = GetFolderById(doc.ParentFolderID);
 			string output = "";
 			while (parent != null)
 			{
 				if (parent.DeployAsRSS)
 				{
-					output = output + "<link rel=\"alternate\" title=\"" + parent.Title + "\" type=\"application/rss+xml\" href=\"" + GetRelativeFolderPath(parent.ID, c.ParentFolderID) + "rss.xml\">\n";
+					output = output + "<link rel=\"alternate\" title=\"" + parent.Title + "\" type=\"application/rss+xml\" href=\"" + GetRelativeFolderPath(parent.ID, doc.ParentFolderID) + "rss.xml\">\n";
 				}
 				parent = GetFolderById(parent.ParentFolderID);
 			}

@@ -168,7 +168,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
 			return result;
 		}
 	
-		internal override DocInfo GetDocByFolderAndName(int folderId, string name, bool flag) {
+		internal override DocInfo GetDocByFolderAndName(int folderId, string name, bool caseSensitive) {
 			DocInfo result = ((DocInfo)this.docsByName[((folderId + string.Intern(StringDecoder.Decrypt("\u0005", 1609590840))) 
 					+ name.ToUpper())]);
 			if (result == null) {
@@ -176,7 +176,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
 						+ name.ToUpper()))) {
 					return null;
 				}
-				result = base.GetDocByFolderAndName(folderId, name, flag);
+				result = base.GetDocByFolderAndName(folderId, name, caseSensitive);
 				this.docsByName[((folderId + string.Intern(StringDecoder.Decrypt("\u0002", 1841450687))) 
 						+ name.ToUpper())] = result;
 			}
