@@ -142,8 +142,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				FbTransaction fbTransaction = fbConnection.BeginTransaction();
 				try
 				{
-					FolderInfo folderInfo = this.GetFolderById(newParentId);
-					FolderInfo folderInfo2 = this.GetFolderById(folderId);
+					FolderInfo newParent = this.GetFolderById(newParentId);
+					FolderInfo folder = this.GetFolderById(folderId);
 					string cmdText = "UPDATE FOLDER SET PARENTFOLDER=@APARENT, INDEXVALUE = @AINDEX WHERE FOLDER_ID=@AID";
 					FbCommand fbCommand = new FbCommand(cmdText, fbConnection, fbTransaction);
 					fbCommand.Parameters.Add(string.Intern("@APARENT"), FbDbType.Integer);
@@ -151,20 +151,20 @@ namespace Torrerix.IntraWeb.Studio.WebService
 					fbCommand.Parameters.Add("@AINDEX", FbDbType.Integer);
 					fbCommand.Parameters[0].Value = newParentId;
 					fbCommand.Parameters[1].Value = folderId;
-					if (!folderInfo.OrderSubfoldersByName)
+					if (!newParent.OrderSubfoldersByName)
 					{
 						fbCommand.Parameters[2].Value = this.GetNextFolderIndex(newParentId);
 					}
 					fbCommand.ExecuteNonQuery();
 					fbCommand.Dispose();
-					if (!folderInfo.OrderSubfoldersByName && folderInfo2.Index > 0)
+					if (!newParent.OrderSubfoldersByName && folder.Index > 0)
 					{
 						string cmdText3 = "UPDATE FOLDER SET INDEXVALUE = INDEXVALUE - 1 WHERE PARENTFOLDER = @AFOLDERID AND INDEXVALUE > @AINDEX";
 						fbCommand = new FbCommand(cmdText3, fbConnection, fbTransaction);
 						fbCommand.Parameters.Add(string.Intern("@AFOLDERID"), FbDbType.Integer);
 						fbCommand.Parameters.Add("@AINDEX", FbDbType.Integer);
-						fbCommand.Parameters[0].Value = folderInfo2.ParentFolderID;
-						fbCommand.Parameters[1].Value = folderInfo2.Index;
+						fbCommand.Parameters[0].Value = folder.ParentFolderID;
+						fbCommand.Parameters[1].Value = folder.Index;
 						fbCommand.ExecuteNonQuery();
 						fbCommand.Dispose();
 					}

@@ -36,19 +36,19 @@ namespace Torrerix.IntraWeb.Studio.WebService
                             throw new Exception("");
                         }
                     }
-                    string y = "";
+                    string sql = "";
                     if (oneRepositoryAdminAccount)
                     {
                         if (insert)
-                            y = string.Intern(StringDecoder.Decrypt("", 1464195945));
+                            sql = string.Intern(StringDecoder.Decrypt("", 1464195945));
                         else
-                            y = string.Intern(StringDecoder.Decrypt("", 1310125709));
+                            sql = string.Intern(StringDecoder.Decrypt("", 1310125709));
                     }
                     else
                     {
-                        y = string.Intern(StringDecoder.Decrypt("", 572943939));
+                        sql = string.Intern(StringDecoder.Decrypt("", 572943939));
                     }
-                    using (FbCommand fbCommand = new FbCommand(y, connection, fbTransaction))
+                    using (FbCommand fbCommand = new FbCommand(sql, connection, fbTransaction))
                     {
                         fbCommand.Parameters.Add(string.Intern(StringDecoder.Decrypt("", 1033442195)), FbDbType.Integer);
                         fbCommand.Parameters.Add(string.Intern(StringDecoder.Decrypt("", 1066114444)), FbDbType.VarChar);
@@ -135,16 +135,16 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
             }
             EnsureNameAvailable(IntFolderID, StrName);
-            DocInfo docInfo2 = AddDocument(IntFolderID, docInfo.ProjectID, StrName, docInfo.DocumentType);
+            DocInfo newDoc = AddDocument(IntFolderID, docInfo.ProjectID, StrName, docInfo.DocumentType);
             byte[] data = GetDocumentBytes(docInfo.DefaultDocItemID, docInfo.ProjectID, OutputType.Raw);
-            SaveDocItem(docInfo2.DefaultDocItemID, data, OutputType.Raw);
-            ExecuteSql("UPDATE DOC SET DESCRIPTION = (SELECT DESCRIPTION FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + docInfo2.ID);
-            ExecuteSql("UPDATE DOC SET TEMPLATE_ID = (SELECT TEMPLATE_ID FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + docInfo2.ID);
-            ExecuteSql("UPDATE DOC SET INCLUDEINRSSFEED = (SELECT INCLUDEINRSSFEED FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + docInfo2.ID);
-            ExecuteSql("UPDATE DOC SET ALWAYSDEPLOY = (SELECT ALWAYSDEPLOY FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + docInfo2.ID);
-            ExecuteSql("UPDATE DOCITEM SET TITLE = (SELECT TITLE FROM DOCITEM WHERE DOCITEM_ID = " + docInfo.DefaultDocItemID + ") WHERE DOCITEM_ID = " + docInfo2.DefaultDocItemID);
-            ExecuteSql("UPDATE DOCITEM SET SUMMARY = (SELECT SUMMARY FROM DOCITEM WHERE DOCITEM_ID = " + docInfo.DefaultDocItemID + ") WHERE DOCITEM_ID = " + docInfo2.DefaultDocItemID);
-            return docInfo2;
+            SaveDocItem(newDoc.DefaultDocItemID, data, OutputType.Raw);
+            ExecuteSql("UPDATE DOC SET DESCRIPTION = (SELECT DESCRIPTION FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + newDoc.ID);
+            ExecuteSql("UPDATE DOC SET TEMPLATE_ID = (SELECT TEMPLATE_ID FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + newDoc.ID);
+            ExecuteSql("UPDATE DOC SET INCLUDEINRSSFEED = (SELECT INCLUDEINRSSFEED FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + newDoc.ID);
+            ExecuteSql("UPDATE DOC SET ALWAYSDEPLOY = (SELECT ALWAYSDEPLOY FROM DOC WHERE DOC_ID = " + docInfo.ID + ") WHERE DOC_ID = " + newDoc.ID);
+            ExecuteSql("UPDATE DOCITEM SET TITLE = (SELECT TITLE FROM DOCITEM WHERE DOCITEM_ID = " + docInfo.DefaultDocItemID + ") WHERE DOCITEM_ID = " + newDoc.DefaultDocItemID);
+            ExecuteSql("UPDATE DOCITEM SET SUMMARY = (SELECT SUMMARY FROM DOCITEM WHERE DOCITEM_ID = " + docInfo.DefaultDocItemID + ") WHERE DOCITEM_ID = " + newDoc.DefaultDocItemID);
+            return newDoc;
         }
 
         internal DocInfo GetFirstDocument(DocInfo docInfo)

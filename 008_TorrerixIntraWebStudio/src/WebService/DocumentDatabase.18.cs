@@ -220,7 +220,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				DocumentListDS.DocumentRow R = ds.Document[i];
 
 				DocItemInfo docItem = this.GetDocItemById(R.DefaultDocItemID);
-				DocInfo doc2 = this.LoadDocById(R.DocumentID);
+				DocInfo itemDoc = this.LoadDocById(R.DocumentID);
 
 				XmlElement itemElem = doc.CreateElement("item");
 
@@ -228,11 +228,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				if (docItem.Title != "")
 					el.InnerText = docItem.Title;
 				else
-					el.InnerText = doc2.Name;
+					el.InnerText = itemDoc.Name;
 				itemElem.AppendChild(el);
 
 				el = doc.CreateElement("link");
-                String path = GetDeployFileName(doc2, deployInfo.OutputType, OutputType.Deploy);
+                String path = GetDeployFileName(itemDoc, deployInfo.OutputType, OutputType.Deploy);
 				el.InnerText = strLink + path;
 				itemElem.AppendChild(el);
 

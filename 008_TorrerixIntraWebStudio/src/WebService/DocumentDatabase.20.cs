@@ -43,7 +43,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		{
 			int projectID;
 			int deployID;
-			ProjectInfo rootItem;
+			ProjectInfo project;
 			DeployBase deploy = null;
 			DeployInfo deployInfo;
 
@@ -52,22 +52,22 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				deployID = deployId;
 				projectID = deployProjectId;
 
-				rootItem = GetProject( deployProjectId );
+				project = GetProject( deployProjectId );
 
 				deployStatus.Cancel = false;
 				deployStatus.CurrentStage = DeployStages.Preparing;
 				deployStatus.Result = DeployResult.InProgess;
 				deployStatus.Progress = 0;
 				deployStatus.ProgressMax = 0;
-				deployStatus.ProgressMax = CountSubfolders( rootItem.RootFolderID );
+				deployStatus.ProgressMax = CountSubfolders( project.RootFolderID );
 
 				// Create a deploy instance
 				deployInfo = GetDeployInfoById( deployID );
 				if ( deployInfo is DeployFTPInfo )
 				{
-					var objVar = ( ( DeployFTPInfo ) deployInfo );
-					objVar.Password = GetDeployPassword( deployID );
-					string remoteRoot = objVar.RemoteRoot;
+					var ftpDeployInfo = ( ( DeployFTPInfo ) deployInfo );
+					ftpDeployInfo.Password = GetDeployPassword( deployID );
+					string remoteRoot = ftpDeployInfo.RemoteRoot;
 					if( !remoteRoot.EndsWith( string.Intern( "" ) ) )
 						( ( DeployFTPInfo ) deployInfo ).RemoteRoot += string.Intern( "" );
 
@@ -108,7 +108,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				try
 				{
 					deployStatus.CurrentStage = DeployStages.Deploying;
-					DeployFolder( deploy, deployInfo, rootItem, rootItem.RootFolderID, "", GetLanguage( rootItem.DefaultLanguage ), new IdNameDS() );
+					DeployFolder( deploy, deployInfo, project, project.RootFolderID, "", GetLanguage( project.DefaultLanguage ), new IdNameDS() );
 				}
 				finally
 				{

@@ -285,47 +285,47 @@ namespace Torrerix.IntraWeb.Studio.WebService
         }
         internal FolderInfo MapFolder(FbDataReader dr)
         {
-            FolderInfo tmp=new FolderInfo();
-            tmp.ID = dr.GetInt32(0);
-            tmp.Name = dr.GetString(1);
+            FolderInfo folder=new FolderInfo();
+            folder.ID = dr.GetInt32(0);
+            folder.Name = dr.GetString(1);
             if (dr.IsDBNull(2))
             {
-                tmp.ParentFolderID = -1;
+                folder.ParentFolderID = -1;
             }
             else
             {
-                tmp.ParentFolderID = dr.GetInt32(2);
+                folder.ParentFolderID = dr.GetInt32(2);
             }
-            tmp.IsHidden = dr.GetString(3) == string.Intern(@"" + "T" + @"");
-            tmp.Title = dr.GetString(4);
-            tmp.HasSubFolders = true;
-            tmp.OrderSubfoldersByName = dr.GetString(6) != string.Intern(@"" + "F" + @"");
-            tmp.OrderFilesByName = dr.GetString(7) != string.Intern(@"" + "F" + @"");
-            tmp.DeployAsRSS = dr.GetString(8) == string.Intern(@"" + "T" + @"");
+            folder.IsHidden = dr.GetString(3) == string.Intern(@"" + "T" + @"");
+            folder.Title = dr.GetString(4);
+            folder.HasSubFolders = true;
+            folder.OrderSubfoldersByName = dr.GetString(6) != string.Intern(@"" + "F" + @"");
+            folder.OrderFilesByName = dr.GetString(7) != string.Intern(@"" + "F" + @"");
+            folder.DeployAsRSS = dr.GetString(8) == string.Intern(@"" + "T" + @"");
             if (dr.IsDBNull(5))
             {
-                tmp.DefaultTemplate = 0;//No Default Template ID
+                folder.DefaultTemplate = 0;//No Default Template ID
             }
             else
             {
-                tmp.DefaultTemplate = dr.GetInt32(5);
+                folder.DefaultTemplate = dr.GetInt32(5);
             }
             if (dr.IsDBNull(9))
             {
-                tmp.RSSNumberOfDocs= 20;
+                folder.RSSNumberOfDocs= 20;
             }
             else
             {
-                tmp.RSSNumberOfDocs=dr.GetInt32(9);
+                folder.RSSNumberOfDocs=dr.GetInt32(9);
             }
-            tmp.RSSDescription= dr.GetString(10);
+            folder.RSSDescription= dr.GetString(10);
             if (!dr.IsDBNull(11))
             {
-                tmp.Index= dr.GetInt32(11);
+                folder.Index= dr.GetInt32(11);
             }
             else
             {
-                tmp.Index = -1;
+                folder.Index = -1;
             }
 
 
@@ -338,73 +338,73 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
             if (inheritTemplate)
             {
-                tmp.DefaultTemplate = -1;
+                folder.DefaultTemplate = -1;
             }
-            return tmp;
+            return folder;
         }
         internal DocInfo MapDoc(FbDataReader dr)
         {
-            DocInfo tmp = new DocInfo();
-            tmp.ID=dr.GetInt32(0);
-            tmp.Name = dr.GetString(1);
-            tmp.ParentFolderID= dr.GetInt32(2);
-            tmp.UniqueRef= dr.GetString(3);
+            DocInfo doc = new DocInfo();
+            doc.ID=dr.GetInt32(0);
+            doc.Name = dr.GetString(1);
+            doc.ParentFolderID= dr.GetInt32(2);
+            doc.UniqueRef= dr.GetString(3);
             if (!dr.IsDBNull(4))
             {
-                tmp.DocumentType= ToDocumentType(dr.GetInt32(4));
+                doc.DocumentType= ToDocumentType(dr.GetInt32(4));
             }
             else
             {
-                tmp.DocumentType=DocumentType.HTML;
+                doc.DocumentType=DocumentType.HTML;
             }
             if (!dr.IsDBNull(5))
             {
-                tmp.DefaultDocItemID= dr.GetInt32(5);
+                doc.DefaultDocItemID= dr.GetInt32(5);
             }
             if (!dr.IsDBNull(6))
             {
-                tmp.ShortDescription= dr.GetString(6);
-                if (tmp.ShortDescription.Length > 50)
+                doc.ShortDescription= dr.GetString(6);
+                if (doc.ShortDescription.Length > 50)
                 {
-                    tmp.ShortDescription= tmp.ShortDescription.Substring(0, 50);
+                    doc.ShortDescription= doc.ShortDescription.Substring(0, 50);
                 }
             }
-            tmp.IsHidden= dr.GetString(7) == string.Intern(@"" + "T" + @"");
+            doc.IsHidden= dr.GetString(7) == string.Intern(@"" + "T" + @"");
             if (dr.IsDBNull(8))
             {
-                tmp.Template= -1;
+                doc.Template= -1;
             }
             else
             {
-                tmp.Template=dr.GetInt32(8);
+                doc.Template=dr.GetInt32(8);
             }
             if (dr.IsDBNull(9))
             {
-                tmp.ProjectID= -1;
+                doc.ProjectID= -1;
             }
             else
             {
-                tmp.ProjectID= dr.GetInt32(9);
+                doc.ProjectID= dr.GetInt32(9);
             }
             if (dr.IsDBNull(10))
             {
-                tmp.Index = -1;
+                doc.Index = -1;
             }
             else
             {
-                tmp.Index= dr.GetInt32(10);
+                doc.Index= dr.GetInt32(10);
             }
 
-            tmp.ShouldBeDeployed = true;
+            doc.ShouldBeDeployed = true;
             if (dr.IsDBNull(11))
             {
-                tmp.IncludeInRSSFeed = true;
+                doc.IncludeInRSSFeed = true;
             }
             else
             {
-                tmp.IncludeInRSSFeed= dr.GetString(11) != string.Intern(@"" + "F" + @"");
+                doc.IncludeInRSSFeed= dr.GetString(11) != string.Intern(@"" + "F" + @"");
             }
-            return tmp;
+            return doc;
         }
         internal object[] ListChildren(int ALanguageId, int AParentFolderID)
         {

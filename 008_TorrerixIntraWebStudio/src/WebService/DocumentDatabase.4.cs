@@ -20,15 +20,15 @@ namespace Torrerix.IntraWeb.Studio.WebService {
                     root = GetFolderById(root.ParentFolderID);
                 return ResolveDocumentPath(projectID, root, path);
             }
-			int y = path.IndexOf("/");
-			if (y > -1) {
-				String sFolderName = path.Substring(0, y);
-				FolderInfo ri = null;
-				ri = GetFolderByParentAndName(fi.ID, sFolderName);
-				if (ri != null)
+			int separatorPos = path.IndexOf("/");
+			if (separatorPos > -1) {
+				String sFolderName = path.Substring(0, separatorPos);
+				FolderInfo subFolder = null;
+				subFolder = GetFolderByParentAndName(fi.ID, sFolderName);
+				if (subFolder != null)
 				{
-					path = path.Substring(y + 1);
-					return ResolveDocumentPath(projectID, ri, path);
+					path = path.Substring(separatorPos + 1);
+					return ResolveDocumentPath(projectID, subFolder, path);
 				}
 				return null;
 			}
@@ -383,7 +383,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
 
         /// <remarks/>
         internal LanguageInfo GetLanguage(int langId) {
-            LanguageInfo listLang = null;
+            LanguageInfo language = null;
             FirebirdSql.Data.FirebirdClient.FbConnection conn = OpenConnection();
             try {
                 FirebirdSql.Data.FirebirdClient.FbTransaction trans = conn.BeginTransaction();
@@ -396,11 +396,11 @@ namespace Torrerix.IntraWeb.Studio.WebService {
                         FirebirdSql.Data.FirebirdClient.FbDataReader dr = cmd.ExecuteReader();
                         try {
                             while (dr.Read()) {
-                                listLang = new LanguageInfo();
-                                listLang.ID = dr.GetInt32(0);
-                                listLang.EnglishName = dr.GetString(1);
-                                listLang.NationalName = dr.GetString(2);
-                                listLang.ISOCode = dr.GetString(3);
+                                language = new LanguageInfo();
+                                language.ID = dr.GetInt32(0);
+                                language.EnglishName = dr.GetString(1);
+                                language.NationalName = dr.GetString(2);
+                                language.ISOCode = dr.GetString(3);
                             }
                         } finally {
                             dr.Close();
@@ -415,7 +415,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
             } finally {
                 CloseConnection(conn);
             }
-            return listLang;
+            return language;
         }
     }
 }

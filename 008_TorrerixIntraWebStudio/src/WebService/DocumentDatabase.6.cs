@@ -220,41 +220,41 @@ namespace Torrerix.IntraWeb.Studio.WebService
             {
                 return doc.Name;
             }
-            string str2 = "";
+            string extension = "";
             switch (outputType)
             {
                 case DeployOutputType.DynamicDotNetASPX:
-                    str2 = ".aspx";
+                    extension = ".aspx";
                     break;
 
                 case DeployOutputType.Static:
-                    str2 = "";
+                    extension = "";
                     break;
 
                 case DeployOutputType.DynamicDotNetIWP:
-                    str2 = ".iwp";
+                    extension = ".iwp";
                     break;
             }
             if (doc.DocumentType == DocumentType.HTML)
             {
-                if (str2 == "")
+                if (extension == "")
                 {
                     int index = doc.Name.IndexOf(@"#");
                     if (index == -1)
                     {
-                        str2 = ".htm";
+                        extension = ".htm";
                     }
                 }
-                return (doc.Name + str2);
+                return (doc.Name + extension);
             }
             if (doc.DocumentType == DocumentType.IWForm)
             {
-                bool flag = str2 == "";
+                bool flag = extension == "";
                 if (flag)
                 {
-                    str2 = string.Intern(@"ß.iwml");
+                    extension = string.Intern(@"ß.iwml");
                 }
-                return (doc.Name + str2);
+                return (doc.Name + extension);
             }
             return doc.Name;
         }
@@ -300,11 +300,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal string GetRelativeDocumentPath(int itemID, int topFolderId, DeployOutputType outputType, OutputType target)
         {
-            string str = this.GetDocumentPath(itemID, outputType, target);
+            string docPath = this.GetDocumentPath(itemID, outputType, target);
             string folderPath = this.GetFolderPath(topFolderId);
-            if (str.StartsWith(folderPath))
+            if (docPath.StartsWith(folderPath))
             {
-                return str.Substring(folderPath.Length);
+                return docPath.Substring(folderPath.Length);
             }
             FolderInfo info = this.GetFolderById(topFolderId);
             return (string.Intern(@"^½") + this.GetRelativeDocumentPath(itemID, info.ParentFolderID, outputType, target));
@@ -317,10 +317,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
             {
                 return "";
             }
-            string str = this.GetFolderPath(folderId);
-            string str4 = deployInfo.StartUrl.TrimEnd(string.Intern(StringDecoder.Decrypt("", 1019156551)).ToCharArray());
-            string str6 = str.TrimStart(@"/^½".ToCharArray());
-            return (str4 + @"/^½" + str6);
+            string folderPath = this.GetFolderPath(folderId);
+            string startUrl = deployInfo.StartUrl.TrimEnd(string.Intern(StringDecoder.Decrypt("", 1019156551)).ToCharArray());
+            string relativePath = folderPath.TrimStart(@"/^½".ToCharArray());
+            return (startUrl + @"/^½" + relativePath);
         }
 
         internal string GetProjectDeployUrl(int itemID)
@@ -330,19 +330,19 @@ namespace Torrerix.IntraWeb.Studio.WebService
             {
                 return "";
             }
-            string str2 = this.GetDocumentPath(itemID, deployInfo.OutputType, OutputType.Deploy);
-            string str = deployInfo.StartUrl.TrimEnd(string.Intern(StringDecoder.Decrypt("", 531701694)).ToCharArray());
-            str2 = str2.TrimStart(string.Intern(StringDecoder.Decrypt("", 2140416977)).ToCharArray());
-            return (str + string.Intern(StringDecoder.Decrypt("", 863600564)) + str2);
+            string docPath = this.GetDocumentPath(itemID, deployInfo.OutputType, OutputType.Deploy);
+            string startUrl = deployInfo.StartUrl.TrimEnd(string.Intern(StringDecoder.Decrypt("", 531701694)).ToCharArray());
+            docPath = docPath.TrimStart(string.Intern(StringDecoder.Decrypt("", 2140416977)).ToCharArray());
+            return (startUrl + string.Intern(StringDecoder.Decrypt("", 863600564)) + docPath);
         }
 
         internal string GetRelativeFolderPath(int ID, int topFolderId)
         {
-            string str = this.GetFolderPath(ID);
+            string folderPath = this.GetFolderPath(ID);
             string topPath = this.GetFolderPath(topFolderId);
-            if (str.StartsWith(topPath))
+            if (folderPath.StartsWith(topPath))
             {
-                return str.Substring(topPath.Length);
+                return folderPath.Substring(topPath.Length);
             }
             FolderInfo info = this.GetFolderById(topFolderId);
             return (@"ß//" + this.GetRelativeFolderPath(ID, info.ParentFolderID));
@@ -350,7 +350,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal ArrayList ParseUrlTags(string expression)
         {
-            ArrayList var = new ArrayList();
+            ArrayList tags = new ArrayList();
             expression = this.ResolveVariables(expression);
             int startPos = 0;
             int index = expression.IndexOf(@"@", startPos);
@@ -360,24 +360,24 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 if (expression.Substring(index, 1) != "@")
                 {
                     int endPos = expression.IndexOf("ß", index);
-                    string str2 = expression.Substring(index, endPos - index);
-                    if (var.IndexOf(str2) < 0)
+                    string tag = expression.Substring(index, endPos - index);
+                    if (tags.IndexOf(tag) < 0)
                     {
-                        if (!str2.StartsWith(string.Intern(StringDecoder.Decrypt("", 1388491948)))
-                            && !str2.StartsWith(string.Intern(StringDecoder.Decrypt("", 465364519))))
+                        if (!tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 1388491948)))
+                            && !tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 465364519))))
                         {
-                            bool flag = str2.StartsWith(string.Intern(StringDecoder.Decrypt("", 853559157)));
-                            if (!flag && !str2.StartsWith("URL."))
+                            bool flag = tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 853559157)));
+                            if (!flag && !tag.StartsWith("URL."))
                             {
-                                var.Add(str2);
+                                tags.Add(tag);
                             }
                         }
-                        if (str2 == "URL.RSS")
+                        if (tag == "URL.RSS")
                         {
-                            var.Add(str2);
+                            tags.Add(tag);
                         }
                     }
-                    startPos = index + str2.Length;
+                    startPos = index + tag.Length;
                 }
                 else
                 {
@@ -385,13 +385,13 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
                 index = expression.IndexOf("@", startPos);
             }
-            var.Remove("/DEFAULT.IWML");
-            var.Remove("/INDEX.IWML");
-            if (var.Count == 0)
+            tags.Remove("/DEFAULT.IWML");
+            tags.Remove("/INDEX.IWML");
+            if (tags.Count == 0)
             {
                 return null;
             }
-            return var;
+            return tags;
         }
 
         internal DocInfo FindVariable(DocInfo doc, string name, bool searchParents)

@@ -655,8 +655,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
             if (!databaseChecked)
             {
                 databaseChecked = true;
-                bool flag = false;
-                int num = 0;
+                bool needsUpgrade = false;
+                int version = 0;
                 FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
@@ -666,8 +666,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     {
                         if (reader.Read())
                         {
-                            num = reader.GetInt32(0);
-                            flag = num < DBChecker.ExpectedDBVersion;
+                            version = reader.GetInt32(0);
+                            needsUpgrade = version < DBChecker.ExpectedDBVersion;
                         }
                     }
                     finally
@@ -686,9 +686,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         tableUnknown |= error.Number == 335544580;
                     if (!tableUnknown)
                         throw;
-                    flag = true;
+                    needsUpgrade = true;
                 }
-                if (!flag)
+                if (!needsUpgrade)
                 {
                     return connection;
                 }
@@ -711,7 +711,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         {
                             this.ExecuteSql("INSERT INTO DEVELOPER (DEVELOPER_ID,NAME,DESCRIPTION,USERNAME,USERPASS,EMAIL,ISDBADMIN,ISACTIVE)VALUES(GEN_ID(GDEVELOPER_ID,1),'Admin','','Admin','Admin','Admin','F','F')");
                         }
-                        if (num < 27)
+                        if (version < 27)
                         {
                             this.ConvertLegacyData(false);
                         }
