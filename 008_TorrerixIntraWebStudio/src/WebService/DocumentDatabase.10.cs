@@ -105,7 +105,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     cmdMb.Parameters[2].Value = ADocItemID;
                     cmdMb.Parameters[3].Value = DateTime.Now;
 
-                    int res = cmdMb.ExecuteNonQuery();
+                    cmdMb.ExecuteNonQuery();
                     cmdMb.Dispose();
 
                     transaction.Commit();

@@ -100,8 +100,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         internal int GetProjectRootFolderId(int aProjectID)
         {
-            ProjectInfo Prj = GetProject(aProjectID);
-            return Prj.RootFolderID;
+            return GetProject(aProjectID).RootFolderID;
         }
 
         internal void DeleteProject(int aProjectID)

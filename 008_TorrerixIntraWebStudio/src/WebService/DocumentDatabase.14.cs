@@ -94,7 +94,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
             try
             {
-                FbTransaction trn = cn.BeginTransaction() as FbTransaction;
+                FbTransaction trn = cn.BeginTransaction();
                 try
                 {
                     string strselectdb;
@@ -160,7 +160,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             FbConnection cn = OpenConnection();
             try
             {
-                FbTransaction trn = cn.BeginTransaction() as FbTransaction;
+                FbTransaction trn = cn.BeginTransaction();
                 try
                 {
                     if(developer != -1)
@@ -213,7 +213,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             FbConnection cn = OpenConnection();
             try
             {
-                FbTransaction trn = cn.BeginTransaction() as FbTransaction;
+                FbTransaction trn = cn.BeginTransaction();
                 try
                 {
                     FbCommand cmd = new FbCommand("select database_id, type_assistance from projects_assistance where developer_id=@developer", cn, trn);
@@ -262,7 +262,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             FbConnection cn = OpenConnection();
             try
             {
-                FbTransaction trn = cn.BeginTransaction() as FbTransaction;
+                FbTransaction trn = cn.BeginTransaction();
                 try
                 {
                     string sql = string.Intern("update projects set dbsaved='F', changed='F' where developer_id=");
@@ -336,7 +336,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			FbConnection cn = OpenConnection();
 			try
 			{
-				FbTransaction trn = cn.BeginTransaction() as FbTransaction;
+				FbTransaction trn = cn.BeginTransaction();
 				try
 				{
                     string sql = "select database_id, description, user_name, pass from projects where database_id=@database_id";

@@ -30,8 +30,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     }
                     else
                     {
-                        int num = data.ID;
-                        if (num != GetReposOwnerDevID())
+                        if (data.ID != GetReposOwnerDevID())
                         {
                             throw new Exception("");
                         }
@@ -58,17 +57,17 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         fbCommand.Parameters.Add(string.Intern(StringDecoder.Decrypt("", 1004936603)), FbDbType.VarChar);
                         fbCommand.Parameters.Add(string.Intern(StringDecoder.Decrypt("", 1831200600)), FbDbType.Char);
                         fbCommand.Parameters[0].Value = data.ID;
-                        fbCommand.Parameters[1].Value = (object)data.Name;
-                        fbCommand.Parameters[2].Value = (object)data.Username;
-                        fbCommand.Parameters[3].Value = (object)data.Password;
-                        fbCommand.Parameters[4].Value = (object)data.Email;
-                        fbCommand.Parameters[5].Value = (object)data.Description;
+                        fbCommand.Parameters[1].Value = data.Name;
+                        fbCommand.Parameters[2].Value = data.Username;
+                        fbCommand.Parameters[3].Value = data.Password;
+                        fbCommand.Parameters[4].Value = data.Email;
+                        fbCommand.Parameters[5].Value = data.Description;
                         string str = StringDecoder.Decrypt("", 660908935);
                         if (data.IsRepositoryAdmin)
                         {
                             str = StringDecoder.Decrypt("", 794888482);
                         }
-                        fbCommand.Parameters[6].Value = (object)string.Intern(str);
+                        fbCommand.Parameters[6].Value = string.Intern(str);
                         fbCommand.ExecuteNonQuery();
                     }
                     if (oneRepositoryAdminAccount)
@@ -267,9 +266,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             int linkStart = text.LastIndexOf("<A", IntFoundAt);
             int closeStart = text.IndexOf("</A", IntFoundAt);
             int linkEnd = text.IndexOf(string.Intern(StringDecoder.Decrypt("", 699288594)), closeStart);
-            string strOut = StrMessage.Substring(0, linkStart);
-            string strOut2 = StrMessage.Substring(linkEnd + 1);
-            return strOut + strOut2;
+            return StrMessage.Substring(0, linkStart) + StrMessage.Substring(linkEnd + 1);
         }
 
         private string ReplaceLink(string StrMessage, string StrLink, DocInfo NewDoc)

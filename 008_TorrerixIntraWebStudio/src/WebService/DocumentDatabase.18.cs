@@ -37,9 +37,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		{
 			String sql = @"SELECT COUNT(*) FROM DOC WHERE ALWAYSDEPLOY = 'T' AND DOCUMENT_TYPE = 5 AND FOLDER = " + folderId;
 
-            int qResult = QueryIntNewConnection(sql);
-
-            if (qResult > 0)
+            if (QueryIntNewConnection(sql) > 0)
                 return true;
 
 			FolderInfo fInfo = GetFolderById(folderId);

@@ -95,8 +95,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     {
                         if (reader.Read())
                         {
-                            int num = reader.GetInt32(0);
-                            return (num > 0);
+                            return (reader.GetInt32(0) > 0);
                         }
                         return false;
                     }

@@ -35,8 +35,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			lock ( deployedFiles.SyncRoot )
 				deployedFiles.Add( folderHierarchy + fileName + " - " + folderHierarchy + fileName );
 
-			DeployStatus status = deployStatus;
-			status.Progress = status.Progress + 1;
+			deployStatus.Progress = deployStatus.Progress + 1;
 		}
 
 		internal void RunDeployment()
@@ -156,8 +155,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		{
 			try
 			{
-				var objVar = testDeployStatus;
-				objVar.Cancel = false;
+				testDeployStatus.Cancel = false;
 				testDeployStatus.CurrentStage = TestDeployStages.Preparing;
 				testDeployStatus.Result = DeployResult.InProgess;
 
@@ -223,14 +221,12 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
 		internal void CancelTest( int id )
 		{
-			var objVar = GetTestStatus( id );
-			objVar.Cancel = true;
+			GetTestStatus( id ).Cancel = true;
 		}
 
 		internal void CancelDeploy( int id )
 		{
-			var v = GetDeployStatus( id );
-			v.Cancel = true;
+			GetDeployStatus( id ).Cancel = true;
 		}
 
 		internal DeployStatus GetDeployStatus( int id )
@@ -473,8 +469,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				CloseConnection( conn );
 			}
 
-			int[] retArr = ( int[] ) docsList.ToArray( typeof( int ) );
-			return retArr;
+			return ( int[] ) docsList.ToArray( typeof( int ) );
 		}
 
 		internal DocumentListDS LoadDocuments( int projectID, int folderID )

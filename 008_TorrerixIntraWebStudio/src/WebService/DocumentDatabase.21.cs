@@ -124,8 +124,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
         /// <summary>The first project (lowest id), -1 when there is none.</summary>
         internal int GetCurrentProjectId()
         {
-            int id = QueryIntNewConnection("SELECT COALESCE(MIN(PROJECT_ID), -1) FROM PROJECT");
-            return id;
+            return QueryIntNewConnection("SELECT COALESCE(MIN(PROJECT_ID), -1) FROM PROJECT");
         }
 
         /// <summary>The index for a new entry of a folder: the given one, or after the last subfolder or document.</summary>

@@ -332,9 +332,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             bool inheritTemplate = true;
             if (!dr.IsDBNull(12))
             {
-                string _NullableTemp;
-                _NullableTemp = dr.GetString(12);
-                inheritTemplate = _NullableTemp != string.Intern(@"" + "F" + @"");
+                inheritTemplate = dr.GetString(12) != string.Intern(@"" + "F" + @"");
             }
             if (inheritTemplate)
             {

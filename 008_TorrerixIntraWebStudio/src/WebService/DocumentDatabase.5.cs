@@ -355,7 +355,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
       cmd.Parameters[0].Value = aDocItemId;
 
-      int ret = cmd.ExecuteNonQuery();
+      cmd.ExecuteNonQuery();
 
       cmd.Dispose();
     }

@@ -249,8 +249,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
             if (doc.DocumentType == DocumentType.IWForm)
             {
-                bool flag = extension == "";
-                if (flag)
+                if (extension == "")
                 {
                     extension = string.Intern(@"ß.iwml");
                 }
@@ -366,8 +365,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         if (!tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 1388491948)))
                             && !tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 465364519))))
                         {
-                            bool flag = tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 853559157)));
-                            if (!flag && !tag.StartsWith("URL."))
+                            if (!tag.StartsWith(string.Intern(StringDecoder.Decrypt("", 853559157))) && !tag.StartsWith("URL."))
                             {
                                 tags.Add(tag);
                             }

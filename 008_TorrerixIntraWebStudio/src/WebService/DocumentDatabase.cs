@@ -320,8 +320,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 FirebirdSql.Data.FirebirdClient.FbTransaction transaction = connection.BeginTransaction();
                 try
                 {
-                    string cmdText = sql;
-                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(cmdText, connection, transaction);
+                    FirebirdSql.Data.FirebirdClient.FbCommand command = new FirebirdSql.Data.FirebirdClient.FbCommand(sql, connection, transaction);
                     {
                         command.Parameters.Add("@dp", FirebirdSql.Data.FirebirdClient.FbDbType.TimeStamp);
                         command.Parameters[0].Value = value;

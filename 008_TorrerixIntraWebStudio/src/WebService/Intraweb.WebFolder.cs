@@ -97,8 +97,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		/// <param name="InInitContentEdit">Initial content, to set in edition mode.</param>
 		internal DocInfo AddDocumentWithContent(int inParentFolderID, int inTargetProject,string inName, DocumentType inDocType, Byte[] InInitContentEdit)
 		{
-			int InsertPosition = inParentFolderID;
-			DocInfo IDoc = AddDocument(InsertPosition, inTargetProject, inName, inDocType);
+			DocInfo IDoc = AddDocument(inParentFolderID, inTargetProject, inName, inDocType);
 
 			SaveDocItem(IDoc.DefaultDocItemID, InInitContentEdit, OutputType.Edit);
 
