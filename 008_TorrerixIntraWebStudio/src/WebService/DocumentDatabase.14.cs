@@ -14,17 +14,17 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		{
 			int i = 0,
 				j;
-			string Id=DocText;
+			string text=DocText;
 			IDDS idds = new IDDS();
-			for (j = Id.IndexOf(string.Intern("{%TEXT."), i); j != -1; j = Id.IndexOf(string.Intern("{%TEXT."), i))
+			for (j = text.IndexOf(string.Intern("{%TEXT."), i); j != -1; j = text.IndexOf(string.Intern("{%TEXT."), i))
 			{
-				if (Id.Substring(j + 9, 1) == string.Intern(StringDecoder.Decrypt("", 1973746665)))
+				if (text.Substring(j + 9, 1) == string.Intern(StringDecoder.Decrypt("", 1973746665)))
 				{
-					string val = Id.Substring(Id.LastIndexOf(string.Intern(StringDecoder.Decrypt("", 996058498)), j) + 1);
+					string val = text.Substring(text.LastIndexOf(string.Intern(StringDecoder.Decrypt("", 996058498)), j) + 1);
 					val = val.Substring(0, val.IndexOf(string.Intern("}")));
 					if (exCaseSensitive || val.ToUpper() == Resources.SelectedDoc.ToUpper())
 					{
-						int num = FindFolderIdByName(Id.Substring(j, 10));
+						int num = FindFolderIdByName(text.Substring(j, 10));
 						if (num > 0)
 							idds.List.AddListRow(num);
 					}
@@ -35,22 +35,22 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 
 			i = 0;
-			for (j = Id.IndexOf("{%URL.DOC.", i); j != -1; j = Id.IndexOf("{%URL.DOC.", i))
+			for (j = text.IndexOf("{%URL.DOC.", i); j != -1; j = text.IndexOf("{%URL.DOC.", i))
 			{
-				int end = Id.IndexOf(string.Intern("}"), j);
+				int end = text.IndexOf(string.Intern("}"), j);
 				try
 				{
-					string url = Id.Substring(Id.LastIndexOf(string.Intern("="), j) + 1);
+					string url = text.Substring(text.LastIndexOf(string.Intern("="), j) + 1);
 					url = url.Substring(0, url.IndexOf(string.Intern("}")));
 
 					if (exCaseSensitive || url.ToUpper() == Resources.SelectedDoc.ToUpper())
 					{
-						string str = Id.Substring(j + 10, end - j - 10);
+						string str = text.Substring(j + 10, end - j - 10);
 						try
 						{
-							int tmp = int.Parse(str);
-							if (tmp > 0)
-								idds.List.AddListRow(tmp);
+							int docId = int.Parse(str);
+							if (docId > 0)
+								idds.List.AddListRow(docId);
 						}
 						catch
 						{
