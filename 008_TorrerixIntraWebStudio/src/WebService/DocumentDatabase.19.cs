@@ -71,7 +71,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                                 deployed = false;
                                 if ((docType != DocumentType.Template) && (docType != DocumentType.Variable))
                                 {
-                                    if ((docType == DocumentType.Other) || ((int)docType == 6))
+                                    if ((docType == DocumentType.Other) || (docType == DocumentType.ManagedDoc))
                                     {
                                         try
                                         {
@@ -312,9 +312,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 }
 
                 deployStatus.CurrentStage = DeployStages.Finishing;
-                deployStatus.CurrentStage = (DeployStages)6;
+                deployStatus.CurrentStage = DeployStages.Finished;
                 deployStatus.Result = DeployResult.Finished;
-                ticks = (DateTime.Now.Ticks - ticks) / 10000000L;
+                ticks = (DateTime.Now.Ticks - ticks) / TimeSpan.TicksPerSecond;
                 deployedFiles.Add(string.Concat(new object[] { "Deployment finished in ", (ticks - (ticks % 60L)) / 60L, "m", ticks % 60L, "s" }));
             }
             catch (Exception exception)

@@ -135,7 +135,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 
         private void ValidatePasswordLength(string password)
         {
-            if (password.Length < 8)
+            if (password.Length < MinPasswordLength)
             {
                 throw new InvalidNewPasswordException("The password must have at least 6 characters.");
             }
