@@ -123,10 +123,10 @@ namespace ADOPlus
             if(OnPrepareSQL != null)
                 OnPrepareSQL(this, aSQL);
  
-           return new FbCommand(aSQL, _Connection, TransactionHash);
+           return new FbCommand(aSQL, _Connection, DBTransaction);
         }
 
-        FbTransaction TransactionHash => this.Transaction?.DBTransaction;
+        FbTransaction DBTransaction => this.Transaction?.DBTransaction;
 
         public FbDataReader Query(string aSQL)
         {
@@ -199,7 +199,7 @@ namespace ADOPlus
         public object QueryObject(string aSQL)
         {
             ParseSQL(ref aSQL);
-            using (FbCommand aCmd = new FbCommand(aSQL, _Connection, TransactionHash))
+            using (FbCommand aCmd = new FbCommand(aSQL, _Connection, DBTransaction))
             {
                 return aCmd.ExecuteScalar();
             }
