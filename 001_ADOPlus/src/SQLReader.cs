@@ -33,36 +33,36 @@ namespace ADOPlus
 
         public override string MakeSQL()
         {
-            string _;
+            string sql;
             if(_Where != "")
             {
-                string tmp = _SQL;
-                if(tmp.IndexOf("{%WHERE%}") >= 0)
+                string baseSQL = _SQL;
+                if(baseSQL.IndexOf("{%WHERE%}") >= 0)
                 {
-                    _ = tmp.Replace("{%WHERE%}", " and (" + _Where + ")");
+                    sql = baseSQL.Replace("{%WHERE%}", " and (" + _Where + ")");
                 }
                 else if(_SQL.ToUpper().IndexOf("WHERE") >= 0)
                 {
                     int pos = _SQL.ToUpper().IndexOf("GROUP BY");
                     if(pos < 0) pos = _SQL.ToUpper().IndexOf("ORDER BY");
-                    _ = pos >= 0 ? _SQL.Insert(pos, " and (" + _Where + ")\n") : _SQL + " and (" + _Where + ")";
+                    sql = pos >= 0 ? _SQL.Insert(pos, " and (" + _Where + ")\n") : _SQL + " and (" + _Where + ")";
                 }
                 else if(_SQL.ToUpper().IndexOf("GROUP BY") >= 0)
                 {
-                    _ = _SQL.Insert(_SQL.ToUpper().IndexOf("GROUP BY"), "\nwhere\n" + _Where + "\n");
+                    sql = _SQL.Insert(_SQL.ToUpper().IndexOf("GROUP BY"), "\nwhere\n" + _Where + "\n");
                 }
                 else if(_SQL.ToUpper().IndexOf("ORDER BY") >= 0)
                 {
-                    _ = _SQL.Insert(_SQL.ToUpper().IndexOf("ORDER BY"), "\nwhere\n" + _Where + "\n");
+                    sql = _SQL.Insert(_SQL.ToUpper().IndexOf("ORDER BY"), "\nwhere\n" + _Where + "\n");
                 }
                 else
                 {
-                    _ = _SQL + "\nwhere\n" + _Where;
+                    sql = _SQL + "\nwhere\n" + _Where;
                 }
             }
             else
             {
-                _ = _SQL;
+                sql = _SQL;
             }
 
             string tail;
@@ -75,7 +75,7 @@ namespace ADOPlus
                 tail = " order by " + _Order;
             }
 
-            return _ + tail;
+            return sql + tail;
         }
     }
 }
