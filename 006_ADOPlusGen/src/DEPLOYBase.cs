@@ -186,7 +186,7 @@ namespace ADOPlusGen
     }
 
     public override ArrayList AsArrayList()
-    { ArrayList _ = new ArrayList(); Row aRow; while((aRow = Read()) != null) _.Add(aRow); return _; }
+    { ArrayList aList = new ArrayList(); Row aRow; while((aRow = Read()) != null) aList.Add(aRow); return aList; }
 
     public Hashtable AsHashtable()
     { return AsHashtable(ColIdx.DEPLOY_ID); } // Overload
@@ -196,7 +196,7 @@ namespace ADOPlusGen
     /// across the rows read. Rows are keyed by the boxed column value.
     /// </summary>
     public Hashtable AsHashtable(ColIdx aColIdx)
-    { Hashtable _ = new Hashtable(); Row aRow; while((aRow = Read()) != null) _.Add(aRow[aColIdx], aRow); return _; }
+    { Hashtable aList = new Hashtable(); Row aRow; while((aRow = Read()) != null) aList.Add(aRow[aColIdx], aRow); return aList; }
 
 
 

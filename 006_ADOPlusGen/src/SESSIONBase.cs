@@ -249,10 +249,10 @@ namespace ADOPlusGen
       public class ColBitArray : Torrerix.Core.BoolArray
       {
         /// <summary>
-        /// The row-bound instance (ca set) is IsNull; IsModified is built with null so flipping a
+        /// The row-bound instance (_Row set) is IsNull; IsModified is built with null so flipping a
         /// modified bit never recurses into a reset or another modified flag.
         /// </summary>
-        public ColBitArray(Row aRow, int aSize) : base(aSize) { this.ca = aRow; }
+        public ColBitArray(Row aRow, int aSize) : base(aSize) { this._Row = aRow; }
         public bool this[ColIdx aCol]
         {
           get { return this._BitArray[(int)aCol]; }
@@ -260,15 +260,15 @@ namespace ADOPlusGen
           // and marks the column modified, so nulling a column is written out on the next Insert
           // or Update.
           set { if (this._BitArray[(int)aCol] != value)
-            { if (((object)this.ca != null))
-              { if (value) ca.Reset(aCol);
-                ca.IsModified[aCol] = true;
+            { if (((object)this._Row != null))
+              { if (value) _Row.Reset(aCol);
+                _Row.IsModified[aCol] = true;
               }
               _BitArray[(int)aCol] = value;
             } 
           }
         }
-        private Row ca;
+        private Row _Row;
       }
     }
     public enum ColIdx

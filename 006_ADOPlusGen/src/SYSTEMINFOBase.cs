@@ -57,9 +57,9 @@ namespace ADOPlusGen {
 		/// </summary>
 		public Row ByKey (int aKeyValue, string aMsg) {
 			SelectByKey(aKeyValue);
-			Row tmp = Read();
-			Torrerix.Core.exception.e.IfNull(tmp, aMsg + "("+aKeyValue+")");
-			return tmp;
+			Row row = Read();
+			Torrerix.Core.exception.e.IfNull(row, aMsg + "("+aKeyValue+")");
+			return row;
 		}
 		/// <summary>
 		/// Rewraps a validation failure so its message also names the table and the row key, e.g.
@@ -81,11 +81,11 @@ namespace ADOPlusGen {
 		}
 
 		protected override void CreateCurrentRow () {
-			Row tmp = new Row(_Reader);
+			Row row = new Row(_Reader);
 			// Every row read from the cursor is validated before it becomes current, so a Validate
 			// override can stop reading at a bad row.
-			DoValidate(tmp);
-			_CurrentRow = tmp;
+			DoValidate(row);
+			_CurrentRow = row;
 		}
 		
 		/// <summary>
@@ -119,18 +119,18 @@ namespace ADOPlusGen {
 			sb.Append(")");
 			string query = sb.ToString();
 			ADOPlus.DBConnection db = Connection;
-			using (FirebirdSql.Data.FirebirdClient.FbCommand tmp = db.PrepareQuery(query)) {
+			using (FirebirdSql.Data.FirebirdClient.FbCommand cmd = db.PrepareQuery(query)) {
 				if (aRow.IsModified[ColIdx.SYSTEMINFO_ID]) {
 					// A column marked null is sent as a null parameter value rather than the stale
 					// field value of 0.
-					tmp.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
+					cmd.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
 				}
 				if (aRow.IsModified[ColIdx.SYSTEMVER]) {
-					tmp.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
+					cmd.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
 				}
 				// The second argument is passed as 1, matching the single row this statement
 				// writes.
-				db.Execute(tmp, 1);
+				db.Execute(cmd, 1);
 			}
 		}
 		public void Update(Row aRow) {
@@ -151,25 +151,25 @@ namespace ADOPlusGen {
 				sb.Append(" where `SYSTEMINFO_ID`=" + aRow.SYSTEMINFO_ID.ToString());
 				string query = sb.ToString();
 				ADOPlus.DBConnection db = Connection;
-				using (FirebirdSql.Data.FirebirdClient.FbCommand tmp = db.PrepareQuery(query)) {
+				using (FirebirdSql.Data.FirebirdClient.FbCommand cmd = db.PrepareQuery(query)) {
 					if (aRow.IsModified[ColIdx.SYSTEMINFO_ID]) {
-						tmp.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
+						cmd.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
 					}
 					if (aRow.IsModified[ColIdx.SYSTEMVER]) {
-						tmp.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
+						cmd.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
 					}
-					db.Execute(tmp, 1);
+					db.Execute(cmd, 1);
 				}
 			}
 		}
 
 		public override System.Collections.ArrayList AsArrayList() {
-			System.Collections.ArrayList tmpResult = new System.Collections.ArrayList();
+			System.Collections.ArrayList result = new System.Collections.ArrayList();
 			while (true) {
-				Row tmp = Read();
-				if (tmp == null)
-					return tmpResult;
-				tmpResult.Add(tmp);
+				Row row = Read();
+				if (row == null)
+					return result;
+				result.Add(row);
 			}
 		}
 		
@@ -179,9 +179,9 @@ namespace ADOPlusGen {
 		
 		public System.Collections.Hashtable AsHashtable(ColIdx aColIdx) {
 			System.Collections.Hashtable result = new System.Collections.Hashtable();
-			Row tmp;
-			while ((tmp = Read()) != null)
-				result.Add(tmp[aColIdx], tmp);
+			Row row;
+			while ((row = Read()) != null)
+				result.Add(row[aColIdx], row);
 			return result;
 		}
 		
