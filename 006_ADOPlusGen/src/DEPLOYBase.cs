@@ -28,7 +28,7 @@ namespace ADOPlusGen
     { using(DEPLOYBase DEPLOY = new DEPLOYBase(aConnection))
         return DEPLOY.ByKey(aKeyValue, aMustExist); }
     public                           Row ByKey(int aKeyValue) // overload
-    { SelectByKey(aKeyValue); return(Row) Read(); }
+    { SelectByKey(aKeyValue); return Read(); }
     public                           Row ByKey(int aKeyValue, bool aMustExist)
     { if(aMustExist) return ByKey(aKeyValue, "(" + this.GetType().Name + "): " + aKeyValue + " not found");
       return ByKey(aKeyValue); }

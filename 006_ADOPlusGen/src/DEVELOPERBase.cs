@@ -610,13 +610,13 @@ namespace ADOPlusGen
 				using ( FbCommand lCmd = Connection.PrepareQuery(lQry) )
 				{
 				if (aRow.IsModified[ColIdx.DEVELOPER_ID]) 		lCmd.Parameters.Add("@PDEVELOPER_ID", FbDbType.Integer).Value = ( aRow.IsNull[ColIdx.DEVELOPER_ID] ? null : (object) aRow.DEVELOPER_ID );		
-				if (aRow.IsModified[ColIdx.NAME]) 		lCmd.Parameters.Add("@PNAME", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.NAME] ? null : (object) aRow.NAME );		
-				if (aRow.IsModified[ColIdx.DESCRIPTION]) 		lCmd.Parameters.Add("@PDESCRIPTION", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.DESCRIPTION] ? null : (object) aRow.DESCRIPTION );		
-				if (aRow.IsModified[ColIdx.USERNAME]) 		lCmd.Parameters.Add("@PUSERNAME", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.USERNAME] ? null : (object) aRow.USERNAME );		
-				if (aRow.IsModified[ColIdx.USERPASS]) 		lCmd.Parameters.Add("@PUSERPASS", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.USERPASS] ? null : (object) aRow.USERPASS );		
-				if (aRow.IsModified[ColIdx.EMAIL]) 		lCmd.Parameters.Add("@PEMAIL", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.EMAIL] ? null : (object) aRow.EMAIL );		
-				if (aRow.IsModified[ColIdx.ISDBADMIN]) 		lCmd.Parameters.Add("@PISDBADMIN", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.ISDBADMIN] ? null : (object) aRow.ISDBADMIN );		
-				if (aRow.IsModified[ColIdx.ISACTIVE]) 		lCmd.Parameters.Add("@PISACTIVE", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.ISACTIVE] ? null : (object) aRow.ISACTIVE );		
+				if (aRow.IsModified[ColIdx.NAME]) 		lCmd.Parameters.Add("@PNAME", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.NAME] ? null : aRow.NAME );		
+				if (aRow.IsModified[ColIdx.DESCRIPTION]) 		lCmd.Parameters.Add("@PDESCRIPTION", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.DESCRIPTION] ? null : aRow.DESCRIPTION );		
+				if (aRow.IsModified[ColIdx.USERNAME]) 		lCmd.Parameters.Add("@PUSERNAME", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.USERNAME] ? null : aRow.USERNAME );		
+				if (aRow.IsModified[ColIdx.USERPASS]) 		lCmd.Parameters.Add("@PUSERPASS", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.USERPASS] ? null : aRow.USERPASS );		
+				if (aRow.IsModified[ColIdx.EMAIL]) 		lCmd.Parameters.Add("@PEMAIL", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.EMAIL] ? null : aRow.EMAIL );		
+				if (aRow.IsModified[ColIdx.ISDBADMIN]) 		lCmd.Parameters.Add("@PISDBADMIN", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.ISDBADMIN] ? null : aRow.ISDBADMIN );		
+				if (aRow.IsModified[ColIdx.ISACTIVE]) 		lCmd.Parameters.Add("@PISACTIVE", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.ISACTIVE] ? null : aRow.ISACTIVE );		
 				if (aRow.IsModified[ColIdx.CREATED]) 		lCmd.Parameters.Add("@PCREATED", FbDbType.TimeStamp).Value = (!aRow.IsNull[ColIdx.CREATED] ?  (object) aRow.CREATED : null );		
 
 					Connection.Execute(lCmd, 1);	

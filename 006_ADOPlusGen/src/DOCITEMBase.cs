@@ -200,7 +200,7 @@ namespace ADOPlusGen
 				}
 				if ( aRow.IsModified[DOCITEMBase.ColIdx.TITLE] ) {
 					cmd.Parameters.Add("@PTITLE", FbDbType.VarChar).Value = 
-						aRow.IsNull[DOCITEMBase.ColIdx.TITLE] ? null : (object)aRow.TITLE;
+						aRow.IsNull[DOCITEMBase.ColIdx.TITLE] ? null : aRow.TITLE;
 				}
 				if ( aRow.IsModified[DOCITEMBase.ColIdx.CREATED] ) {
 					cmd.Parameters.Add("@PCREATED", FbDbType.TimeStamp).Value = 
@@ -224,7 +224,7 @@ namespace ADOPlusGen
 				}
 				if ( aRow.IsModified[DOCITEMBase.ColIdx.ISINSYNC] ) {
 					cmd.Parameters.Add("@PISINSYNC", FbDbType.VarChar).Value = 
-						aRow.IsNull[DOCITEMBase.ColIdx.ISINSYNC] ? null : (object)aRow.ISINSYNC;
+						aRow.IsNull[DOCITEMBase.ColIdx.ISINSYNC] ? null : aRow.ISINSYNC;
 				}
 				if ( aRow.IsModified[DOCITEMBase.ColIdx.SUMMARY] ) {
 					cmd.Parameters.Add("@PSUMMARY", FbDbType.VarChar).Value = 
@@ -299,7 +299,7 @@ namespace ADOPlusGen
 					}
 					if ( aRow.IsModified[DOCITEMBase.ColIdx.TITLE] ) {
 						cmd.Parameters.Add("@PTITLE", FbDbType.VarChar).Value = 
-							aRow.IsNull[DOCITEMBase.ColIdx.TITLE] ? null : (object)aRow.TITLE;
+							aRow.IsNull[DOCITEMBase.ColIdx.TITLE] ? null : aRow.TITLE;
 					}
 					if ( aRow.IsModified[DOCITEMBase.ColIdx.CREATED] ) {
 						cmd.Parameters.Add("@PCREATED", FbDbType.TimeStamp).Value = 
@@ -323,7 +323,7 @@ namespace ADOPlusGen
 					}
 					if ( aRow.IsModified[DOCITEMBase.ColIdx.ISINSYNC] ) {
 						cmd.Parameters.Add("@PISINSYNC", FbDbType.VarChar).Value = 
-							aRow.IsNull[DOCITEMBase.ColIdx.ISINSYNC] ? null : (object)aRow.ISINSYNC;
+							aRow.IsNull[DOCITEMBase.ColIdx.ISINSYNC] ? null : aRow.ISINSYNC;
 					}
 					if ( aRow.IsModified[DOCITEMBase.ColIdx.SUMMARY] ) {
 						cmd.Parameters.Add("@PSUMMARY", FbDbType.VarChar).Value = 
@@ -404,15 +404,15 @@ namespace ADOPlusGen
 			public new DOCITEMBase.Row.ColBitArray IsNull {get{return _IsNull;}}
 			public new DOCITEMBase.Row.ColBitArray IsModified {get{return _IsModified;}}
 
-			private int _DOCITEM_ID = (int)(0); 
-			private int _DOC_ID = (int)(0); 
-			private int _TEMPLATE = (int)(0); 
+			private int _DOCITEM_ID = 0; 
+			private int _DOC_ID = 0; 
+			private int _TEMPLATE = 0; 
 			private string _TITLE = ""; 
 			private DateTime _CREATED = DateTime.MinValue; 
 			private DateTime _MODIFIED = DateTime.MinValue; 
-			private int _DATASIZE = (int)(0); 
-			private int _LOCKEDBY = (int)(0); 
-			private int _LANGUAGE = (int)(0); 
+			private int _DATASIZE = 0; 
+			private int _LOCKEDBY = 0; 
+			private int _LANGUAGE = 0; 
 			private string _ISINSYNC = ""; 
 			private string _SUMMARY = ""; 
 		
@@ -615,13 +615,13 @@ namespace ADOPlusGen
 			{
 				switch ( aColIdx ) {
 					case DOCITEMBase.ColIdx.DOCITEM_ID : {
-						this._DOCITEM_ID = (int) (0);
+						this._DOCITEM_ID = 0;
 					} break;
 					case DOCITEMBase.ColIdx.DOC_ID : {
-						this._DOC_ID = (int) (0);
+						this._DOC_ID = 0;
 					} break;
 					case DOCITEMBase.ColIdx.TEMPLATE : {
-						this._TEMPLATE = (int) (0);
+						this._TEMPLATE = 0;
 					} break;
 					case DOCITEMBase.ColIdx.TITLE : {
 						this._TITLE = "";
@@ -633,13 +633,13 @@ namespace ADOPlusGen
 						this._MODIFIED = DateTime.MinValue;
 					} break;
 					case DOCITEMBase.ColIdx.DATASIZE : {
-						this._DATASIZE = (int) (0);
+						this._DATASIZE = 0;
 					} break;
 					case DOCITEMBase.ColIdx.LOCKEDBY : {
-						this._LOCKEDBY = (int) (0);
+						this._LOCKEDBY = 0;
 					} break;
 					case DOCITEMBase.ColIdx.LANGUAGE : {
-						this._LANGUAGE = (int) (0);
+						this._LANGUAGE = 0;
 					} break;
 					case DOCITEMBase.ColIdx.ISINSYNC : {
 						this._ISINSYNC = "";

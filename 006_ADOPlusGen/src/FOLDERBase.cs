@@ -352,19 +352,19 @@ namespace ADOPlusGen
                 if (aRow.IsModified[ColIdx.NAME])
                 {
                     FbParameter p = c.Parameters.Add("@PNAME", FbDbType.VarChar);
-                    p.Value = aRow.IsNull[ColIdx.NAME] ? null : (object)aRow.NAME;
+                    p.Value = aRow.IsNull[ColIdx.NAME] ? null : aRow.NAME;
                 }
 
                 if (aRow.IsModified[ColIdx.ISHIDDEN])
                 {
                     FbParameter p = c.Parameters.Add("@PISHIDDEN", FbDbType.VarChar);
-                    p.Value = aRow.IsNull[ColIdx.ISHIDDEN] ? null : (object)aRow.ISHIDDEN;
+                    p.Value = aRow.IsNull[ColIdx.ISHIDDEN] ? null : aRow.ISHIDDEN;
                 }
 
                 if (aRow.IsModified[ColIdx.TITLE])
                 {
                     FbParameter p = c.Parameters.Add("@PTITLE", FbDbType.VarChar);
-                    p.Value = aRow.IsNull[ColIdx.TITLE] ? null : (object)aRow.TITLE;
+                    p.Value = aRow.IsNull[ColIdx.TITLE] ? null : aRow.TITLE;
                 }
 
                 if (aRow.IsModified[ColIdx.DEFAULT_TEMPLATE])
@@ -382,19 +382,19 @@ namespace ADOPlusGen
                 if (aRow.IsModified[ColIdx.ORDERSUBFOLDERSBYNAME])
                 {
                     FbParameter p = c.Parameters.Add("@PORDERSUBFOLDERSBYNAME", FbDbType.VarChar);
-                    p.Value = aRow.IsNull[ColIdx.ORDERSUBFOLDERSBYNAME] ? null : (object)aRow.ORDERSUBFOLDERSBYNAME;
+                    p.Value = aRow.IsNull[ColIdx.ORDERSUBFOLDERSBYNAME] ? null : aRow.ORDERSUBFOLDERSBYNAME;
                 }
 
                 if (aRow.IsModified[ColIdx.ORDERFILESBYNAME])
                 {
                     FbParameter p = c.Parameters.Add("@PORDERFILESBYNAME", FbDbType.VarChar);
-                    p.Value = aRow.IsNull[ColIdx.ORDERFILESBYNAME] ? null : (object) aRow.ORDERFILESBYNAME;
+                    p.Value = aRow.IsNull[ColIdx.ORDERFILESBYNAME] ? null : aRow.ORDERFILESBYNAME;
                 }
 
                 if (aRow.IsModified[ColIdx.RSSDEPLOY])
                 {
                     FbParameter p = c.Parameters.Add("@PRSSDEPLOY", FbDbType.VarChar);
-                    p.Value = aRow.IsNull[ColIdx.RSSDEPLOY] ? null : (object) aRow.RSSDEPLOY;
+                    p.Value = aRow.IsNull[ColIdx.RSSDEPLOY] ? null : aRow.RSSDEPLOY;
                 }
 
                 if (aRow.IsModified[ColIdx.RSSNUMBEROFDOCSTOSHOW])
@@ -406,13 +406,13 @@ namespace ADOPlusGen
                 if (aRow.IsModified[ColIdx.RSSDESCRIPTION])
                 {
                     FbParameter p = c.Parameters.Add("@PRSSDESCRIPTION", FbDbType.VarChar);
-                    p.Value = aRow.IsNull[ColIdx.RSSDESCRIPTION] ? null : (object) aRow.RSSDESCRIPTION;
+                    p.Value = aRow.IsNull[ColIdx.RSSDESCRIPTION] ? null : aRow.RSSDESCRIPTION;
                 }
 
                 if (aRow.IsModified[ColIdx.INHERITTEMPLATE])
                 {
                     FbParameter p = c.Parameters.Add("@PINHERITTEMPLATE", FbDbType.VarChar);
-                    p.Value = aRow.IsNull[ColIdx.INHERITTEMPLATE] ? null : (object) aRow.INHERITTEMPLATE;
+                    p.Value = aRow.IsNull[ColIdx.INHERITTEMPLATE] ? null : aRow.INHERITTEMPLATE;
                 }
 
                 Connection.Execute(c, 1);
@@ -524,19 +524,19 @@ namespace ADOPlusGen
                     if (aRow.IsModified[ColIdx.NAME])
                     {
                         FbParameter p = c.Parameters.Add("@PNAME", FbDbType.VarChar);
-                        p.Value = aRow.IsNull[ColIdx.NAME] ? null : (object) aRow.NAME;
+                        p.Value = aRow.IsNull[ColIdx.NAME] ? null : aRow.NAME;
                     }
 
                     if (aRow.IsModified[ColIdx.ISHIDDEN])
                     {
                         FbParameter p = c.Parameters.Add("@PISHIDDEN", FbDbType.VarChar);
-                        p.Value = aRow.IsNull[ColIdx.ISHIDDEN] ? null : (object) aRow.ISHIDDEN;
+                        p.Value = aRow.IsNull[ColIdx.ISHIDDEN] ? null : aRow.ISHIDDEN;
                     }
 
                     if (aRow.IsModified[ColIdx.TITLE])
                     {
                         FbParameter p = c.Parameters.Add("@PTITLE", FbDbType.VarChar);
-                        p.Value = aRow.IsNull[ColIdx.TITLE] ? null : (object) aRow.TITLE;
+                        p.Value = aRow.IsNull[ColIdx.TITLE] ? null : aRow.TITLE;
                     }
 
                     if (aRow.IsModified[ColIdx.DEFAULT_TEMPLATE])
@@ -554,19 +554,19 @@ namespace ADOPlusGen
                     if (aRow.IsModified[ColIdx.ORDERSUBFOLDERSBYNAME])
                     {
                         FbParameter p = c.Parameters.Add("@PORDERSUBFOLDERSBYNAME", FbDbType.VarChar);
-                        p.Value = aRow.IsNull[ColIdx.ORDERSUBFOLDERSBYNAME] ? null : (object) aRow.ORDERSUBFOLDERSBYNAME;
+                        p.Value = aRow.IsNull[ColIdx.ORDERSUBFOLDERSBYNAME] ? null : aRow.ORDERSUBFOLDERSBYNAME;
                     }
 
                     if (aRow.IsModified[ColIdx.ORDERFILESBYNAME])
                     {
                         FbParameter p = c.Parameters.Add("@PORDERFILESBYNAME", FbDbType.VarChar);
-                        p.Value = aRow.IsNull[ColIdx.ORDERFILESBYNAME] ? null : (object) aRow.ORDERFILESBYNAME;
+                        p.Value = aRow.IsNull[ColIdx.ORDERFILESBYNAME] ? null : aRow.ORDERFILESBYNAME;
                     }
 
                     if (aRow.IsModified[ColIdx.RSSDEPLOY])
                     {
                         FbParameter p = c.Parameters.Add("@PRSSDEPLOY", FbDbType.VarChar);
-                        p.Value = aRow.IsNull[ColIdx.RSSDEPLOY] ? null : (object) aRow.RSSDEPLOY;
+                        p.Value = aRow.IsNull[ColIdx.RSSDEPLOY] ? null : aRow.RSSDEPLOY;
                     }
 
                     if (aRow.IsModified[ColIdx.RSSNUMBEROFDOCSTOSHOW])
@@ -578,13 +578,13 @@ namespace ADOPlusGen
                     if (aRow.IsModified[ColIdx.RSSDESCRIPTION])
                     {
                         FbParameter p = c.Parameters.Add("@PRSSDESCRIPTION", FbDbType.VarChar);
-                        p.Value = aRow.IsNull[ColIdx.RSSDESCRIPTION] ? null : (object) aRow.RSSDESCRIPTION;
+                        p.Value = aRow.IsNull[ColIdx.RSSDESCRIPTION] ? null : aRow.RSSDESCRIPTION;
                     }
 
                     if (aRow.IsModified[ColIdx.INHERITTEMPLATE])
                     {
                         FbParameter p = c.Parameters.Add("@PINHERITTEMPLATE", FbDbType.VarChar);
-                        p.Value = aRow.IsNull[ColIdx.INHERITTEMPLATE] ? null : (object) aRow.INHERITTEMPLATE;
+                        p.Value = aRow.IsNull[ColIdx.INHERITTEMPLATE] ? null : aRow.INHERITTEMPLATE;
                     }
 
                     Connection.Execute(c, 1);

@@ -276,11 +276,11 @@ public class LANGUAGEBase : TableReader
 			if (aRow.IsModified[ColIdx.LANGUAGE_ID]) 
 				cursor.Parameters.Add("@PLANGUAGE_ID", FbDbType.Integer).Value = aRow.IsNull[ColIdx.LANGUAGE_ID] ? null : (object)aRow.LANGUAGE_ID;
 			if (aRow.IsModified[ColIdx.ENGLISHNAME]) 
-				cursor.Parameters.Add("@PENGLISHNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.ENGLISHNAME] ? null : (object)aRow.ENGLISHNAME;
+				cursor.Parameters.Add("@PENGLISHNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.ENGLISHNAME] ? null : aRow.ENGLISHNAME;
 			if (aRow.IsModified[ColIdx.NATIONALNAME]) 
-				cursor.Parameters.Add("@PNATIONALNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.NATIONALNAME] ? null : (object)aRow.NATIONALNAME;
+				cursor.Parameters.Add("@PNATIONALNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.NATIONALNAME] ? null : aRow.NATIONALNAME;
 			if (aRow.IsModified[ColIdx.ISOCODE]) 
-				cursor.Parameters.Add("@PISOCODE", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.ISOCODE] ? null : (object)aRow.ISOCODE;
+				cursor.Parameters.Add("@PISOCODE", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.ISOCODE] ? null : aRow.ISOCODE;
 			this.Connection.Execute(cursor, 1);
 		}
 	}
@@ -304,11 +304,11 @@ public class LANGUAGEBase : TableReader
 				if (aRow.IsModified[ColIdx.LANGUAGE_ID]) 
 						cursor.Parameters.Add("@PLANGUAGE_ID", FbDbType.Integer).Value = aRow.IsNull[ColIdx.LANGUAGE_ID] ? null : (object)aRow.LANGUAGE_ID;
 				if (aRow.IsModified[ColIdx.ENGLISHNAME]) 
-						cursor.Parameters.Add("@PENGLISHNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.ENGLISHNAME] ? null : (object)aRow.ENGLISHNAME;
+						cursor.Parameters.Add("@PENGLISHNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.ENGLISHNAME] ? null : aRow.ENGLISHNAME;
 				if (aRow.IsModified[ColIdx.NATIONALNAME]) 
-						cursor.Parameters.Add("@PNATIONALNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.NATIONALNAME] ? null : (object)aRow.NATIONALNAME;
+						cursor.Parameters.Add("@PNATIONALNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.NATIONALNAME] ? null : aRow.NATIONALNAME;
 				if (aRow.IsModified[ColIdx.ISOCODE]) 
-						cursor.Parameters.Add("@PISOCODE", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.ISOCODE] ? null : (object)aRow.ISOCODE;
+						cursor.Parameters.Add("@PISOCODE", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.ISOCODE] ? null : aRow.ISOCODE;
 			Connection.Execute(cursor, 1);
 			}
 		}

@@ -153,10 +153,10 @@ namespace ADOPlusGen
                     cmd.Parameters.Add("@PPROJECT_ID", FbDbType.Integer).Value = aRow.IsNull[ColIdx.PROJECT_ID] ? null : (object)aRow.PROJECT_ID;
     
                 if(aRow.IsModified[ColIdx.NAME]) 
-                    cmd.Parameters.Add("@PNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.NAME] ? null : (object)aRow.NAME;
+                    cmd.Parameters.Add("@PNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.NAME] ? null : aRow.NAME;
     
                 if(aRow.IsModified[ColIdx.DESCRIPTION]) 
-                    cmd.Parameters.Add("@PDESCRIPTION", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DESCRIPTION] ? null : (object)aRow.DESCRIPTION;
+                    cmd.Parameters.Add("@PDESCRIPTION", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DESCRIPTION] ? null : aRow.DESCRIPTION;
     
                 if(aRow.IsModified[ColIdx.DATESTARTED])       
                     cmd.Parameters.Add("@PDATESTARTED", FbDbType.TimeStamp).Value = aRow.IsNull[ColIdx.DATESTARTED] ? null :(object) aRow.DATESTARTED;
@@ -168,7 +168,7 @@ namespace ADOPlusGen
                     cmd.Parameters.Add("@PDEFAULTLANGUAGE", FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEFAULTLANGUAGE] ? null : (object) aRow.DEFAULTLANGUAGE;
     
                 if(aRow.IsModified[ColIdx.SHORTNAME]) 
-                    cmd.Parameters.Add("@PSHORTNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.SHORTNAME] ? null : (object) aRow.SHORTNAME;
+                    cmd.Parameters.Add("@PSHORTNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.SHORTNAME] ? null : aRow.SHORTNAME;
 
                 // The 1 is passed as the expected number of affected rows.
                 Connection.Execute(cmd, 1);
@@ -208,10 +208,10 @@ namespace ADOPlusGen
                         cmd.Parameters.Add("@PPROJECT_ID", FbDbType.Integer).Value = aRow.IsNull[ColIdx.PROJECT_ID] ? null : (object)aRow.PROJECT_ID;
     
                     if(aRow.IsModified[ColIdx.NAME]) 
-                        cmd.Parameters.Add("@PNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.NAME] ? null : (object)aRow.NAME;
+                        cmd.Parameters.Add("@PNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.NAME] ? null : aRow.NAME;
     
                     if(aRow.IsModified[ColIdx.DESCRIPTION]) 
-                        cmd.Parameters.Add("@PDESCRIPTION", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DESCRIPTION] ? null : (object)aRow.DESCRIPTION;
+                        cmd.Parameters.Add("@PDESCRIPTION", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.DESCRIPTION] ? null : aRow.DESCRIPTION;
     
                     if(aRow.IsModified[ColIdx.DATESTARTED])       
                         cmd.Parameters.Add("@PDATESTARTED", FbDbType.TimeStamp).Value = aRow.IsNull[ColIdx.DATESTARTED] ? null : (object)aRow.DATESTARTED;
@@ -223,7 +223,7 @@ namespace ADOPlusGen
                         cmd.Parameters.Add("@PDEFAULTLANGUAGE", FbDbType.Integer).Value = aRow.IsNull[ColIdx.DEFAULTLANGUAGE] ? null : (object)aRow.DEFAULTLANGUAGE;
     
                     if(aRow.IsModified[ColIdx.SHORTNAME]) 
-                        cmd.Parameters.Add("@PSHORTNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.SHORTNAME] ? null : (object)aRow.SHORTNAME;
+                        cmd.Parameters.Add("@PSHORTNAME", FbDbType.VarChar).Value = aRow.IsNull[ColIdx.SHORTNAME] ? null : aRow.SHORTNAME;
 
                     Connection.Execute(cmd, 1);
                 }

@@ -168,7 +168,7 @@ namespace ADOPlusGen {
           }
           if (aRow.IsModified[ColIdx.ISPROJECTADMIN]) {
             FbParameter Param = Query.Parameters.Add("@PISPROJECTADMIN", FbDbType.VarChar);
-            Param.Value = aRow.IsNull[ColIdx.ISPROJECTADMIN] ? null : (object)aRow.ISPROJECTADMIN;
+            Param.Value = aRow.IsNull[ColIdx.ISPROJECTADMIN] ? null : aRow.ISPROJECTADMIN;
           }
         }
         Connection.Execute(Query, 1);
@@ -214,7 +214,7 @@ namespace ADOPlusGen {
         }
         if (aRow.IsModified[ColIdx.ISPROJECTADMIN]) {
           FbParameter Param = Query.Parameters.Add("@PISPROJECTADMIN", FbDbType.VarChar);
-          Param.Value = aRow.IsNull[ColIdx.ISPROJECTADMIN] ? null : (object)aRow.ISPROJECTADMIN;
+          Param.Value = aRow.IsNull[ColIdx.ISPROJECTADMIN] ? null : aRow.ISPROJECTADMIN;
         }
         Connection.Execute(Query, 1);
       }

@@ -260,7 +260,7 @@ namespace ADOPlusGen
           // and marks the column modified, so nulling a column is written out on the next Insert
           // or Update.
           set { if (this._BitArray[(int)aCol] != value)
-            { if (((object)this._Row != null))
+            { if (this._Row != null)
               { if (value) _Row.Reset(aCol);
                 _Row.IsModified[aCol] = true;
               }
