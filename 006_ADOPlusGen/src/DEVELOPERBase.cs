@@ -527,7 +527,6 @@ namespace ADOPlusGen
 		{	
 			DoValidate( aRow );
 
-			ADOPlus.DBConnection lDB = Connection;
 						
 			// The column list and the value list below must use the same flags in the same order,
 			// so that each parameter lines up with its column.
@@ -558,10 +557,9 @@ namespace ADOPlusGen
 			lInsert.Length = lInsert.Length - 2;
 			lInsert.Append(")");
 			
-			string lQry = lInsert.ToString();
 
 
-			using ( FbCommand lCmd = lDB.PrepareQuery(lQry) )
+			using ( FbCommand lCmd = Connection.PrepareQuery(lInsert.ToString()) )
 			{	
 				// A column flagged null gets a null parameter value, so the database stores NULL
 				// instead of the default held in the field.
@@ -605,9 +603,8 @@ namespace ADOPlusGen
 				// minus sign.
 				lUpdt.Append(" where `DEVELOPER_ID`="+aRow.DEVELOPER_ID.ToString());
 
-				string lQry = lUpdt.ToString();
 
-				using ( FbCommand lCmd = Connection.PrepareQuery(lQry) )
+				using ( FbCommand lCmd = Connection.PrepareQuery(lUpdt.ToString()) )
 				{
 				if (aRow.IsModified[ColIdx.DEVELOPER_ID]) 		lCmd.Parameters.Add("@PDEVELOPER_ID", FbDbType.Integer).Value = ( aRow.IsNull[ColIdx.DEVELOPER_ID] ? null : (object) aRow.DEVELOPER_ID );		
 				if (aRow.IsModified[ColIdx.NAME]) 		lCmd.Parameters.Add("@PNAME", FbDbType.VarChar).Value = ( aRow.IsNull[ColIdx.NAME] ? null : aRow.NAME );		

@@ -457,12 +457,11 @@ namespace ADOPlusGen
 				get { return _NAME; }
 				set
 				{
-					exception e = exception.e;
 					// The length check runs before the change test, so an over-long value throws
 					// even if it equals the stored one. A null value throws on .Length, so null
 					// cannot be set through this property. Null state is set through IsNull
 					// instead.
-					e.IfTrue(value.Length > FieldSize[2], "Value exceeds maximum length.\nReader: DOC\nColumn: NAME\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[2], "Value exceeds maximum length.\nReader: DOC\nColumn: NAME\nValue: " + value + "\n");
 					if (_NAME != value  ||  _IsNull[DOCBase.ColIdx.NAME])
 					{
 						_NAME = value;
@@ -477,8 +476,7 @@ namespace ADOPlusGen
 				get { return _UNIQUEREF; }
 				set
 				{
-					exception e = exception.e;
-					e.IfTrue(value.Length > FieldSize[3], "Value exceeds maximum length.\nReader: DOC\nColumn: UNIQUEREF\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[3], "Value exceeds maximum length.\nReader: DOC\nColumn: UNIQUEREF\nValue: " + value + "\n");
 					if (_UNIQUEREF != value  ||  _IsNull[DOCBase.ColIdx.UNIQUEREF])
 					{
 						_UNIQUEREF = value;
@@ -493,8 +491,7 @@ namespace ADOPlusGen
 				get { return _DESCRIPTION; }
 				set
 				{
-					exception e = exception.e;
-					e.IfTrue(value.Length > FieldSize[4], "Value exceeds maximum length.\nReader: DOC\nColumn: DESCRIPTION\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[4], "Value exceeds maximum length.\nReader: DOC\nColumn: DESCRIPTION\nValue: " + value + "\n");
 					if (_DESCRIPTION != value  ||  _IsNull[DOCBase.ColIdx.DESCRIPTION])
 					{
 						_DESCRIPTION = value;
@@ -523,8 +520,7 @@ namespace ADOPlusGen
 				get { return _ISHIDDEN; }
 				set
 				{
-					exception e = exception.e;
-					e.IfTrue(value.Length > FieldSize[6], "Value exceeds maximum length.\nReader: DOC\nColumn: ISHIDDEN\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[6], "Value exceeds maximum length.\nReader: DOC\nColumn: ISHIDDEN\nValue: " + value + "\n");
 					if (_ISHIDDEN != value  ||  _IsNull[DOCBase.ColIdx.ISHIDDEN])
 					{
 						_ISHIDDEN = value;
@@ -581,8 +577,7 @@ namespace ADOPlusGen
 				get { return _INCLUDEINRSSFEED; }
 				set
 				{
-					exception e = exception.e;
-					e.IfTrue(value.Length > FieldSize[10], "Value exceeds maximum length.\nReader: DOC\nColumn: INCLUDEINRSSFEED\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[10], "Value exceeds maximum length.\nReader: DOC\nColumn: INCLUDEINRSSFEED\nValue: " + value + "\n");
 					if (_INCLUDEINRSSFEED != value  ||  _IsNull[DOCBase.ColIdx.INCLUDEINRSSFEED])
 					{
 						_INCLUDEINRSSFEED = value;
@@ -597,8 +592,7 @@ namespace ADOPlusGen
 				get { return _ALWAYSDEPLOY; }
 				set
 				{
-					exception e = exception.e;
-					e.IfTrue(value.Length > FieldSize[11], "Value exceeds maximum length.\nReader: DOC\nColumn: ALWAYSDEPLOY\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[11], "Value exceeds maximum length.\nReader: DOC\nColumn: ALWAYSDEPLOY\nValue: " + value + "\n");
 					if (_ALWAYSDEPLOY != value  ||  _IsNull[DOCBase.ColIdx.ALWAYSDEPLOY])
 					{
 						_ALWAYSDEPLOY = value;

@@ -282,8 +282,7 @@ namespace ADOPlusGen
 				// The key is written into the SQL text as an integer; since it is an int the text
 				// is only digits and an optional minus sign.
 				SB.Append(" where `DOCITEM_ID`=" + aRow.DOCITEM_ID);
-				string SQL = SB.ToString();
-				using ( FbCommand cmd = Connection.PrepareQuery(SQL) ) {
+				using ( FbCommand cmd = Connection.PrepareQuery(SB.ToString()) ) {
 					// A key parameter is added when the key was modified, matching the SET list.
 					if ( aRow.IsModified[DOCITEMBase.ColIdx.DOCITEM_ID] ) {
 						cmd.Parameters.Add("@PDOCITEM_ID", FbDbType.Integer).Value = 
@@ -588,8 +587,7 @@ namespace ADOPlusGen
 			}
 			
 			public string ISINSYNC { get { return _ISINSYNC;} set {
-				int[] Arr = FieldSize;
-				exception.e.IfTrue(value.Length > Arr[9], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "ISINSYNC" + "\nValue: " + value + "\n");
+				exception.e.IfTrue(value.Length > FieldSize[9], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "ISINSYNC" + "\nValue: " + value + "\n");
 				if ( (this._ISINSYNC != value) || this._IsNull[ColIdx.ISINSYNC] ) {
 					this._ISINSYNC = value;
 					this._IsNull[ColIdx.ISINSYNC] = false;
@@ -598,8 +596,7 @@ namespace ADOPlusGen
 			} }
 			
 			public string SUMMARY { get { return _SUMMARY;} set {
-				int[] Arr = FieldSize;
-				exception.e.IfTrue(value.Length > Arr[10], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "SUMMARY" + "\nValue: " + value + "\n");
+				exception.e.IfTrue(value.Length > FieldSize[10], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "SUMMARY" + "\nValue: " + value + "\n");
 				if ( (this._SUMMARY != value) ||  this._IsNull[ColIdx.SUMMARY] ) {
 					this._SUMMARY = value;
 					this._IsNull[ColIdx.SUMMARY] = false;

@@ -197,9 +197,7 @@ namespace ADOPlusGen {
       aFields.Length -= 2;
       aFields.Append(")");
 
-      string aSql = aFields.ToString();
-      DBConnection aDB=Connection;
-      using(FirebirdSql.Data.FirebirdClient.FbCommand cmd = aDB.PrepareQuery(aSql))
+      using(FirebirdSql.Data.FirebirdClient.FbCommand cmd = Connection.PrepareQuery(aFields.ToString()))
       {
         if(aRow.IsModified[ColIdx.Dual_ID])
           {cmd.Parameters.Add("@PDual_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.Dual_ID] ? null : (Int32?) aRow.Dual_ID;}
@@ -217,8 +215,7 @@ namespace ADOPlusGen {
         }
         aFields.Length -= 2;
         aFields.Append(" where `Dual_ID`="+aRow.Dual_ID.ToString());
-        string aSql = aFields.ToString();
-        FirebirdSql.Data.FirebirdClient.FbCommand cmd = Connection.PrepareQuery(aSql);
+        FirebirdSql.Data.FirebirdClient.FbCommand cmd = Connection.PrepareQuery(aFields.ToString());
         using(cmd){
           if(aRow.IsModified[ColIdx.Dual_ID])
             {cmd.Parameters.Add("@PDual_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = aRow.IsNull[ColIdx.Dual_ID] ? null : (Int32?) aRow.Dual_ID;}

@@ -330,12 +330,11 @@ namespace ADOPlusGen
             // column list.
             r.Length = r.Length - 2;
             r.Append(")");
-            String q = r.ToString();
 
 
             // Parameters are added only for modified columns, matching the placeholders already
             // written into the statement. A column whose null bit is set is sent as null.
-            using (FbCommand c = Connection.PrepareQuery(q))
+            using (FbCommand c = Connection.PrepareQuery(r.ToString()))
             {
                 if (aRow.IsModified[ColIdx.FOLDER_ID])
                 {

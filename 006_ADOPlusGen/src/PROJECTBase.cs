@@ -145,8 +145,7 @@ namespace ADOPlusGen
             
             sb.Append(")");
               
-            string s = sb.ToString();     
-            FbCommand cmd = Connection.PrepareQuery(s);
+            FbCommand cmd = Connection.PrepareQuery(sb.ToString());
             using (cmd)
             {
                 if(aRow.IsModified[ColIdx.PROJECT_ID]) 
@@ -200,8 +199,7 @@ namespace ADOPlusGen
                 // targets the row with the new key.
                 sb.Append(" where " + "`PROJECT_ID`=" + aRow.PROJECT_ID.ToString());
                 
-                string s = sb.ToString();     
-                FbCommand cmd = Connection.PrepareQuery(s);
+                FbCommand cmd = Connection.PrepareQuery(sb.ToString());
                 using (cmd)
                 {
                     if(aRow.IsModified[ColIdx.PROJECT_ID]) 
@@ -348,11 +346,10 @@ namespace ADOPlusGen
                 get { return _NAME; } 
                 set 
                 { 
-                    Torrerix.Core.exception e = Torrerix.Core.exception.e;
                     // Length is checked before the change test, so an over-long value throws even
                     // if it is equal to the current one. A null value throws on Length here rather
                     // than setting the column null; use IsNull for that.
-                    e.IfTrue((value.Length > FieldSize[1]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: NAME" + "\nValue: " + value + "\n");
+                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[1]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: NAME" + "\nValue: " + value + "\n");
                     if(_NAME != value || this._IsNull[ColIdx.NAME])
                     {
                         _NAME = value;
@@ -366,8 +363,7 @@ namespace ADOPlusGen
                 get { return _DESCRIPTION; } 
                 set 
                 { 
-                    Torrerix.Core.exception e = Torrerix.Core.exception.e;
-                    e.IfTrue((value.Length > FieldSize[2]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: DESCRIPTION" + "\nValue: " + value + "\n");
+                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[2]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: DESCRIPTION" + "\nValue: " + value + "\n");
                     if(_DESCRIPTION != value || this._IsNull[ColIdx.DESCRIPTION])
                     {
                         _DESCRIPTION = value;
@@ -420,8 +416,7 @@ namespace ADOPlusGen
                 get { return _SHORTNAME; } 
                 set 
                 { 
-                    Torrerix.Core.exception e = Torrerix.Core.exception.e;
-                    e.IfTrue((value.Length > FieldSize[6]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: SHORTNAME" + "\nValue: " + value + "\n");
+                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[6]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: SHORTNAME" + "\nValue: " + value + "\n");
                     if(_SHORTNAME != value || this._IsNull[ColIdx.SHORTNAME])
                     {
                         _SHORTNAME = value;

@@ -119,7 +119,6 @@ namespace ADOPlusGen {
 
     public void Insert(PROJECTHASDEVELOPERBase.Row aRow) {
       DoValidate(aRow);
-      String SQL;
       StringBuilder SB = new StringBuilder("INSERT INTO `PROJECTHASDEVELOPER` (");
       // Only modified columns are named. Columns never assigned are left out of the INSERT
       // entirely.
@@ -144,8 +143,7 @@ namespace ADOPlusGen {
         SB.Append("@PISPROJECTADMIN, ");
       SB.Length -= 2;
       SB.Append(")");
-      SQL = SB.ToString();
-      using (FbCommand Query = Connection.PrepareQuery(SQL)) {
+      using (FbCommand Query = Connection.PrepareQuery(SB.ToString())) {
         {
           // Each parameter is added under the same modified test as its placeholder, so the names
           // and the values stay paired.
@@ -180,7 +178,6 @@ namespace ADOPlusGen {
       // Validation still runs first. A row with no modified columns causes no statement at all.
       if (!aRow.IsRowModified())
         return;
-      String SQL;
       StringBuilder SB = new StringBuilder("UPDATE `PROJECTHASDEVELOPER` SET ");
       if (aRow.IsModified[ColIdx.PROJECTHASDEV_ID])
         SB.Append("`PROJECTHASDEV_ID`=@PPROJECTHASDEV_ID, ");
@@ -194,8 +191,7 @@ namespace ADOPlusGen {
       SB.Length -= 2;
       // The key comes from the row's integer field and is formatted as plain digits.
       SB.Append(" where `PROJECTHASDEV_ID`=" + aRow.PROJECTHASDEV_ID.ToString());
-      SQL = SB.ToString();
-      using (FbCommand Query = Connection.PrepareQuery(SQL)) {
+      using (FbCommand Query = Connection.PrepareQuery(SB.ToString())) {
         if (aRow.IsModified[ColIdx.PROJECTHASDEV_ID]) {
           FbParameter Param = Query.Parameters.Add("@PPROJECTHASDEV_ID", FbDbType.Integer);
           if (aRow.IsNull[ColIdx.PROJECTHASDEV_ID])

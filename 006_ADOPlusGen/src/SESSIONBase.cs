@@ -66,8 +66,7 @@ namespace ADOPlusGen
     {
       DoValidate(aRow);
       StringBuilder SQL = new StringBuilder(@"INSERT INTO `SESSION` (");
-      Row.ColBitArray m = aRow.IsModified;
-      if (m[ColIdx.SESSION_ID]) SQL.Append(@"`SESSION_ID`, ");
+      if (aRow.IsModified[ColIdx.SESSION_ID]) SQL.Append(@"`SESSION_ID`, ");
       if (aRow.IsModified[ColIdx.USER_ID]) SQL.Append(@"`USER_ID`, ");
       if (aRow.IsModified[ColIdx.EXPIRES]) SQL.Append(@"`EXPIRES`, ");
       // Drops the trailing ", " of the last column; if no column is modified this cuts into "("

@@ -117,9 +117,7 @@ namespace ADOPlusGen {
 			}
 			sb.Length = sb.Length - 2;
 			sb.Append(")");
-			string query = sb.ToString();
-			ADOPlus.DBConnection db = Connection;
-			using (FirebirdSql.Data.FirebirdClient.FbCommand cmd = db.PrepareQuery(query)) {
+			using (FirebirdSql.Data.FirebirdClient.FbCommand cmd = Connection.PrepareQuery(sb.ToString())) {
 				if (aRow.IsModified[ColIdx.SYSTEMINFO_ID]) {
 					// A column marked null is sent as a null parameter value rather than the stale
 					// field value of 0.
@@ -130,7 +128,7 @@ namespace ADOPlusGen {
 				}
 				// The second argument is passed as 1, matching the single row this statement
 				// writes.
-				db.Execute(cmd, 1);
+				Connection.Execute(cmd, 1);
 			}
 		}
 		public void Update(Row aRow) {
@@ -149,16 +147,14 @@ namespace ADOPlusGen {
 				// The key goes straight into the text from the current SYSTEMINFO_ID, so a row
 				// whose key was changed updates the row carrying the new key.
 				sb.Append(" where `SYSTEMINFO_ID`=" + aRow.SYSTEMINFO_ID.ToString());
-				string query = sb.ToString();
-				ADOPlus.DBConnection db = Connection;
-				using (FirebirdSql.Data.FirebirdClient.FbCommand cmd = db.PrepareQuery(query)) {
+				using (FirebirdSql.Data.FirebirdClient.FbCommand cmd = Connection.PrepareQuery(sb.ToString())) {
 					if (aRow.IsModified[ColIdx.SYSTEMINFO_ID]) {
 						cmd.Parameters.Add("@PSYSTEMINFO_ID", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMINFO_ID]? null : (object)aRow.SYSTEMINFO_ID);
 					}
 					if (aRow.IsModified[ColIdx.SYSTEMVER]) {
 						cmd.Parameters.Add("@PSYSTEMVER", FirebirdSql.Data.FirebirdClient.FbDbType.Integer).Value = (aRow.IsNull[ColIdx.SYSTEMVER]? null : (object)aRow.SYSTEMVER);
 					}
-					db.Execute(cmd, 1);
+					Connection.Execute(cmd, 1);
 				}
 			}
 		}
