@@ -240,7 +240,7 @@ namespace ADOPlusGen
 		public void Update(DOCBase.Row aRow)
 		{
 			DoValidate(aRow);
-			// An unmodified row sends no statement at all. This also prevents the trim at line 240
+			// An unmodified row sends no statement at all. This also prevents the trim below
 			// from cutting into "SET ".
 			if (aRow.IsRowModified())
 		  {
@@ -362,8 +362,8 @@ namespace ADOPlusGen
 				{
 					// Null flags are set before the typed setters run, so each setter's "changed
 					// or was null" test sees the stored state. Because _IsNull is tied to this
-					// row, every change here also marks the column as modified. Line 361 clears
-					// those marks so a freshly read row starts out unmodified.
+					// row, every change here also marks the column as modified. The Reset(false) after
+					// the loop clears those marks so a freshly read row starts out unmodified.
 					_IsNull[(DOCBase.ColIdx)i] = isNull = pReader.IsDBNull(i);
 
 					switch ((DOCBase.ColIdx)i)
