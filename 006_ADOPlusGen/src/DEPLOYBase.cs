@@ -212,7 +212,7 @@ namespace ADOPlusGen
       /// The static constructor overwrites the initializer. FIELD1 to FIELD6 (indexes 6 to 11)
       /// allow 255 characters and DEPLOYSUPPORTFILES (index 13) allows 1.
       /// </summary>
-      static Row() { FieldSize[6] = 255; FieldSize[7] = 255; FieldSize[8] = 255; FieldSize[9] = 255; FieldSize[10] = 255; FieldSize[11] = 255; FieldSize[13] = 1; }
+      static Row() { FieldSize[(int)ColIdx.FIELD1] = 255; FieldSize[(int)ColIdx.FIELD2] = 255; FieldSize[(int)ColIdx.FIELD3] = 255; FieldSize[(int)ColIdx.FIELD4] = 255; FieldSize[(int)ColIdx.FIELD5] = 255; FieldSize[(int)ColIdx.FIELD6] = 255; FieldSize[(int)ColIdx.DEPLOYSUPPORTFILES] = 1; }
       protected ColBitArray _IsNull;       public ColBitArray IsNull     { get { return _IsNull;     } }
       protected ColBitArray _IsModified;   public ColBitArray IsModified { get { return _IsModified; } }
 
@@ -283,28 +283,28 @@ namespace ADOPlusGen
         // A null string fails on value.Length before the check runs. Use IsNull to store a
         // database null. The limit is FieldSize[3] = 50, so a 51-character description throws and
         // the field keeps its old value.
-        set { exception.e.IfTrue(value.Length > FieldSize[3], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: DESCRIPTION\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.DESCRIPTION], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: DESCRIPTION\nValue: " + value + "\n");
               if(_DESCRIPTION != value || _IsNull[ColIdx.DESCRIPTION]) { _DESCRIPTION = value; _IsNull[ColIdx.DESCRIPTION] = false; _IsModified[ColIdx.DESCRIPTION] = true; }
             }
       }
 
       private            string  _DEPLOY_DEFAULT         = "";
       public             string  DEPLOY_DEFAULT           { get { return _DEPLOY_DEFAULT; }
-        set { exception.e.IfTrue(value.Length > FieldSize[4], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: DEPLOY_DEFAULT\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.DEPLOY_DEFAULT], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: DEPLOY_DEFAULT\nValue: " + value + "\n");
               if(_DEPLOY_DEFAULT != value || _IsNull[ColIdx.DEPLOY_DEFAULT]) { _DEPLOY_DEFAULT = value; _IsNull[ColIdx.DEPLOY_DEFAULT] = false; _IsModified[ColIdx.DEPLOY_DEFAULT] = true; }
             }
       }
 
       private            string  _HTTPBASE               = "";
       public             string  HTTPBASE                 { get { return _HTTPBASE; }
-        set { exception.e.IfTrue(value.Length > FieldSize[5], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: HTTPBASE\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.HTTPBASE], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: HTTPBASE\nValue: " + value + "\n");
               if(_HTTPBASE != value || _IsNull[ColIdx.HTTPBASE]) { _HTTPBASE = value; _IsNull[ColIdx.HTTPBASE] = false; _IsModified[ColIdx.HTTPBASE] = true; }
             }
       }
 
       private            string  _FIELD1                 = "";
       public             string  FIELD1                   { get { return _FIELD1; }
-        set { exception.e.IfTrue(value.Length > FieldSize[6], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD1\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.FIELD1], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD1\nValue: " + value + "\n");
               if(_FIELD1 != value || _IsNull[ColIdx.FIELD1]) { _FIELD1 = value; _IsNull[ColIdx.FIELD1] = false; 
                                                                     _IsModified[ColIdx.FIELD1] = true; }
             }
@@ -312,7 +312,7 @@ namespace ADOPlusGen
 
       private            string  _FIELD2                 = "";
       public             string  FIELD2                   { get { return _FIELD2; }
-        set { exception.e.IfTrue(value.Length > FieldSize[7], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD2\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.FIELD2], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD2\nValue: " + value + "\n");
               if(_FIELD2 != value || _IsNull[ColIdx.FIELD2]) { _FIELD2 = value; _IsNull[ColIdx.FIELD2] = false; 
                                                                     _IsModified[ColIdx.FIELD2] = true; }
             }
@@ -320,7 +320,7 @@ namespace ADOPlusGen
 
       private            string  _FIELD3                 = "";
       public             string  FIELD3                   { get { return _FIELD3; }
-        set { exception.e.IfTrue(value.Length > FieldSize[8], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD3\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.FIELD3], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD3\nValue: " + value + "\n");
               if(_FIELD3 != value || _IsNull[ColIdx.FIELD3]) { _FIELD3 = value; _IsNull[ColIdx.FIELD3] = false; 
                                                                     _IsModified[ColIdx.FIELD3] = true; }
             }
@@ -328,7 +328,7 @@ namespace ADOPlusGen
 
       private            string  _FIELD4                 = "";
       public             string  FIELD4                   { get { return _FIELD4; }
-        set { exception.e.IfTrue(value.Length > FieldSize[9], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD4\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.FIELD4], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD4\nValue: " + value + "\n");
               if(_FIELD4 != value || _IsNull[ColIdx.FIELD4]) { _FIELD4 = value; _IsNull[ColIdx.FIELD4] = false; 
                                                                     _IsModified[ColIdx.FIELD4] = true; }
             }
@@ -336,7 +336,7 @@ namespace ADOPlusGen
 
       private            string  _FIELD5                 = "";
       public             string  FIELD5                   { get { return _FIELD5; }
-        set { exception.e.IfTrue(value.Length > FieldSize[10], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD5\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.FIELD5], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD5\nValue: " + value + "\n");
               if(_FIELD5 != value || _IsNull[ColIdx.FIELD5]) { _FIELD5 = value; _IsNull[ColIdx.FIELD5] = false; 
                                                                     _IsModified[ColIdx.FIELD5] = true; }
             }
@@ -344,7 +344,7 @@ namespace ADOPlusGen
 
       private            string  _FIELD6                 = "";
       public             string  FIELD6                   { get { return _FIELD6; }
-        set { exception.e.IfTrue(value.Length > FieldSize[11], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD6\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.FIELD6], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: FIELD6\nValue: " + value + "\n");
               if(_FIELD6 != value || _IsNull[ColIdx.FIELD6]) { _FIELD6 = value; _IsNull[ColIdx.FIELD6] = false; 
                                                                     _IsModified[ColIdx.FIELD6] = true; }
             }
@@ -359,7 +359,7 @@ namespace ADOPlusGen
 
       private            string  _DEPLOYSUPPORTFILES     = "";
       public             string  DEPLOYSUPPORTFILES       { get { return _DEPLOYSUPPORTFILES; }
-        set { exception.e.IfTrue(value.Length > FieldSize[13], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: DEPLOYSUPPORTFILES\nValue: " + value + "\n");
+        set { exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.DEPLOYSUPPORTFILES], "Value exceeds maximum length.\nReader: DEPLOY\nColumn: DEPLOYSUPPORTFILES\nValue: " + value + "\n");
               if(_DEPLOYSUPPORTFILES != value || _IsNull[ColIdx.DEPLOYSUPPORTFILES]) { _DEPLOYSUPPORTFILES = value; _IsNull[ColIdx.DEPLOYSUPPORTFILES] = false; _IsModified[ColIdx.DEPLOYSUPPORTFILES] = true; }
             }
       }

@@ -142,14 +142,14 @@ namespace ADOPlusGen
 			static  Row()
 			{	
 				FieldSize = new int[9];
-				FieldSize[1] = 200;
+				FieldSize[(int)ColIdx.NAME] = 200;
 				// Int32.MaxValue leaves DESCRIPTION with no practical length limit.
-				FieldSize[2] = System.Int32.MaxValue;
-				FieldSize[3] = 50;
-				FieldSize[4] = 50;
-				FieldSize[5] = 200;
-				FieldSize[6] = 1;
-				FieldSize[7] = 1;
+				FieldSize[(int)ColIdx.DESCRIPTION] = System.Int32.MaxValue;
+				FieldSize[(int)ColIdx.USERNAME] = 50;
+				FieldSize[(int)ColIdx.USERPASS] = 50;
+				FieldSize[(int)ColIdx.EMAIL] = 200;
+				FieldSize[(int)ColIdx.ISDBADMIN] = 1;
+				FieldSize[(int)ColIdx.ISACTIVE] = 1;
 			}	
 			
 			protected ColBitArray _IsNull;
@@ -252,7 +252,7 @@ namespace ADOPlusGen
 				{
 					// The length check runs before the equality test, so an overlong value throws
 					// even when it matches the current one. A null value throws on Length.
-					exception.e.IfTrue( value.Length > FieldSize[1] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: NAME\nValue: "+ value +"\n" );
+					exception.e.IfTrue( value.Length > FieldSize[(int)ColIdx.NAME] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: NAME\nValue: "+ value +"\n" );
 					if ( _NAME != value || _IsNull[ColIdx.NAME] )
 					{
 						_NAME = value;
@@ -268,7 +268,7 @@ namespace ADOPlusGen
 				get { return _DESCRIPTION; }
 				set
 				{
-					exception.e.IfTrue( value.Length > FieldSize[2] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: DESCRIPTION\nValue: "+ value +"\n" );
+					exception.e.IfTrue( value.Length > FieldSize[(int)ColIdx.DESCRIPTION] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: DESCRIPTION\nValue: "+ value +"\n" );
 					if ( _DESCRIPTION != value || _IsNull[ColIdx.DESCRIPTION] )
 					{
 						_DESCRIPTION = value;
@@ -284,7 +284,7 @@ namespace ADOPlusGen
 				get { return _USERNAME; }
 				set
 				{
-					exception.e.IfTrue( value.Length > FieldSize[3] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: USERNAME\nValue: "+ value +"\n" );
+					exception.e.IfTrue( value.Length > FieldSize[(int)ColIdx.USERNAME] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: USERNAME\nValue: "+ value +"\n" );
 					if ( _USERNAME != value || _IsNull[ColIdx.USERNAME] )
 					{
 						_USERNAME = value;
@@ -300,7 +300,7 @@ namespace ADOPlusGen
 				get { return _USERPASS; }
 				set
 				{
-					exception.e.IfTrue( value.Length > FieldSize[4] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: USERPASS\nValue: "+ value +"\n" );
+					exception.e.IfTrue( value.Length > FieldSize[(int)ColIdx.USERPASS] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: USERPASS\nValue: "+ value +"\n" );
 					if ( _USERPASS != value || _IsNull[ColIdx.USERPASS] )
 					{
 						_USERPASS = value;
@@ -316,7 +316,7 @@ namespace ADOPlusGen
 				get { return _EMAIL; }
 				set
 				{
-					exception.e.IfTrue( value.Length > FieldSize[5] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: EMAIL\nValue: "+ value +"\n" );
+					exception.e.IfTrue( value.Length > FieldSize[(int)ColIdx.EMAIL] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: EMAIL\nValue: "+ value +"\n" );
 					if ( _EMAIL != value || _IsNull[ColIdx.EMAIL] )
 					{
 						_EMAIL = value;
@@ -332,7 +332,7 @@ namespace ADOPlusGen
 				get { return _ISDBADMIN; }
 				set
 				{
-					exception.e.IfTrue( value.Length > FieldSize[6] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: ISDBADMIN\nValue: "+ value +"\n" );
+					exception.e.IfTrue( value.Length > FieldSize[(int)ColIdx.ISDBADMIN] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: ISDBADMIN\nValue: "+ value +"\n" );
 					if ( _ISDBADMIN != value || _IsNull[ColIdx.ISDBADMIN] )
 					{
 						_ISDBADMIN = value;
@@ -348,7 +348,7 @@ namespace ADOPlusGen
 				get { return _ISACTIVE; }
 				set
 				{
-					exception.e.IfTrue( value.Length > FieldSize[7] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: ISACTIVE\nValue: "+ value +"\n" );
+					exception.e.IfTrue( value.Length > FieldSize[(int)ColIdx.ISACTIVE] , "Value exceeds maximum length.\nReader: DEVELOPER\nColumn: ISACTIVE\nValue: "+ value +"\n" );
 					if ( _ISACTIVE != value || _IsNull[ColIdx.ISACTIVE] )
 					{
 						_ISACTIVE = value;

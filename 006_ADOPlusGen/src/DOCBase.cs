@@ -317,12 +317,12 @@ namespace ADOPlusGen
 				// int columns stay 0 and are never checked. For example, FieldSize[2] = 200 limits
 				// NAME to 200 characters.
 				FieldSize = new int[12];
-				FieldSize[2] = 200;
-				FieldSize[3] = 10;
-				FieldSize[4] = int.MaxValue;
-				FieldSize[6] = 1;
-				FieldSize[10] = 1;
-				FieldSize[11] = 1;
+				FieldSize[(int)DOCBase.ColIdx.NAME] = 200;
+				FieldSize[(int)DOCBase.ColIdx.UNIQUEREF] = 10;
+				FieldSize[(int)DOCBase.ColIdx.DESCRIPTION] = int.MaxValue;
+				FieldSize[(int)DOCBase.ColIdx.ISHIDDEN] = 1;
+				FieldSize[(int)DOCBase.ColIdx.INCLUDEINRSSFEED] = 1;
+				FieldSize[(int)DOCBase.ColIdx.ALWAYSDEPLOY] = 1;
 			}
 			#endregion
 
@@ -461,7 +461,7 @@ namespace ADOPlusGen
 					// even if it equals the stored one. A null value throws on .Length, so null
 					// cannot be set through this property. Null state is set through IsNull
 					// instead.
-					exception.e.IfTrue(value.Length > FieldSize[2], "Value exceeds maximum length.\nReader: DOC\nColumn: NAME\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[(int)DOCBase.ColIdx.NAME], "Value exceeds maximum length.\nReader: DOC\nColumn: NAME\nValue: " + value + "\n");
 					if (_NAME != value  ||  _IsNull[DOCBase.ColIdx.NAME])
 					{
 						_NAME = value;
@@ -476,7 +476,7 @@ namespace ADOPlusGen
 				get { return _UNIQUEREF; }
 				set
 				{
-					exception.e.IfTrue(value.Length > FieldSize[3], "Value exceeds maximum length.\nReader: DOC\nColumn: UNIQUEREF\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[(int)DOCBase.ColIdx.UNIQUEREF], "Value exceeds maximum length.\nReader: DOC\nColumn: UNIQUEREF\nValue: " + value + "\n");
 					if (_UNIQUEREF != value  ||  _IsNull[DOCBase.ColIdx.UNIQUEREF])
 					{
 						_UNIQUEREF = value;
@@ -491,7 +491,7 @@ namespace ADOPlusGen
 				get { return _DESCRIPTION; }
 				set
 				{
-					exception.e.IfTrue(value.Length > FieldSize[4], "Value exceeds maximum length.\nReader: DOC\nColumn: DESCRIPTION\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[(int)DOCBase.ColIdx.DESCRIPTION], "Value exceeds maximum length.\nReader: DOC\nColumn: DESCRIPTION\nValue: " + value + "\n");
 					if (_DESCRIPTION != value  ||  _IsNull[DOCBase.ColIdx.DESCRIPTION])
 					{
 						_DESCRIPTION = value;
@@ -520,7 +520,7 @@ namespace ADOPlusGen
 				get { return _ISHIDDEN; }
 				set
 				{
-					exception.e.IfTrue(value.Length > FieldSize[6], "Value exceeds maximum length.\nReader: DOC\nColumn: ISHIDDEN\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[(int)DOCBase.ColIdx.ISHIDDEN], "Value exceeds maximum length.\nReader: DOC\nColumn: ISHIDDEN\nValue: " + value + "\n");
 					if (_ISHIDDEN != value  ||  _IsNull[DOCBase.ColIdx.ISHIDDEN])
 					{
 						_ISHIDDEN = value;
@@ -577,7 +577,7 @@ namespace ADOPlusGen
 				get { return _INCLUDEINRSSFEED; }
 				set
 				{
-					exception.e.IfTrue(value.Length > FieldSize[10], "Value exceeds maximum length.\nReader: DOC\nColumn: INCLUDEINRSSFEED\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[(int)DOCBase.ColIdx.INCLUDEINRSSFEED], "Value exceeds maximum length.\nReader: DOC\nColumn: INCLUDEINRSSFEED\nValue: " + value + "\n");
 					if (_INCLUDEINRSSFEED != value  ||  _IsNull[DOCBase.ColIdx.INCLUDEINRSSFEED])
 					{
 						_INCLUDEINRSSFEED = value;
@@ -592,7 +592,7 @@ namespace ADOPlusGen
 				get { return _ALWAYSDEPLOY; }
 				set
 				{
-					exception.e.IfTrue(value.Length > FieldSize[11], "Value exceeds maximum length.\nReader: DOC\nColumn: ALWAYSDEPLOY\nValue: " + value + "\n");
+					exception.e.IfTrue(value.Length > FieldSize[(int)DOCBase.ColIdx.ALWAYSDEPLOY], "Value exceeds maximum length.\nReader: DOC\nColumn: ALWAYSDEPLOY\nValue: " + value + "\n");
 					if (_ALWAYSDEPLOY != value  ||  _IsNull[DOCBase.ColIdx.ALWAYSDEPLOY])
 					{
 						_ALWAYSDEPLOY = value;

@@ -395,9 +395,9 @@ namespace ADOPlusGen
 				// One entry per ColIdx member, 11 in all; only the string columns carry a maximum
 				// length, and the others stay 0 and are never checked.
 				FieldSize = new int[11];
-				FieldSize[3] = 255;
-				FieldSize[9] = 1;
-				FieldSize[10] = int.MaxValue;
+				FieldSize[(int)ColIdx.TITLE] = 255;
+				FieldSize[(int)ColIdx.ISINSYNC] = 1;
+				FieldSize[(int)ColIdx.SUMMARY] = int.MaxValue;
 			}
 
 			public new DOCITEMBase.Row.ColBitArray IsNull {get{return _IsNull;}}
@@ -528,7 +528,7 @@ namespace ADOPlusGen
 			public string TITLE { get { return _TITLE;} set {
 				// The length check runs before the equality check, so an over-long value is
 				// refused even when the column is null; a null string throws here on Length.
-				exception.e.IfTrue(value.Length > FieldSize[3], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "TITLE" + "\nValue: " + value + "\n");
+				exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.TITLE], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "TITLE" + "\nValue: " + value + "\n");
 				if ( (this._TITLE != value) ||  this._IsNull[ColIdx.TITLE] ) {
 					this._TITLE = value;
 					this._IsNull[ColIdx.TITLE] = false;
@@ -587,7 +587,7 @@ namespace ADOPlusGen
 			}
 			
 			public string ISINSYNC { get { return _ISINSYNC;} set {
-				exception.e.IfTrue(value.Length > FieldSize[9], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "ISINSYNC" + "\nValue: " + value + "\n");
+				exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.ISINSYNC], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "ISINSYNC" + "\nValue: " + value + "\n");
 				if ( (this._ISINSYNC != value) || this._IsNull[ColIdx.ISINSYNC] ) {
 					this._ISINSYNC = value;
 					this._IsNull[ColIdx.ISINSYNC] = false;
@@ -596,7 +596,7 @@ namespace ADOPlusGen
 			} }
 			
 			public string SUMMARY { get { return _SUMMARY;} set {
-				exception.e.IfTrue(value.Length > FieldSize[10], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "SUMMARY" + "\nValue: " + value + "\n");
+				exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.SUMMARY], "Value exceeds maximum length.\nReader: " + "DOCITEM" + "\nColumn: " + "SUMMARY" + "\nValue: " + value + "\n");
 				if ( (this._SUMMARY != value) ||  this._IsNull[ColIdx.SUMMARY] ) {
 					this._SUMMARY = value;
 					this._IsNull[ColIdx.SUMMARY] = false;

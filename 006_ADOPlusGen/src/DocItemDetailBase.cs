@@ -136,12 +136,12 @@ namespace ADOPlusGen
 				// Indexed by ColIdx. Integer and date columns keep 0 here and are never checked.
 				// For example, FieldSize[(int)ColIdx.TITLE] is FieldSize[5], which is 255.
 				FieldSize = new int[12];
-				FieldSize[2] = 50;
-				FieldSize[5] = 255;
-				FieldSize[10] = 1;
+				FieldSize[(int)ColIdx.LOCKEDBY] = 50;
+				FieldSize[(int)ColIdx.TITLE] = 255;
+				FieldSize[(int)ColIdx.ISINSYNC] = 1;
 				// SUMMARY has no practical limit, because no string length can exceed
 				// Int32.MaxValue.
-				FieldSize[11] = Int32.MaxValue;
+				FieldSize[(int)ColIdx.SUMMARY] = Int32.MaxValue;
 			}
 
 		public ColBitArray IsNull
@@ -221,7 +221,7 @@ namespace ADOPlusGen
 			get { return _LOCKEDBY; }
 			// The length check runs before the compare, so a value over 50 characters throws even
 			// if it equals the current one. A null value throws on .Length before any check.
-			set{ exception.e.IfTrue(value.Length > FieldSize[2], "Value exceeds maximum length.\nReader: DocItemDetail\nColumn: LOCKEDBY\nValue: " + value + "\n"); if( _LOCKEDBY != value ||  _IsNull[ColIdx.LOCKEDBY] ) { _LOCKEDBY = value; _IsNull[ColIdx.LOCKEDBY] = false; _IsModified[ColIdx.LOCKEDBY] = true; } }
+			set{ exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.LOCKEDBY], "Value exceeds maximum length.\nReader: DocItemDetail\nColumn: LOCKEDBY\nValue: " + value + "\n"); if( _LOCKEDBY != value ||  _IsNull[ColIdx.LOCKEDBY] ) { _LOCKEDBY = value; _IsNull[ColIdx.LOCKEDBY] = false; _IsModified[ColIdx.LOCKEDBY] = true; } }
 		}
 
 		private int _DOC_ID = 0;
@@ -242,7 +242,7 @@ namespace ADOPlusGen
 		public string TITLE
 		{
 			get { return _TITLE; }
-			set{ exception.e.IfTrue(value.Length > FieldSize[5], "Value exceeds maximum length.\nReader: DocItemDetail\nColumn: TITLE\nValue: " + value + "\n"); if( _TITLE != value ||  _IsNull[ColIdx.TITLE] ) { _TITLE = value; _IsNull[ColIdx.TITLE] = false; _IsModified[ColIdx.TITLE] = true; } }
+			set{ exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.TITLE], "Value exceeds maximum length.\nReader: DocItemDetail\nColumn: TITLE\nValue: " + value + "\n"); if( _TITLE != value ||  _IsNull[ColIdx.TITLE] ) { _TITLE = value; _IsNull[ColIdx.TITLE] = false; _IsModified[ColIdx.TITLE] = true; } }
 		}
 
 		private DateTime _CREATED = DateTime.MinValue;
@@ -277,14 +277,14 @@ namespace ADOPlusGen
 		public string ISINSYNC
 		{
 			get { return _ISINSYNC; }
-			set{ exception.e.IfTrue(value.Length > FieldSize[10], "Value exceeds maximum length.\nReader: DocItemDetail\nColumn: ISINSYNC\nValue: " + value + "\n"); if( _ISINSYNC != value ||  _IsNull[ColIdx.ISINSYNC] ) { _ISINSYNC = value; _IsNull[ColIdx.ISINSYNC] = false; _IsModified[ColIdx.ISINSYNC] = true; } }
+			set{ exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.ISINSYNC], "Value exceeds maximum length.\nReader: DocItemDetail\nColumn: ISINSYNC\nValue: " + value + "\n"); if( _ISINSYNC != value ||  _IsNull[ColIdx.ISINSYNC] ) { _ISINSYNC = value; _IsNull[ColIdx.ISINSYNC] = false; _IsModified[ColIdx.ISINSYNC] = true; } }
 		}
 
 		private string _SUMMARY = "";
 		public string SUMMARY
 		{
 			get { return _SUMMARY; }
-			set{ exception.e.IfTrue(value.Length > FieldSize[11], "Value exceeds maximum length.\nReader: DocItemDetail\nColumn: SUMMARY\nValue: " + value + "\n"); if( _SUMMARY != value ||  _IsNull[ColIdx.SUMMARY] ) { _SUMMARY = value; _IsNull[ColIdx.SUMMARY] = false; _IsModified[ColIdx.SUMMARY] = true; } }
+			set{ exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.SUMMARY], "Value exceeds maximum length.\nReader: DocItemDetail\nColumn: SUMMARY\nValue: " + value + "\n"); if( _SUMMARY != value ||  _IsNull[ColIdx.SUMMARY] ) { _SUMMARY = value; _IsNull[ColIdx.SUMMARY] = false; _IsModified[ColIdx.SUMMARY] = true; } }
 		}
 
 		protected void Reset( ColIdx aColIdx )

@@ -204,7 +204,7 @@ namespace ADOPlusGen
 				{
 					// Rejects strings longer than 200 characters before any state changes; a null
 					// value throws on Length rather than being stored.
-					Torrerix.Core.exception.e.IfTrue(value.Length > FieldSize[2],
+					Torrerix.Core.exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.NAME],
 						"Value exceeds maximum length." +
 						"\nReader: DocWithDeploy" +
 						"\nColumn: NAME" +
@@ -227,7 +227,7 @@ namespace ADOPlusGen
 				}
 				set 
 				{
-					Torrerix.Core.exception.e.IfTrue(value.Length > FieldSize[3],
+					Torrerix.Core.exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.UNIQUEREF],
 						"Value exceeds maximum length." +
 						"\nReader: DocWithDeploy" +
 						"\nColumn: UNIQUEREF" +
@@ -250,7 +250,7 @@ namespace ADOPlusGen
 				}
 				set 
 				{
-					Torrerix.Core.exception.e.IfTrue(value.Length > FieldSize[4],
+					Torrerix.Core.exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.DESCRIPTION],
 						"Value exceeds maximum length." +
 						"\nReader: DocWithDeploy" +
 						"\nColumn: DESCRIPTION" +
@@ -292,7 +292,7 @@ namespace ADOPlusGen
 				set 
 				{
 					// ISHIDDEN holds at most one character.
-					Torrerix.Core.exception.e.IfTrue(value.Length > FieldSize[6],
+					Torrerix.Core.exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.ISHIDDEN],
 						"Value exceeds maximum length." +
 						"\nReader: DocWithDeploy" +
 						"\nColumn: ISHIDDEN" +

@@ -652,14 +652,14 @@ namespace ADOPlusGen
 
             static Row()
             {
-                FieldSize[2] = 200;
-                FieldSize[3] = 1;
-                FieldSize[4] = 100;
-                FieldSize[7] = 1;
-                FieldSize[8] = 1;
-                FieldSize[9] = 1;
-                FieldSize[11] = int.MaxValue;
-                FieldSize[12] = 1;
+                FieldSize[(int)ColIdx.NAME] = 200;
+                FieldSize[(int)ColIdx.ISHIDDEN] = 1;
+                FieldSize[(int)ColIdx.TITLE] = 100;
+                FieldSize[(int)ColIdx.ORDERSUBFOLDERSBYNAME] = 1;
+                FieldSize[(int)ColIdx.ORDERFILESBYNAME] = 1;
+                FieldSize[(int)ColIdx.RSSDEPLOY] = 1;
+                FieldSize[(int)ColIdx.RSSDESCRIPTION] = int.MaxValue;
+                FieldSize[(int)ColIdx.INHERITTEMPLATE] = 1;
             }
 
             /// <summary>
@@ -782,7 +782,7 @@ namespace ADOPlusGen
                     // field and both bits untouched. For example, a NAME of 201 characters throws,
                     // while 200 is accepted. Assigning null throws on value.Length, so use IsNull
                     // to store NULL.
-                    exception.e.IfTrue(value.Length > FieldSize[2], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
+                    exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.NAME], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
                                                  "NAME" +
                                                  "\nValue: " +
                                                  value +
@@ -803,7 +803,7 @@ namespace ADOPlusGen
                 get { return _ISHIDDEN; }
                 set
                 {
-                    exception.e.IfTrue(value.Length > FieldSize[3], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
+                    exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.ISHIDDEN], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
                                                  "ISHIDDEN" +
                                                  "\nValue: " +
                                                  value +
@@ -824,7 +824,7 @@ namespace ADOPlusGen
                 get { return _TITLE; }
                 set
                 {
-                    exception.e.IfTrue(value.Length > FieldSize[4], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
+                    exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.TITLE], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
                                                  "TITLE" +
                                                  "\nValue: " +
                                                  value +
@@ -877,7 +877,7 @@ namespace ADOPlusGen
                 get { return _ORDERSUBFOLDERSBYNAME; }
                 set
                 {
-                    exception.e.IfTrue(value.Length > FieldSize[7], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
+                    exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.ORDERSUBFOLDERSBYNAME], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
                                                  "ORDERSUBFOLDERSBYNAME" +
                                                  "\nValue: " +
                                                  value +
@@ -898,7 +898,7 @@ namespace ADOPlusGen
                 get { return _ORDERFILESBYNAME; }
                 set
                 {
-                    exception.e.IfTrue(value.Length > FieldSize[8], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
+                    exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.ORDERFILESBYNAME], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
                                                  "ORDERFILESBYNAME" +
                                                  "\nValue: " +
                                                  value +
@@ -919,7 +919,7 @@ namespace ADOPlusGen
                 get { return _RSSDEPLOY; }
                 set
                 {
-                    exception.e.IfTrue(value.Length > FieldSize[9], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
+                    exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.RSSDEPLOY], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
                                                  "RSSDEPLOY" +
                                                  "\nValue: " +
                                                  value +
@@ -956,7 +956,7 @@ namespace ADOPlusGen
                 get { return _RSSDESCRIPTION; }
                 set
                 {
-                    exception.e.IfTrue(value.Length > FieldSize[11], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
+                    exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.RSSDESCRIPTION], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
                                                  "RSSDESCRIPTION" +
                                                  "\nValue: " +
                                                  value +
@@ -977,7 +977,7 @@ namespace ADOPlusGen
                 get { return _INHERITTEMPLATE; }
                 set
                 {
-                    exception.e.IfTrue(value.Length > FieldSize[12], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
+                    exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.INHERITTEMPLATE], "Value exceeds maximum length.\nReader: FOLDER\nColumn: " +
                                                  "INHERITTEMPLATE" +
                                                  "\nValue: " +
                                                  value +

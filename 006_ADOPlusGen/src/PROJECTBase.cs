@@ -265,9 +265,9 @@ namespace ADOPlusGen
             {
                 // Maximum text lengths by ColIdx position: NAME 200, DESCRIPTION unbounded
                 // (Int32.MaxValue), SHORTNAME 16. Other slots stay 0 and are never checked.
-                FieldSize[1] = 200;
-                FieldSize[2] = Int32.MaxValue;
-                FieldSize[6] = 16;
+                FieldSize[(int)ColIdx.NAME] = 200;
+                FieldSize[(int)ColIdx.DESCRIPTION] = Int32.MaxValue;
+                FieldSize[(int)ColIdx.SHORTNAME] = 16;
             }
             
             /// <summary>
@@ -349,7 +349,7 @@ namespace ADOPlusGen
                     // Length is checked before the change test, so an over-long value throws even
                     // if it is equal to the current one. A null value throws on Length here rather
                     // than setting the column null; use IsNull for that.
-                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[1]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: NAME" + "\nValue: " + value + "\n");
+                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[(int)ColIdx.NAME]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: NAME" + "\nValue: " + value + "\n");
                     if(_NAME != value || this._IsNull[ColIdx.NAME])
                     {
                         _NAME = value;
@@ -363,7 +363,7 @@ namespace ADOPlusGen
                 get { return _DESCRIPTION; } 
                 set 
                 { 
-                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[2]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: DESCRIPTION" + "\nValue: " + value + "\n");
+                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[(int)ColIdx.DESCRIPTION]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: DESCRIPTION" + "\nValue: " + value + "\n");
                     if(_DESCRIPTION != value || this._IsNull[ColIdx.DESCRIPTION])
                     {
                         _DESCRIPTION = value;
@@ -416,7 +416,7 @@ namespace ADOPlusGen
                 get { return _SHORTNAME; } 
                 set 
                 { 
-                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[6]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: SHORTNAME" + "\nValue: " + value + "\n");
+                    Torrerix.Core.exception.e.IfTrue((value.Length > FieldSize[(int)ColIdx.SHORTNAME]), "Value exceeds maximum length." + "\nReader: PROJECT\nColumn: SHORTNAME" + "\nValue: " + value + "\n");
                     if(_SHORTNAME != value || this._IsNull[ColIdx.SHORTNAME])
                     {
                         _SHORTNAME = value;

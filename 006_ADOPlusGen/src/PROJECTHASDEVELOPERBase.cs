@@ -256,7 +256,7 @@ namespace ADOPlusGen {
       public static int[] FieldSize = new int[4];
 
       static Row() {
-      FieldSize[3] = 1;
+      FieldSize[(int)ColIdx.ISPROJECTADMIN] = 1;
 }
 
       public class ColBitArray : BoolArray {
@@ -387,7 +387,7 @@ namespace ADOPlusGen {
         set {
           // FieldSize[3] is 1, so any value longer than one character is rejected before it is
           // stored.
-          exception.e.IfTrue(value.Length > FieldSize[3],
+          exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.ISPROJECTADMIN],
             "Value exceeds maximum length.\n"
             + "Reader: PROJECTHASDEVELOPER\n"
             + "Column: ISPROJECTADMIN\n"

@@ -155,7 +155,7 @@ namespace ADOPlusGen
       /// <summary>
       /// Only SESSION_ID has a length limit; indexes follow ColIdx order.
       /// </summary>
-      static Row() { FieldSize = new int[3]; FieldSize[0] = 16; }
+      static Row() { FieldSize = new int[3]; FieldSize[(int)ColIdx.SESSION_ID] = 16; }
       protected Row.ColBitArray _IsNull;
       public Row.ColBitArray IsNull
       { get { return _IsNull; } }
@@ -192,7 +192,7 @@ namespace ADOPlusGen
         {
           // FieldSize[0] is 16, so a 17-character id throws before the row is touched; other
           // columns have size 0 and are never checked.
-          exception.e.IfTrue(value.Length > FieldSize[0],
+          exception.e.IfTrue(value.Length > FieldSize[(int)ColIdx.SESSION_ID],
             "Value exceeds maximum length.\n" +
             "Reader: " + "SESSION" + "\n" +
             "Column: " + "SESSION_ID" + "\n" +
