@@ -91,8 +91,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			}
 		}
 		#endregion
-		#region OnToolbarSeparatorClick
-		private void OnToolbarSeparatorClick(object sender, EventArgs e)
+		#region OnFileSeparatorClick
+		private void OnFileSeparatorClick(object sender, EventArgs e)
 		{
 		}
 		#endregion
@@ -268,7 +268,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 					IsLoadingDocument = false;
 					Enabled = true;
 					Cursor = Cursors.Default;
-					if (SourceFoldItem.Checked)
+					if (BackgroundSpellingItem.Checked)
 						StartBackgoundSpellingCheck(true);
 				}
 			}
@@ -443,23 +443,23 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		#region ToggleBackgroundSpelling
 		private void ToggleBackgroundSpelling(object sender, EventArgs e)
 		{
-			SourceFoldItem.Checked = !SourceFoldItem.Checked;
+			BackgroundSpellingItem.Checked = !BackgroundSpellingItem.Checked;
 
-			LinkMailItem.Enabled = !SourceFoldItem.Checked;
+			CheckSpellingItem.Enabled = !BackgroundSpellingItem.Checked;
 
-			StartBackgoundSpellingCheck(SourceFoldItem.Checked);
+			StartBackgoundSpellingCheck(BackgroundSpellingItem.Checked);
 		}
 		#endregion
 		#region RefreshImageList
 		private void RefreshImageList(object sender, EventArgs e)
 		{
-			ReFillImageList(ref FormatImageList);
+			ReFillImageList(ref EditImageList);
 		}
 		#endregion
 		#region OnShowPanelsChanged
 		private void OnShowPanelsChanged(object sender, EventArgs e)
 		{
-			ReplacePanel.Visible = ReplaceSplitter.Visible = FindCaseCheck.Checked;
+			SummaryPanel.Visible = SummarySplitter.Visible = SummaryCheck.Checked;
 		}
 		#endregion
 		#region DisposeForm

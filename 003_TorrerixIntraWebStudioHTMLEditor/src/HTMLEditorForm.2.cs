@@ -88,8 +88,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
  
 		private void ToggleAbsolutePositioning(object sender, System.EventArgs e)
 		{
-			ExportItem.Checked = !ExportItem.Checked;
-			htmlEditor.AbsolutePositioningEnabled = ExportItem.Checked;
+			AbsolutePositioningItem.Checked = !AbsolutePositioningItem.Checked;
+			htmlEditor.AbsolutePositioningEnabled = AbsolutePositioningItem.Checked;
 		}
 
 		private void ToggleMenuChecked(object sender, System.EventArgs e)
@@ -100,25 +100,25 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		private void SetEditingEnabled(bool enabled)
 		{
-			OutdentItem.Enabled = enabled;
-			ToolsOptionsItem.Enabled = enabled;
-			ToolsCustomizeItem.Enabled = enabled;
-			ImportItem.Enabled = enabled;
+			EditTagItem.Enabled = enabled;
+			MetaTagsItem.Enabled = enabled;
+			ClearSelectionItem.Enabled = enabled;
+			InsertIFrameItem.Enabled = enabled;
 			htmlEditor.DesignModeEnabled = enabled;
-			ReplaceButton.Enabled = enabled;
-			PrintPreviewButton.Enabled = enabled;
-			TableButton.Enabled = enabled;
-			ViewDesignButton.Enabled = enabled;
-			ZoomOutButton.Enabled = enabled;
-			FindButton.Enabled = enabled;
-			HelpButton.Enabled = enabled;
-			LinkButton.Enabled = enabled;
-			ElementPropertiesButton.Enabled = enabled;
-			ColorButton.Enabled = enabled;
-			ValidateButton.Enabled = enabled;
-			ImageButton.Enabled = enabled;
-			PreviewButton.Enabled = enabled;
-			SpellButton.Enabled = enabled;
+			FindReplaceButton.Enabled = enabled;
+			EditRedoButton.Enabled = enabled;
+			TableDesignerButton.Enabled = enabled;
+			BordersButton.Enabled = enabled;
+			AbsolutePositionButton.Enabled = enabled;
+			HelpLineButton.Enabled = enabled;
+			MultipleSelectionButton.Enabled = enabled;
+			LinkedStylesButton.Enabled = enabled;
+			SnapButton.Enabled = enabled;
+			GridButton.Enabled = enabled;
+			SourceButton.Enabled = enabled;
+			AutoUrlButton.Enabled = enabled;
+			EditDeleteButton.Enabled = enabled;
+			ApplyChangesButton.Enabled = enabled;
 		}
 
 		#region Toolbar click handling
@@ -156,9 +156,9 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 					htmlEditor.BordersVisible = e.Button.Pushed;
 					break;
 				case "togglesource" :
-					if (ViewRulerItem.Checked)
+					if (DesignViewItem.Checked)
 						OnSourceViewActivated(sender,new EventArgs());
-					else if (TableInsertRowItem.Checked)
+					else if (SourceViewItem.Checked)
 						OnSourceViewDeactivated(sender,new EventArgs());
 					break;
 				case "helpline" :
@@ -187,11 +187,11 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 					if (e.Button.Pushed)
 					{
 						TableDesignerProperties properties = new TableDesignerProperties();
-						properties.WithCellSelection = FormatBulletItem.Checked;
+						properties.WithCellSelection = CellSelectionItem.Checked;
 						properties.CellSelectionColor = Color.LightGray;
 						properties.CellSelectionBorderColor = Color.Black;
-						properties.SliderAddMode = FormatNumberingItem.Checked;
-						properties.SliderActivated = ViewFullScreenItem.Checked;
+						properties.SliderAddMode = SliderAddModeItem.Checked;
+						properties.SliderActivated = SliderActiveItem.Checked;
 						properties.ProcessTABKey = true;
 						htmlEditor.ActivateTableDesigner(properties);
 					}
@@ -245,7 +245,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			htmlEditor.Delete();
 		}
 
-		private void OnFindClick(object sender, System.EventArgs e)
+		private void OnFindNextClick(object sender, System.EventArgs e)
 		{
 			if (htmlEditor.Find(searchReplace.Search, searchReplace.Match, searchReplace.Word, searchReplace.Up) == false)
 			  MessageBox.Show(Torrerix.Base.Resources.GetString("CouldNotFind")+searchReplace.Search+"!");
@@ -306,14 +306,14 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 				if (htmlEditor.DocumentProperties.NumberOfFrames > 0)
 				{
-					HelpSearchItem.Enabled = true;
-					SelectAllItem.Checked = false;
+					EditFrameStructureItem.Enabled = true;
+					ActiveFrameContentItem.Checked = false;
 					OnFramesLoaded(sender, e);
 				}
 				else
 				{
-					SelectAllItem.Checked = true;
-					HelpSearchItem.Enabled = false;
+					ActiveFrameContentItem.Checked = true;
+					EditFrameStructureItem.Enabled = false;
 				}
 				sourceEditor.TextChanged += new System.EventHandler(MarkChanged);
 			}

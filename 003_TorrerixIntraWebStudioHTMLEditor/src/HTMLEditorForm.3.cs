@@ -105,7 +105,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
             if (SelectedElements == null)
                 return;
             int curX;
-            int idx = EditorStatusBar.Panels.IndexOf(StatusLinePanel);
+            int idx = EditorStatusBar.Panels.IndexOf(ElementPathPanel);
             curX = 4;
             for (int i = 0; i < idx; i++)
                 curX += EditorStatusBar.Panels[i].Width;
@@ -200,18 +200,18 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
         private void ShowFramesContextMenu(object sender, ShowContextMenuEventArgs eventArgs)
         {
-            FindItem.Visible = true;
-            ReplaceItem.Visible = true;
+            ContextFrameSeparator.Visible = true;
+            ContextFrameItem.Visible = true;
 
             FrameWindow fw = FrameSet.GetActiveFrame();
             MenuItem item = new MenuItem("Frame Edit Mode is Active on: " + fw.FrameName);
             item.Enabled = false;
-            ReplaceItem.MenuItems.Clear();
-            ReplaceItem.MenuItems.Add(item);
-            ReplaceItem.MenuItems.Add(new MenuItem("-"));
-            ReplaceItem.MenuItems.Add(new MenuItem("Save Active Frame Content", new EventHandler(SaveActiveFrame)));
-            ReplaceItem.MenuItems.Add(new MenuItem("ContentEditable Active", new EventHandler(ToggleContentEditable)));
-            ReplaceItem.MenuItems.Add(new MenuItem("Show Raw Content", new EventHandler(ShowActiveFrameBody))); 
+            ContextFrameItem.MenuItems.Clear();
+            ContextFrameItem.MenuItems.Add(item);
+            ContextFrameItem.MenuItems.Add(new MenuItem("-"));
+            ContextFrameItem.MenuItems.Add(new MenuItem("Save Active Frame Content", new EventHandler(SaveActiveFrame)));
+            ContextFrameItem.MenuItems.Add(new MenuItem("ContentEditable Active", new EventHandler(ToggleContentEditable)));
+            ContextFrameItem.MenuItems.Add(new MenuItem("Show Raw Content", new EventHandler(ShowActiveFrameBody))); 
 
             this.EditorContextMenu.Show(this.htmlEditor, eventArgs.Location);
         }
@@ -241,7 +241,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
         private void UpdateFrameBehaviors(FrameEventArgs eventArgs)
         {
-            BookmarkItem.Enabled = true;
+            ModifiedFramesItem.Enabled = true;
 
             IEnumerator enumerator = FrameSet.FrameCollection.GetEnumerator();
             while (enumerator.MoveNext())

@@ -52,17 +52,17 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
                 propertyGrid.SelectedObject = element;
             }
 
-            FontSizeCombo.Items.Clear();
-            FontNameCombo.Items.Clear();
+            ParentElementCombo.Items.Clear();
+            ChildElementCombo.Items.Clear();
 
             SelectedElements = this.htmlEditor.Selection.GetParentHierarchy(element);
             Elements = this.htmlEditor.Selection.GetChildHierarchy(element);
 
-            FontSizeCombo.BeginUpdate();
-            FontNameCombo.BeginUpdate();
+            ParentElementCombo.BeginUpdate();
+            ChildElementCombo.BeginUpdate();
 
-            FontSizeCombo.Enabled = false;
-            FontNameCombo.Enabled = false;
+            ParentElementCombo.Enabled = false;
+            ChildElementCombo.Enabled = false;
 
             if ((SelectedElements != null) && (SelectedElements.Count > 0))
             {
@@ -70,12 +70,12 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
                 {
                     if (!(this.IsIterator(item)))
                     {                            
-                        this.FontSizeCombo.Items.Add(item.TagName);
+                        this.ParentElementCombo.Items.Add(item.TagName);
                     }
                 }
-                if (this.FontSizeCombo.Items.Count > 0)
+                if (this.ParentElementCombo.Items.Count > 0)
                 {
-                    this.FontSizeCombo.SelectedIndex = 0;
+                    this.ParentElementCombo.SelectedIndex = 0;
                 }
             }
 
@@ -85,24 +85,24 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
                 {
                     if (e != null && !(this.IsIterator(e)))
                     {                            
-                        FontNameCombo.Items.Add(e.TagName);
+                        ChildElementCombo.Items.Add(e.TagName);
                     }
                 }
 
-                if (FontNameCombo.Items.Count > 0)
+                if (ChildElementCombo.Items.Count > 0)
                 {
-                    this.FontNameCombo.SelectedIndex = 0;
+                    this.ChildElementCombo.SelectedIndex = 0;
                 }
             }
 
-            FontSizeCombo.Enabled = true;
-            FontNameCombo.Enabled = true;
+            ParentElementCombo.Enabled = true;
+            ChildElementCombo.Enabled = true;
 
-            this.FontSizeCombo.EndUpdate();
-            this.FontNameCombo.EndUpdate();
+            this.ParentElementCombo.EndUpdate();
+            this.ChildElementCombo.EndUpdate();
 
-            FontNameCombo.Invalidate();
-            FontSizeCombo.Invalidate();
+            ChildElementCombo.Invalidate();
+            ParentElementCombo.Invalidate();
         }
 
         private void FillLabelTable()
@@ -140,9 +140,9 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 			comp.Closed+=new EventHandler(OnEntityTableClosed);
 
-			this.TableSelectItem.Checked = !this.TableSelectItem.Checked;
+			this.SpecialCharactersItem.Checked = !this.SpecialCharactersItem.Checked;
 
-			if(TableSelectItem.Checked)
+			if(SpecialCharactersItem.Checked)
 			{
 				comp.EntityChanged += new EntityChangedHandler(OnEntityChanged);
 				comp.AlwaysOnTop = true;
@@ -162,7 +162,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		private void OnEntityTableClosed(object sender, EventArgs e)
 		{
-			this.TableSelectItem.Checked = false;
+			this.SpecialCharactersItem.Checked = false;
 		}
 
 		private void OnEntityChanged(object sender, EntityEventArgs e)
@@ -260,26 +260,26 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
         #region Layout events and handlers
         private void OnLayoutMenuClick(object sender, EventArgs e)
         {
-            this.ShowGridLinesItem.Checked = !this.ShowGridLinesItem.Checked;
-            this.htmlEditor.AbsolutePositioningEnabled = this.ShowGridLinesItem.Checked;
-            this.htmlEditor.MultipleSelectionEnabled = this.ShowGridLinesItem.Checked;
-            this.htmlEditor.GridVisible = this.ShowGridLinesItem.Checked;
-            this.htmlEditor.SnapEnabled = this.ShowGridLinesItem.Checked;
+            this.LayoutModeItem.Checked = !this.LayoutModeItem.Checked;
+            this.htmlEditor.AbsolutePositioningEnabled = this.LayoutModeItem.Checked;
+            this.htmlEditor.MultipleSelectionEnabled = this.LayoutModeItem.Checked;
+            this.htmlEditor.GridVisible = this.LayoutModeItem.Checked;
+            this.htmlEditor.SnapEnabled = this.LayoutModeItem.Checked;
 
-            this.ZoomOutButton.Pushed = this.ShowGridLinesItem.Checked;
-            this.HelpButton.Pushed = this.ShowGridLinesItem.Checked;
-            this.ColorButton.Pushed = this.ShowGridLinesItem.Checked;
-            this.ElementPropertiesButton.Pushed = this.ShowGridLinesItem.Checked;
-            this.ViewSourceButton.Pushed = this.ShowGridLinesItem.Checked;
+            this.AbsolutePositionButton.Pushed = this.LayoutModeItem.Checked;
+            this.MultipleSelectionButton.Pushed = this.LayoutModeItem.Checked;
+            this.GridButton.Pushed = this.LayoutModeItem.Checked;
+            this.SnapButton.Pushed = this.LayoutModeItem.Checked;
+            this.LayoutButton.Pushed = this.LayoutModeItem.Checked;
 
-            this.ViewRulerButton.Enabled = this.ShowGridLinesItem.Checked;
-            this.ViewStatusButton.Enabled = this.ShowGridLinesItem.Checked;
-            this.ViewSplitButton.Enabled = this.ShowGridLinesItem.Checked;
-            this.ViewPreviewButton.Enabled = this.ShowGridLinesItem.Checked;
-            this.ViewZoomButton.Enabled = this.ShowGridLinesItem.Checked;
-            this.ViewGridButton.Enabled = this.ShowGridLinesItem.Checked;
-            this.ViewHintButton.Enabled = this.ShowGridLinesItem.Checked;
-            this.ViewPropertiesButton.Enabled = this.ShowGridLinesItem.Checked;
+            this.LeftAlignButton.Enabled = this.LayoutModeItem.Checked;
+            this.RightAlignButton.Enabled = this.LayoutModeItem.Checked;
+            this.BottomAlignButton.Enabled = this.LayoutModeItem.Checked;
+            this.TopAlignButton.Enabled = this.LayoutModeItem.Checked;
+            this.MiddleAlignButton.Enabled = this.LayoutModeItem.Checked;
+            this.CenterAlignButton.Enabled = this.LayoutModeItem.Checked;
+            this.BringToFrontButton.Enabled = this.LayoutModeItem.Checked;
+            this.SendToBackButton.Enabled = this.LayoutModeItem.Checked;
         }
 
         private void OnElementToolbarClick(object sender, ToolBarButtonClickEventArgs e)
@@ -288,11 +288,11 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
             switch (e.Button.Tag.ToString())
             {
                 case "Absolute":
-                    this.ZoomOutButton.Pushed = true;
+                    this.AbsolutePositionButton.Pushed = true;
                     break;
 
                 case "Relative":
-                    this.ZoomOutButton.Pushed = false;
+                    this.AbsolutePositionButton.Pushed = false;
                     break;
 
                 case "Properties":

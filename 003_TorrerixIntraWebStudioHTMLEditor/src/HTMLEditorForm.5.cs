@@ -27,7 +27,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 			if (tag == Dialogs.StringDecryptor.Decrypt("", 2122248776))
 			{
-				ViewSourceButton.Pushed = !ViewSourceButton.Pushed;
+				LayoutButton.Pushed = !LayoutButton.Pushed;
 				OnLayoutMenuClick(sender, EventArgs.Empty);
 			}
 			else if (tag == Dialogs.StringDecryptor.Decrypt("", 1535849839))
@@ -149,7 +149,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 					h.Add("Width", Width.ToString());
 					h.Add("Height", Height.ToString());
 					h.Add("Left", Left.ToString());
-					h.Add("BackgroundSpellingCheckerEnabled", SourceFoldItem.Checked.ToString());
+					h.Add("BackgroundSpellingCheckerEnabled", BackgroundSpellingItem.Checked.ToString());
 					dataProvider.SetConfig(h);
 
 					dataProvider.EditorClosing();
@@ -174,17 +174,17 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		private void OnToolbarClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
-			if (e.Button == SearchCloseButton)
+			if (e.Button == OkButton)
 				OnOkClick(sender, e);
 
-			if (e.Button == SpellStartButton)
+			if (e.Button == PropertiesButton)
 				dataProvider.ShowPropertiesForm();
 		}
 
 		private void OnViewToggleClick(object sender, System.EventArgs e)
 		{
-			SearchCaseItem.Checked = !SearchCaseItem.Checked;
-			if (SearchCaseItem.Checked)
+			ElementPaneItem.Checked = !ElementPaneItem.Checked;
+			if (ElementPaneItem.Checked)
 				miViewElementsPane_Click(sender, new EventArgs());
 			else
 				miViewElementsPopup_Click(sender, new EventArgs());
@@ -216,7 +216,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 				InsertHtml("<A>");
 		}
 
-		private void OnPasteClick(object sender, System.EventArgs e)
+		private void OnPasteSpecialClick(object sender, System.EventArgs e)
 		{
 			IDataObject ido = Clipboard.GetDataObject();
 
@@ -239,18 +239,18 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		private void UpdateTableMenus(object sender, System.EventArgs e)
 		{
-			WindowTileItem.Enabled = (SelectedCellCount < 2) == false;
+			MergeCellsItem.Enabled = (SelectedCellCount < 2) == false;
 
-			FormatClearItem.Enabled = htmlEditor.TableFormatter.CanMergeLeft && SelectedCellCount == 0;
-			FormatStyleItem.Enabled = htmlEditor.TableFormatter.CanMergeRight && SelectedCellCount == 0;
-			FormatAlignLeftItem.Enabled = htmlEditor.TableFormatter.CanMergeUp && SelectedCellCount == 0;
-			FormatAlignCenterItem.Enabled = htmlEditor.TableFormatter.CanMergeDown && SelectedCellCount == 0;
-			FormatHighlightItem.Enabled = htmlEditor.TableFormatter.CanSplitHorizontal && SelectedCellCount == 0;
-			FormatColorItem.Enabled = htmlEditor.TableFormatter.CanSplitVertical && SelectedCellCount == 0;
-			FormatAlignRightItem.Enabled = htmlEditor.TableFormatter.CurrentCell != null;
-			WindowArrangeItem.Enabled = htmlEditor.TableFormatter.CanDeleteTableRow;
-			WindowCloseItem.Enabled = htmlEditor.TableFormatter.CurrentCell != null;
-			FormatJustifyItem.Enabled = (null != htmlEditor.TableFormatter.CurrentCell);
+			MergeLeftItem.Enabled = htmlEditor.TableFormatter.CanMergeLeft && SelectedCellCount == 0;
+			MergeRightItem.Enabled = htmlEditor.TableFormatter.CanMergeRight && SelectedCellCount == 0;
+			MergeUpItem.Enabled = htmlEditor.TableFormatter.CanMergeUp && SelectedCellCount == 0;
+			MergeDownItem.Enabled = htmlEditor.TableFormatter.CanMergeDown && SelectedCellCount == 0;
+			SplitCellItem.Enabled = htmlEditor.TableFormatter.CanSplitHorizontal && SelectedCellCount == 0;
+			SplitVerticalItem.Enabled = htmlEditor.TableFormatter.CanSplitVertical && SelectedCellCount == 0;
+			InsertRowItem.Enabled = htmlEditor.TableFormatter.CurrentCell != null;
+			DeleteRowItem.Enabled = htmlEditor.TableFormatter.CanDeleteTableRow;
+			DeleteColumnItem.Enabled = htmlEditor.TableFormatter.CurrentCell != null;
+			InsertColumnItem.Enabled = (null != htmlEditor.TableFormatter.CurrentCell);
 			HelpContentsItem.Enabled = (null != htmlEditor.TableFormatter.CurrentCell);
 			HelpIndexItem.Enabled = htmlEditor.TableFormatter.CurrentCell != null;
 			ToolsSettingsItem.Enabled = htmlEditor.TableFormatter.CurrentCell != null;
@@ -259,14 +259,14 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		private void OnTableEntered(Comzept.Genesis.NetRix.WebEditing.Behaviors.TableDesigner.TableEventArgs args)
 		{
-			ToolsMacroItem.Enabled = true;
+			TableMenu.Enabled = true;
 			args.TableElement.ContentEditable = true;
 			SelectedTable = args.TableElement;
 		}
 
 		private void OnTableLeft(Comzept.Genesis.NetRix.WebEditing.Behaviors.TableDesigner.TableEventArgs args)
 		{
-			ToolsMacroItem.Enabled = true;
+			TableMenu.Enabled = true;
 			SelectedTable = null;
 		}
 
@@ -311,9 +311,9 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 
 		private void OnElementSelected(object sender, System.EventArgs e)
 		{
-			if (FontNameCombo.Enabled && FontNameCombo.SelectedIndex < Elements.Count)
+			if (ChildElementCombo.Enabled && ChildElementCombo.SelectedIndex < Elements.Count)
 			{
-				IElement el = Elements[FontNameCombo.SelectedIndex] as IElement;
+				IElement el = Elements[ChildElementCombo.SelectedIndex] as IElement;
 
 				if (el != null)
 				{
@@ -330,11 +330,11 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			}
 		}
 
-		private void OnSourceSelected(object sender, System.EventArgs e)
+		private void OnParentElementSelected(object sender, System.EventArgs e)
 		{
-			if (FontSizeCombo.Enabled && FontSizeCombo.SelectedIndex < SelectedElements.Count)
+			if (ParentElementCombo.Enabled && ParentElementCombo.SelectedIndex < SelectedElements.Count)
 			{
-				IElement el = SelectedElements[FontSizeCombo.SelectedIndex] as IElement;
+				IElement el = SelectedElements[ParentElementCombo.SelectedIndex] as IElement;
 
 				if (el != null)
 				{

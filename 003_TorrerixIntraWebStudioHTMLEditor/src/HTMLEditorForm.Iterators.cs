@@ -100,25 +100,25 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		private void OnSourceViewActivated(object sender, EventArgs e)
 		{
 			ShowSourceView(sender, e);
-			ViewRulerItem.Checked = false;
-			TableInsertRowItem.Checked = true;
+			DesignViewItem.Checked = false;
+			SourceViewItem.Checked = true;
 		}
 
 		/// <summary>Leaves the source view: its text goes back into the design view.</summary>
 		private void OnSourceViewDeactivated(object sender, EventArgs e)
 		{
-			if (TableInsertRowItem.Checked)
+			if (SourceViewItem.Checked)
 				htmlEditor.ReLoadHtml(EncodeIterators(sourceEditor.Text));
-			ViewRulerItem.Checked = true;
-			TableInsertRowItem.Checked = false;
+			DesignViewItem.Checked = true;
+			SourceViewItem.Checked = false;
 			mainTabs.SelectedIndex = 0;
 		}
 
 		private void OnViewTabChanged(object sender, EventArgs e)
 		{
-			if (mainTabs.SelectedIndex == 1 && !TableInsertRowItem.Checked)
+			if (mainTabs.SelectedIndex == 1 && !SourceViewItem.Checked)
 				OnSourceViewActivated(sender, e);
-			else if (mainTabs.SelectedIndex == 0 && TableInsertRowItem.Checked)
+			else if (mainTabs.SelectedIndex == 0 && SourceViewItem.Checked)
 				OnSourceViewDeactivated(sender, e);
 		}
 

@@ -26,7 +26,7 @@ namespace IWS.Tests.Editor
                 Assert.Equal("Site - page", form.Text);
                 Assert.True(form.Enabled);
                 Assert.Contains("iwstype=\"it\"", Html(form).GetRawHtml());
-                Click(form, "TableInsertRowItem");
+                Click(form, "SourceViewItem");
                 Assert.Equal(1, Field<TabControl>(form, "mainTabs").SelectedIndex);
                 Assert.Equal("<html><body>{%ITERATOR TYPE=\"TOC\" DISPLAY=\"BULLETS\"%}{%/ITERATOR%}</body></html>", Field<QWhale.Editor.SyntaxEdit>(form, "sourceEditor").Text);
             }
@@ -40,9 +40,9 @@ namespace IWS.Tests.Editor
             HTMLEditorForm form = Open(provider, Page);
             try
             {
-                Click(form, "TableInsertRowItem");
+                Click(form, "SourceViewItem");
                 Field<QWhale.Editor.SyntaxEdit>(form, "sourceEditor").Text = "<html><body><p>Edited</p></body></html>";
-                Click(form, "ViewRulerItem");
+                Click(form, "DesignViewItem");
                 Assert.Equal(0, Field<TabControl>(form, "mainTabs").SelectedIndex);
                 Assert.Equal("<html><body><p>Edited</p></body></html>", Html(form).GetRawHtml());
                 Click(form, "SaveFileItem");
@@ -112,14 +112,14 @@ namespace IWS.Tests.Editor
             HTMLEditorForm form = Open(provider, "<html><body></body></html>");
             try
             {
-                Click(form, "InsertBookmarkItem");
-                ClickButton(form, "ViewToolBar", "TablePropertiesButton");
+                Click(form, "InsertTocBulletsItem");
+                ClickButton(form, "ElementToolBar", "ElementPropertiesButton");
                 IWSIterator2 iterator = Assert.IsType<IWSIterator2>(Field<PropertyGrid>(form, "propertyGrid").SelectedObject);
                 iterator.Display = IWSIteratorDisplay.Numbers;
                 iterator.Name = "docs";
                 iterator.IncludeSubDirs = true;
-                Click(form, "InsertSnippetItem");
-                Field<MenuItem>(form, "InsertAnchorItem").MenuItems[2].PerformClick();
+                Click(form, "InsertTableOfContentsItem");
+                Field<MenuItem>(form, "InsertNavigationLinkItem").MenuItems[2].PerformClick();
                 Click(form, "SaveFileItem");
                 Assert.Equal("<html><body>{%ITERATOR TYPE=\"TOC\" NAME=\"docs\" INCLUDESUBDIRS=\"TRUE\" DISPLAY=\"NUMBERS\"%}{%/ITERATOR%}"
                     + "{%ITERATOR TYPE=\"TOC\"%}{%/ITERATOR%}{%NEXT.LINK%}Next{%/NEXT.LINK%}</body></html>", provider.Content);
@@ -154,11 +154,11 @@ namespace IWS.Tests.Editor
             {
                 Answer<SearchReplace>(d => { d.searchText.Text = "cat"; d.replaceCheckBox.Checked = true; d.replaceText.Text = "dog"; }, DialogResult.OK);
                 AnswerMessage(DialogResult.OK);
-                Click(form, "EditFindNextItem");
+                Click(form, "EditFindItem");
                 Assert.Contains("<p>Hello dog and dog</p>", Html(form).GetRawHtml());
 
                 Answer<SearchReplace>(d => { d.searchText.Text = "Hello"; }, DialogResult.OK);
-                Click(form, "EditFindNextItem");
+                Click(form, "EditFindItem");
                 Assert.Equal("p", Html(form).Selection.Element.TagName);
             }
             finally { form.Dispose(); }
@@ -174,9 +174,9 @@ namespace IWS.Tests.Editor
             HTMLEditorForm form = Open(provider, "<html><body><p>Hello wrold IW0000001S 2024</p></body></html>");
             try
             {
-                Click(form, "LinkMailItem");
+                Click(form, "CheckSpellingItem");
                 Assert.Equal(new[] { "wrold" }, Html(form).SpellChecker.HighlightedWords.ToArray());
-                Click(form, "SourceFoldItem");
+                Click(form, "BackgroundSpellingItem");
                 Assert.True(Html(form).SpellChecker.BackgroundService);
             }
             finally { form.Dispose(); File.Delete(dic); }
@@ -200,7 +200,7 @@ namespace IWS.Tests.Editor
 
                 html.Document.SetActiveElement(html.DocumentProperties.GetElementCollection("p")[0] as IElement, true);
                 Click(form, "CopyItem");
-                Click(form, "EditDuplicateItem");
+                Click(form, "EditPasteItem");
                 Assert.Equal("<html><body><p>a</p><p>a</p><hr></body></html>", html.GetRawHtml());
                 Click(form, "CutItem");
                 Assert.Equal("<html><body><p>a</p><hr></body></html>", html.GetRawHtml());
@@ -217,13 +217,13 @@ namespace IWS.Tests.Editor
             try
             {
                 Comzept.Genesis.NetRix.HtmlEditor html = Html(form);
-                Click(form, "ShowGridLinesItem");
+                Click(form, "LayoutModeItem");
                 Assert.True(html.AbsolutePositioningEnabled && html.MultipleSelectionEnabled);
                 ElementCollection divs = html.DocumentProperties.GetElementCollection("div");
                 html.Document.SetActiveElement((IElement)divs[0], true);
                 html.Document.SetActiveElement((IElement)divs[1], true);
                 Field<MenuItem>(form, "AlignMenuItem").MenuItems[0].PerformClick();
-                Click(form, "ContextIndentItem");
+                Click(form, "ContextBringToFrontItem");
                 Assert.Equal("position: absolute; top: 40px; left: 10px; z-index: 1", ((IElement)divs[1]).GetAttribute("style"));
             }
             finally { form.Dispose(); }
@@ -238,11 +238,11 @@ namespace IWS.Tests.Editor
             {
                 Comzept.Genesis.NetRix.HtmlEditor html = Html(form);
                 Answer<MetaTag>(d => Assert.Equal("me", d.MetaElements["author"]), DialogResult.OK);
-                Click(form, "ToolsOptionsItem");
+                Click(form, "MetaTagsItem");
                 html.DocumentProperties.NamedMetaTags = new MetaTagsFor("keywords", "a,b");
                 html.Document.SetActiveElement(html.DocumentProperties.GetElementCollection("p")[0] as IElement, true);
                 Answer<EditTag>(d => { Assert.Equal("<p>a</p>", d.HtmlText); d.HtmlText = "<p class=\"x\">b</p>"; }, DialogResult.OK);
-                Click(form, "OutdentItem");
+                Click(form, "EditTagItem");
                 Assert.Equal("<html><head><meta name=\"keywords\" content=\"a,b\"></head><body><p class=\"x\">b</p></body></html>", html.GetRawHtml());
             }
             finally { form.Dispose(); }
@@ -255,13 +255,13 @@ namespace IWS.Tests.Editor
             HTMLEditorForm form = Open(provider, "<html><frameset cols=\"20%,80%\"><frame name=\"nav\" src=\"nav.htm\"><frame name=\"main\" src=\"main.htm\"></frameset></html>");
             try
             {
-                Assert.True(Field<MenuItem>(form, "HelpSearchItem").Enabled);
+                Assert.True(Field<MenuItem>(form, "EditFrameStructureItem").Enabled);
                 Answer<FrameEditor>(d =>
                 {
                     Assert.Equal("<frameset cols=\"20%,80%\"><frame name=\"nav\" src=\"nav.htm\" /><frame name=\"main\" src=\"main.htm\" /></frameset>", d.StructureText.Text);
                     d.StructureText.Text = "<frameset rows=\"50%,50%\"><frame name=\"top\" src=\"top.htm\" /></frameset>";
                 }, DialogResult.OK);
-                Click(form, "HelpSearchItem");
+                Click(form, "EditFrameStructureItem");
                 Assert.Equal("<html><head></head><frameset rows=\"50%,50%\"><frame name=\"top\" src=\"top.htm\" /></frameset></html>", Html(form).GetRawHtml());
             }
             finally { form.Dispose(); }
@@ -273,7 +273,7 @@ namespace IWS.Tests.Editor
             TestProvider provider = new TestProvider();
             HTMLEditorForm form = Open(provider, Page);
             Click(form, "InsertHorizontalRuleItem");
-            Click(form, "FileExitItem");
+            Click(form, "FileOkItem");
             Assert.Equal(1, provider.Saves);
             Assert.Equal("<html><head><title>t</title></head><body><p>Hello cat and cat</p><hr></body></html>", provider.Content);
             Assert.Equal(1, provider.Closings);
@@ -300,7 +300,7 @@ namespace IWS.Tests.Editor
         {
             TestProvider provider = new TestProvider();
             HTMLEditorForm form = Open(provider, Page);
-            Click(form, "TableInsertRowItem");
+            Click(form, "SourceViewItem");
             Field<QWhale.Editor.SyntaxEdit>(form, "sourceEditor").Text = "<p>changed</p>";
             AnswerMessage(DialogResult.Cancel);
             form.Close();

@@ -106,7 +106,7 @@ namespace IWS.Tests.Editor
                     MenuItem window = Assert.Single(MainWindowTests.Field<MenuItem>(form, "windowsMenuItem").MenuItems.Cast<MenuItem>());
                     Assert.Equal(hep.GetDisplayName(), window.Text);
                     Assert.Contains("<p>Hello</p>", Html(editor).GetRawHtml());
-                    Click(editor, "TableInsertRowItem");
+                    Click(editor, "SourceViewItem");
                     Assert.Equal(Page, Field<QWhale.Editor.SyntaxEdit>(editor, "sourceEditor").Text);
 
                     const string edited = "<html><body><p>Edited</p></body></html>";
