@@ -21,7 +21,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.lblHTTPRef = new Label();
 			this.lblIdentifier = new Label();
 			this.lblIWSIdentifier = new Label();
-			this.lblParent = new Label();
+			this.lblModified = new Label();
 			this.lblModifiedDate = new Label();
 			this.label18 = new Label();
 			this.lblSize = new Label();
@@ -29,7 +29,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.txtTitle = new TextBox();
 			this.label4 = new Label();
 			this.txtDescription = new TextBox();
-			this.chkIncludeRSS = new CheckBox();
+			this.chkExcludeRSS = new CheckBox();
 			this.tabPage2 = new TabPage();
 			this.chkExternalTemplate = new CheckBox();
 			this.pnlExternalTemplate = new Panel();
@@ -55,7 +55,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.txtDefaultTemplate = new TextBox();
 			this.btnSet = new Button();
 			this.btnClearTemplate = new Button();
-			this.btnChangeTemplate = new Button();
+			this.btnUseParentTemplate = new Button();
 			this.chkNoTemplate = new CheckBox();
 			this.chkWizardBased = new CheckBox();
 			this.tabPage5 = new TabPage();
@@ -70,13 +70,13 @@ namespace Torrerix.IntraWeb.Studio
 			this.lstFiles = new ListBox();
 			this.btnUp = new Button();
 			this.btnDown = new Button();
-			this.btnReset = new Button();
+			this.btnSortFiles = new Button();
 			this.tabPage7 = new TabPage();
 			this.chkDeployRSS = new CheckBox();
 			this.panel1 = new Panel();
 			this.label14 = new Label();
 			this.txtRSSDescription = new TextBox();
-			this.chkShowRepeat = new CheckBox();
+			this.chkLimitFeed = new CheckBox();
 			this.updnDocumentsToDeploy = new NumericUpDown();
 			this.label5 = new Label();
 			this.panel4 = new Panel();
@@ -87,7 +87,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.label15 = new Label();
 			this.checkedListBox1 = new CheckedListBox();
 			this.tabPage9 = new TabPage();
-			this.chkOrderAlphabetical = new CheckBox();
+			this.chkFolderOrderManual = new CheckBox();
 			this.panel2 = new Panel();
 			this.label21 = new Label();
 			this.listBox3 = new ListBox();
@@ -107,7 +107,7 @@ namespace Torrerix.IntraWeb.Studio
 			Place(this.lblHTTPRef, 104, 12, 290, 16, "");
 			Place(this.lblIdentifier, 8, 34, 90, 16, "Identifier:");
 			Place(this.lblIWSIdentifier, 104, 34, 290, 16, "");
-			Place(this.lblParent, 8, 56, 90, 16, "Modified:");
+			Place(this.lblModified, 8, 56, 90, 16, "Modified:");
 			Place(this.lblModifiedDate, 104, 56, 290, 16, "");
 			Place(this.label18, 8, 78, 90, 16, "Size:");
 			Place(this.lblSize, 104, 78, 290, 16, "");
@@ -117,9 +117,9 @@ namespace Torrerix.IntraWeb.Studio
 			Place(this.txtDescription, 104, 131, 290, 100, null);
 			this.txtDescription.Multiline = true;
 			this.txtDescription.ScrollBars = ScrollBars.Vertical;
-			Place(this.chkIncludeRSS, 104, 240, 290, 20, "E&xclude from the folder's RSS feed");
-			this.chkIncludeRSS.Visible = false;
-			this.tabPage1.Controls.AddRange(new Control[] { this.label1, this.lblHTTPRef, this.lblIdentifier, this.lblIWSIdentifier, this.lblParent, this.lblModifiedDate, this.label18, this.lblSize, this.lblTitle, this.txtTitle, this.label4, this.txtDescription, this.chkIncludeRSS });
+			Place(this.chkExcludeRSS, 104, 240, 290, 20, "E&xclude from the folder's RSS feed");
+			this.chkExcludeRSS.Visible = false;
+			this.tabPage1.Controls.AddRange(new Control[] { this.label1, this.lblHTTPRef, this.lblIdentifier, this.lblIWSIdentifier, this.lblModified, this.lblModifiedDate, this.label18, this.lblSize, this.lblTitle, this.txtTitle, this.label4, this.txtDescription, this.chkExcludeRSS });
 
 			// tabPage2: a document's template
 			this.tabPage2.Text = "Template";
@@ -162,12 +162,12 @@ namespace Torrerix.IntraWeb.Studio
 			this.txtDefaultTemplate.ReadOnly = true;
 			Place(this.btnSet, 104, 91, 90, 23, "&Select...");
 			Place(this.btnClearTemplate, 200, 91, 90, 23, "&No Template");
-			Place(this.btnChangeTemplate, 296, 91, 98, 23, "Use &Parent's");
+			Place(this.btnUseParentTemplate, 296, 91, 98, 23, "Use &Parent's");
 			Place(this.chkNoTemplate, 104, 120, 200, 20, "No template");
 			Place(this.chkWizardBased, 104, 142, 200, 20, "Wizard based");
 			this.chkNoTemplate.Visible = false;
 			this.chkWizardBased.Visible = false;
-			this.tabPage4.Controls.AddRange(new Control[] { this.label11, this.lblRootPath, this.label12, this.txtFolderTitle, this.label13, this.txtDefaultTemplate, this.btnSet, this.btnClearTemplate, this.btnChangeTemplate, this.chkNoTemplate, this.chkWizardBased });
+			this.tabPage4.Controls.AddRange(new Control[] { this.label11, this.lblRootPath, this.label12, this.txtFolderTitle, this.label13, this.txtDefaultTemplate, this.btnSet, this.btnClearTemplate, this.btnUseParentTemplate, this.chkNoTemplate, this.chkWizardBased });
 
 			// tabPage5: references of a document
 			this.tabPage5.Text = "References";
@@ -187,8 +187,8 @@ namespace Torrerix.IntraWeb.Studio
 			this.lstFiles.SelectionMode = SelectionMode.MultiExtended;
 			Place(this.btnUp, 308, 18, 80, 23, "&Up");
 			Place(this.btnDown, 308, 46, 80, 23, "&Down");
-			Place(this.btnReset, 308, 84, 80, 23, "&Sort");
-			this.panel3.Controls.AddRange(new Control[] { this.label23, this.lstFiles, this.btnUp, this.btnDown, this.btnReset });
+			Place(this.btnSortFiles, 308, 84, 80, 23, "&Sort");
+			this.panel3.Controls.AddRange(new Control[] { this.label23, this.lstFiles, this.btnUp, this.btnDown, this.btnSortFiles });
 			this.tabPage6.Controls.AddRange(new Control[] { this.chkOrderManual, this.panel3 });
 
 			// tabPage7: a folder's RSS feed
@@ -199,14 +199,14 @@ namespace Torrerix.IntraWeb.Studio
 			Place(this.label14, 0, 3, 90, 16, "&Description:");
 			Place(this.txtRSSDescription, 96, 0, 290, 60, null);
 			this.txtRSSDescription.Multiline = true;
-			Place(this.chkShowRepeat, 96, 70, 120, 20, "&Limit the feed to");
+			Place(this.chkLimitFeed, 96, 70, 120, 20, "&Limit the feed to");
 			Place(this.updnDocumentsToDeploy, 220, 70, 60, 20, null);
 			this.updnDocumentsToDeploy.Minimum = 1;
 			this.updnDocumentsToDeploy.Maximum = 10000;
 			this.updnDocumentsToDeploy.Value = 20;
 			this.updnDocumentsToDeploy.Enabled = false;
 			Place(this.label5, 286, 73, 90, 16, "documents");
-			this.panel1.Controls.AddRange(new Control[] { this.label14, this.txtRSSDescription, this.chkShowRepeat, this.updnDocumentsToDeploy, this.label5 });
+			this.panel1.Controls.AddRange(new Control[] { this.label14, this.txtRSSDescription, this.chkLimitFeed, this.updnDocumentsToDeploy, this.label5 });
 			Place(this.panel4, 8, 170, 390, 50, null);
 			Place(this.label24, 0, 3, 90, 16, "Feed link:");
 			Place(this.lblRssUrl, 96, 3, 290, 16, "");
@@ -223,7 +223,7 @@ namespace Torrerix.IntraWeb.Studio
 
 			// tabPage9: order of a folder's subfolders
 			this.tabPage9.Text = "Folder Order";
-			Place(this.chkOrderAlphabetical, 8, 8, 380, 20, "Order the subfolders &by hand");
+			Place(this.chkFolderOrderManual, 8, 8, 380, 20, "Order the subfolders &by hand");
 			Place(this.panel2, 8, 32, 390, 264, null);
 			this.panel2.Enabled = false;
 			Place(this.label21, 0, 0, 300, 16, "Folders (Ctrl+Up / Ctrl+Down move the selection):");
@@ -232,7 +232,7 @@ namespace Torrerix.IntraWeb.Studio
 			Place(this.upButton, 308, 18, 80, 23, "&Up");
 			Place(this.downButton, 308, 46, 80, 23, "&Down");
 			this.panel2.Controls.AddRange(new Control[] { this.label21, this.listBox3, this.upButton, this.downButton });
-			this.tabPage9.Controls.AddRange(new Control[] { this.chkOrderAlphabetical, this.panel2 });
+			this.tabPage9.Controls.AddRange(new Control[] { this.chkFolderOrderManual, this.panel2 });
 
 			// button2 is OK, button1 Cancel
 			Place(this.button2, 264, 346, 75, 23, "OK");
@@ -257,15 +257,15 @@ namespace Torrerix.IntraWeb.Studio
 			this.buttonChange.Click += new System.EventHandler(this.btnChangeTemplate_Click);
 			this.btnSet.Click += new System.EventHandler(this.btnChooseTemplate_Click);
 			this.btnClearTemplate.Click += new System.EventHandler(this.btnClearTemplate_Click);
-			this.btnChangeTemplate.Click += new System.EventHandler(this.btnUseParentTemplate_Click);
+			this.btnUseParentTemplate.Click += new System.EventHandler(this.btnUseParentTemplate_Click);
 			this.chkOrderManual.CheckedChanged += new System.EventHandler(this.chkOrderManual_CheckedChanged);
 			this.lstFiles.KeyDown += new KeyEventHandler(this.lstFiles_KeyDown);
 			this.btnUp.Click += new System.EventHandler(this.btnFileUp_Click);
 			this.btnDown.Click += new System.EventHandler(this.btnFileDown_Click);
-			this.btnReset.Click += new System.EventHandler(this.btnSortFiles_Click);
+			this.btnSortFiles.Click += new System.EventHandler(this.btnSortFiles_Click);
 			this.chkDeployRSS.CheckedChanged += new System.EventHandler(this.chkDeployRSS_CheckedChanged);
-			this.chkShowRepeat.CheckedChanged += new System.EventHandler(this.chkShowRepeat_CheckedChanged);
-			this.chkOrderAlphabetical.CheckedChanged += new System.EventHandler(this.chkOrderAlphabetical_CheckedChanged_2);
+			this.chkLimitFeed.CheckedChanged += new System.EventHandler(this.chkLimitFeed_CheckedChanged);
+			this.chkFolderOrderManual.CheckedChanged += new System.EventHandler(this.chkFolderOrderManual_CheckedChanged);
 			this.listBox3.KeyDown += new KeyEventHandler(this.listBox3_KeyDown);
 			this.upButton.Click += new System.EventHandler(this.upButton_Click);
 			this.downButton.Click += new System.EventHandler(this.downButton_Click);

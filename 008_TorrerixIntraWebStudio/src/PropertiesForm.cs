@@ -12,14 +12,14 @@ namespace Torrerix.IntraWeb.Studio
 	{
 		private TabControl tabControl1;
 		private TabPage tabPage1;
-		private Label lblParent;
+		private Label lblModified;
 		private Label label1;
 		private Label lblIdentifier;
 		private TabPage tabPage2;
 		private CheckBox chkExternalTemplate;
 		private Panel pnlExternalTemplate;
 		private Label label3;
-		private Button btnChangeTemplate;
+		private Button btnUseParentTemplate;
 		private Button btnClearTemplate;
 		private Label lblTemplateFile;
 		private Label lblSize;
@@ -69,9 +69,9 @@ namespace Torrerix.IntraWeb.Studio
 		private TabPage tabPage7;
 		private TabPage tabPage6;
 		private Label label18;
-		private CheckBox chkIncludeRSS;
+		private CheckBox chkExcludeRSS;
 		private TabPage tabPage9;
-		private CheckBox chkOrderAlphabetical;
+		private CheckBox chkFolderOrderManual;
 		private Panel panel2;
 		private Label label21;
 		private Button upButton;
@@ -83,8 +83,8 @@ namespace Torrerix.IntraWeb.Studio
 		private Button btnUp;
 		private ListBox lstFiles;
 		private CheckBox chkOrderManual;
-		private Button btnReset;
-		private CheckBox chkShowRepeat;
+		private Button btnSortFiles;
+		private CheckBox chkLimitFeed;
 		private CheckBox chkWizardBased;
 		private Panel panel4;
 		private Button button3;
@@ -146,7 +146,7 @@ namespace Torrerix.IntraWeb.Studio
 			PropertiesForm _frm = new PropertiesForm();
 			_frm.FProject = AProject;
 			_frm.FFolder = AProject.GetFolders();
-			_frm.chkOrderAlphabetical.Checked = !_frm.FFolder.GetFolderOrderAlphabetical();
+			_frm.chkFolderOrderManual.Checked = !_frm.FFolder.GetFolderOrderAlphabetical();
 			_frm.chkOrderManual.Checked = !_frm.FFolder.GetFileOrderAlphabetical();
 			_frm.lblRssUrl.Text = "{%URL.FOLDER." + _frm.FFolder.FolderId + "}";
 			_frm.txtProjectName.Text = AProject.GetName();
@@ -185,11 +185,11 @@ namespace Torrerix.IntraWeb.Studio
 			if (_frm.FFolder.GetRSSDocsToDeploy() == 0)
 			{
 				_frm.updnDocumentsToDeploy.Value = 20;
-				_frm.chkShowRepeat.Checked = false;
+				_frm.chkLimitFeed.Checked = false;
 			}
 			else {
 				_frm.updnDocumentsToDeploy.Value = _frm.FFolder.GetRSSDocsToDeploy();
-				_frm.chkShowRepeat.Checked = true;
+				_frm.chkLimitFeed.Checked = true;
 			}
 
 			if (_frm.ShowDialog(AParent) == DialogResult.OK)
@@ -209,7 +209,7 @@ namespace Torrerix.IntraWeb.Studio
 				AProject.GetFolders().SetDefaultTemplate(_frm.FTemplateFileID);
 
 				int _docsToDeploy = 0;
-				if (_frm.chkShowRepeat.Checked)
+				if (_frm.chkLimitFeed.Checked)
 					_docsToDeploy = decimal.ToInt32(_frm.updnDocumentsToDeploy.Value);
 				AProject.GetFolders().SetRSS(_frm.chkDeployRSS.Checked, _frm.txtRSSDescription.Text, _docsToDeploy);
 
@@ -223,7 +223,7 @@ namespace Torrerix.IntraWeb.Studio
 			_frm.FProject = AProject;
 
 			_frm.lblRootPath.Text = AFolder.GetHTTPRef();
-			_frm.chkOrderAlphabetical.Checked = !AFolder.GetFolderOrderAlphabetical();
+			_frm.chkFolderOrderManual.Checked = !AFolder.GetFolderOrderAlphabetical();
 			_frm.chkOrderManual.Checked = !AFolder.GetFileOrderAlphabetical();
 			_frm.lblRssUrl.Text = "{%URL.FOLDER." + _frm.FFolder.FolderId + "}";
 
@@ -259,11 +259,11 @@ namespace Torrerix.IntraWeb.Studio
 			if (_frm.FFolder.GetRSSDocsToDeploy() == 0)
 			{
 				_frm.updnDocumentsToDeploy.Value = 20;
-				_frm.chkShowRepeat.Checked = false;
+				_frm.chkLimitFeed.Checked = false;
 			}
 			else {
 				_frm.updnDocumentsToDeploy.Value = _frm.FFolder.GetRSSDocsToDeploy();
-				_frm.chkShowRepeat.Checked = true;
+				_frm.chkLimitFeed.Checked = true;
 			}
 
 			if (_frm.ShowDialog(AParent) == DialogResult.OK)
@@ -274,7 +274,7 @@ namespace Torrerix.IntraWeb.Studio
 				AFolder.SetDefaultTemplate(_frm.FTemplateFileID);
 
 				int _docsToDeploy = 0;
-				if (_frm.chkShowRepeat.Checked)
+				if (_frm.chkLimitFeed.Checked)
 					_docsToDeploy = decimal.ToInt32(_frm.updnDocumentsToDeploy.Value);
 				AFolder.SetRSS(_frm.chkDeployRSS.Checked, _frm.txtRSSDescription.Text, _docsToDeploy);
 
@@ -301,8 +301,8 @@ namespace Torrerix.IntraWeb.Studio
 			if (ADoc.GetDocumentType() == DocumentType.HTML || 
 				ADoc.GetDocumentType() == DocumentType.ManagedDoc)
 			{
-				_frm.chkIncludeRSS.Visible = true;
-				_frm.chkIncludeRSS.Checked = !ADoc.GetIncludeInRSSFeed();
+				_frm.chkExcludeRSS.Visible = true;
+				_frm.chkExcludeRSS.Checked = !ADoc.GetIncludeInRSSFeed();
 				_frm.txtTitle.Text = DocItem.GetTitle();
 
 				if (DocItem.GetTemplate() != null)
@@ -346,8 +346,8 @@ namespace Torrerix.IntraWeb.Studio
 					if (DocItem.GetTitle() != _frm.txtTitle.Text)
 						DocItem.SetTitle(_frm.txtTitle.Text);
 
-					if (_frm.chkIncludeRSS.Checked == ADoc.GetIncludeInRSSFeed())
-						ADoc.SetIncludeInRSSFeed(!_frm.chkIncludeRSS.Checked);
+					if (_frm.chkExcludeRSS.Checked == ADoc.GetIncludeInRSSFeed())
+						ADoc.SetIncludeInRSSFeed(!_frm.chkExcludeRSS.Checked);
 				}
 			}
 		}
@@ -416,7 +416,7 @@ namespace Torrerix.IntraWeb.Studio
 			_frm.tabControl1.TabPages.Add(_frm.tabPage6);
 			_frm.tabControl1.TabPages.Add(_frm.tabPage9);
 
-			_frm.chkOrderAlphabetical.Checked = !AFolder.GetFolderOrderAlphabetical();
+			_frm.chkFolderOrderManual.Checked = !AFolder.GetFolderOrderAlphabetical();
 			_frm.chkOrderManual.Checked = !AFolder.GetFileOrderAlphabetical();
 			
 			if (_frm.ShowDialog(AParent) == DialogResult.OK)
@@ -439,10 +439,10 @@ namespace Torrerix.IntraWeb.Studio
 				FFolder.SetDocumentOrder((int[]) arrList.ToArray(typeof(int)));
 			}
 
-			if (chkOrderAlphabetical.Checked == FFolder.GetFolderOrderAlphabetical())
-				FFolder.SetFolderOrderAlphabetical(!chkOrderAlphabetical.Checked);
+			if (chkFolderOrderManual.Checked == FFolder.GetFolderOrderAlphabetical())
+				FFolder.SetFolderOrderAlphabetical(!chkFolderOrderManual.Checked);
 
-			if (FFoldersOrderChanged && chkOrderAlphabetical.Checked)
+			if (FFoldersOrderChanged && chkFolderOrderManual.Checked)
 			{
 				ArrayList arrList = new ArrayList();
 
@@ -621,7 +621,7 @@ namespace Torrerix.IntraWeb.Studio
 			if (chkDeployRSS.Checked)
 			{
 				chkOrderManual.Checked = true;
-				chkShowRepeat.Checked = true;
+				chkLimitFeed.Checked = true;
 			}
 		}
 
@@ -737,11 +737,11 @@ namespace Torrerix.IntraWeb.Studio
 			}
 		}
 
-		private void chkOrderAlphabetical_CheckedChanged_2(object sender, System.EventArgs e)
+		private void chkFolderOrderManual_CheckedChanged(object sender, System.EventArgs e)
 		{
-			panel2.Enabled = chkOrderAlphabetical.Checked;
-			listBox3.Sorted = !chkOrderAlphabetical.Checked;
-			if (chkOrderAlphabetical.Checked)
+			panel2.Enabled = chkFolderOrderManual.Checked;
+			listBox3.Sorted = !chkFolderOrderManual.Checked;
+			if (chkFolderOrderManual.Checked)
 				FFoldersOrderChanged = true;
 		}
 
@@ -780,9 +780,9 @@ namespace Torrerix.IntraWeb.Studio
 			txtDefaultTemplate.Text = "- No Template Selected -";
 		}
 
-		private void chkShowRepeat_CheckedChanged(object sender, System.EventArgs e)
+		private void chkLimitFeed_CheckedChanged(object sender, System.EventArgs e)
 		{
-			updnDocumentsToDeploy.Enabled = chkShowRepeat.Checked;
+			updnDocumentsToDeploy.Enabled = chkLimitFeed.Checked;
 			if (!updnDocumentsToDeploy.Enabled)
 				updnDocumentsToDeploy.Value = 20;
 		}
