@@ -16,7 +16,7 @@ namespace Torrerix.IntraWeb.Studio
 	{
 		private void ShowDocProperties(ServerDoc ADoc)
 		{
-			outputList.Items.Clear();
+			propertiesList.Items.Clear();
 
             if (ADoc != null)
 			{
@@ -76,7 +76,7 @@ namespace Torrerix.IntraWeb.Studio
 		}
         private void ShowFolderProperties(ServerFolder AFolder)
         {
-            outputList.Items.Clear();
+            propertiesList.Items.Clear();
 
             if (AFolder != null)
             {
@@ -201,7 +201,7 @@ namespace Torrerix.IntraWeb.Studio
 
             ListViewItem lvi = new ListViewItem(AName);
             lvi.SubItems.Add(AValue);
-            outputList.Items.Add(lvi);
+            propertiesList.Items.Add(lvi);
         }
         
         
@@ -280,7 +280,7 @@ namespace Torrerix.IntraWeb.Studio
         private void SetViewMode(View view)
 		{
 			documentList.View = view;
-			this.menuList.Checked = menuLargeIcons.Checked = menuDetails.Checked = exportMenuItem.Checked = false;
+			this.menuSmallIcons.Checked = menuLargeIcons.Checked = menuList.Checked = menuDetails.Checked = false;
 
 			switch (view)
 			{
@@ -289,15 +289,15 @@ namespace Torrerix.IntraWeb.Studio
 					break;
 
 				case View.List:
-					menuDetails.Checked = true;
+					menuList.Checked = true;
 					break;
 
 				case View.Details:
-					exportMenuItem.Checked = true;
+					menuDetails.Checked = true;
 					break;
 
 				case View.SmallIcon:
-					menuList.Checked = true;
+					menuSmallIcons.Checked = true;
 					break;
 
 				default:

@@ -104,134 +104,134 @@ namespace Torrerix.IntraWeb.Studio
 			ServerDoc doc = this.GetSelectedDoc();
 			if (doc == null)
 			{
-				this.tabMenuItem.Visible = !this.isFlatLayout;
-				this.viewMenuItem.Visible = false;
-				this.newTemplateMenuItem.Visible = false;
-				this.newVariableMenuItem.Visible = !this.isFlatLayout;
-				this.sessionEndMenuItem.Visible = false;
+				this.listNewItemMenuItem.Visible = !this.isFlatLayout;
+				this.openCopyMenuItem.Visible = false;
+				this.deleteSeparatorMenuItem.Visible = false;
+				this.newHtmlFileMenuItem.Visible = !this.isFlatLayout;
+				this.renameSeparatorMenuItem.Visible = false;
 				this.importMenuItem.Visible = true;
-				this.workspaceMenuItem.Visible = false;
-				this.runMenuItem.Visible = false;
-				this.viewTypeMenuItem.Visible = false;
-				this.debugMenuItem.Visible = !this.isFlatLayout;
-				this.stepMenuItem.Visible = false;
+				this.listEditExternallyMenuItem.Visible = false;
+				this.listEditMenuItem.Visible = false;
+				this.documentTypeMenuItem.Visible = false;
+				this.listReorderPagesMenuItem.Visible = !this.isFlatLayout;
+				this.listDeleteMenuItem.Visible = false;
 				this.propertiesMenuItem.Visible = false;
-				this.copyPathMenuItem.Visible = true;
-				this.windowMenuItem.Visible = false;
-				this.unpinMenuItem.Visible = false;
-				this.clearRecentMenuItem.Visible = false;
-				this.sessionStartMenuItem.Visible = false;
-				this.cacheMenuItem.Visible = false;
-				this.licenseMenuItem.Visible = false;
-				this.feedbackMenuItem.Visible = false;
-				this.reportBugMenuItem.Visible = false;
-				this.dependenciesMenuItem.Visible = false;
+				this.listSearchMenuItem.Visible = true;
+				this.applyTemplateMenuItem.Visible = false;
+				this.unlockMenuItem.Visible = false;
+				this.commitChangesMenuItem.Visible = false;
+				this.viewDocumentMenuItem.Visible = false;
+				this.editInProgramMenuItem.Visible = false;
+				this.clearTemplateMenuItem.Visible = false;
+				this.listRenameMenuItem.Visible = false;
+				this.moveToCurrentFolderMenuItem.Visible = false;
+				this.forceUnlockMenuItem.Visible = false;
 				return ;
 			}
 
-			this.tabMenuItem.Visible = false;
-			this.viewMenuItem.Visible = true;
-			this.newTemplateMenuItem.Visible = !this.IsReadOnlyMode();
-			this.newVariableMenuItem.Visible = false;
+			this.listNewItemMenuItem.Visible = false;
+			this.openCopyMenuItem.Visible = true;
+			this.deleteSeparatorMenuItem.Visible = !this.IsReadOnlyMode();
+			this.newHtmlFileMenuItem.Visible = false;
 			this.importMenuItem.Visible = false;
-			this.clearRecentMenuItem.Visible = this.FExternalEditors.IndexOf(doc.GetDefaultDocItem()) != -1;
-			this.runMenuItem.Visible = !this.IsReadOnlyMode() && !this.clearRecentMenuItem.Visible;
-			this.workspaceMenuItem.Visible = this.runMenuItem.Visible && doc.GetDocumentType() != Torrerix.IntraWeb.Studio.WebService.DocumentType.Other;
-			this.stepMenuItem.Visible = !this.IsReadOnlyMode();
+			this.commitChangesMenuItem.Visible = this.FExternalEditors.IndexOf(doc.GetDefaultDocItem()) != -1;
+			this.listEditMenuItem.Visible = !this.IsReadOnlyMode() && !this.commitChangesMenuItem.Visible;
+			this.listEditExternallyMenuItem.Visible = this.listEditMenuItem.Visible && doc.GetDocumentType() != Torrerix.IntraWeb.Studio.WebService.DocumentType.Other;
+			this.listDeleteMenuItem.Visible = !this.IsReadOnlyMode();
 			this.propertiesMenuItem.Visible = true;
-			this.copyPathMenuItem.Visible = false;
-			this.sessionEndMenuItem.Visible = true;
-			this.feedbackMenuItem.Visible = !this.isFlatLayout;
-			this.reportBugMenuItem.Visible = this.isFlatLayout;
+			this.listSearchMenuItem.Visible = false;
+			this.renameSeparatorMenuItem.Visible = true;
+			this.listRenameMenuItem.Visible = !this.isFlatLayout;
+			this.moveToCurrentFolderMenuItem.Visible = this.isFlatLayout;
 
 			if (this.IsReadOnlyMode())
 			{
-				this.licenseMenuItem.Visible = true;
+				this.clearTemplateMenuItem.Visible = true;
 			}
 			else
 			{
-				this.licenseMenuItem.Visible = doc.GetTemplate() != null;
+				this.clearTemplateMenuItem.Visible = doc.GetTemplate() != null;
 			}
 
 			if (doc.GetDefaultDocItem().LockedByName() != "")
 			{
-				this.unpinMenuItem.Visible = doc.GetDefaultDocItem().LockedByName().ToLower() == ServerLogic.GetUserName().ToLower();
-				this.dependenciesMenuItem.Visible = ServerLogic.GetIsDBAdmin() == 1;
+				this.unlockMenuItem.Visible = doc.GetDefaultDocItem().LockedByName().ToLower() == ServerLogic.GetUserName().ToLower();
+				this.forceUnlockMenuItem.Visible = ServerLogic.GetIsDBAdmin() == 1;
 			}
 			else
 			{
-				this.unpinMenuItem.Visible = false;
-				this.dependenciesMenuItem.Visible = false;
+				this.unlockMenuItem.Visible = false;
+				this.forceUnlockMenuItem.Visible = false;
 			}
 
-			this.viewTypeMenuItem.Visible = true;
-			this.debugMenuItem.Visible = false;
-			this.windowMenuItem.Visible = this.IsReadOnlyMode() || doc.GetDocumentType() == Torrerix.IntraWeb.Studio.WebService.DocumentType.HTML || doc.GetDocumentType() == Torrerix.IntraWeb.Studio.WebService.DocumentType.ManagedDoc;
+			this.documentTypeMenuItem.Visible = true;
+			this.listReorderPagesMenuItem.Visible = false;
+			this.applyTemplateMenuItem.Visible = this.IsReadOnlyMode() || doc.GetDocumentType() == Torrerix.IntraWeb.Studio.WebService.DocumentType.HTML || doc.GetDocumentType() == Torrerix.IntraWeb.Studio.WebService.DocumentType.ManagedDoc;
 
 			switch (doc.GetDocumentType())
 			{
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.ManagedDoc:
-					this.iconViewMenuItem.Checked = false;
-					this.listViewMenuItem.Checked = false;
-					this.reportViewMenuItem.Checked = false;
-					this.tileViewMenuItem.Checked = false;
-					this.hiddenFilesMenuItem.Checked = false;
-					this.systemFilesMenuItem.Checked = false;
-					this.closeTabMenuItem.Checked = true;
+					this.typeHtmlMenuItem.Checked = false;
+					this.typeIWFormMenuItem.Checked = false;
+					this.typeBinaryMenuItem.Checked = false;
+					this.typeOtherMenuItem.Checked = false;
+					this.typeTemplateMenuItem.Checked = false;
+					this.typeVariableMenuItem.Checked = false;
+					this.typeManagedDocMenuItem.Checked = true;
 					break;
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.Variable:
-					this.iconViewMenuItem.Checked = false;
-					this.listViewMenuItem.Checked = false;
-					this.reportViewMenuItem.Checked = false;
-					this.tileViewMenuItem.Checked = false;
-					this.hiddenFilesMenuItem.Checked = false;
-					this.systemFilesMenuItem.Checked = true;
-					this.closeTabMenuItem.Checked = false;
+					this.typeHtmlMenuItem.Checked = false;
+					this.typeIWFormMenuItem.Checked = false;
+					this.typeBinaryMenuItem.Checked = false;
+					this.typeOtherMenuItem.Checked = false;
+					this.typeTemplateMenuItem.Checked = false;
+					this.typeVariableMenuItem.Checked = true;
+					this.typeManagedDocMenuItem.Checked = false;
 					break;
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.Other:
-					this.iconViewMenuItem.Checked = false;
-					this.listViewMenuItem.Checked = false;
-					this.reportViewMenuItem.Checked = false;
-					this.tileViewMenuItem.Checked = true;
-					this.hiddenFilesMenuItem.Checked = false;
-					this.systemFilesMenuItem.Checked = false;
-					this.closeTabMenuItem.Checked = false;
+					this.typeHtmlMenuItem.Checked = false;
+					this.typeIWFormMenuItem.Checked = false;
+					this.typeBinaryMenuItem.Checked = false;
+					this.typeOtherMenuItem.Checked = true;
+					this.typeTemplateMenuItem.Checked = false;
+					this.typeVariableMenuItem.Checked = false;
+					this.typeManagedDocMenuItem.Checked = false;
 					break;
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.Template:
-					this.iconViewMenuItem.Checked = false;
-					this.listViewMenuItem.Checked = false;
-					this.reportViewMenuItem.Checked = false;
-					this.tileViewMenuItem.Checked = false;
-					this.hiddenFilesMenuItem.Checked = true;
-					this.systemFilesMenuItem.Checked = false;
-					this.closeTabMenuItem.Checked = false;
+					this.typeHtmlMenuItem.Checked = false;
+					this.typeIWFormMenuItem.Checked = false;
+					this.typeBinaryMenuItem.Checked = false;
+					this.typeOtherMenuItem.Checked = false;
+					this.typeTemplateMenuItem.Checked = true;
+					this.typeVariableMenuItem.Checked = false;
+					this.typeManagedDocMenuItem.Checked = false;
 					break;
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.HTML:
-					this.iconViewMenuItem.Checked = true;
-					this.listViewMenuItem.Checked = false;
-					this.reportViewMenuItem.Checked = false;
-					this.tileViewMenuItem.Checked = false;
-					this.hiddenFilesMenuItem.Checked = false;
-					this.systemFilesMenuItem.Checked = false;
-					this.closeTabMenuItem.Checked = false;
+					this.typeHtmlMenuItem.Checked = true;
+					this.typeIWFormMenuItem.Checked = false;
+					this.typeBinaryMenuItem.Checked = false;
+					this.typeOtherMenuItem.Checked = false;
+					this.typeTemplateMenuItem.Checked = false;
+					this.typeVariableMenuItem.Checked = false;
+					this.typeManagedDocMenuItem.Checked = false;
 					break;
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.IWForm:
-					this.iconViewMenuItem.Checked = false;
-					this.listViewMenuItem.Checked = true;
-					this.reportViewMenuItem.Checked = false;
-					this.tileViewMenuItem.Checked = false;
-					this.hiddenFilesMenuItem.Checked = false;
-					this.systemFilesMenuItem.Checked = false;
-					this.closeTabMenuItem.Checked = false;
+					this.typeHtmlMenuItem.Checked = false;
+					this.typeIWFormMenuItem.Checked = true;
+					this.typeBinaryMenuItem.Checked = false;
+					this.typeOtherMenuItem.Checked = false;
+					this.typeTemplateMenuItem.Checked = false;
+					this.typeVariableMenuItem.Checked = false;
+					this.typeManagedDocMenuItem.Checked = false;
 					break;
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.Binary:
-					this.iconViewMenuItem.Checked = false;
-					this.listViewMenuItem.Checked = false;
-					this.reportViewMenuItem.Checked = true;
-					this.tileViewMenuItem.Checked = false;
-					this.hiddenFilesMenuItem.Checked = false;
-					this.systemFilesMenuItem.Checked = false;
-					this.closeTabMenuItem.Checked = false;
+					this.typeHtmlMenuItem.Checked = false;
+					this.typeIWFormMenuItem.Checked = false;
+					this.typeBinaryMenuItem.Checked = true;
+					this.typeOtherMenuItem.Checked = false;
+					this.typeTemplateMenuItem.Checked = false;
+					this.typeVariableMenuItem.Checked = false;
+					this.typeManagedDocMenuItem.Checked = false;
 					break;
 			}
 
@@ -240,18 +240,18 @@ namespace Torrerix.IntraWeb.Studio
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.HTML:
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.Template:
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.Variable:
-					this.sessionStartMenuItem.Visible = Shell.CanOpen(string.Intern(StringDecoder.Decrypt("", 677992619)));
-					this.cacheMenuItem.Visible = Shell.CanEdit(string.Intern(StringDecoder.Decrypt("", 779676651)));
+					this.viewDocumentMenuItem.Visible = Shell.CanOpen(string.Intern(StringDecoder.Decrypt("", 677992619)));
+					this.editInProgramMenuItem.Visible = Shell.CanEdit(string.Intern(StringDecoder.Decrypt("", 779676651)));
 					break;
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.IWForm:
-					this.sessionStartMenuItem.Visible = false;
-					this.cacheMenuItem.Visible = false;
+					this.viewDocumentMenuItem.Visible = false;
+					this.editInProgramMenuItem.Visible = false;
 					break;
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.Binary:
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.Other:
 				case Torrerix.IntraWeb.Studio.WebService.DocumentType.ManagedDoc:
-					this.sessionStartMenuItem.Visible = Shell.CanOpen(doc.GetName());
-					this.cacheMenuItem.Visible = Shell.CanEdit(doc.GetName());
+					this.viewDocumentMenuItem.Visible = Shell.CanOpen(doc.GetName());
+					this.editInProgramMenuItem.Visible = Shell.CanEdit(doc.GetName());
 					break;
 			}
 		}
@@ -401,15 +401,15 @@ namespace Torrerix.IntraWeb.Studio
 		private void UpdateEditMenuState( System.Object sender, System.EventArgs e )
 		{
 			bool hasDocument = !(this.GetSelectedDoc() == null);
-			this.editButton.Enabled = hasDocument;
-			this.sortMenuItem.Enabled = hasDocument;
-			this.replaceMenuItem.Enabled = hasDocument;
-			this.findMenuItem.Enabled = hasDocument;
-			this.searchMenuItem.Enabled = hasDocument;
+			this.editDocumentMenuItem.Enabled = hasDocument;
+			this.renameMenuItem.Enabled = hasDocument;
+			this.deleteMenuItem.Enabled = hasDocument;
+			this.documentPropertiesMenuItem.Enabled = hasDocument;
+			this.editExternallyMenuItem.Enabled = hasDocument;
 
 			bool hasFolder = this.GetCurrentFolder() != null;
-			this.refreshMenuItem.Enabled = hasFolder;
-			this.exitMenuItem.Enabled = hasFolder;
+			this.newItemMenuItem.Enabled = hasFolder;
+			this.importFilesMenuItem.Enabled = hasFolder;
 		}
 
 		private void HandleEditProjectsClick( System.Object sender, System.EventArgs e )

@@ -120,7 +120,7 @@ namespace Torrerix.IntraWeb.Studio
 			IWSStringDictionary DocItemList;
 			DocItemList = GetSelectedDoc().GetDocItemList();
 
-			foreach (MenuItem mi in DocumentsMenu.MenuItems)
+			foreach (MenuItem mi in addLanguageMenuItem.MenuItems)
 			{
 				mi.Enabled = DocItemList.GetKeyByValue(mi.Text) == null;
 			}

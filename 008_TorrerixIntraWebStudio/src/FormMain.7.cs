@@ -43,77 +43,77 @@ namespace Torrerix.IntraWeb.Studio
 			this.components = new System.ComponentModel.Container();
 
 			// File menu: projects and deployment
-			this.openMenuItem = NewMenuItem("&Edit Projects...", new EventHandler(HandleEditProjectsClick));
-			this.saveMenuItem = NewMenuItem("&New Project...", new EventHandler(HandleNewProjectClick));
-			this.saveAllMenuItem = NewMenuItem("Project &Properties...", new EventHandler(HandlePropertiesClick));
-			this.closeMenuItem = NewMenuItem("-", null);
-			this.deleteMenuItem = NewMenuItem("Deployment &Locations...", new EventHandler(HandleDeploymentLocationsClick));
-			this.renameMenuItem = NewMenuItem("&Deploy...", new EventHandler(HandleDeployClick));
-			this.openFolderMenuItem = NewMenuItem("&Browse Deployed Site", new EventHandler(OpenDefaultDeploy));
-			this.openRecentMenuItem = NewMenuItem("-", null);
-			this.closeDocumentMenuItem = NewMenuItem("E&xit", new EventHandler(HandleExitClick));
+			this.editProjectsMenuItem = NewMenuItem("&Edit Projects...", new EventHandler(HandleEditProjectsClick));
+			this.newProjectMenuItem = NewMenuItem("&New Project...", new EventHandler(HandleNewProjectClick));
+			this.projectPropertiesMenuItem = NewMenuItem("Project &Properties...", new EventHandler(HandlePropertiesClick));
+			this.deploySeparatorMenuItem = NewMenuItem("-", null);
+			this.deploymentLocationsMenuItem = NewMenuItem("Deployment &Locations...", new EventHandler(HandleDeploymentLocationsClick));
+			this.deployMenuItem = NewMenuItem("&Deploy...", new EventHandler(HandleDeployClick));
+			this.browseDeployedSiteMenuItem = NewMenuItem("&Browse Deployed Site", new EventHandler(OpenDefaultDeploy));
+			this.exitSeparatorMenuItem = NewMenuItem("-", null);
+			this.exitMenuItem = NewMenuItem("E&xit", new EventHandler(HandleExitClick));
 			this.fileMenuItem = NewMenuItem("&File", null);
-			this.fileMenuItem.MenuItems.AddRange(new MenuItem[] { openMenuItem, saveMenuItem, saveAllMenuItem, closeMenuItem, deleteMenuItem, renameMenuItem, openFolderMenuItem, openRecentMenuItem, closeDocumentMenuItem });
+			this.fileMenuItem.MenuItems.AddRange(new MenuItem[] { editProjectsMenuItem, newProjectMenuItem, projectPropertiesMenuItem, deploySeparatorMenuItem, deploymentLocationsMenuItem, deployMenuItem, browseDeployedSiteMenuItem, exitSeparatorMenuItem, exitMenuItem });
 			this.fileMenuItem.Popup += new EventHandler(UpdateFolderMenus);
 
 			// Folder menu
-			this.newWindowMenuItem = NewMenuItem("&New Folder...", new EventHandler(OnNewFolderClick));
-			this.removeMenuItem = NewMenuItem("&Delete Folder", new EventHandler(OnDeleteFolderClick));
+			this.newFolderMenuItem = NewMenuItem("&New Folder...", new EventHandler(OnNewFolderClick));
+			this.deleteFolderMenuItem = NewMenuItem("&Delete Folder", new EventHandler(OnDeleteFolderClick));
 			this.FolderOptionsMenuItem = NewMenuItem("Folder &Properties...", new EventHandler(OnPropertiesClick));
-			this.clearRecentMenuItem = NewMenuItem("Commit Changes", new EventHandler(CommitDefaultDoc));
-			this.pinMenuItem = NewMenuItem("&Move Folder to Project...", new EventHandler(MoveFolderToProject));
-			this.projectSettingsMenuItem = NewMenuItem("&Reorder Pages...", new EventHandler(ReorderPages));
-			this.clientSettingsMenuItem = NewMenuItem("Mark for Deplo&yment", new EventHandler(MarkFolderForDeployment));
-			this.referencesMenuItem = NewMenuItem("&Import Folder...", new EventHandler(ImportFolderClick));
+			this.commitChangesMenuItem = NewMenuItem("Commit Changes", new EventHandler(CommitDefaultDoc));
+			this.moveFolderToProjectMenuItem = NewMenuItem("&Move Folder to Project...", new EventHandler(MoveFolderToProject));
+			this.reorderPagesMenuItem = NewMenuItem("&Reorder Pages...", new EventHandler(ReorderPages));
+			this.markForDeploymentMenuItem = NewMenuItem("Mark for Deplo&yment", new EventHandler(MarkFolderForDeployment));
+			this.importFolderMenuItem = NewMenuItem("&Import Folder...", new EventHandler(ImportFolderClick));
 			this.FolderMenuItem = NewMenuItem("F&older", null);
-			this.FolderMenuItem.MenuItems.AddRange(new MenuItem[] { newWindowMenuItem, removeMenuItem, referencesMenuItem, pinMenuItem, projectSettingsMenuItem, clientSettingsMenuItem, FolderOptionsMenuItem });
+			this.FolderMenuItem.MenuItems.AddRange(new MenuItem[] { newFolderMenuItem, deleteFolderMenuItem, importFolderMenuItem, moveFolderToProjectMenuItem, reorderPagesMenuItem, markForDeploymentMenuItem, FolderOptionsMenuItem });
 
 			// Document menu (its state follows UpdateEditMenuState)
 			this.newDocumentMenuItem = NewMenuItem("HTML &Document", new EventHandler(HandleAddDocumentClick));
 			this.newHtmlMenuItem = NewMenuItem("HTML &File", new EventHandler(CreateNewHtmlFile));
-			this.newFormMenuItem = NewMenuItem("&Managed Document...", new EventHandler(NewManagedDocument));
-			this.newTemplateMenuItem = NewMenuItem("-", null);
-			this.newVariableMenuItem = NewMenuItem("New &HTML File", new EventHandler(CreateNewHtmlFile));
+			this.newManagedDocumentMenuItem = NewMenuItem("&Managed Document...", new EventHandler(NewManagedDocument));
+			this.deleteSeparatorMenuItem = NewMenuItem("-", null);
+			this.newHtmlFileMenuItem = NewMenuItem("New &HTML File", new EventHandler(CreateNewHtmlFile));
 			this.newMenuItem = NewMenuItem("&New", null);
-			this.newMenuItem.MenuItems.AddRange(new MenuItem[] { newDocumentMenuItem, newHtmlMenuItem, newFormMenuItem });
-			this.refreshMenuItem = NewMenuItem("New &Item...", new EventHandler(CreateNewItem));
-			this.exitMenuItem = NewMenuItem("I&mport Files...", new EventHandler(HandleOpenFileClick));
-			this.editButton = NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick));
-			this.searchMenuItem = NewMenuItem("Edit with E&xternal Editor", new EventHandler(EditDefaultDocExternally));
-			this.sortMenuItem = NewMenuItem("&Rename", new EventHandler(HandleRenameClick));
-			this.replaceMenuItem = NewMenuItem("De&lete", new EventHandler(OnDeleteDocumentsClick));
-			this.findMenuItem = NewMenuItem("&Properties...", new EventHandler(OnDocumentPropertiesClick));
+			this.newMenuItem.MenuItems.AddRange(new MenuItem[] { newDocumentMenuItem, newHtmlMenuItem, newManagedDocumentMenuItem });
+			this.newItemMenuItem = NewMenuItem("New &Item...", new EventHandler(CreateNewItem));
+			this.importFilesMenuItem = NewMenuItem("I&mport Files...", new EventHandler(HandleOpenFileClick));
+			this.editDocumentMenuItem = NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick));
+			this.editExternallyMenuItem = NewMenuItem("Edit with E&xternal Editor", new EventHandler(EditDefaultDocExternally));
+			this.renameMenuItem = NewMenuItem("&Rename", new EventHandler(HandleRenameClick));
+			this.deleteMenuItem = NewMenuItem("De&lete", new EventHandler(OnDeleteDocumentsClick));
+			this.documentPropertiesMenuItem = NewMenuItem("&Properties...", new EventHandler(OnDocumentPropertiesClick));
 			this.filterMenuItem = NewMenuItem("&Search...", new EventHandler(FilterDocuments));
 			this.ItemMenuItem = NewMenuItem("&Document", null);
-			this.ItemMenuItem.MenuItems.AddRange(new MenuItem[] { newMenuItem, refreshMenuItem, exitMenuItem, NewMenuItem("-", null), editButton, searchMenuItem, sortMenuItem, replaceMenuItem, findMenuItem, NewMenuItem("-", null), filterMenuItem });
+			this.ItemMenuItem.MenuItems.AddRange(new MenuItem[] { newMenuItem, newItemMenuItem, importFilesMenuItem, NewMenuItem("-", null), editDocumentMenuItem, editExternallyMenuItem, renameMenuItem, deleteMenuItem, documentPropertiesMenuItem, NewMenuItem("-", null), filterMenuItem });
 			this.ItemMenuItem.Popup += new EventHandler(UpdateEditMenuState);
 
 			// View menu
 			this.menuLargeIcons = NewMenuItem("Lar&ge Icons", new EventHandler(HandleLargeIconsClick));
-			this.menuList = NewMenuItem("S&mall Icons", new EventHandler(HandleSmallIconsClick));
-			this.menuDetails = NewMenuItem("&List", new EventHandler(HandleListViewClick));
-			this.exportMenuItem = NewMenuItem("&Details", new EventHandler(HandleDetailsViewClick));
+			this.menuSmallIcons = NewMenuItem("S&mall Icons", new EventHandler(HandleSmallIconsClick));
+			this.menuList = NewMenuItem("&List", new EventHandler(HandleListViewClick));
+			this.menuDetails = NewMenuItem("&Details", new EventHandler(HandleDetailsViewClick));
 			this.TreeLayoutMenuItem = NewMenuItem("&Tree Layout", new EventHandler(SelectLayoutMenu));
 			this.TreeLayoutMenuItem.Checked = true;
 			this.FlatLayoutMenuItem = NewMenuItem("&Flat Layout", new EventHandler(SelectLayoutMenu));
-			this.largeIconsMenuItem = NewMenuItem("&Large Buttons", new EventHandler(HandleToolbarSizeClick));
-			this.toolbarSizeMenuItem = NewMenuItem("&Small Buttons", new EventHandler(HandleToolbarSizeClick));
+			this.largeButtonsMenuItem = NewMenuItem("&Large Buttons", new EventHandler(HandleToolbarSizeClick));
+			this.smallButtonsMenuItem = NewMenuItem("&Small Buttons", new EventHandler(HandleToolbarSizeClick));
 			this.toolbarMenuItem = NewMenuItem("T&oolbar", null);
-			this.toolbarMenuItem.MenuItems.AddRange(new MenuItem[] { largeIconsMenuItem, toolbarSizeMenuItem });
-			this.statusBarMenuItem = NewMenuItem("-", null);
-			this.iconsMenuItem = NewMenuItem("-", null);
-			this.zoomMenuItem = NewMenuItem("&View", null);
-			this.zoomMenuItem.MenuItems.AddRange(new MenuItem[] { menuLargeIcons, menuList, menuDetails, exportMenuItem, iconsMenuItem, TreeLayoutMenuItem, FlatLayoutMenuItem, statusBarMenuItem, toolbarMenuItem });
+			this.toolbarMenuItem.MenuItems.AddRange(new MenuItem[] { largeButtonsMenuItem, smallButtonsMenuItem });
+			this.toolbarSeparatorMenuItem = NewMenuItem("-", null);
+			this.layoutSeparatorMenuItem = NewMenuItem("-", null);
+			this.viewMenuItem = NewMenuItem("&View", null);
+			this.viewMenuItem.MenuItems.AddRange(new MenuItem[] { menuLargeIcons, menuSmallIcons, menuList, menuDetails, layoutSeparatorMenuItem, TreeLayoutMenuItem, FlatLayoutMenuItem, toolbarSeparatorMenuItem, toolbarMenuItem });
 
 			// Tools menu
 			this.settingsMenuItem = NewMenuItem("&Options...", new EventHandler(HandleOptionsClick));
-			this.templatesMenuItem = NewMenuItem("External &Editors...", new EventHandler(ShowEditorsForm));
-			this.variablesMenuItem = NewMenuItem("&Check Consistency", new EventHandler(CheckConsistency));
-			this.cacheClearMenuItem = NewMenuItem("&Fix Repository Errors", new EventHandler(FixRepositoryErrors));
-			this.serverSettingsMenuItem = NewMenuItem("&Reload Repository", new EventHandler(ReloadServerLogic));
+			this.externalEditorsMenuItem = NewMenuItem("External &Editors...", new EventHandler(ShowEditorsForm));
+			this.checkConsistencyMenuItem = NewMenuItem("&Check Consistency", new EventHandler(CheckConsistency));
+			this.fixRepositoryErrorsMenuItem = NewMenuItem("&Fix Repository Errors", new EventHandler(FixRepositoryErrors));
+			this.reloadRepositoryMenuItem = NewMenuItem("&Reload Repository", new EventHandler(ReloadServerLogic));
 			this.UserInfoMenuItem = NewMenuItem("&User Info...", null);
 			this.toolsMenuItem = NewMenuItem("&Tools", null);
-			this.toolsMenuItem.MenuItems.AddRange(new MenuItem[] { settingsMenuItem, templatesMenuItem, NewMenuItem("-", null), variablesMenuItem, cacheClearMenuItem, serverSettingsMenuItem, NewMenuItem("-", null), UserInfoMenuItem });
+			this.toolsMenuItem.MenuItems.AddRange(new MenuItem[] { settingsMenuItem, externalEditorsMenuItem, NewMenuItem("-", null), checkConsistencyMenuItem, fixRepositoryErrorsMenuItem, reloadRepositoryMenuItem, NewMenuItem("-", null), UserInfoMenuItem });
 			this.toolsMenuItem.Popup += new EventHandler(UpdateUserInfoMenu);
 
 			// Window menu: filled by AddWindow
@@ -125,10 +125,10 @@ namespace Torrerix.IntraWeb.Studio
 			this.documentationMenuItem = NewMenuItem("Online &Documentation", new EventHandler(OpenDocumentation));
 			this.tipsMenuItem = NewMenuItem("&Tip of the Day...", new EventHandler(ShowTipOfDay));
 			this.checkUpdatesMenuItem = NewMenuItem("Check for &Updates", new EventHandler(HandlePlaceholderClick));
-			this.helpWindowMenuItem = NewMenuItem("-", null);
+			this.aboutSeparatorMenuItem = NewMenuItem("-", null);
 			this.aboutMenuItem = NewMenuItem("&About...", new EventHandler(HandleAboutClick));
 			this.helpMenuItem = NewMenuItem("&Help", null);
-			this.helpMenuItem.MenuItems.AddRange(new MenuItem[] { helpContentsMenuItem, documentationMenuItem, tipsMenuItem, checkUpdatesMenuItem, helpWindowMenuItem, aboutMenuItem });
+			this.helpMenuItem.MenuItems.AddRange(new MenuItem[] { helpContentsMenuItem, documentationMenuItem, tipsMenuItem, checkUpdatesMenuItem, aboutSeparatorMenuItem, aboutMenuItem });
 
 			// Commands without a handler in this version: kept hidden (HideEditMenuItems)
 			this.cutMenuItem = NewMenuItem("Cu&t", null);
@@ -136,11 +136,11 @@ namespace Torrerix.IntraWeb.Studio
 			this.undoMenuItem = NewMenuItem("&Undo", null);
 			this.redoMenuItem = NewMenuItem("&Redo", null);
 			this.selectAllMenuItem = NewMenuItem("Select &All", null);
-			this.detailsMenuItem = NewMenuItem("&Edit", null);
-			this.detailsMenuItem.MenuItems.AddRange(new MenuItem[] { undoMenuItem, redoMenuItem, cutMenuItem, pasteMenuItem, selectAllMenuItem });
+			this.editMenuItem = NewMenuItem("&Edit", null);
+			this.editMenuItem.MenuItems.AddRange(new MenuItem[] { undoMenuItem, redoMenuItem, cutMenuItem, pasteMenuItem, selectAllMenuItem });
 			this.traceMenuItem = NewMenuItem("&Trace", null);
-			this.debugMenuItem = NewMenuItem("&Reorder Pages...", new EventHandler(ReorderPages));
-			this.stepMenuItem = NewMenuItem("&Delete", new EventHandler(OnDeleteDocumentsClick));
+			this.listReorderPagesMenuItem = NewMenuItem("&Reorder Pages...", new EventHandler(ReorderPages));
+			this.listDeleteMenuItem = NewMenuItem("&Delete", new EventHandler(OnDeleteDocumentsClick));
 			this.breakMenuItem = NewMenuItem("&Break", null);
 			this.previewMenuItem = NewMenuItem("&Preview", null);
 			this.compileMenuItem = NewMenuItem("&Build", null);
@@ -172,64 +172,64 @@ namespace Torrerix.IntraWeb.Studio
 			this.showHiddenMenuItem = NewMenuItem("-", null);
 
 			this.mainMenu = new MainMenu();
-			this.mainMenu.MenuItems.AddRange(new MenuItem[] { fileMenuItem, FolderMenuItem, ItemMenuItem, zoomMenuItem, toolsMenuItem, windowsMenuItem, detailsMenuItem, compileMenuItem, serverMenuItem, clientMenuItem, showListMenuItem, showTreeMenuItem, helpMenuItem });
+			this.mainMenu.MenuItems.AddRange(new MenuItem[] { fileMenuItem, FolderMenuItem, ItemMenuItem, viewMenuItem, toolsMenuItem, windowsMenuItem, editMenuItem, compileMenuItem, serverMenuItem, clientMenuItem, showListMenuItem, showTreeMenuItem, helpMenuItem });
 
 			// Tree context menu
 			this.RootMenuItem = NewMenuItem("Project &Properties...", new EventHandler(HandlePropertiesClick));
 			this.DeleteMenuItem = NewMenuItem("&Delete Folder", new EventHandler(OnDeleteFolderClick));
-			this.projectMenuItem = NewMenuItem("&New Folder...", new EventHandler(OnNewFolderClick));
-			this.dependenciesMenuItem = NewMenuItem("Force &Unlock", new EventHandler(ConfirmForceUnlockDefault));
+			this.treeNewFolderMenuItem = NewMenuItem("&New Folder...", new EventHandler(OnNewFolderClick));
+			this.forceUnlockMenuItem = NewMenuItem("Force &Unlock", new EventHandler(ConfirmForceUnlockDefault));
 			this.treeContextMenu = new ContextMenu();
 			this.treeContextMenu.MenuItems.AddRange(new MenuItem[] {
-				projectMenuItem, DeleteMenuItem, NewMenuItem("&Import Folder...", new EventHandler(ImportFolderClick)),
+				treeNewFolderMenuItem, DeleteMenuItem, NewMenuItem("&Import Folder...", new EventHandler(ImportFolderClick)),
 				NewMenuItem("&Move Folder to Project...", new EventHandler(MoveFolderToProject)), NewMenuItem("Mark for Deplo&yment", new EventHandler(MarkFolderForDeployment)),
 				NewMenuItem("-", null), NewMenuItem("P&roperties...", new EventHandler(OnPropertiesClick)), RootMenuItem });
 			this.treeContextMenu.Popup += new EventHandler(UpdateRootMenuVisibility);
 
 			// Document list context menu (its state follows UpdateMenuState)
-			this.tabMenuItem = NewMenuItem("New &Item...", new EventHandler(CreateNewItem));
+			this.listNewItemMenuItem = NewMenuItem("New &Item...", new EventHandler(CreateNewItem));
 			this.importMenuItem = NewMenuItem("I&mport Files...", new EventHandler(HandleOpenFileClick));
-			this.copyPathMenuItem = NewMenuItem("&Search...", new EventHandler(FilterDocuments));
-			this.runMenuItem = NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick));
-			this.workspaceMenuItem = NewMenuItem("Edit with E&xternal Editor", new EventHandler(EditDefaultDocExternally));
-			this.sessionStartMenuItem = NewMenuItem("&View", new EventHandler(ViewDefaultDoc));
-			this.cacheMenuItem = NewMenuItem("Edit in Associated &Program", new EventHandler(EditDefaultDoc));
-			this.viewMenuItem = NewMenuItem("&Open Copy", new EventHandler(OpenDefaultEnvironmentDocument));
-			this.unpinMenuItem = NewMenuItem("&Unlock", new EventHandler(UnlockDefaultDoc));
-			this.sessionEndMenuItem = NewMenuItem("-", null);
-			this.feedbackMenuItem = NewMenuItem("&Rename", new EventHandler(HandleRenameClick));
-			this.reportBugMenuItem = NewMenuItem("&Move to Current Folder", new EventHandler(MoveDocument));
-			this.windowMenuItem = NewMenuItem("Apply &Template...", new EventHandler(ApplyTemplateToSelected));
-			this.licenseMenuItem = NewMenuItem("&Clear Template", new EventHandler(ClearSelectedTemplates));
+			this.listSearchMenuItem = NewMenuItem("&Search...", new EventHandler(FilterDocuments));
+			this.listEditMenuItem = NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick));
+			this.listEditExternallyMenuItem = NewMenuItem("Edit with E&xternal Editor", new EventHandler(EditDefaultDocExternally));
+			this.viewDocumentMenuItem = NewMenuItem("&View", new EventHandler(ViewDefaultDoc));
+			this.editInProgramMenuItem = NewMenuItem("Edit in Associated &Program", new EventHandler(EditDefaultDoc));
+			this.openCopyMenuItem = NewMenuItem("&Open Copy", new EventHandler(OpenDefaultEnvironmentDocument));
+			this.unlockMenuItem = NewMenuItem("&Unlock", new EventHandler(UnlockDefaultDoc));
+			this.renameSeparatorMenuItem = NewMenuItem("-", null);
+			this.listRenameMenuItem = NewMenuItem("&Rename", new EventHandler(HandleRenameClick));
+			this.moveToCurrentFolderMenuItem = NewMenuItem("&Move to Current Folder", new EventHandler(MoveDocument));
+			this.applyTemplateMenuItem = NewMenuItem("Apply &Template...", new EventHandler(ApplyTemplateToSelected));
+			this.clearTemplateMenuItem = NewMenuItem("&Clear Template", new EventHandler(ClearSelectedTemplates));
 			this.propertiesMenuItem = NewMenuItem("&Properties...", new EventHandler(OnDocumentPropertiesClick));
-			this.iconViewMenuItem = NewMenuItem("&HTML Document", new EventHandler(HandleDocumentTypeClick));
-			this.listViewMenuItem = NewMenuItem("IW &Form", new EventHandler(HandleDocumentTypeClick));
-			this.reportViewMenuItem = NewMenuItem("&Binary", new EventHandler(HandleDocumentTypeClick));
-			this.tileViewMenuItem = NewMenuItem("&Other", new EventHandler(HandleDocumentTypeClick));
-			this.hiddenFilesMenuItem = NewMenuItem("&Template", new EventHandler(HandleDocumentTypeClick));
-			this.systemFilesMenuItem = NewMenuItem("&Variable", new EventHandler(HandleDocumentTypeClick));
-			this.closeTabMenuItem = NewMenuItem("&Managed Document", new EventHandler(HandleDocumentTypeClick));
-			this.viewTypeMenuItem = NewMenuItem("Document T&ype", null);
-			this.viewTypeMenuItem.MenuItems.AddRange(new MenuItem[] { iconViewMenuItem, listViewMenuItem, reportViewMenuItem, hiddenFilesMenuItem, systemFilesMenuItem, tileViewMenuItem, closeTabMenuItem });
-			foreach (MenuItem typeItem in viewTypeMenuItem.MenuItems)
+			this.typeHtmlMenuItem = NewMenuItem("&HTML Document", new EventHandler(HandleDocumentTypeClick));
+			this.typeIWFormMenuItem = NewMenuItem("IW &Form", new EventHandler(HandleDocumentTypeClick));
+			this.typeBinaryMenuItem = NewMenuItem("&Binary", new EventHandler(HandleDocumentTypeClick));
+			this.typeOtherMenuItem = NewMenuItem("&Other", new EventHandler(HandleDocumentTypeClick));
+			this.typeTemplateMenuItem = NewMenuItem("&Template", new EventHandler(HandleDocumentTypeClick));
+			this.typeVariableMenuItem = NewMenuItem("&Variable", new EventHandler(HandleDocumentTypeClick));
+			this.typeManagedDocMenuItem = NewMenuItem("&Managed Document", new EventHandler(HandleDocumentTypeClick));
+			this.documentTypeMenuItem = NewMenuItem("Document T&ype", null);
+			this.documentTypeMenuItem.MenuItems.AddRange(new MenuItem[] { typeHtmlMenuItem, typeIWFormMenuItem, typeBinaryMenuItem, typeTemplateMenuItem, typeVariableMenuItem, typeOtherMenuItem, typeManagedDocMenuItem });
+			foreach (MenuItem typeItem in documentTypeMenuItem.MenuItems)
 				typeItem.RadioCheck = true;
 			this.listContextMenu = new ContextMenu();
 			this.listContextMenu.MenuItems.AddRange(new MenuItem[] {
-				tabMenuItem, newVariableMenuItem, importMenuItem, debugMenuItem, copyPathMenuItem,
-				runMenuItem, workspaceMenuItem, clearRecentMenuItem, sessionStartMenuItem, cacheMenuItem, viewMenuItem, unpinMenuItem, dependenciesMenuItem,
-				sessionEndMenuItem, feedbackMenuItem, newTemplateMenuItem, stepMenuItem, reportBugMenuItem, windowMenuItem, licenseMenuItem, viewTypeMenuItem, propertiesMenuItem });
+				listNewItemMenuItem, newHtmlFileMenuItem, importMenuItem, listReorderPagesMenuItem, listSearchMenuItem,
+				listEditMenuItem, listEditExternallyMenuItem, commitChangesMenuItem, viewDocumentMenuItem, editInProgramMenuItem, openCopyMenuItem, unlockMenuItem, forceUnlockMenuItem,
+				renameSeparatorMenuItem, listRenameMenuItem, deleteSeparatorMenuItem, listDeleteMenuItem, moveToCurrentFolderMenuItem, applyTemplateMenuItem, clearTemplateMenuItem, documentTypeMenuItem, propertiesMenuItem });
 			this.listContextMenu.Popup += new EventHandler(UpdateMenuState);
 
 			// Language items context menu
-			this.DocumentsMenu = NewMenuItem("&Add Language", null);
-			this.DocumentsMenu.Popup += new EventHandler(UpdateMenuItemsEnabled);
+			this.addLanguageMenuItem = NewMenuItem("&Add Language", null);
+			this.addLanguageMenuItem.Popup += new EventHandler(UpdateMenuItemsEnabled);
 			this.secondContextMenu = new ContextMenu();
 			this.secondContextMenu.MenuItems.AddRange(new MenuItem[] {
 				NewMenuItem("&Edit", new EventHandler(OnEditDocumentClick)), NewMenuItem("Edit with E&xternal Editor", new EventHandler(EditSelectedDocExternally)),
 				NewMenuItem("&View", new EventHandler(ViewSelectedDoc)), NewMenuItem("Edit in Associated &Program", new EventHandler(EditSelectedDoc)),
 				NewMenuItem("&Open Copy", new EventHandler(OpenEnvironmentDocument)), NewMenuItem("Commit Changes", new EventHandler(CommitSelectedDoc)),
 				NewMenuItem("&Unlock", new EventHandler(UnlockSelectedDoc)), NewMenuItem("Force &Unlock", new EventHandler(ConfirmForceUnlockSelected)),
-				NewMenuItem("-", null), DocumentsMenu });
+				NewMenuItem("-", null), addLanguageMenuItem });
 
 			// Image lists: the list's state lights, the rest blank
 			this.menuImages = new ImageList(this.components);
@@ -244,35 +244,35 @@ namespace Torrerix.IntraWeb.Studio
 			this.menuExtender.ImageList = menuImages;
 
 			// Toolbar
-			this.newButton = NewButton("New", refreshMenuItem);
-			this.openButton = NewButton("Projects", openMenuItem);
-			this.saveButton = NewButton("Import", exitMenuItem);
-			this.printButton = NewButton("Deploy", renameMenuItem);
-			this.copyButton = NewButton("Folder", newWindowMenuItem);
+			this.newButton = NewButton("New", newItemMenuItem);
+			this.projectsButton = NewButton("Projects", editProjectsMenuItem);
+			this.importButton = NewButton("Import", importFilesMenuItem);
+			this.deployButton = NewButton("Deploy", deployMenuItem);
+			this.newFolderButton = NewButton("Folder", newFolderMenuItem);
 			this.separatorButton = new ToolBarButton();
 			this.separatorButton.Style = ToolBarButtonStyle.Separator;
-			this.pasteButton = NewButton("Edit", editButton);
-			this.undoButton = NewButton("Rename", sortMenuItem);
-			this.redoButton = NewButton("Delete", replaceMenuItem);
-			this.zoomInButton = NewButton("Properties", findMenuItem);
-			this.folderToolBarButton = NewButton("Tree", TreeLayoutMenuItem);
-			this.runButton = NewButton("Flat", FlatLayoutMenuItem);
-			this.buildButton = NewButton("Check", variablesMenuItem);
+			this.editButton = NewButton("Edit", editDocumentMenuItem);
+			this.renameButton = NewButton("Rename", renameMenuItem);
+			this.deleteButton = NewButton("Delete", deleteMenuItem);
+			this.propertiesButton = NewButton("Properties", documentPropertiesMenuItem);
+			this.treeButton = NewButton("Tree", TreeLayoutMenuItem);
+			this.flatButton = NewButton("Flat", FlatLayoutMenuItem);
+			this.checkButton = NewButton("Check", checkConsistencyMenuItem);
 			this.searchButton = NewButton("Search", filterMenuItem);
-			this.filterButton = NewButton("Options", settingsMenuItem);
-			this.sortButton = NewButton("Details", exportMenuItem);
-			this.refreshButton = NewButton("List", menuDetails);
-			this.previewButton = NewButton("Browse", openFolderMenuItem);
+			this.optionsButton = NewButton("Options", settingsMenuItem);
+			this.detailsButton = NewButton("Details", menuDetails);
+			this.listButton = NewButton("List", menuList);
+			this.browseButton = NewButton("Browse", browseDeployedSiteMenuItem);
 			this.helpButton = NewButton("Help", helpContentsMenuItem);
-			this.exitButton = NewButton("Exit", closeDocumentMenuItem);
+			this.exitButton = NewButton("Exit", exitMenuItem);
 			this.traceButton = NewButton("Trace", traceMenuItem);
 			this.traceButton.Visible = false;
-			this.debugButton = NewButton("Break", breakMenuItem);
-			this.debugButton.Visible = false;
-			this.addressButton = new ToolBarButton();
-			this.addressButton.Style = ToolBarButtonStyle.Separator;
-			this.goButton = new ToolBarButton();
-			this.goButton.Style = ToolBarButtonStyle.Separator;
+			this.breakButton = NewButton("Break", breakMenuItem);
+			this.breakButton.Visible = false;
+			this.layoutSeparatorButton = new ToolBarButton();
+			this.layoutSeparatorButton.Style = ToolBarButtonStyle.Separator;
+			this.searchSeparatorButton = new ToolBarButton();
+			this.searchSeparatorButton.Style = ToolBarButtonStyle.Separator;
 			this.addressBox = new ComboBox();
 			this.addressBox.Visible = false;
 			this.MainToolBar = new ToolBar();
@@ -281,7 +281,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.MainToolBar.TextAlign = ToolBarTextAlign.Right;
 			this.MainToolBar.Wrappable = false;
 			this.MainToolBar.ImageList = smallImages;
-			this.MainToolBar.Buttons.AddRange(new ToolBarButton[] { newButton, openButton, saveButton, copyButton, separatorButton, pasteButton, undoButton, redoButton, zoomInButton, addressButton, folderToolBarButton, runButton, sortButton, refreshButton, goButton, searchButton, buildButton, printButton, previewButton, filterButton, helpButton, exitButton, traceButton, debugButton });
+			this.MainToolBar.Buttons.AddRange(new ToolBarButton[] { newButton, projectsButton, importButton, newFolderButton, separatorButton, editButton, renameButton, deleteButton, propertiesButton, layoutSeparatorButton, treeButton, flatButton, detailsButton, listButton, searchSeparatorButton, searchButton, checkButton, deployButton, browseButton, optionsButton, helpButton, exitButton, traceButton, breakButton });
 			this.MainToolBar.ButtonClick += new ToolBarButtonClickEventHandler(HandleToolBarButtonClick);
 			this.MainToolBar.Controls.Add(addressBox);
 
@@ -322,11 +322,11 @@ namespace Torrerix.IntraWeb.Studio
 			// Document list
 			this.nameColumn = NewColumn("Name", 200);
 			this.typeColumn = NewColumn("Type", 90);
-			this.thirdNameColumn = NewColumn("Title", 150);
-			this.thirdTypeColumn = NewColumn("Index", 45);
+			this.titleColumn = NewColumn("Title", 150);
+			this.indexColumn = NewColumn("Index", 45);
 			this.sizeColumn = NewColumn("Size", 70);
-			this.statusColumn = NewColumn("Locked By", 80);
-			this.versionColumn = NewColumn("Template", 120);
+			this.lockedByColumn = NewColumn("Locked By", 80);
+			this.templateColumn = NewColumn("Template", 120);
 			this.pathColumn = NewColumn("Path", 160);
 			this.dateColumn = NewColumn("Last Modified", 130);
 			this.documentList = new MenuExtender.ListViewEx();
@@ -340,7 +340,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.documentList.SmallImageList = listImages;
 			this.documentList.LargeImageList = listImages;
 			this.documentList.ContextMenu = listContextMenu;
-			this.documentList.Columns.AddRange(new ColumnHeader[] { nameColumn, typeColumn, thirdNameColumn, thirdTypeColumn, sizeColumn, statusColumn, versionColumn, pathColumn, dateColumn });
+			this.documentList.Columns.AddRange(new ColumnHeader[] { nameColumn, typeColumn, titleColumn, indexColumn, sizeColumn, lockedByColumn, templateColumn, pathColumn, dateColumn });
 			this.documentList.ColumnClick += new ColumnClickEventHandler(HandleColumnClick);
 			this.documentList.SelectedIndexChanged += new EventHandler(HandleDocumentSelected);
 			this.documentList.DoubleClick += new EventHandler(OnEditDocumentClick);
@@ -356,11 +356,11 @@ namespace Torrerix.IntraWeb.Studio
 			this.ContentSplitter.SplitterMoved += new SplitterEventHandler(SplitterMoved);
 
 			// Language items of the selected document
-			this.secondNameColumn = NewColumn("Language", 120);
-			this.secondTypeColumn = NewColumn("Title", 180);
+			this.languageColumn = NewColumn("Language", 120);
+			this.languageTitleColumn = NewColumn("Title", 180);
 			this.secondSizeColumn = NewColumn("Size", 70);
 			this.secondDateColumn = NewColumn("Last Modified", 130);
-			this.fourthDateColumn = NewColumn("Locked By", 90);
+			this.languageLockedByColumn = NewColumn("Locked By", 90);
 			this.FileListView = new ListView();
 			this.FileListView.Dock = DockStyle.Fill;
 			this.FileListView.View = View.Details;
@@ -368,30 +368,30 @@ namespace Torrerix.IntraWeb.Studio
 			this.FileListView.HideSelection = false;
 			this.FileListView.SmallImageList = listImages;
 			this.FileListView.ContextMenu = secondContextMenu;
-			this.FileListView.Columns.AddRange(new ColumnHeader[] { secondNameColumn, secondTypeColumn, secondSizeColumn, secondDateColumn, fourthDateColumn });
+			this.FileListView.Columns.AddRange(new ColumnHeader[] { languageColumn, languageTitleColumn, secondSizeColumn, secondDateColumn, languageLockedByColumn });
 			this.FileListView.ColumnClick += new ColumnClickEventHandler(SortByColumn);
 			this.FileListView.DoubleClick += new EventHandler(OnEditDocumentClick);
 			this.FileListView.KeyPress += new KeyPressEventHandler(OnNameKeyPressed);
 
 			// Properties of the selection
-			this.outputTimeColumn = NewColumn("Property", 150);
-			this.outputMessageColumn = NewColumn("Value", 400);
+			this.propertyColumn = NewColumn("Property", 150);
+			this.valueColumn = NewColumn("Value", 400);
 			this.outputLevelColumn = NewColumn("", 0);
 			this.changesColumn = NewColumn("", 0);
 			this.portColumn = NewColumn("", 0);
-			this.outputList = new ListView();
-			this.outputList.Dock = DockStyle.Fill;
-			this.outputList.View = View.Details;
-			this.outputList.FullRowSelect = true;
-			this.outputList.Columns.AddRange(new ColumnHeader[] { outputTimeColumn, outputMessageColumn });
+			this.propertiesList = new ListView();
+			this.propertiesList.Dock = DockStyle.Fill;
+			this.propertiesList.View = View.Details;
+			this.propertiesList.FullRowSelect = true;
+			this.propertiesList.Columns.AddRange(new ColumnHeader[] { propertyColumn, valueColumn });
 
-			this.logTabPage = new TabPage("Languages");
-			this.logTabPage.Controls.Add(FileListView);
-			this.outputTabPage = new TabPage("Properties");
-			this.outputTabPage.Controls.Add(outputList);
+			this.languagesTabPage = new TabPage("Languages");
+			this.languagesTabPage.Controls.Add(FileListView);
+			this.propertiesTabPage = new TabPage("Properties");
+			this.propertiesTabPage.Controls.Add(propertiesList);
 			this.MainTabControl = new TabControl();
 			this.MainTabControl.Dock = DockStyle.Fill;
-			this.MainTabControl.TabPages.AddRange(new TabPage[] { outputTabPage, logTabPage });
+			this.MainTabControl.TabPages.AddRange(new TabPage[] { propertiesTabPage, languagesTabPage });
 
 			this.listPanel = new Panel();
 			this.listPanel.Dock = DockStyle.Fill;

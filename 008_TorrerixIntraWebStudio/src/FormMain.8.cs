@@ -69,8 +69,8 @@ namespace Torrerix.IntraWeb.Studio
 			folderTree.Nodes.Clear();
 			documentList.Items.Clear();
 			FileListView.Items.Clear();
-			outputList.Items.Clear();
-			DocumentsMenu.MenuItems.Clear();
+			propertiesList.Items.Clear();
+			addLanguageMenuItem.MenuItems.Clear();
 			statusInfoPanel.Text = ServerLogic.GetUserName();
 			if (AProject == null)
 			{
@@ -87,7 +87,7 @@ namespace Torrerix.IntraWeb.Studio
 			{
 				MenuItemWithTag item = new MenuItemWithTag((string)language.Value, new EventHandler(HandleAddLanguageClick));
 				item.Tag = int.Parse((string)language.Key);
-				DocumentsMenu.MenuItems.Add(item);
+				addLanguageMenuItem.MenuItems.Add(item);
 			}
 			TreeNode root = new TreeNode(AProject.GetName());
 			root.Tag = AProject.GetFolders();
@@ -308,7 +308,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void HandleToolbarSizeClick(object sender, EventArgs e)
 		{
-			ToggleToolbarSize(sender == largeIconsMenuItem);
+			ToggleToolbarSize(sender == largeButtonsMenuItem);
 		}
 
 		private void HandleDocumentTypeClick(object sender, EventArgs e)
@@ -316,7 +316,7 @@ namespace Torrerix.IntraWeb.Studio
 			ServerDoc doc = GetSelectedDoc();
 			if (doc == null)
 				return;
-			doc.SetDocumentType((DocumentType)viewTypeMenuItem.MenuItems.IndexOf((MenuItem)sender));
+			doc.SetDocumentType((DocumentType)documentTypeMenuItem.MenuItems.IndexOf((MenuItem)sender));
 			RefreshSelectedItems(false);
 		}
 
@@ -356,7 +356,7 @@ namespace Torrerix.IntraWeb.Studio
 				about.ShowDialog(this);
 		}
 
-		// Adds the selected document's item in the language of the DocumentsMenu item.
+		// Adds the selected document's item in the language of the addLanguageMenuItem item.
 		private void HandleAddLanguageClick(object sender, EventArgs e)
 		{
 			ServerDoc doc = GetSelectedDoc();

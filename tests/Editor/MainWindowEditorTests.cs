@@ -76,7 +76,7 @@ namespace IWS.Tests.Editor
             using (FormMain form = StartOnPage(out item))
             {
                 // EditDocument locks the item first: UpdateDocumentCheck's SQL is a hidden string.
-                Assert.Throws<FbException>(() => MainWindowTests.Field<MenuItem>(form, "runMenuItem").PerformClick());
+                Assert.Throws<FbException>(() => MainWindowTests.Field<MenuItem>(form, "listEditMenuItem").PerformClick());
                 // OpenHtmlEditor, the step after the lock: ExportTempFile renders the item for Deploy, which replaces hidden strings.
                 var e = Assert.Throws<TargetInvocationException>(() => MainWindowTests.Invoke(form, "OpenHtmlEditor", item));
                 Assert.IsType<ArgumentException>(e.InnerException);

@@ -107,7 +107,7 @@ SET GENERATOR ""DOCITEMGen"" TO 3;
                 Assert.Equal(new[] { "Other", "Site" }, Field<ListBox>(f, "lstProjects").Items.Cast<object>().Select(o => o.ToString()).OrderBy(s => s));
                 Click(f, "btnClose");
             });
-            Menu("openMenuItem");
+            Menu("editProjectsMenuItem");
             Assert.Equal("Site", tree.Nodes[0].Text);
 
             Rename(tree.Nodes[0], "Portal");
@@ -125,7 +125,7 @@ SET GENERATOR ""DOCITEMGen"" TO 3;
                 Field<RadioButton>(f, "rbLastChild").Checked = true;
                 Click(f, "btnOK");
             });
-            Menu("newWindowMenuItem");
+            Menu("newFolderMenuItem");
             TreeNode created = Node("Archive").Nodes.Cast<TreeNode>().Single();
             Assert.Equal("2024", created.Text);
 
@@ -192,7 +192,7 @@ SET GENERATOR ""DOCITEMGen"" TO 3;
                 Field<FolderBrowserDialog>(form, "ImportFolderDialog").SelectedPath = source;
                 Click(f, "OK");
             });
-            Menu("referencesMenuItem");
+            Menu("importFolderMenuItem");
             Assert.Equal("css", Node("Archive").Nodes.Cast<TreeNode>().Single(n => n.Text == "assets").Nodes[0].Text);
 
             tree.SelectedNode = Node("News");
@@ -203,7 +203,7 @@ SET GENERATOR ""DOCITEMGen"" TO 3;
                 Field<TextBox>(f, "txtName").Text = "Press";
                 Click(f, "btnOk");
             });
-            Menu("pinMenuItem");
+            Menu("moveFolderToProjectMenuItem");
             Assert.Null(Node("News"));
             Assert.Same(tree.Nodes[0], tree.SelectedNode);
             ServerLogic.ClearCaches();
@@ -241,9 +241,9 @@ SET GENERATOR ""DOCITEMGen"" TO 3;
         [Fact]
         public void ViewsAndHelp_ModesSortToolbarTipAndAbout()
         {
-            Menu("menuList");
+            Menu("menuSmallIcons");
             Assert.Equal(View.SmallIcon, list.View);
-            Menu("exportMenuItem");
+            Menu("menuDetails");
             Assert.Equal(View.Details, list.View);
 
             // the whole project by type, then again in the other direction
@@ -257,9 +257,9 @@ SET GENERATOR ""DOCITEMGen"" TO 3;
             Assert.Equal(new[] { "Template", "Document" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
 
             ToolBar toolbar = Field<ToolBar>(form, "MainToolBar");
-            Menu("largeIconsMenuItem");
+            Menu("largeButtonsMenuItem");
             Assert.Same(Field<ImageList>(form, "largeImages"), toolbar.ImageList);
-            Menu("toolbarSizeMenuItem");
+            Menu("smallButtonsMenuItem");
             Assert.Same(Field<ImageList>(form, "smallImages"), toolbar.ImageList);
 
             SettingsManager.LastTip = 0;

@@ -91,14 +91,14 @@ namespace IWS.Tests.Main
                 Field<TextBox>(f, "titleTextBox").Text = "greeting";
                 Click(f, "okButton");
             });
-            Menu("refreshMenuItem");
+            Menu("newItemMenuItem");
             When<NewItemForm>(f =>
             {
                 Field<RadioButton>(f, "iwFormRadioButton").Checked = true;
                 Field<TextBox>(f, "titleTextBox").Text = "order";
                 Click(f, "okButton");
             });
-            Menu("tabMenuItem");
+            Menu("listNewItemMenuItem");
             Assert.True(Item("greeting").Selected || Item("order").Selected);
 
             Reload();
@@ -116,13 +116,13 @@ namespace IWS.Tests.Main
             tree.SelectedNode = tree.Nodes[0];
 
             When<InputBox>(f => { Field<TextBox>(f, "txtValue").Text = "hello"; Click(f, "OK"); });
-            Menu("copyPathMenuItem");
+            Menu("listSearchMenuItem");
             Assert.Equal(new[] { "News/page.php" }, Names());
 
             Select("News/page.php");
             MainWindowTests.Invoke(form, "UpdateMenuState", form, EventArgs.Empty);
-            Assert.True(Field<MenuItem>(form, "reportBugMenuItem").Visible);
-            Menu("reportBugMenuItem");
+            Assert.True(Field<MenuItem>(form, "moveToCurrentFolderMenuItem").Visible);
+            Menu("moveToCurrentFolderMenuItem");
             Assert.Equal(new[] { "page.php" }, Names());
             Menu("TreeLayoutMenuItem");
             Reload();
@@ -146,7 +146,7 @@ namespace IWS.Tests.Main
                 Field<TextBox>(f, "txtDescription").Text = "The start page";
                 Click(f, "OK");
             });
-            Call(Field<ToolBar>(form, "MainToolBar"), "OnButtonClick", new ToolBarButtonClickEventArgs(Field<ToolBarButton>(form, "zoomInButton")));
+            Call(Field<ToolBar>(form, "MainToolBar"), "OnButtonClick", new ToolBarButtonClickEventArgs(Field<ToolBarButton>(form, "propertiesButton")));
             Check();
             Reload();
             Assert.Equal("The start page", ((ServerDoc)Item("index.html").Tag).GetDescription());
@@ -159,7 +159,7 @@ namespace IWS.Tests.Main
                 Call(f, "btnFileUp_Click", null, null);
                 Click(f, "OK");
             });
-            Menu("projectSettingsMenuItem");
+            Menu("reorderPagesMenuItem");
             Reload();
             Assert.Equal("1", Item("second.php").SubItems[3].Text);
             Assert.Equal("2", Item("first.php").SubItems[3].Text);

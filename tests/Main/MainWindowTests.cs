@@ -140,7 +140,7 @@ namespace IWS.Tests.Main
                 form.Width = 700;
                 Field<TreeView>(form, "folderTree").Width = 180;
                 Field<ListView>(form, "documentList").Columns[2].Width = 77;
-                Field<MenuItem>(form, "menuDetails").PerformClick();
+                Field<MenuItem>(form, "menuList").PerformClick();
                 form.Close();
             }
             Assert.True(File.Exists(SettingsManager.SettingsFilePath));
@@ -210,13 +210,13 @@ namespace IWS.Tests.Main
                 Field<TreeView>(form, "folderTree").SelectedNode = Field<TreeView>(form, "folderTree").Nodes[0].Nodes[0];
                 Invoke(form, "UpdateMenuState", form, EventArgs.Empty);
                 Assert.True(Field<MenuItem>(form, "importMenuItem").Visible);
-                Assert.False(Field<MenuItem>(form, "runMenuItem").Visible);
+                Assert.False(Field<MenuItem>(form, "listEditMenuItem").Visible);
 
                 Field<ListView>(form, "documentList").Items[0].Selected = true;
                 Invoke(form, "UpdateMenuState", form, EventArgs.Empty);
                 Assert.False(Field<MenuItem>(form, "importMenuItem").Visible);
-                Assert.True(Field<MenuItem>(form, "runMenuItem").Visible);
-                Assert.True(Field<MenuItem>(form, "tileViewMenuItem").Checked);
+                Assert.True(Field<MenuItem>(form, "listEditMenuItem").Visible);
+                Assert.True(Field<MenuItem>(form, "typeOtherMenuItem").Checked);
                 form.Close();
             }
         }
