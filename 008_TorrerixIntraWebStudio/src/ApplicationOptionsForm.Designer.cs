@@ -7,22 +7,22 @@ namespace Torrerix.IntraWeb.Studio
 	{
 		private void InitializeComponent()
 		{
-			this.tabAdvanced = new System.Windows.Forms.TabControl();
-			this.tabPage1 = new System.Windows.Forms.TabPage();
+			this.tabOptions = new System.Windows.Forms.TabControl();
+			this.tabLanguages = new System.Windows.Forms.TabPage();
 			this.lstLanguages = new System.Windows.Forms.ListBox();
 			this.btnAdd = new System.Windows.Forms.Button();
 			this.btnEdit = new System.Windows.Forms.Button();
 			this.btnDelete = new System.Windows.Forms.Button();
 			this.btnOk = new System.Windows.Forms.Button();
 			this.btnCancel = new System.Windows.Forms.Button();
-			this.tabAdvanced.SuspendLayout();
-			this.tabPage1.SuspendLayout();
+			this.tabOptions.SuspendLayout();
+			this.tabLanguages.SuspendLayout();
 			this.SuspendLayout();
-			this.tabAdvanced.Controls.Add(this.tabPage1);
-			this.tabAdvanced.Location = new Point(8, 8);
-			this.tabAdvanced.Size = new Size(384, 240);
-			this.tabPage1.Text = "Languages";
-			this.tabPage1.Controls.AddRange(new Control[] { this.lstLanguages, this.btnAdd, this.btnEdit, this.btnDelete });
+			this.tabOptions.Controls.Add(this.tabLanguages);
+			this.tabOptions.Location = new Point(8, 8);
+			this.tabOptions.Size = new Size(384, 240);
+			this.tabLanguages.Text = "Languages";
+			this.tabLanguages.Controls.AddRange(new Control[] { this.lstLanguages, this.btnAdd, this.btnEdit, this.btnDelete });
 			this.lstLanguages.Location = new Point(8, 8);
 			this.lstLanguages.Size = new Size(270, 186);
 			this.btnAdd.Text = "&Add...";
@@ -45,7 +45,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.AcceptButton = this.btnOk;
 			this.CancelButton = this.btnCancel;
 			this.ClientSize = new Size(400, 290);
-			this.Controls.AddRange(new Control[] { this.tabAdvanced, this.btnOk, this.btnCancel });
+			this.Controls.AddRange(new Control[] { this.tabOptions, this.btnOk, this.btnCancel });
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
@@ -53,8 +53,8 @@ namespace Torrerix.IntraWeb.Studio
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.Text = "Options";
 			this.Load += new System.EventHandler(this.OptionsForm_Load);
-			this.tabPage1.ResumeLayout(false);
-			this.tabAdvanced.ResumeLayout(false);
+			this.tabLanguages.ResumeLayout(false);
+			this.tabOptions.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}
 	}

@@ -9,8 +9,8 @@ namespace Torrerix.IntraWeb.Studio
 	{
 		private System.Windows.Forms.Button btnOk;
 		private System.Windows.Forms.Button btnCancel;
-		private System.Windows.Forms.TabPage tabPage1;
-		private System.Windows.Forms.TabControl tabAdvanced;
+		private System.Windows.Forms.TabPage tabLanguages;
+		private System.Windows.Forms.TabControl tabOptions;
 		private System.Windows.Forms.Button btnAdd;
 		private System.Windows.Forms.Button btnEdit;
 		private System.Windows.Forms.ListBox lstLanguages;
