@@ -7,19 +7,19 @@ namespace Torrerix.IntraWeb.Studio
 {
 	public partial class EditorsForm : FormTemplate
 	{
-		private System.Windows.Forms.ListView lvTemplates;
+		private System.Windows.Forms.ListView lvEditors;
 		private System.Windows.Forms.TextBox txtName;
 		private System.Windows.Forms.TextBox txtValue;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label label2;
+		private System.Windows.Forms.Label lblExtension;
+		private System.Windows.Forms.Label lblEditor;
 		private System.Windows.Forms.Button btnAdd;
 		private System.Windows.Forms.Button btnEdit;
 		private System.Windows.Forms.Button btnRemove;
-		private System.Windows.Forms.Button btnClear;
+		private System.Windows.Forms.Button btnLocate;
 		private System.Windows.Forms.Button btnOK;
 		private System.Windows.Forms.ColumnHeader chName;
 		private System.Windows.Forms.ColumnHeader chValue;
-		private System.Windows.Forms.Label label3;
+		private System.Windows.Forms.Label lblHint;
 		private System.Windows.Forms.OpenFileDialog ofdLocatePath;
 		private System.ComponentModel.Container components = null;
 		private string eName;
@@ -35,11 +35,11 @@ namespace Torrerix.IntraWeb.Studio
 		}
 
 
-		private void lvTemplates_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void lvEditors_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			if (lvTemplates.SelectedItems.Count > 0) {
-				txtName.Text = lvTemplates.SelectedItems[0].SubItems[0].Text; 
-				txtValue.Text = lvTemplates.SelectedItems[0].SubItems[1].Text;
+			if (lvEditors.SelectedItems.Count > 0) {
+				txtName.Text = lvEditors.SelectedItems[0].SubItems[0].Text; 
+				txtValue.Text = lvEditors.SelectedItems[0].SubItems[1].Text;
 			}
 			else
 			{
@@ -73,7 +73,7 @@ namespace Torrerix.IntraWeb.Studio
 				ListViewItem item = new ListViewItem();
 				item.Text = sName;
 				item.SubItems.Add(sValue);
-				lvTemplates.Items.Add(item);
+				lvEditors.Items.Add(item);
 				SettingsManager.DocumentEditors[sName] = sValue;
 			}
 		}
@@ -81,7 +81,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void btnEdit_Click(object sender, System.EventArgs e)
 		{
-			if (lvTemplates.SelectedItems.Count == 0)
+			if (lvEditors.SelectedItems.Count == 0)
 				return;
 			string sName = txtName.Text.ToLower();
 			string sValue = txtValue.Text;
@@ -91,8 +91,8 @@ namespace Torrerix.IntraWeb.Studio
 			if ((sName != eName) && (IsNameTaken(sName)))
 				return;
 
-			lvTemplates.SelectedItems[0].SubItems[0].Text = sName;
-			lvTemplates.SelectedItems[0].SubItems[1].Text = sValue;
+			lvEditors.SelectedItems[0].SubItems[0].Text = sName;
+			lvEditors.SelectedItems[0].SubItems[1].Text = sValue;
 			// A rename moves the entry: the old key is dropped before the new one is stored, so
 			// the settings never hold both names.
 			if (eName != sName)
@@ -103,10 +103,10 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void btnRemove_Click(object sender, System.EventArgs e)
 		{
-			if (lvTemplates.SelectedItems.Count == 0)
+			if (lvEditors.SelectedItems.Count == 0)
 				return;
 			SettingsManager.DocumentEditors.Remove(eName);
-			lvTemplates.Items.Remove(lvTemplates.SelectedItems[0]);
+			lvEditors.Items.Remove(lvEditors.SelectedItems[0]);
 		}
 
 		private void btnLocate_Click(object sender, System.EventArgs e)

@@ -159,7 +159,7 @@ SET GENERATOR ""DOCITEMGen"" TO 4;
             new EditorsForm().ShowDialog();
             Check();
             Assert.Equal("/usr/bin/gedit", SettingsManager.GetDocumentEditor(".css"));
-            Assert.Single(Field<ListView>(new EditorsForm(), "lvTemplates").Items.Cast<ListViewItem>());
+            Assert.Single(Field<ListView>(new EditorsForm(), "lvEditors").Items.Cast<ListViewItem>());
         }
 
         // The hyperlink dialog's file button picks a document of the project (ProjectFilePicker).
