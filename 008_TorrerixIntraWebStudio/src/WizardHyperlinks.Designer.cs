@@ -14,10 +14,10 @@ namespace Torrerix.IntraWeb.Studio
 			this.chk_nueva1 = new System.Windows.Forms.CheckBox();
 			this.tabDireccion = new System.Windows.Forms.TabPage();
 			this.text_Dir = new System.Windows.Forms.TextBox();
-			this.chkNo1 = new System.Windows.Forms.CheckBox();
-			this.tabAnterior = new System.Windows.Forms.TabPage();
-			this.ddbControl = new System.Windows.Forms.ComboBox();
-			this.tabControlInterno = new System.Windows.Forms.TabPage();
+			this.chk_nueva2 = new System.Windows.Forms.CheckBox();
+			this.tabBookmark = new System.Windows.Forms.TabPage();
+			this.ddlBookmarks = new System.Windows.Forms.ComboBox();
+			this.tabRSSFeed = new System.Windows.Forms.TabPage();
 			this.lblRSSFeed = new System.Windows.Forms.Label();
 			this.ddlFeeds = new System.Windows.Forms.ComboBox();
 			this.tabInterno = new System.Windows.Forms.TabPage();
@@ -27,7 +27,7 @@ namespace Torrerix.IntraWeb.Studio
 			this.cmdCancelar = new System.Windows.Forms.Button();
 			this.tabs_hyper.SuspendLayout();
 			this.SuspendLayout();
-			this.tabs_hyper.Controls.AddRange(new Control[] { this.tabArchivo, this.tabDireccion, this.tabAnterior, this.tabControlInterno, this.tabInterno });
+			this.tabs_hyper.Controls.AddRange(new Control[] { this.tabArchivo, this.tabDireccion, this.tabBookmark, this.tabRSSFeed, this.tabInterno });
 			this.tabs_hyper.Location = new Point(8, 8);
 			this.tabs_hyper.Size = new Size(384, 120);
 			// tabArchivo: a document of the project
@@ -44,20 +44,20 @@ namespace Torrerix.IntraWeb.Studio
 			this.chk_nueva1.Size = new Size(200, 20);
 			// tabDireccion: any address
 			this.tabDireccion.Text = "Address";
-			this.tabDireccion.Controls.AddRange(new Control[] { this.text_Dir, this.chkNo1 });
+			this.tabDireccion.Controls.AddRange(new Control[] { this.text_Dir, this.chk_nueva2 });
 			this.text_Dir.Location = new Point(8, 12);
 			this.text_Dir.Size = new Size(358, 20);
-			this.chkNo1.Text = "Open in a &new window";
-			this.chkNo1.Location = new Point(8, 44);
-			this.chkNo1.Size = new Size(200, 20);
-			// tabAnterior: a bookmark of the page
-			this.tabAnterior.Text = "Bookmark";
-			this.tabAnterior.Controls.Add(this.ddbControl);
-			this.ddbControl.Location = new Point(8, 12);
-			this.ddbControl.Size = new Size(358, 21);
-			// tabControlInterno: an RSS feed of the project
-			this.tabControlInterno.Text = "RSS Feed";
-			this.tabControlInterno.Controls.AddRange(new Control[] { this.lblRSSFeed, this.ddlFeeds });
+			this.chk_nueva2.Text = "Open in a &new window";
+			this.chk_nueva2.Location = new Point(8, 44);
+			this.chk_nueva2.Size = new Size(200, 20);
+			// tabBookmark: a bookmark of the page
+			this.tabBookmark.Text = "Bookmark";
+			this.tabBookmark.Controls.Add(this.ddlBookmarks);
+			this.ddlBookmarks.Location = new Point(8, 12);
+			this.ddlBookmarks.Size = new Size(358, 21);
+			// tabRSSFeed: an RSS feed of the project
+			this.tabRSSFeed.Text = "RSS Feed";
+			this.tabRSSFeed.Controls.AddRange(new Control[] { this.lblRSSFeed, this.ddlFeeds });
 			this.lblRSSFeed.Text = "Feed:";
 			this.lblRSSFeed.Location = new Point(8, 15);
 			this.lblRSSFeed.Size = new Size(60, 16);

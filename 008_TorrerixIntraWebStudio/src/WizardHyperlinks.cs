@@ -19,17 +19,17 @@ namespace Torrerix.IntraWeb.Studio
 		private System.Windows.Forms.TabControl tabs_hyper;
 		private System.Windows.Forms.TabPage tabArchivo;
 		private System.Windows.Forms.TabPage tabDireccion;
-		private System.Windows.Forms.TabPage tabAnterior;
-		private System.Windows.Forms.CheckBox chkNo1;
+		private System.Windows.Forms.TabPage tabBookmark;
+		private System.Windows.Forms.CheckBox chk_nueva2;
 		private ServerFolder fFolder;
 		private ServerDoc fDoc;
 		private System.Windows.Forms.TabPage tabInterno;
 		private System.Windows.Forms.ComboBox combo_control_interno;
 		private System.Windows.Forms.Label lbl_ControlInterno1;
-		private System.Windows.Forms.TabPage tabControlInterno;
+		private System.Windows.Forms.TabPage tabRSSFeed;
 		private System.Windows.Forms.ComboBox ddlFeeds;
 		private System.Windows.Forms.Label lblRSSFeed;
-		private System.Windows.Forms.ComboBox ddbControl;
+		private System.Windows.Forms.ComboBox ddlBookmarks;
 		private System.ComponentModel.Container components = null;
 		
 		public HyperlinkWizard(ServerProject AProject, ServerFolder AFolder, ServerDoc ADoc)
@@ -39,8 +39,8 @@ namespace Torrerix.IntraWeb.Studio
 			tabs_hyper.TabPages.Clear();
 			tabs_hyper.TabPages.Add(tabArchivo);
 			tabs_hyper.TabPages.Add(tabDireccion);
-			tabs_hyper.TabPages.Add(tabAnterior);
-			tabs_hyper.TabPages.Add(tabControlInterno);
+			tabs_hyper.TabPages.Add(tabBookmark);
+			tabs_hyper.TabPages.Add(tabRSSFeed);
 			tabs_hyper.TabPages.Add(tabInterno);
 			fProject = AProject;
 			fFolder = AFolder;
@@ -126,7 +126,7 @@ namespace Torrerix.IntraWeb.Studio
 				if (AUrl[0] == '#')
 				{
 					Tab = 2; // interno
-					ddbControl.Text = AUrl.TrimStart('#');
+					ddlBookmarks.Text = AUrl.TrimStart('#');
 					return;	
 				}
 				
@@ -205,7 +205,7 @@ namespace Torrerix.IntraWeb.Studio
 				switch (Tab)
 				{
 					case 0: return	chk_nueva1.Checked;
-					case 1: return	chkNo1.Checked;
+					case 1: return	chk_nueva2.Checked;
 					default: return false;
 				}
 			}
@@ -214,7 +214,7 @@ namespace Torrerix.IntraWeb.Studio
 				switch (Tab)
 				{
 					case 0: chk_nueva1.Checked = value; break;
-					case 1: chkNo1.Checked = value; break;
+					case 1: chk_nueva2.Checked = value; break;
 				}
 			}
 		}		
@@ -227,9 +227,9 @@ namespace Torrerix.IntraWeb.Studio
 					return 0;
 				if (tabs_hyper.SelectedTab == tabDireccion)
 					return 1;
-				if (tabs_hyper.SelectedTab == tabAnterior)
+				if (tabs_hyper.SelectedTab == tabBookmark)
 					return 2;
-				if (tabs_hyper.SelectedTab == tabControlInterno)
+				if (tabs_hyper.SelectedTab == tabRSSFeed)
 					return 3;
 				if (tabs_hyper.SelectedTab == tabInterno)
 					return 4;
@@ -241,8 +241,8 @@ namespace Torrerix.IntraWeb.Studio
 				{
 					case 0: tabs_hyper.SelectedTab = tabArchivo; break;
 					case 1: tabs_hyper.SelectedTab = tabDireccion; break;
-					case 2: tabs_hyper.SelectedTab = tabAnterior; break;
-					case 3: tabs_hyper.SelectedTab = tabControlInterno; break;
+					case 2: tabs_hyper.SelectedTab = tabBookmark; break;
+					case 3: tabs_hyper.SelectedTab = tabRSSFeed; break;
 					case 4: tabs_hyper.SelectedTab = tabInterno; break;
 				}
 			}
@@ -276,7 +276,7 @@ namespace Torrerix.IntraWeb.Studio
 					case 2:
 						try
 						{
-							return "#" + ddbControl.Text;
+							return "#" + ddlBookmarks.Text;
 						}
 						catch 
 						{
@@ -318,7 +318,7 @@ namespace Torrerix.IntraWeb.Studio
 						text_Dir.Text = value;
 						break;
 					case 2:
-						ddbControl.Text = value.TrimStart('#');
+						ddlBookmarks.Text = value.TrimStart('#');
 						break;
 				}
 			}
@@ -329,7 +329,7 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			set
 			{
-				this.ddbControl.Items.AddRange(value);
+				this.ddlBookmarks.Items.AddRange(value);
 			}
 		}
 	}
