@@ -19,7 +19,7 @@ public class DeploymentLocationsForm : FormTemplate {
   private ListBox lstLocations;
   private Button btnOk;
   private ServerProject FProject;
-  private Button btnRefresh;
+  private Button btnAddLocal;
   private IWSStringDictionary FDeploys;
 
   private void UpdateDeployList() {
@@ -157,7 +157,7 @@ public class DeploymentLocationsForm : FormTemplate {
             this.lstLocations = new System.Windows.Forms.ListBox();
             this.btnEdit = new System.Windows.Forms.Button();
             this.btnAdd = new System.Windows.Forms.Button();
-            this.btnRefresh = new System.Windows.Forms.Button();
+            this.btnAddLocal = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // btnRemove
@@ -220,19 +220,19 @@ public class DeploymentLocationsForm : FormTemplate {
             this.btnAdd.Text = "Add FTP";
             this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
             // 
-            // btnRefresh
+            // btnAddLocal
             // 
-            this.btnRefresh.Location = new System.Drawing.Point(424, 76);
-            this.btnRefresh.Name = "btnRefresh";
-            this.btnRefresh.Size = new System.Drawing.Size(88, 23);
-            this.btnRefresh.TabIndex = 16;
-            this.btnRefresh.Text = "Add Local";
-            this.btnRefresh.Click += new System.EventHandler(this.btnAddLocal_Click);
+            this.btnAddLocal.Location = new System.Drawing.Point(424, 76);
+            this.btnAddLocal.Name = "btnAddLocal";
+            this.btnAddLocal.Size = new System.Drawing.Size(88, 23);
+            this.btnAddLocal.TabIndex = 16;
+            this.btnAddLocal.Text = "Add Local";
+            this.btnAddLocal.Click += new System.EventHandler(this.btnAddLocal_Click);
             // 
             // DeploymentLocationsForm
             // 
             this.ClientSize = new System.Drawing.Size(528, 359);
-            this.Controls.Add(this.btnRefresh);
+            this.Controls.Add(this.btnAddLocal);
             this.Controls.Add(this.btnAdd);
             this.Controls.Add(this.btnEdit);
             this.Controls.Add(this.lstLocations);
