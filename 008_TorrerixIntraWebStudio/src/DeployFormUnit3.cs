@@ -338,14 +338,14 @@ public class DeploymentMode : System.Windows.Forms.UserControl
 public class DeploySelectForm : FormTemplate { 
 
   private GroupBox gboxDeploymentFiles;
-  private Label label1;
+  private Label lblDeployLocations;
   private ComboBox cbDeployLocations;
   private RadioButton rbDeployAllFiles;
   private RadioButton rbDeployDocuments;
   private Button btnOk;
   private Button btnCancel;
   private ServerProject FProject;
-  private Button btnRefresh;
+  private Button btnLocations;
   private RadioButton rbDeployChangedFiles;
   private IWSStringDictionary FDeploys;
 
@@ -366,7 +366,7 @@ public class DeploySelectForm : FormTemplate {
   public DeploySelectForm(ServerProject AProject) : base() {
     InitializeComponent();
     FProject = AProject;
-    btnRefresh.Visible = AProject.IsProjectAdmin() || 
+    btnLocations.Visible = AProject.IsProjectAdmin() || 
       ServerLogic.GetIsDBAdmin() > 0;
     UpdateDeployList();
   }
@@ -407,20 +407,20 @@ public class DeploySelectForm : FormTemplate {
   private void InitializeComponent() {
       this.gboxDeploymentFiles = new System.Windows.Forms.GroupBox();
       this.rbDeployChangedFiles = new System.Windows.Forms.RadioButton();
-      this.label1 = new System.Windows.Forms.Label();
+      this.lblDeployLocations = new System.Windows.Forms.Label();
       this.cbDeployLocations = new System.Windows.Forms.ComboBox();
       this.rbDeployAllFiles = new System.Windows.Forms.RadioButton();
       this.rbDeployDocuments = new System.Windows.Forms.RadioButton();
       this.btnOk = new System.Windows.Forms.Button();
       this.btnCancel = new System.Windows.Forms.Button();
-      this.btnRefresh = new System.Windows.Forms.Button();
+      this.btnLocations = new System.Windows.Forms.Button();
       this.gboxDeploymentFiles.SuspendLayout();
       this.SuspendLayout();
       // 
       // gboxDeploymentFiles
       // 
       this.gboxDeploymentFiles.Controls.Add(this.rbDeployChangedFiles);
-      this.gboxDeploymentFiles.Controls.Add(this.label1);
+      this.gboxDeploymentFiles.Controls.Add(this.lblDeployLocations);
       this.gboxDeploymentFiles.Controls.Add(this.cbDeployLocations);
       this.gboxDeploymentFiles.Controls.Add(this.rbDeployAllFiles);
       this.gboxDeploymentFiles.Controls.Add(this.rbDeployDocuments);
@@ -441,14 +441,14 @@ public class DeploySelectForm : FormTemplate {
       this.rbDeployChangedFiles.TabStop = true;
       this.rbDeployChangedFiles.Text = "Deploy only Modified Files";
       // 
-      // label1
+      // lblDeployLocations
       // 
-      this.label1.Location = new System.Drawing.Point(8, 24);
-      this.label1.Name = "label1";
-      this.label1.Size = new System.Drawing.Size(104, 20);
-      this.label1.TabIndex = 8;
-      this.label1.Text = "Select a Deployment:";
-      this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+      this.lblDeployLocations.Location = new System.Drawing.Point(8, 24);
+      this.lblDeployLocations.Name = "lblDeployLocations";
+      this.lblDeployLocations.Size = new System.Drawing.Size(104, 20);
+      this.lblDeployLocations.TabIndex = 8;
+      this.lblDeployLocations.Text = "Select a Deployment:";
+      this.lblDeployLocations.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
       // 
       // cbDeployLocations
       // 
@@ -492,19 +492,19 @@ public class DeploySelectForm : FormTemplate {
       this.btnCancel.TabIndex = 11;
       this.btnCancel.Text = "Cancel";
       // 
-      // btnRefresh
+      // btnLocations
       // 
-      this.btnRefresh.Location = new System.Drawing.Point(144, 159);
-      this.btnRefresh.Name = "btnRefresh";
-      this.btnRefresh.Size = new System.Drawing.Size(88, 24);
-      this.btnRefresh.TabIndex = 12;
-      this.btnRefresh.Text = "Locations";
-      this.btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
+      this.btnLocations.Location = new System.Drawing.Point(144, 159);
+      this.btnLocations.Name = "btnLocations";
+      this.btnLocations.Size = new System.Drawing.Size(88, 24);
+      this.btnLocations.TabIndex = 12;
+      this.btnLocations.Text = "Locations";
+      this.btnLocations.Click += new System.EventHandler(this.btnLocations_Click);
       // 
       // DeploySelectForm
       // 
       this.ClientSize = new System.Drawing.Size(409, 192);
-      this.Controls.Add(this.btnRefresh);
+      this.Controls.Add(this.btnLocations);
       this.Controls.Add(this.btnCancel);
       this.Controls.Add(this.btnOk);
       this.Controls.Add(this.gboxDeploymentFiles);
@@ -516,7 +516,7 @@ public class DeploySelectForm : FormTemplate {
   }
   #endregion
 
-  private void btnRefresh_Click(object sender, EventArgs e)
+  private void btnLocations_Click(object sender, EventArgs e)
   {
     DeploymentLocationsForm.Show(this,FProject);
     UpdateDeployList();
