@@ -126,10 +126,10 @@ namespace Torrerix.IntraWeb.Studio
             try {
                 if (ATemplate != null)
                 {
-                    ServerLogic.serviceClient.SetDocumentOrder(this.DocumentKey, ATemplate.DocumentKey);
+                    ServerLogic.serviceClient.SetDocumentTemplate(this.DocumentKey, ATemplate.DocumentKey);
                 } else
                 {
-                    ServerLogic.serviceClient.SetDocumentOrder(this.DocumentKey, -1);
+                    ServerLogic.serviceClient.SetDocumentTemplate(this.DocumentKey, -1);
                 }            
             } finally {
                 RemoveFromCaches();

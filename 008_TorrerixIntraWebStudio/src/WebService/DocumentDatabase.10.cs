@@ -215,7 +215,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 		}
 
-        internal void SetDocumentOrder(int ADocID, int AOrder)
+        internal void SetDocumentTemplate(int ADocID, int ATemplateID)
         {
             FbConnection connection = OpenConnection();
             try
@@ -227,14 +227,14 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     string cmdText;
                     FbCommand cmdMb;
 
-                    if (AOrder > 0)
+                    if (ATemplateID > 0)
                     {
                         cmdText = StringDecoder.Decrypt("", 2030241938);
                         cmdMb = new FbCommand(cmdText, connection, transaction);
                         cmdMb.Parameters.Add(StringDecoder.Decrypt("", 726958145), FbDbType.Integer);
                         cmdMb.Parameters.Add(StringDecoder.Decrypt("", 1950546771), FbDbType.Integer);
                         cmdMb.Parameters[0].Value = ADocID;
-                        cmdMb.Parameters[1].Value = AOrder;
+                        cmdMb.Parameters[1].Value = ATemplateID;
                     }
                     else
                     {

@@ -196,7 +196,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				{
 					int DefaultTemplate = GetDefaultTemplateId(inParentFolderID);
 					if (DefaultTemplate > 0)
-						SetDocumentOrder(IInfo.ID, DefaultTemplate);
+						SetDocumentTemplate(IInfo.ID, DefaultTemplate);
 				}
 				
 				return LoadDocById(IInfo.ID);
