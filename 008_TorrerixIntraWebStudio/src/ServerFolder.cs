@@ -592,12 +592,12 @@ namespace Torrerix.IntraWeb.Studio
 
     public void SetDocumentOrder(int[] DocumentIDs)
     {
-      ServerLogic.serviceClient.ClearDocumentIndexes(FolderId, DocumentIDs);
+      ServerLogic.serviceClient.SetDocumentOrder(FolderId, DocumentIDs);
     }
 
     public void SetFolderOrder(int[] FolderIDs)
     {
-      ServerLogic.serviceClient.ClearFolderIndexes(FolderId, FolderIDs);
+      ServerLogic.serviceClient.SetFolderOrder(FolderId, FolderIDs);
       for (int i = 0; i < FolderIDs.Length; i++)
       {
         ServerProject.GetProjectTreeFolderRow(FolderIDs[i]).Index = i + 1;

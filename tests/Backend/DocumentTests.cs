@@ -34,7 +34,7 @@ namespace IWS.Tests.Backend
             DocInfo a = F.Db.AddDocument(f.ID, F.ProjectID, "a.iwform", DocumentType.IWForm);
             DocInfo b = F.Db.AddDocument(f.ID, F.ProjectID, "b.iwform", DocumentType.IWForm);
 
-            F.Db.ClearDocumentIndexes(f.ID, new[] { b.ID, a.ID });
+            F.Db.SetDocumentOrder(f.ID, new[] { b.ID, a.ID });
             Assert.Equal(1, F.Db.LoadDocById(b.ID).Index);
             Assert.Equal(2, F.Db.LoadDocById(a.ID).Index);
 

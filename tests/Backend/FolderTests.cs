@@ -52,7 +52,7 @@ namespace IWS.Tests.Backend
             Assert.False(info.OrderFilesByName);
 
             FolderInfo x = F.Db.AddFolder(f.ID, "x", -1), y = F.Db.AddFolder(f.ID, "y", -1);
-            F.Db.ClearFolderIndexes(f.ID, new[] { y.ID, x.ID });
+            F.Db.SetFolderOrder(f.ID, new[] { y.ID, x.ID });
             Assert.Equal(1, F.Db.GetFolderById(y.ID).Index);
             Assert.Equal(2, F.Db.GetFolderById(x.ID).Index);
 

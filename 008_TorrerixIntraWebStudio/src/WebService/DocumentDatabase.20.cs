@@ -271,7 +271,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			return null;
 		}
 
-		internal void ClearFolderIndexes( int folderID, int[] subFolderIDs )
+		internal void SetFolderOrder( int folderID, int[] subFolderIDs )
 		{
 			FbConnection conn = OpenConnection();
 			try
@@ -319,7 +319,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			}
 		}
 
-		internal void ClearDocumentIndexes( int folderID, int[] documentIDs )
+		internal void SetDocumentOrder( int folderID, int[] documentIDs )
 		{
 			FbConnection conn = OpenConnection();
 			try
