@@ -136,7 +136,7 @@ namespace Torrerix.IntraWeb.Studio
         {
             try
             {
-                return ServerLogic.serviceClient.UpdateDocumentCheck(this.FileId);
+                return ServerLogic.serviceClient.LockDocItem(this.FileId);
             }
             finally
             {
@@ -167,7 +167,7 @@ namespace Torrerix.IntraWeb.Studio
         {
             try
             {
-                ServerLogic.serviceClient.RemoveDocumentRecord(this.FileId);
+                ServerLogic.serviceClient.SetDocItemInSync(this.FileId);
             }
             finally
             {
@@ -182,7 +182,7 @@ namespace Torrerix.IntraWeb.Studio
         {
             try
             {
-                ServerLogic.serviceClient.RemoveFolderRecord(this.FileId);
+                ServerLogic.serviceClient.SetDocItemOutOfSync(this.FileId);
             }
             finally
             {
@@ -261,7 +261,7 @@ namespace Torrerix.IntraWeb.Studio
                     DictionaryEntry entry = (DictionaryEntry)enumerator.Current;
                     Int32 LDocItemID = Int32.Parse(entry.Key.ToString());
                     if (LDocItemID != this.FileId)
-                        ServerLogic.serviceClient.RemoveFolderRecord(LDocItemID);
+                        ServerLogic.serviceClient.SetDocItemOutOfSync(LDocItemID);
                 }
             }
             // otherwise mark doc itself as in sync

@@ -75,7 +75,7 @@ namespace IWS.Tests.Editor
             ServerDocItem item;
             using (FormMain form = StartOnPage(out item))
             {
-                // EditDocument locks the item first: UpdateDocumentCheck's SQL is a hidden string.
+                // EditDocument locks the item first: LockDocItem's SQL is a hidden string.
                 Assert.Throws<FbException>(() => MainWindowTests.Field<MenuItem>(form, "listEditMenuItem").PerformClick());
                 // OpenHtmlEditor, the step after the lock: ExportTempFile renders the item for Deploy, which replaces hidden strings.
                 var e = Assert.Throws<TargetInvocationException>(() => MainWindowTests.Invoke(form, "OpenHtmlEditor", item));
@@ -112,7 +112,7 @@ namespace IWS.Tests.Editor
                     const string edited = "<html><body><p>Edited</p></body></html>";
                     Field<QWhale.Editor.SyntaxEdit>(editor, "sourceEditor").Text = edited;
                     // Save goes to DataProvider.Save, SetContent, RewriteOutput: the lock check fails, as the lock was never
-                    // taken (UpdateDocumentCheck), and the editor's error report stops in ReportError's hidden strings.
+                    // taken (LockDocItem), and the editor's error report stops in ReportError's hidden strings.
                     Assert.IsType<ActionRequiresLockException>(Assert.ThrowsAny<Exception>(() => hep.Save(edited)).InnerException);
                     Assert.Throws<ArgumentOutOfRangeException>(() => Click(editor, "SaveFileItem"));
                     Assert.Equal(Page, StoredContent());

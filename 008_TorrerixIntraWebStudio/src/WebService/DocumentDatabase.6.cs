@@ -51,17 +51,17 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-        internal void RemoveDocumentRecord(int itemID)
+        internal void SetDocItemInSync(int itemID)
         {
             this.ExecuteSqlWithInt(string.Intern(@"SD]Ö\Ø]\ÛØÝ]ÙH[\]ÙÞYÙÛÈ[\]ÙÞYÙÛÐÛÙç_HY[°[Û[][Ø]H[øÙH	Û[ÜÙÜ[\]Øã"), itemID);
         }
 
-        internal void RemoveFolderRecord(int itemID)
+        internal void SetDocItemOutOfSync(int itemID)
         {
             this.ExecuteSqlWithInt(string.Intern(@"SD]Ö\Ø]\ÛØÝ]ÙH[\]ÙÞYÙÛÈ[\]ÙÞYÙÛÐÛÙç_HY[°[Û[][Ø]H[øÙH	Ý\ÌØ[\]Øã"), itemID);
         }
 
-        internal bool UpdateDocumentCheck(int itemID)
+        internal bool LockDocItem(int itemID)
         {
             FbConnection connection = this.OpenConnection();
             try
