@@ -169,7 +169,7 @@ namespace Torrerix.IntraWeb.Studio
 
         public string GetDescription()
         {
-            return ServerLogic.serviceClient.GetDocItemText(this.GetDefaultDocItem().FileId);
+            return ServerLogic.serviceClient.GetDocItemDescription(this.GetDefaultDocItem().FileId);
         }
 
         public string GetShortDescription()
@@ -179,7 +179,7 @@ namespace Torrerix.IntraWeb.Studio
 
         public void SetDescription(string AValue)
         {
-            ServerLogic.serviceClient.UpdateDocItemColumn(this.GetDefaultDocItem().FileId, AValue);
+            ServerLogic.serviceClient.SetDocItemDescription(this.GetDefaultDocItem().FileId, AValue);
             RemoveFromCaches();
         }
 
@@ -224,7 +224,7 @@ namespace Torrerix.IntraWeb.Studio
         {
             if (ADocItem.FileId != this.GetDefaultDocItem().FileId)
             {// no delete of defaults
-                ServerLogic.serviceClient.DeleteDocItemDependencies(ADocItem.FileId);
+                ServerLogic.serviceClient.DeleteDocItem(ADocItem.FileId);
                 ServerProject.DocumentListRemoveDocItem(ADocItem.FileId);
             }
         }

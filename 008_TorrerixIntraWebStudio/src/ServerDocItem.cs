@@ -249,7 +249,7 @@ namespace Torrerix.IntraWeb.Studio
         /// </summary>
         public void SetContent(byte[] AContent, OutputType AConvert)
         {
-            ServerLogic.serviceClient.RewriteOutput(this.FileId, AContent, AConvert);
+            ServerLogic.serviceClient.SetDocItemContent(this.FileId, AContent, AConvert);
             // now replicate it
             // Mark the other languages out of sync if it is default lang
             if (GetFromCache().Language == FProject.GetDefaultLang())

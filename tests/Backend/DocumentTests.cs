@@ -46,8 +46,8 @@ namespace IWS.Tests.Backend
             F.Db.SetIncludeInRssFeed(b.ID, true);
             Assert.True(F.Db.LoadDocById(b.ID).IncludeInRSSFeed);
 
-            F.Db.UpdateDocItemColumn(b.DefaultDocItemID, "About b");
-            Assert.Equal("About b", F.Db.GetDocItemText(b.DefaultDocItemID));
+            F.Db.SetDocItemDescription(b.DefaultDocItemID, "About b");
+            Assert.Equal("About b", F.Db.GetDocItemDescription(b.DefaultDocItemID));
 
             F.Db.MoveDocuments(new[] { a.ID }, g.ID);
             Assert.Equal(g.ID, F.Db.LoadDocById(a.ID).ParentFolderID);

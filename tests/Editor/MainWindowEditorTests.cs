@@ -111,7 +111,7 @@ namespace IWS.Tests.Editor
 
                     const string edited = "<html><body><p>Edited</p></body></html>";
                     Field<QWhale.Editor.SyntaxEdit>(editor, "sourceEditor").Text = edited;
-                    // Save goes to DataProvider.Save, SetContent, RewriteOutput: the lock check fails, as the lock was never
+                    // Save goes to DataProvider.Save, SetContent, SetDocItemContent: the lock check fails, as the lock was never
                     // taken (LockDocItem), and the editor's error report stops in ReportError's hidden strings.
                     Assert.IsType<ActionRequiresLockException>(Assert.ThrowsAny<Exception>(() => hep.Save(edited)).InnerException);
                     Assert.Throws<ArgumentOutOfRangeException>(() => Click(editor, "SaveFileItem"));

@@ -136,7 +136,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-		internal string GetDocItemText(int ADocItemID)
+		internal string GetDocItemDescription(int ADocItemID)
 		{
 			string result = "";
 
@@ -184,7 +184,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			return result;
 		}
 
-		internal void UpdateDocItemColumn(int AID, string AMemo)
+		internal void SetDocItemDescription(int AID, string AMemo)
 		{
 			FbConnection connection = OpenConnection();
 				

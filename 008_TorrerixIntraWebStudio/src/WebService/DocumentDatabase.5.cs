@@ -360,7 +360,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
       cmd.Dispose();
     }
 
-    internal void DeleteDocItemDependencies(int aDocItemId)
+    internal void DeleteDocItem(int aDocItemId)
     {
       EnsureNoLockedItems(aDocItemId);
 

@@ -399,7 +399,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		/// <param name="nDocID">ID do documento em questão</param>
 		/// <param name="content">Conteúdo binário deste documento</param>
 		/// <param name="outputType">Tipo da saída</param>
-		internal void RewriteOutput(int nDocID, byte[] content, OutputType outputType)
+		internal void SetDocItemContent(int nDocID, byte[] content, OutputType outputType)
 		{
 			EnsureLockHeld(nDocID);
 			SaveDocItem(nDocID, content, outputType);
