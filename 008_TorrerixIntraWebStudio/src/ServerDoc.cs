@@ -323,7 +323,7 @@ namespace Torrerix.IntraWeb.Studio
 
         public void SetIsHidden(bool AHidden)
         {
-            ServerLogic.serviceClient.SetFolderIndexing(this.DocumentKey, AHidden);
+            ServerLogic.serviceClient.SetDocumentHidden(this.DocumentKey, AHidden);
             RemoveFromCaches();
         }
     }

@@ -284,7 +284,7 @@ namespace Torrerix.IntraWeb.Studio
     {
       try
       {
-        ServerLogic.serviceClient.AddDocItem(FolderId, ATitle);
+        ServerLogic.serviceClient.SetFolderTitle(FolderId, ATitle);
       }
       finally
       {
@@ -562,7 +562,7 @@ namespace Torrerix.IntraWeb.Studio
     {
       try
       {
-        ServerLogic.serviceClient.SetFolderOrdering(FolderId, AHidden);
+        ServerLogic.serviceClient.SetFolderHidden(FolderId, AHidden);
       }
       finally
       {
@@ -586,7 +586,7 @@ namespace Torrerix.IntraWeb.Studio
 
     public void SetRSS(bool ARSSDeploy, string ADescription, int ADocsToDeploy)
     {
-      ServerLogic.serviceClient.UpdateProjectRss(FolderId, ARSSDeploy, ADescription, ADocsToDeploy);
+      ServerLogic.serviceClient.SetFolderRss(FolderId, ARSSDeploy, ADescription, ADocsToDeploy);
       RefreshProjectTree();
     }
 

@@ -56,7 +56,7 @@ namespace IWS.Tests.Backend
             Assert.Equal(1, F.Db.GetFolderById(y.ID).Index);
             Assert.Equal(2, F.Db.GetFolderById(x.ID).Index);
 
-            F.Db.UpdateProjectRss(f.ID, true, "News", 5);
+            F.Db.SetFolderRss(f.ID, true, "News", 5);
             info = F.Db.GetFolderById(f.ID);
             Assert.True(info.DeployAsRSS);
             Assert.Equal("News", info.RSSDescription);

@@ -338,7 +338,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-        internal void AddDocItem(int AFolderID, string AText)
+        internal void SetFolderTitle(int AFolderID, string AText)
         {
             FbConnection connection = OpenConnection();
             try

@@ -518,11 +518,11 @@ namespace Torrerix.IntraWeb.Studio.WebService
 			return docList;
 		}
 
-		internal void UpdateProjectRss( int projectID, bool generateRss, string description, int limit )
+		internal void SetFolderRss( int folderID, bool generateRss, string description, int limit )
 		{
 			using ( DBConnection conn = new DBConnection() )
 			{
-				ProjectTree.UpdateRSS( conn, projectID, generateRss, description, limit );
+				ProjectTree.UpdateRSS( conn, folderID, generateRss, description, limit );
 			}
 		}
 	}

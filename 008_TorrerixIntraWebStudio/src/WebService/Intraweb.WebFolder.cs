@@ -309,20 +309,20 @@ namespace Torrerix.IntraWeb.Studio.WebService
 		}
 		#endregion
 
-		#region SetFolderIndexing
-		internal void SetFolderIndexing(int inFolderID, bool inEnabled)
+		#region SetDocumentHidden
+		internal void SetDocumentHidden(int inDocID, bool inHidden)
 		{
-			if (inEnabled)
-				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 6224852)), inFolderID);
+			if (inHidden)
+				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 6224852)), inDocID);
 			else
-				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 1213707290)), inFolderID);
+				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 1213707290)), inDocID);
 		}
 		#endregion
 
-		#region SetFolderOrdering
-		internal void SetFolderOrdering(int inFolderID, bool inEnabled)
+		#region SetFolderHidden
+		internal void SetFolderHidden(int inFolderID, bool inHidden)
 		{
-			if (inEnabled)
+			if (inHidden)
 				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 735173496)), inFolderID);
 			else
 				ExecuteSqlWithInt(string.Intern(StringDecoder.Decrypt("", 380413192)), inFolderID);
