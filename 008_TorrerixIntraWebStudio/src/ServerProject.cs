@@ -244,7 +244,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		public string GetDescription()
 		{
-			return ServerLogic.serviceClient.GetProjectFolderPath(this.ProjectKey);
+			return ServerLogic.serviceClient.GetProjectDescription(this.ProjectKey);
 		}
 
 		public bool GetIsMultiLanguage()
@@ -285,12 +285,12 @@ namespace Torrerix.IntraWeb.Studio
 
 		public void AddLanguage(int ALangID)
 		{
-			ServerLogic.serviceClient.SetDocumentIndexValue(this.ProjectKey, ALangID);
+			ServerLogic.serviceClient.AddProjectLanguage(this.ProjectKey, ALangID);
 		}
 
 		public void RemoveLanguage(int ALangID)
 		{
-			ServerLogic.serviceClient.SetFolderDocumentOrder(this.ProjectKey, ALangID);
+			ServerLogic.serviceClient.RemoveProjectLanguage(this.ProjectKey, ALangID);
 		}
 
 		public void SetName(string AValue)

@@ -316,7 +316,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             }
         }
 
-        internal string GetProjectFolderPath(int aProjectID)
+        internal string GetProjectDescription(int aProjectID)
         {
             return this.QueryStringNewConnection(StringDecoder.Decrypt("", 1315319949) + aProjectID.ToString());
         }

@@ -183,7 +183,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             template = template.Replace(StringDecoder.Decrypt("", 1474592836) + prefix + "URL%}", "{%URL.DOC." + d.ID.ToString() + StringDecoder.Decrypt("", 1579471747));
             return template;
         }
-        internal void SetDocumentIndexValue(int docId, int folderId)
+        internal void AddProjectLanguage(int docId, int folderId)
 		{
 			CheckLanguageLicense(docId, true);
             FbConnection connection;
@@ -217,7 +217,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 this.CloseConnection(connection);
             }
         }
-        internal void SetFolderDocumentOrder(int folderId, int value)
+        internal void RemoveProjectLanguage(int projectId, int languageId)
 		{
             FbTransaction transaction;
             FbConnection connection;
@@ -233,8 +233,8 @@ namespace Torrerix.IntraWeb.Studio.WebService
                     command = new FbCommand(sql, connection, transaction);
                     command.Parameters.Add(StringDecoder.Decrypt("", 2134880984), FbDbType.Integer);
                     command.Parameters.Add(StringDecoder.Decrypt("", 1463127589), FbDbType.Integer);
-                    command.Parameters[0].Value = value;
-                    command.Parameters[1].Value = folderId;
+                    command.Parameters[0].Value = languageId;
+                    command.Parameters[1].Value = projectId;
                     command.ExecuteNonQuery();
                     command.Dispose();
                     transaction.Commit();
