@@ -287,7 +287,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		public int Login(string AUsername, string APassword)
 		{
-			currentUser = serviceClient.CreateAdminUser(AUsername, APassword);
+			currentUser = serviceClient.Login(AUsername, APassword);
 			if(currentUser == null)
 				return -1;
 			else

@@ -52,7 +52,7 @@ namespace IWS.Tests.Backend
         [Fact]
         public void Login_RunsAsAnUnregisteredCopy()
         {
-            UserInfo user = F.Db.CreateAdminUser("Admin", "Admin");
+            UserInfo user = F.Db.Login("Admin", "Admin");
             Assert.True(user.IsRepositoryAdmin);
             RegistrationInfo reg = F.Db.GetRegistration();
             Assert.Equal("Desktop", reg.Edition);

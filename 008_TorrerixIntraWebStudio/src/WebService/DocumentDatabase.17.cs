@@ -250,7 +250,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
                 this.CloseConnection(connection);
             }
         }
-        internal UserInfo CreateAdminUser( string username , string password )
+        internal UserInfo Login( string username , string password )
         {
             UserInfo user;
             LicenseManager.Initialize();
@@ -263,7 +263,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
         }
         internal int GetAdminUserId( string username , string password )
         {
-            UserInfo user = this.CreateAdminUser(username, password);
+            UserInfo user = this.Login(username, password);
             if (user == null)
             {
                 return -1;
