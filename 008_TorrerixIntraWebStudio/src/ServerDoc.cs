@@ -277,7 +277,7 @@ namespace Torrerix.IntraWeb.Studio
             
             ret = new IWSStringDictionary();
 
-            lDS = ServerLogic.serviceClient.BuildDefaultContent();
+            lDS = ServerLogic.serviceClient.GetBuiltInVariables();
             foreach (DataTable lT in lDS.Tables)
             {
                 foreach (DataRow lR in lT.Rows)
@@ -295,7 +295,7 @@ namespace Torrerix.IntraWeb.Studio
             
             ret = new IWSStringDictionary();
 
-            lDS = ServerLogic.serviceClient.GetDeployListData(this.DocumentKey);
+            lDS = ServerLogic.serviceClient.GetPageVariables(this.DocumentKey);
             foreach (DataTable lT in lDS.Tables)
             {
                 foreach (DataRow lR in lT.Rows)

@@ -95,7 +95,7 @@ namespace IWS.Tests.Editor
                 // The rest of OpenHtmlEditor, on the working file that ExportTempFile would have written.
                 File.WriteAllText(temp + "page.html.txt", StoredContent());
                 DataProvider hep = new DataProvider(form.GetCurrentProject(), form.GetCurrentFolder(), item, temp);
-                Assert.Throws<FbException>(() => item.Doc().GetPageVariables());   // GetDeployListData's SQL is a hidden string
+                Assert.Throws<FbException>(() => item.Doc().GetPageVariables());   // GetPageVariables's SQL is a hidden string
                 HTMLEditorForm.Show(hep, temp + "page.html.txt", "", form, null, item.Doc().GetBuildInVariables(), new IWSStringDictionary());
                 HTMLEditorForm editor = hep.Form;
                 try

@@ -423,10 +423,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
             return null;
         }
 
-        internal ContentDataSet GetDeployListData(int itemID)
+        internal ContentDataSet GetPageVariables(int docId)
         {
             ContentDataSet data = new ContentDataSet();
-            int folderId = this.LoadDocById(itemID).ParentFolderID;
+            int folderId = this.LoadDocById(docId).ParentFolderID;
             while (folderId > 0)
             {
                 IdNameDS list = this.QueryIdNameList(string.Intern(StringDecoder.Decrypt("", 818448394)) + folderId.ToString());

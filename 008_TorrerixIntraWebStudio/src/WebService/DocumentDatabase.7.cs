@@ -9,7 +9,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 	{
 		#region Public Methods
 
-		internal ContentDataSet BuildDefaultContent()
+		internal ContentDataSet GetBuiltInVariables()
 		{
 			ContentDataSet ds = new ContentDataSet();
 			ds.List.AddListRow("Title", "Title");
