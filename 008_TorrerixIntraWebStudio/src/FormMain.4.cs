@@ -48,7 +48,7 @@ namespace Torrerix.IntraWeb.Studio {
 
 					try {
 						if((e.KeyState & 8) == 8) {
-							ServerLogic.serviceClient.ProcessDocuments((int[]) pl.ToArray(typeof(int)), GetNodeFolder(targetNode).FolderId);
+							ServerLogic.serviceClient.CopyDocuments((int[]) pl.ToArray(typeof(int)), GetNodeFolder(targetNode).FolderId);
 						}
 						else {
 							ServerLogic.serviceClient.MoveDocuments((int[]) pl.ToArray(typeof(int)), GetNodeFolder(targetNode).FolderId);

@@ -242,7 +242,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
         MoveDocument(id, aFolderId);
     }
 
-    internal void ProcessDocuments(int[] aDocIds, int aFolderId)
+    internal void CopyDocuments(int[] aDocIds, int aFolderId)
     {
       foreach (int id in aDocIds)
         CopyDocument(id, aFolderId, "");
