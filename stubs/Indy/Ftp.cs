@@ -180,7 +180,7 @@ namespace Indy.Sockets.IndyFTPList
 
 namespace Indy.Sockets.IndyIPWatch
 {
-	// DocumentDatabase.20.cs imports this namespace and calls nothing in it; this empty type makes the namespace exist.
+	// DocumentDatabase.DeployRunAndLoading.cs imports this namespace and calls nothing in it; this empty type makes the namespace exist.
 	internal static class IPWatch
 	{
 	}

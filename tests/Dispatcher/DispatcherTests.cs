@@ -1,6 +1,6 @@
 // 004's page dispatcher serving a deployed site through the host example (ASP.NET's ApplicationHost behind an
 // HttpListener on 127.0.0.1). SiteFixture.Serve takes any site folder; the default one is written in the layout of
-// 008's deploy (DocumentDatabase.19 DeployFolder, .18 BuildLanguageXml): a page file per document holding one
+// 008's deploy (DocumentDatabase's DeployFolder and BuildLanguageXml): a page file per document holding one
 // <page fileName isMultiLang defaultLang/> element, the page in lower-case language folders, files as they are.
 using System;
 using System.Collections.Generic;

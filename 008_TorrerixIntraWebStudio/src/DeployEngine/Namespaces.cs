@@ -1,4 +1,4 @@
-// DocumentDatabase.5.cs imports these two namespaces of the studio and calls nothing in them; an empty type in each
+// DocumentDatabase.DeleteAndMoveDocs.cs imports these two namespaces of the studio and calls nothing in them; an empty type in each
 // makes the namespace exist.
 namespace Torrerix.IntraWeb.Studio.DBHelper
 {
