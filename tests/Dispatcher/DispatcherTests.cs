@@ -59,7 +59,7 @@ namespace IWS.Tests.Dispatcher
             Directory.CreateDirectory(bin);
             foreach (Type type in new[] { typeof(SiteHost), typeof(IWDotNetApplication), typeof(Torrerix.Intraweb.Units.TDotNETFactory) })
                 File.Copy(type.Assembly.Location, Path.Combine(bin, Path.GetFileName(type.Assembly.Location)), true);
-            File.Copy(Path.Combine(RepoRoot(), "004_TorrerixIntrawebStudioPageDispat", "web.config"), Path.Combine(root, "web.config"), true);
+            File.Copy(Path.Combine(RepoRoot(), "Torrerix.Intraweb.Studio.PageDispatcher", "web.config"), Path.Combine(root, "web.config"), true);
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;

@@ -1,7 +1,7 @@
 // A fresh Firebird repository for a test.
 //
 //   string cs = TestRepository.Create();          // new empty .fdb on localhost, schema from
-//                                                 // 008_TorrerixIntraWebStudio/Database/Repository.sql
+//                                                 // Torrerix.IntraWeb.Studio/Database/Repository.sql
 //   ADOPlus.DBConnection.ConnectionString = cs;   // if the code under test reads the static one
 //   using (var db = new ADOPlus.DBConnection(cs)) { ... }
 //   TestRepository.Drop(cs);                      // optional: removes the database file
@@ -21,7 +21,7 @@ namespace IWS.Tests.Support
     public static class TestRepository
     {
         public const string Folder = "/tmp/iws-test-db";
-        public const string SchemaFile = "008_TorrerixIntraWebStudio/Database/Repository.sql";
+        public const string SchemaFile = "Torrerix.IntraWeb.Studio/Database/Repository.sql";
 
         public static string Create()
         {
