@@ -309,11 +309,20 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 			return Res.ToArray();
 		}
 
+		/// <summary>The element of an element combo's entry: the combos list no iterators (and no empty entries).</summary>
+		private IElement ListedElement(ElementCollection elements, int index)
+		{
+			foreach (IElement el in elements)
+				if (el != null && !IsIterator(el) && index-- == 0)
+					return el;
+			return null;
+		}
+
 		private void OnElementSelected(object sender, System.EventArgs e)
 		{
 			if (ChildElementCombo.Enabled && ChildElementCombo.SelectedIndex < Elements.Count)
 			{
-				IElement el = Elements[ChildElementCombo.SelectedIndex] as IElement;
+				IElement el = ListedElement(Elements, ChildElementCombo.SelectedIndex);
 
 				if (el != null)
 				{
@@ -334,7 +343,7 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
 		{
 			if (ParentElementCombo.Enabled && ParentElementCombo.SelectedIndex < SelectedElements.Count)
 			{
-				IElement el = SelectedElements[ParentElementCombo.SelectedIndex] as IElement;
+				IElement el = ListedElement(SelectedElements, ParentElementCombo.SelectedIndex);
 
 				if (el != null)
 				{

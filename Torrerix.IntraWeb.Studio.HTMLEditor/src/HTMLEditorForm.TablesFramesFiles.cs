@@ -127,8 +127,8 @@ namespace Torrerix.IntraWeb.Studio.HTMLEditor
             {
                 IElement element = (IElement)SelectedElements[i];  
                 ll.Text = ll.Text + string.Format("< /{0} >", element.TagName);
-                ll.Links.Add(linkStart + 1, element.TagName.Length, element);
-                linkStart += element.TagName.Length + 3;
+                ll.Links.Add(linkStart + 3, element.TagName.Length, element);
+                linkStart += element.TagName.Length + 5;
             }
             ll.Font = f;
             ll.Location = new Point(curX, 4);

@@ -375,7 +375,7 @@ namespace Torrerix.IntraWeb.Studio
 			if (idx == -1)
 				return message;
 
-			while (msg.Substring(idx, 1) != ": ")
+			while (msg.Substring(idx, 2) != ": ")
 			{
 				idx = idx + 1;
 			}

@@ -209,7 +209,9 @@ namespace Torrerix.IntraWeb.Studio {
 				HTMLEditorForm.Show(hep, workingFile, "", this, null, d.Doc().GetBuildInVariables(), d.Doc().GetPageVariables());
 
 			} catch {
-				hep.EditorClosing();
+				if (hep != null)
+					hep.EditorClosing();
+				throw;
 			}
 		}
 

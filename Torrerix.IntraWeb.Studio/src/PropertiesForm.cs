@@ -741,7 +741,8 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			panel2.Enabled = chkFolderOrderManual.Checked;
 			listBox3.Sorted = !chkFolderOrderManual.Checked;
-			if (chkFolderOrderManual.Checked)
+			// the order is saved from the list, so only once the list is shown (not while the dialog is filled)
+			if (chkFolderOrderManual.Checked && listBox3.Items.Count > 0)
 				FFoldersOrderChanged = true;
 		}
 
@@ -770,7 +771,7 @@ namespace Torrerix.IntraWeb.Studio
 		{
 			panel3.Enabled = chkOrderManual.Checked;
 			lstFiles.Sorted = !chkOrderManual.Checked;
-			if (chkOrderManual.Checked)
+			if (chkOrderManual.Checked && lstFiles.Items.Count > 0)
 				FFilesOrderChanged = true;
 		}
 

@@ -28,6 +28,7 @@ namespace Torrerix.IntraWeb.Studio
                 ret.Template = lC.Template;
                 ret.DefaultDocItemID = lC.DefaultDocItemID;
                 ret.IncludeInRSSFeed = lC.IncludeInRSSFeed;
+                ret.ShouldBeDeployed = lC.ShouldBeDeployed;
                 
                 return ret;
             } else

@@ -194,7 +194,7 @@ namespace Torrerix.IntraWeb.Studio
 
 			Tab = 1;
 			Url = AUrl;
-			InNewWindow = (ATarget == "_self");
+			InNewWindow = (ATarget == "_blank");
 
 		}
 

@@ -110,7 +110,8 @@ namespace Torrerix.Intraweb.Design
 	
 		protected override void Dispose(bool ADispose)
 		{
-			zIndexPropertyDescriptor.RemoveValueChanged (this.Component, new EventHandler(ZIndexChanged));
+			if (zIndexPropertyDescriptor != null)
+				zIndexPropertyDescriptor.RemoveValueChanged (this.Component, new EventHandler(ZIndexChanged));
 
 			base.Dispose (ADispose);
 		}

@@ -24,9 +24,9 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
             StreamReader reader = new StreamReader(strm);
             string s = reader.ReadToEnd();
             s = s.Replace("{url}", resName);
-            s = s.Replace("{message}", message);
+            s = s.Replace("{message}", HttpUtility.HtmlEncode(message));
             s = s.Replace("{statusCode}", code.ToString());
-            s = s.Replace("{path}", url);
+            s = s.Replace("{path}", HttpUtility.HtmlEncode(url));
             s = s.Replace("{stackTrace}", stackTrace);
             s = s.Replace("<br /> <br />", stackTrace + "<br />");
             return s;

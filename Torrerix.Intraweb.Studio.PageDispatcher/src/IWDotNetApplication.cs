@@ -228,12 +228,14 @@ namespace Torrerix.Intraweb.Studio.PageDispatcher
                     strLang = strLang.ToLower();
 
                     string dir = Path.GetDirectoryName(filePath);
+                    // a language names a folder beside the page: one holding a path (../, /) is none of them
+                    char[] pathChars = { '.', '/', '\\' };
 
-                    if (File.Exists(String.Concat(dir, DIRSEP, strLang, DIRSEP, fileName)))
+                    if (strLang.IndexOfAny(pathChars) == -1 && File.Exists(String.Concat(dir, DIRSEP, strLang, DIRSEP, fileName)))
                     {
                         fileName = String.Concat(strLang, DIRSEP, fileName);
                     }
-                    else if (File.Exists(String.Concat(dir, DIRSEP, browserLang, DIRSEP, fileName)))
+                    else if (browserLang.IndexOfAny(pathChars) == -1 && File.Exists(String.Concat(dir, DIRSEP, browserLang, DIRSEP, fileName)))
                     {
                         fileName = String.Concat(browserLang, DIRSEP, fileName);
                     }

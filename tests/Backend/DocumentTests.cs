@@ -53,6 +53,12 @@ namespace IWS.Tests.Backend
             Assert.Equal(g.ID, F.Db.LoadDocById(a.ID).ParentFolderID);
             Assert.Equal(1, F.Db.LoadDocById(b.ID).Index);
 
+            // the links of a page: a path up a folder, a link block that places the target's URL and name itself
+            FolderInfo sub = F.Db.AddFolder(f.ID, "sub", -1);
+            Assert.Equal(b.ID, F.Db.ResolveDocumentPath(F.ProjectID, sub, "../b.iwform").ID);
+            Assert.Equal("<a href=\"{%URL.DOC." + b.ID + ".URL%}\">b.iwform</a>",
+                F.Db.ReplaceNamedLinkTag(b.ID, "CURRENT", "{%CURRENT.LINK%}<a href=\"{%URL%}\">{%NAME%}</a>{%/CURRENT.LINK%}", 6));
+
             F.Exec("UPDATE DOCITEM SET DATA = x'3c703e48656c6c6f20576f726c643c2f703e' WHERE DOCITEM_ID = " + b.DefaultDocItemID);
             Assert.Equal(new[] { b.ID }, F.Db.SearchDocumentIds(F.ProjectID, "CONTENT", "hello world"));
         }

@@ -80,6 +80,8 @@ SET GENERATOR ""DOCITEMGen"" TO 4;
             Check();
             ServerLogic.ClearCaches();
             Assert.Equal(4, ServerLogic.GetServerFolder(2).GetDefaultTemplate().DocumentKey);
+            // the manual page order, whose tab was not opened, is kept
+            Assert.Equal(1, ServerLogic.GetServerDoc(3).GetIndex());
         }
 
         [Fact]
@@ -167,6 +169,9 @@ SET GENERATOR ""DOCITEMGen"" TO 4;
         public void HyperlinkPicksAProjectFile()
         {
             HyperlinkWizard wizard = new HyperlinkWizard(project, root, ServerLogic.GetServerDoc(1));
+            // an address opened in a new window, as the HTML editor hands it on (DataProvider.ShowHyperlinkDialog)
+            wizard.Fill("http://example.org/", "_blank");
+            Assert.True(wizard.InNewWindow);
             wizard.Fill("", "");
             When<HyperlinkWizard>(w =>
             {

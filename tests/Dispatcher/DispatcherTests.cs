@@ -130,6 +130,12 @@ namespace IWS.Tests.Dispatcher
             Assert.Contains("wc=de", response.Headers["Set-Cookie"]);
             Assert.Equal("<p>index de</p>", SiteFixture.Text(response));
             Assert.Equal("<p>index de</p>", SiteFixture.Text(site.Get("index.aspx", "wc=de")));
+            // a language that is a path to a folder beside the site is none: the default language is served
+            string outside = site.Root + "-outside";
+            Directory.CreateDirectory(outside);
+            File.WriteAllText(Path.Combine(outside, "index.htm"), "outside");
+            try { Assert.Equal("<p>index en</p>", SiteFixture.Text(site.Get("index.aspx?wc=../" + Path.GetFileName(outside)))); }
+            finally { Directory.Delete(outside, true); }
         }
 
         [Fact]
@@ -176,6 +182,10 @@ namespace IWS.Tests.Dispatcher
             Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
             Assert.Contains("Verify the page configuration", SiteFixture.Text(response));
             Assert.Contains("The page file name is not configured.", SiteFixture.Text(site.Get("nofile.aspx")));
+            // ASP.NET refuses a query that holds markup; the message quotes it as text
+            string page = SiteFixture.Text(site.Get("index.aspx?note=<b>bold</b>"));
+            Assert.Contains("&lt;b&gt;bold&lt;/b&gt;", page);
+            Assert.DoesNotContain("<b>", page);
         }
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Comzept.Genesis.NetRix.WebEditing.Elements;
 using Torrerix.IntraWeb.Studio.HTMLEditor;
@@ -244,6 +245,30 @@ namespace IWS.Tests.Editor
                 Answer<EditTag>(d => { Assert.Equal("<p>a</p>", d.HtmlText); d.HtmlText = "<p class=\"x\">b</p>"; }, DialogResult.OK);
                 Click(form, "EditTagItem");
                 Assert.Equal("<html><head><meta name=\"keywords\" content=\"a,b\"></head><body><p class=\"x\">b</p></body></html>", html.GetRawHtml());
+            }
+            finally { form.Dispose(); }
+        }
+
+        // The element path in the status bar links each tag; the element combos leave the iterators out.
+        [Fact]
+        public void ElementPathAndCombosSelectTheElement()
+        {
+            TestProvider provider = new TestProvider();
+            HTMLEditorForm form = Open(provider, "<html><body><div>{%ITERATOR TYPE=\"TOC\"%}{%/ITERATOR%}<p>x</p><b>y</b></div></body></html>");
+            try
+            {
+                Comzept.Genesis.NetRix.HtmlEditor html = Html(form);
+                form.SetPropertyGrid(html.DocumentProperties.GetElementCollection("div")[0] as IElement);
+                StatusBar bar = Field<StatusBar>(form, "EditorStatusBar");
+                bar.Refresh();
+                Application.DoEvents();
+                LinkLabel path = (LinkLabel)bar.Controls[0];
+                Assert.Equal("html body div", string.Join(" ", path.Links.Cast<LinkLabel.Link>().Select(l => path.Text.Substring(l.Start, l.Length))));
+
+                ComboBox children = Field<ComboBox>(form, "ChildElementCombo");
+                Assert.Equal(new object[] { "p", "b" }, children.Items.Cast<object>());
+                children.SelectedIndex = 1;
+                Assert.Equal("b", Field<Label>(form, "StatusLabel").Text);
             }
             finally { form.Dispose(); }
         }

@@ -2,10 +2,13 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.ComponentModel.Design.Serialization;
 using System.Drawing;
 using System.Drawing.Design;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using IntraWebStudio;
@@ -157,7 +160,21 @@ namespace IWS.Tests.WebDesign
                 s.Marking.Replace(s.Form);
                 paste.PerformClick();
                 Assert.Equal("Send", Assert.IsType<IWButton>(s.Marked()).Text);
+
+                // data of the designer's format from elsewhere: only the types that a copy writes are built
+                MemoryStream foreign = new MemoryStream();
+                new BinaryFormatter().Serialize(foreign, new ForeignData());
+                IDesignerSerializationService ds = (IDesignerSerializationService)s.Host.GetService(typeof(IDesignerSerializationService));
+                Assert.Throws<SerializationException>(() => { ds.Deserialize(foreign); });
+                Assert.False(ForeignData.Built);
             }
+        }
+
+        [Serializable]
+        private class ForeignData : IDeserializationCallback
+        {
+            public static bool Built;
+            public void OnDeserialization(object sender) { Built = true; }
         }
 
         [Fact]

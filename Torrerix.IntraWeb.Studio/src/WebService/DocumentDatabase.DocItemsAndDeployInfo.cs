@@ -4,7 +4,7 @@ using System.Text;
 namespace Torrerix.IntraWeb.Studio.WebService {
     internal partial class DocumentDatabase {
         internal DocInfo ResolveDocumentPath(int projectID, FolderInfo fi, string path) {
-            while (path.StartsWith("../"))
+            while (path.StartsWith("./"))
                 path = path.Substring(2);
             if (path.StartsWith("..")) {
                 path = path.Substring(3);

@@ -22,7 +22,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				DocInfo target = this.NavigateDocument(doc, mode);
 				if (target != null)
 				{
-					if (inner.IndexOf(string.Intern("{%URL.NAME%}")) != -1)
+					if (inner.IndexOf(string.Intern("{%URL%}")) != -1 || inner.IndexOf("{%NAME%}") != -1)
 					{
 						inner = inner.Replace("{%URL%}", "{%URL.DOC." + target.ID.ToString() + string.Intern(".URL%}"));
 						inner = inner.Replace("{%NAME%}", target.Name);

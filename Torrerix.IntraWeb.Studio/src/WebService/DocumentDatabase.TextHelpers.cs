@@ -60,7 +60,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 							ret += val + @"<br>";
 						}
 						if (ret.Length > 3)
-							ret = ret.Substring(0, ret.Length - 3);
+							ret = ret.Substring(0, ret.Length - 4);
 					}
 					finally
 					{
