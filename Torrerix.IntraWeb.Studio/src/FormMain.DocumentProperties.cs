@@ -319,7 +319,7 @@ namespace Torrerix.IntraWeb.Studio
 
 		private void LoadDatabasesFromRegistry()
 		{
-			RegistryKey key = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\File system");
+			RegistryKey key = Registry.LocalMachine.OpenSubKey(CachedText);
 			
 
 			if (key != null)

@@ -97,7 +97,7 @@ namespace Torrerix.IntraWeb.Studio {
 
 		private void OnTreeLabelEdit(object sender, NodeLabelEditEventArgs e) {
 			if(e.Label != null) {
-				if(e.Node == ((TreeView) folderTree).TopNode) {
+				if(e.Node == ((TreeView) folderTree).Nodes[0]) {
 					if(! ServerLogic.ProjectExists(e.Label)) {
 						GetCurrentProject().SetName(e.Label);
 						return;
@@ -257,7 +257,7 @@ namespace Torrerix.IntraWeb.Studio {
 					Shell.Execute(path);
 				}
 				else {
-					ExecuteShell(editor, StringDecoder.Decrypt("", 1298943546) + path + StringDecoder.Decrypt("", 1682326086));
+					Shell.Execute(editor, StringDecoder.Decrypt("", 1298943546) + path + StringDecoder.Decrypt("", 1682326086));
 				}
 
 				FExternalEditors.Add(d);

@@ -175,7 +175,7 @@ namespace Torrerix.IntraWeb.Studio
 
         public string GetShortDescription()
         {
-            return get_de_proj_doc_row().ShortDescription;
+            return ServerLogic.serviceClient.LoadDocById(this.DocumentKey).ShortDescription;
         }
 
         public void SetDescription(string AValue)
@@ -319,7 +319,7 @@ namespace Torrerix.IntraWeb.Studio
 
         public bool GetIsHidden()
         {
-            return get_de_proj_doc_row().IsHidden;
+            return ServerLogic.serviceClient.LoadDocById(this.DocumentKey).IsHidden;
         }
 
         public void SetIsHidden(bool AHidden)

@@ -40,6 +40,10 @@ namespace IWS.Tests.Backend
 
             F.Db.UpdateDocumentType(a.ID, DocumentType.Binary);
             Assert.Equal(DocumentType.Binary, F.Db.LoadDocById(a.ID).DocumentType);
+            // a form added to the ordered folder has no index: changing its type leaves the others' indexes alone
+            DocInfo c = F.Db.AddDocument(f.ID, F.ProjectID, "c.iwform", DocumentType.IWForm);
+            F.Db.UpdateDocumentType(c.ID, DocumentType.Binary);
+            Assert.Equal(1, F.Db.LoadDocById(b.ID).Index);
 
             F.Db.SetIncludeInRssFeed(b.ID, false);
             Assert.False(F.Db.LoadDocById(b.ID).IncludeInRSSFeed);

@@ -219,14 +219,15 @@ INSERT INTO DOCITEM (DOCITEM_ID, DOC_ID, TITLE, CREATED, MODIFIED, DATASIZE, LAN
             }
         }
 
-        // Check consistency on a repository with a fault: a link of the project's page to a document that is gone
-        // is dropped when the links are built again.
+        // Check consistency builds the links of the project's pages again from their content. The query that reads
+        // the content is a hidden string: the action ends in an error and keeps the links, where an empty page
+        // would have dropped them all.
         [Fact]
-        public void ConsistencyCheckDropsLinkToMissingDocument()
+        public void ConsistencyCheckStopsAtTheContentQueryAndKeepsTheLinks()
         {
             TestRepository.RunScript(cs, "INSERT INTO DEPENDS (DEPENDS_ID, DOCITEM_ID, DEPENDS_ON_DOC_ID) VALUES (1, 1, 99);");
-            Assert.Equal(1, WaitAction(db.StartAsyncAction(1, 1)));
-            Assert.Equal(0, Count("SELECT COUNT(*) FROM DEPENDS WHERE DEPENDS_ON_DOC_ID = 99"));
+            Assert.Equal(-1, WaitAction(db.StartAsyncAction(1, 1)));
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM DEPENDS WHERE DEPENDS_ON_DOC_ID = 99"));
         }
 
         // Mark a folder for deployment: the deployed documents below it are deployed again.

@@ -77,9 +77,9 @@ namespace IWS.Tests.Editor
             {
                 // EditDocument locks the item first: LockDocItem's SQL is a hidden string.
                 Assert.Throws<FbException>(() => MainWindowTests.Field<MenuItem>(form, "listEditMenuItem").PerformClick());
-                // OpenHtmlEditor, the step after the lock: ExportTempFile renders the item for Deploy, which replaces hidden strings.
+                // OpenHtmlEditor, the step after the lock: ExportTempFile renders the item, whose content query is a hidden string.
                 var e = Assert.Throws<TargetInvocationException>(() => MainWindowTests.Invoke(form, "OpenHtmlEditor", item));
-                Assert.IsType<ArgumentException>(e.InnerException);
+                Assert.IsType<InvalidOperationException>(e.InnerException);
                 Assert.Empty(form.FEditors);
                 Assert.False(MainWindowTests.Field<MenuItem>(form, "windowsMenuItem").Visible);
                 form.Close();

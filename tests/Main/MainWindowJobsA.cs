@@ -133,10 +133,17 @@ SET GENERATOR ""DOCITEMGen"" TO 3;
             ServerLogic.ClearCaches();
             ServerFolder old = ServerLogic.GetServerFolder(((ServerFolder)created.Tag).FolderId);
             Assert.Equal("Old", old.GetName());
+            // with the tree scrolled so that "Archive" is the first visible node
+            tree.Dock = DockStyle.None;
+            tree.Height = tree.ItemHeight * 2;
+            tree.TopNode = Node("Archive");
+            Assert.Same(Node("Archive"), tree.TopNode);
             AnswerMessageBox("OK");
             Rename(Node("Archive"), "News");
             Check();
             Assert.Equal("Archive", Node("Archive").Text);
+            tree.Dock = DockStyle.Left;
+            tree.TopNode = tree.Nodes[0];
 
             // drag "Old" onto the root
             Invoke("OnTreeDragDrop", tree, DropAt(new DataObject("System.Windows.Forms.TreeNode", created), tree.Nodes[0]));

@@ -172,7 +172,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 							else
 								SQLCommand.Parameters[5].Value = GetNextDocIndex(inParentFolderID);
 						}
-						if ((IInfo.DocumentType == DocumentType.HTML) && (IInfo.Name.ToLower() != "index") && (IInfo.Name.ToLower() != "default"))
+						if ((inDocType == DocumentType.HTML) && (IInfo.Name.ToLower() != "index") && (IInfo.Name.ToLower() != "default"))
 							SQLCommand.Parameters[6].Value = string.Intern(StringDecoder.Decrypt("", 544215491));
 						else
 							SQLCommand.Parameters[6].Value = string.Intern(StringDecoder.Decrypt("", 423839081));

@@ -216,7 +216,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
             {
                 return null;
             }
-            return LoadDocByCondition("DOC.DOCUMENT_TYPE = 1 AND DOC.INDEXVALUE<" + docInfo.Index + " AND DOC.FOLDER = " + docInfo.ParentFolderID + " ORDER BY DOC.INDEXVALUE DESC");
+            return LoadDocByCondition("DOC.DOCUMENT_TYPE = 1 AND DOC.INDEXVALUE>0 AND DOC.INDEXVALUE<" + docInfo.Index + " AND DOC.FOLDER = " + docInfo.ParentFolderID + " ORDER BY DOC.INDEXVALUE DESC");
         }
 
         internal DocInfo GetNextDocument(DocInfo docInfo)

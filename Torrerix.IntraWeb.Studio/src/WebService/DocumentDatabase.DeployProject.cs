@@ -50,10 +50,10 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         switch (fileTypesToDeploy)
                         {
                             case FileTypesToDeploy.AllDocuments:
-                                sql = StringDecoder.Decrypt("", 631463501) + folderId.ToString() + " AND ((DOC.DOCUMENT_TYPE = 1) OR (DOC.DOCUMENT_TYPE = 6) OR (ALWAYSDEPLOY='T') OR (DOC_ID NOT IN (SELECT DOC_ID FROM DEPLOYEDDOC WHERE MODIFIED = 0)))";
+                                sql = StringDecoder.Decrypt("", 631463501) + folderId.ToString() + " AND ((DOC.DOCUMENT_TYPE = 1) OR (DOC.DOCUMENT_TYPE = 6) OR (ALWAYSDEPLOY='T') OR (DOC_ID NOT IN (SELECT DOC_ID FROM DEPLOYEDDOC WHERE MODIFIED = 0 AND DEPLOY_ID = " + deployInfo.ID.ToString() + ")))";
                                 break;
                             case FileTypesToDeploy.OnlyModified:
-                                sql = StringDecoder.Decrypt("", 1765088402) + folderId.ToString() + " AND ((ALWAYSDEPLOY='T') OR (DOC_ID NOT IN (SELECT DOC_ID FROM DEPLOYEDDOC WHERE MODIFIED = 0)))";
+                                sql = StringDecoder.Decrypt("", 1765088402) + folderId.ToString() + " AND ((ALWAYSDEPLOY='T') OR (DOC_ID NOT IN (SELECT DOC_ID FROM DEPLOYEDDOC WHERE MODIFIED = 0 AND DEPLOY_ID = " + deployInfo.ID.ToString() + ")))";
                                 break;
                             case FileTypesToDeploy.AllFiles:
                                 sql = StringDecoder.Decrypt("", 1128684563) + folderId.ToString();

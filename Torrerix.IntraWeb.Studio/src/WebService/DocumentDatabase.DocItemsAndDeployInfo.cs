@@ -45,7 +45,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
             res.Modified = dr.GetDateTime(5);
             res.Size = dr.GetInt32(6);
             if (!dr.IsDBNull(7)) {
-                res.LockedBy = System.Environment.UserName.ToString();
+                res.LockedBy = dr.GetValue(7).ToString();
             } else
                 res.LockedBy = "";
             res.Language = dr.GetInt32(8);
@@ -198,7 +198,7 @@ namespace Torrerix.IntraWeb.Studio.WebService {
 
             ExecuteSqlWithInt("UPDATE DOC SET DOCUMENT_TYPE=" + ToDocumentTypeCode(docType).ToString() + " WHERE DOC_ID=@AID", id);
 
-            if (fixIndex) {
+            if (fixIndex && di.Index > 0) {
                 object[] dvArray = new object[4];
                 dvArray[0] = "UPDATE DOC SET INDEXVALUE = INDEXVALUE - 1 WHERE FOLDER = ";
                 dvArray[1] = di.ParentFolderID;

@@ -280,15 +280,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         for (i = 0; i < updateList.Length; i++)
                         {
                             int n = updateList[i];
-                            object[] os = new object[7];
-                            os[0] = string.Intern("delete from projects_assistance where developer_id=");
-                            os[1] = NextGeneratorValue(string.Intern("+"), trn);
-                            os[2] = string.Intern(" and database_id=");
-                            os[3] = currentid;
-                            os[4] = string.Intern(" and type_assistance='M' or type_assistance='N'");
-                            os[5] = n;
-                            os[6] = string.Intern("- '] as varchar(20))");
-                            FbCommand cmd = new FbCommand(string.Concat(os), cn, trn);
+                            FbCommand cmd = new FbCommand("delete from projects_assistance where developer_id=@developer and database_id=@database and (type_assistance='M' or type_assistance='N')", cn, trn);
+                            cmd.Parameters.Add("@developer", FbDbType.Integer).Value = currentid;
+                            cmd.Parameters.Add("@database", FbDbType.Integer).Value = n;
 
                             cmd.ExecuteNonQuery();
                             cmd.Dispose();
@@ -300,15 +294,9 @@ namespace Torrerix.IntraWeb.Studio.WebService
                         for (i = 0; i < delList.Length; i++)
                         {
                             int n = delList[i];
-                            object[] os = new object[7];
-                            os[0] = string.Intern("insert into projects_assistance (developer_id, database_id, type_assistance) values(");
-                            os[1] = NextGeneratorValue(string.Intern("+"), trn);
-                            os[2] = ", ";
-                            os[3] = currentid;
-                            os[4] = ", 'M'";
-                            os[5] = n;
-                            os[6] = string.Intern("- '] as varchar(20)))");
-                            FbCommand cmd = new FbCommand(string.Concat(os), cn, trn);
+                            FbCommand cmd = new FbCommand("insert into projects_assistance (developer_id, database_id, type_assistance) values(@developer, @database, 'M')", cn, trn);
+                            cmd.Parameters.Add("@developer", FbDbType.Integer).Value = currentid;
+                            cmd.Parameters.Add("@database", FbDbType.Integer).Value = n;
                             cmd.ExecuteNonQuery();
                             cmd.Dispose();
                         }

@@ -47,6 +47,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 				catch
 				{
 					t.Rollback();
+					throw;
 				}
 
 				if (outputType == OutputType.Raw)

@@ -50,7 +50,7 @@ namespace Torrerix.IntraWeb.Studio.WebService
 								case 0:
 									val = String.Format(
 										@"<b><font color='#407d1d'>{0}: {1}{2}</font></b>",
-										fileName, reader.GetString(2), reader.GetString(2));
+										fileName, reader.GetString(2), reader.GetString(1));
 									break;
 								case 2:
 									val = String.Format(@"<font color='#407d1d'><b>{0}</b></font>",
