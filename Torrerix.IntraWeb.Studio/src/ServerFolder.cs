@@ -187,7 +187,7 @@ namespace Torrerix.IntraWeb.Studio
           return null;
       }
 
-      return (ServerDoc)GetObject(AUrl);
+      return GetObject(AUrl) as ServerDoc;
     }
 
     public bool OutputFilenameExists(string AFilename)
@@ -555,7 +555,7 @@ namespace Torrerix.IntraWeb.Studio
 
     public bool GetIsHidden()
     {
-      return GetProjectTreeFolder().IsHidden;
+      return ServerLogic.serviceClient.GetFolderById(FolderId).IsHidden;
     }
 
     public void SetIsHidden(bool AHidden)

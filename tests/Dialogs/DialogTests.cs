@@ -172,6 +172,9 @@ SET GENERATOR ""DOCITEMGen"" TO 4;
             // an address opened in a new window, as the HTML editor hands it on (DataProvider.ShowHyperlinkDialog)
             wizard.Fill("http://example.org/", "_blank");
             Assert.True(wizard.InNewWindow);
+            // a link whose last segment names a folder is no project file: it is taken as an address
+            wizard.Fill("docs", "_blank");
+            Assert.True(wizard.InNewWindow);
             wizard.Fill("", "");
             When<HyperlinkWizard>(w =>
             {
